@@ -1019,7 +1019,7 @@ public class GameplayManager : MonoBehaviour
         GameBackMenu.GetComponent<SpringPosition>().enabled = true;
     }
 
-    public void AddDealerChat(string msg, int timerVal)
+    public void AddDealerChat(string msg, int timerVal = 0)
     {
     }
 

@@ -1,0 +1,562 @@
+using UnityEngine;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text;
+using SimpleJSON;
+using Facebook.Unity;
+
+/// <summary>
+/// The game's hub, one object of the first scene that outlives every screen. It holds what the
+/// screens read (player, table, config, lists), has one method per request to the game server,
+/// and takes every server message in OnSocketResponse: the data is filled first, then the screen
+/// methods that answer the message are called. Screens are switched by UpdateScreen under
+/// TeenPattiPanel; messages go in one popup. Message names and fields: the team's protocol list.
+/// </summary>
+public class GameManager : MonoBehaviour {
+
+	public static GameManager Instance;
+
+	public delegate void ON_SUCCESS();
+	public delegate void GET_STORE_ITEMS_SUCCESS(JSONNode list);
+	public event ON_SUCCESS onGetVersionSuccess;
+	public event ON_SUCCESS onGetProfileSuccess;
+	public event GET_STORE_ITEMS_SUCCESS onGetStoreItemSuccess;
+
+	// Scene fields
+	public GameObject LoadingScreenPrefab;
+	public GameObject LobbyScreenPrefab;
+	public GameObject GameplayScreenPrefab;
+	public GameObject TutorialScreenPrefab;
+	public GameObject MessagePopupPrefab;
+	public GameObject Preloader;
+	public AudioClip DrawerCloseSound;
+
+	public string CLIENT_VERSION = "7.4.2";
+	public GoogleAnalyticsV4 GoogleAnalytics;
+
+	// What the screens read; never null
+	public Player player = NewPlayer();
+	public Table table = new Table();
+	public ConfigurationManager config = new ConfigurationManager { private_table_data = new PrivateTableData() };
+	public DealerChatMsg DealerChatMessages = new DealerChatMsg();
+	public List<TpChatMsg> ChatList = new List<TpChatMsg>();
+	public List<TpGift> TpGiftsList = new List<TpGift>();
+	public List<TpDealer> TpDealersList = new List<TpDealer>();
+	public TpNews TpCurrentNews = new TpNews();
+	public TpNews TpCurrentVipNews = new TpNews();
+	public TpTournament TpTournaments;
+
+	// Session flags read or set by the screens
+	public int PlayerGameCounter;
+	public bool IsNewUser;
+	public long InitialChipBal;
+	public string BOOT_MODE;
+	public string CURRENT_GAME_MODE;
+	public string PNS_screenName;
+	public bool OpenStoreForAll = true;
+	public bool showAdPanel;
+	public bool IsJoinTableFail;
+	public bool isUserLoggingAgain;
+	public bool _netStatus = true;
+	public bool SwitchReque;
+	public bool CanPlayerJoin;
+	public bool ReturningFromTutorial;
+	public string tableInviteId;
+	public string InviteUrl;
+	public string PushNotiUserId;
+	public string PushNotiToken;
+	public string GPGSUserID;
+	public string GPGSUserDisplayName;
+	public int PT_SliderSteps;
+
+	private SocketClient socket;
+	private GameObject panel;
+	private GameObject loadingScreen;
+	private GameObject lobbyScreen;
+	private GameObject gameplayScreen;
+	private GameObject msgPopup;
+	private bool msgPopupTapCloses;
+	private bool msgPopupNetError;
+	private bool signedIn;
+	// Requests made before the socket is up wait here until GetVersion has connected it.
+	private List<string> pendingMsgs = new List<string>();
+	private bool fetchingVersion;
+	private bool buyingFirstOffer;
+
+	void Awake () {
+		Instance = this;
+		socket = GetComponent<SocketClient>();
+		GoogleAnalytics = GetComponent<GoogleAnalyticsV4>();
+		GetComponent<PushNotificationCtrl>();
+		Unibiller.onPurchaseComplete += OnPurchaseComplete;
+		Unibiller.onPurchaseFailed += OnPurchaseFailed;
+	}
+
+	void OnDestroy () {
+		Unibiller.onPurchaseComplete -= OnPurchaseComplete;
+		Unibiller.onPurchaseFailed -= OnPurchaseFailed;
+	}
+
+	void Start () {
+		panel = GameObject.Find("TeenPattiPanel");
+		UpdateScreen("loadingScreen");
+	}
+
+	static Player NewPlayer () {
+		return new Player { prefrences = new Prefrences(), vipSubscription = new VipSubscription() };
+	}
+
+	// Screens and messages
+
+	/// <summary>
+	/// Adds a screen under TeenPattiPanel. Callers destroy the old screen themselves; only the
+	/// tutorial, opened over the lobby from the settings, removes the lobby.
+	/// </summary>
+	public void UpdateScreen (string screen) {
+		switch(screen) {
+		case "loadingScreen":
+			loadingScreen = NGUITools.AddChild(panel, LoadingScreenPrefab);
+			break;
+		case "lobbyScreen":
+			lobbyScreen = NGUITools.AddChild(panel, LobbyScreenPrefab);
+			break;
+		case "gameplayScreen":
+			gameplayScreen = NGUITools.AddChild(panel, GameplayScreenPrefab);
+			break;
+		case "tutorialScreen":
+			if(lobbyScreen != null) {
+				Destroy(lobbyScreen);
+			}
+			NGUITools.AddChild(panel, TutorialScreenPrefab).name = "NUF";
+			break;
+		}
+	}
+
+	/// <summary>
+	/// One message popup: a new message replaces the text of an open one. Without buttons a tap
+	/// anywhere on it closes it, with them only OkBtn does.
+	/// </summary>
+	public void ShowErrorMsg (string msg, bool showButtons) {
+		if(msgPopup == null) {
+			msgPopup = NGUITools.AddChild(panel, MessagePopupPrefab);
+			msgPopup.transform.localPosition = new Vector3(0f, 0f, -300f);
+			UIEventListener.Get(msgPopup).onClick = OnMsgPopupClick;
+			UIEventListener.Get(msgPopup.transform.FindChild("OkBtn").gameObject).onClick = OnMsgPopupOk;
+		}
+		msgPopupTapCloses = !showButtons;
+		msgPopupNetError = false;
+		msgPopup.transform.FindChild("MsgLabel").GetComponent<UILabel>().text = msg;
+		Preloader.SetActive(false);
+	}
+
+	public void ShowNetErrorMsg () {
+		ShowErrorMsg("Unable to connect to the server. Please check your internet connection and try again.", true);
+		msgPopupNetError = true;
+	}
+
+	void OnMsgPopupClick (GameObject go) {
+		if(msgPopupTapCloses) {
+			OnMsgPopupOk(go);
+		}
+	}
+
+	/// <summary>
+	/// Closing a message on the loading screen before sign-in goes on: after a network error the
+	/// start-up is tried again, after any other (Play Games or sign-in refused) the login options show.
+	/// </summary>
+	void OnMsgPopupOk (GameObject go) {
+		bool netError = msgPopupNetError;
+		Destroy(msgPopup);
+		msgPopup = null;
+		if(loadingScreen != null && !signedIn) {
+			if(netError) {
+				CheckNetConnection();
+			} else {
+				loadingScreen.GetComponent<LoadingScreenController>().ShowLoginOption();
+			}
+		}
+	}
+
+	public string GetFormatedChips (long chips) {
+		return string.Format("{0:n0}", chips);
+	}
+
+	// Start-up and sign-in
+
+	/// <summary>
+	/// Goes on with the start-up: Play Games sign-in on the loading screen, which then starts the game.
+	/// </summary>
+	public void CheckNetConnection () {
+		if(loadingScreen != null) {
+			loadingScreen.GetComponent<LoadingScreenController>().InitGPGS();
+		}
+	}
+
+	public void GetVersion () {
+		StartCoroutine(FetchVersion(true));
+	}
+
+	/// <summary>
+	/// Asks the game host for the version and the socket host, connects, sends what waited, and
+	/// (for GetVersion) raises onGetVersionSuccess once: its handlers are dropped after the call,
+	/// so a start-up tried again does not sign in twice.
+	/// </summary>
+	IEnumerator FetchVersion (bool raise) {
+		fetchingVersion = true;
+		WWW www = new WWW("https://game-host.example/version?v=" + WWW.EscapeURL(CLIENT_VERSION) + "&os=" + Application.platform);
+		yield return www;
+		fetchingVersion = false;
+		if(www.error != null) {
+			Debug.Log("Version request failed: " + www.error);
+			pendingMsgs.Clear();
+			_netStatus = false;
+			ShowNetErrorMsg();
+			yield break;
+		}
+		JSONNode res = JSON.Parse(www.text);
+		config.app_url = res["app_url"];
+		if(!socket.socketReady) {
+			socket.conHost = res["host"];
+			socket.onSocketResponse -= OnSocketResponse;
+			socket.onSocketResponse += OnSocketResponse;
+			socket.onSocketConnectFail -= OnSocketConnectFail;
+			socket.onSocketConnectFail += OnSocketConnectFail;
+			socket.SetupServer();
+			if(!socket.socketReady) {
+				pendingMsgs.Clear();
+				yield break;
+			}
+		}
+		_netStatus = true;
+		foreach(string msg in pendingMsgs) {
+			socket.writeSocket(msg);
+		}
+		pendingMsgs.Clear();
+		if(raise && onGetVersionSuccess != null) {
+			ON_SUCCESS handlers = onGetVersionSuccess;
+			onGetVersionSuccess = null;
+			handlers();
+		}
+	}
+
+	void OnSocketConnectFail (string reason) {
+		Debug.Log("Socket connect failed: " + reason);
+		_netStatus = false;
+		ShowNetErrorMsg();
+	}
+
+	public void Registration (string regType) {
+		Send("register", "reg_type", regType, "gpgs_id", GPGSUserID);
+	}
+
+	public void Login (string type) {
+		Send("login", "type", type, "player_id", PlayerPrefs.GetString("tp_player_id"));
+	}
+
+	public void FbLogin () {
+		FbSignIn(delegate(string fbId, string token) {
+			Send("fb_login", "fb_id", fbId, "fb_token", token);
+		}, null);
+	}
+
+	/// <summary>
+	/// A returning Facebook player: signs in with the SDK again, or else with the stored token.
+	/// </summary>
+	public void OnFbUserReturning () {
+		FbSignIn(delegate(string fbId, string token) {
+			Send("fb_login", "fb_id", fbId, "fb_token", token);
+		}, delegate() {
+			Send("fb_login", "fb_token", PlayerPrefs.GetString("tp_player_fb_token"));
+		});
+	}
+
+	public void UpgradeGuestToFb () {
+		FbSignIn(delegate(string fbId, string token) {
+			Send("link_fb", "fb_id", fbId, "fb_token", token);
+		}, null);
+	}
+
+	/// <summary>
+	/// Logs out at once (no reply awaited) and goes back to the loading screen, which shows the
+	/// login options because isUserLoggingAgain is set.
+	/// </summary>
+	public void FbLogout () {
+		FB.LogOut();
+		Send("logout");
+		PlayerPrefs.SetString("tp_player_fb_token", string.Empty);
+		signedIn = false;
+		isUserLoggingAgain = true;
+		if(lobbyScreen != null) {
+			Destroy(lobbyScreen);
+		}
+		UpdateScreen("loadingScreen");
+	}
+
+	/// <summary>
+	/// Signs in with the Facebook SDK, then done(user id, token); on refusal failed, or the
+	/// Facebook error message when there is none.
+	/// </summary>
+	void FbSignIn (Action<string, string> done, Action failed) {
+		FacebookDelegate<ILoginResult> onLogin = delegate(ILoginResult result) {
+			if(FB.IsLoggedIn) {
+				done(AccessToken.CurrentAccessToken.UserId, AccessToken.CurrentAccessToken.TokenString);
+			} else if(failed != null) {
+				failed();
+			} else {
+				ShowErrorMsg("Unable to login using Facebook", false);
+			}
+		};
+		if(FB.IsLoggedIn) {
+			onLogin(null);
+		} else {
+			FB.LogInWithReadPermissions(new List<string> { "public_profile", "email", "user_friends" }, onLogin);
+		}
+	}
+
+	// Requests (one message each)
+
+	public void CheckDailyLoginBonus () { Send("daily_bonus"); }
+	public void GetStoreItems () { Send("store_items"); }
+	public void GetPlayerProfile (string playerId) { Send("profile", "player_id", playerId); }
+	public void ChangePlayerAvatar (string avatarId) { Send("avatar", "avatar_id", avatarId); }
+	public void GetLeaderBoardData (string type) { Send("leaderboard", "type", type); }
+	public void GetSultanInviteData () { Send("friends"); }
+	public void InviteForGame (string playerId, string tableId) { Send("invite", "player_id", playerId, "table_id", tableId); }
+	public void InGameInviteUrl () { Send("invite_url", "table_id", table.id); }
+
+	public void MarkTutorial (string flag) {
+		if(flag == "1") {
+			player.nufCompleted = true;
+		}
+		Send("tutorial", "flag", flag);
+	}
+
+	public void UpdatePlayerSettings (bool musicOn, bool soundOn, bool vibrationOn, bool notifyFreeChips, bool notifyPromos, bool notifyFriends, bool notifyInvite, string lang) {
+		Prefrences p = player.prefrences;
+		p.musicOn = musicOn; p.soundOn = soundOn; p.vibrationOn = vibrationOn;
+		p.notifyFreeChips = notifyFreeChips; p.notifyPromos = notifyPromos; p.notifyFriends = notifyFriends; p.notifyInvite = notifyInvite;
+		p.lang = lang;
+		Send("settings", "musicOn", musicOn, "soundOn", soundOn, "vibrationOn", vibrationOn, "notifyFreeChips", notifyFreeChips,
+			"notifyPromos", notifyPromos, "notifyFriends", notifyFriends, "notifyInvite", notifyInvite, "lang", lang);
+	}
+
+	/// <summary>
+	/// Store purchase through the billing plugin, told to the server once paid; the free-chips
+	/// row claims the bonus instead.
+	/// </summary>
+	public void BuyIAP (string sku, bool isFirstPurchaseOffer) {
+		if(sku == "free_chips") {
+			Send("claim_bonus");
+			return;
+		}
+		buyingFirstOffer = isFirstPurchaseOffer;
+		Unibiller.initiatePurchase(sku);
+	}
+
+	void OnPurchaseComplete (PurchasableItem item) {
+		Send("buy", "sku", item.Id, "first_offer", buyingFirstOffer);
+	}
+
+	void OnPurchaseFailed (PurchasableItem item) {
+		ShowErrorMsg("Your purchase could not be completed.", false);
+	}
+
+	/// <summary>
+	/// Rewarded video; the ad is taken as watched and the reward asked for.
+	/// </summary>
+	public void ShowUnityAd () { Send("video_reward"); }
+
+	// Tables
+	public void RoomJoinReq (string variation, string bootAmount) { Send("join_table", "variation", variation, "boot", bootAmount); }
+	public void PrivateRoomJoinReq (string variation, bool isFast, uint bootAmount) { Send("join_private", "variation", variation, "is_fast", isFast, "boot", bootAmount); }
+	public void joinCustomTable () { Send("join_custom", "table_id", tableInviteId); }
+	public void SitHere (int seatIndex) { Send("sit", "seat", seatIndex); }
+	public void StandUp () { Send("stand_up"); }
+	public void LeaveTable () { Send("leave_table"); }
+
+	// The hand
+	public void SeeCards () { Send("see"); }
+	public void Bet (long amount) { Send("bet", "amount", amount); }
+	public void Pack () { Send("pack"); }
+	public void ShowCards (long amount, int bombFlag) { Send("show", "amount", amount, "bomb", bombFlag); }
+	public void AcceptSideShow () { Send("accept_side_show"); }
+	public void DeclineSideShow () { Send("decline_side_show"); }
+	public void AllIn () { Send("all_in"); }
+
+	// Chat, gifts, dealers
+	public void ChatMsg (string msg) { Send("chat", "msg", msg); }
+	public void SendGift (string toPlayerId, string giftIndex) { Send("gift", "to", toPlayerId, "gift_index", giftIndex); }
+	public void TipDealer () { Send("tip_dealer"); }
+	public void ChangeDealer (string dealerId) { Send("change_dealer", "dealer_id", dealerId); }
+
+	// Sharing and device
+
+	public void SharingOnFacebook (string fromScreen) { Share("fb", fromScreen == "GameplayScreen(Clone)" ? config.inv_tbl_fb + table.id : config.inv_game); }
+	public void SharingOnWhatsapp (string fromScreen) { Share("whatsapp", fromScreen == "GameplayScreen(Clone)" ? config.inv_tbl_gn + table.id : config.inv_game); }
+	public void SharingOnTwitter (string fromScreen) { Share("twitter", fromScreen == "GameplayScreen(Clone)" ? config.inv_tbl_gn + table.id : config.inv_game); }
+	public void SocialShareAchievement (string type, string cardType, string cardValue, string name, string snapMsg) { Share(type, snapMsg + " " + config.brag_ach); }
+	public void SocialShareLevelUp (string type, int level, bool isStaticAnim, string message) { Share(type, message + " " + config.brag_lvl); }
+	public void ShareScreenShot () { Application.CaptureScreenshot("screenshot.png"); }
+
+	void Share (string type, string text) {
+		string url = type == "fb" ? "https://www.facebook.com/sharer/sharer.php?quote=" : type == "twitter" ? "https://twitter.com/intent/tweet?text=" : "whatsapp://send?text=";
+		Application.OpenURL(url + WWW.EscapeURL(text));
+	}
+
+	/// <summary>
+	/// A push notification opened while the game runs: the open lobby shows its screen.
+	/// </summary>
+	public void OnPnsOpenScreen () {
+		if(lobbyScreen == null) {
+			return;
+		}
+		LobbyScreenCtrl lobby = lobbyScreen.GetComponent<LobbyScreenCtrl>();
+		switch(PNS_screenName) {
+		case "store": lobby.ShowStorePanel(); break;
+		case "leaderboard": lobby.ShowLeaderboardPanel(); break;
+		case "profile": lobby.ShowPlayerProfilePanel(); break;
+		case "achievement": lobby.ShowAchievementPanel(); break;
+		}
+		PNS_screenName = string.Empty;
+	}
+
+	// Server messages
+
+	/// <summary>
+	/// Every server message comes here (one JSON object a line): data first, then the screens.
+	/// </summary>
+	void OnSocketResponse (string line) {
+		string ev = null;
+		try {
+			JSONNode msg = JSON.Parse(line);
+			ev = msg["event"];
+			switch(ev) {
+			case "login":
+				player = Read(msg["player"], NewPlayer());
+				config = Read(msg["config"], new ConfigurationManager { private_table_data = new PrivateTableData() });
+				TpGiftsList = ReadList<TpGift>(msg["gifts"]);
+				TpDealersList = ReadList<TpDealer>(msg["dealers"]);
+				TpCurrentNews = Read(msg["news"], new TpNews());
+				TpCurrentVipNews = Read(msg["vip_news"], new TpNews());
+				TpTournaments = Read(msg["tournament"], new TpTournament());
+				IsNewUser = msg["new_user"].AsBool;
+				showAdPanel = msg["show_ad_panel"].AsBool;
+				PlayerPrefs.SetString("tp_player_id", player.tpId);
+				if(player.regType == 2) {
+					PlayerPrefs.SetString("tp_player_fb_token", player.fbToken);
+				}
+				signedIn = true;
+				Preloader.SetActive(false);
+				if(loadingScreen != null) {
+					Destroy(loadingScreen);
+				}
+				if(lobbyScreen != null) {
+					Destroy(lobbyScreen);
+				}
+				UpdateScreen("lobbyScreen");
+				lobbyScreen.GetComponent<LobbyScreenCtrl>().UpdateUnreadAchi();
+				break;
+			case "login_failed":
+				ShowErrorMsg(msg["msg"], false);
+				break;
+			case "link_fb":
+				Read(msg["player"], player);
+				player.fb_texture = null;
+				PlayerPrefs.SetString("tp_player_fb_token", player.fbToken);
+				if(lobbyScreen != null) {
+					lobbyScreen.GetComponent<LobbyScreenCtrl>().RedrawLobbyValues();
+					lobbyScreen.transform.FindChild("LeftAnchor/PlayerInfo").GetComponent<PlayerInfoCtrl>().UpdateProfilePic();
+				}
+				break;
+			case "error":
+				ShowErrorMsg(msg["msg"], false);
+				break;
+			default:
+				Debug.Log("Unhandled server message: " + ev);
+				break;
+			}
+		} catch(Exception e) {
+			Debug.Log("Server message " + (ev ?? line) + " failed: " + e);
+		}
+	}
+
+	/// <summary>
+	/// Sends {"event":ev, key, value, ...} as one line; before the socket is up the line waits
+	/// while the version request connects it.
+	/// </summary>
+	void Send (string ev, params object[] keyValues) {
+		StringBuilder sb = new StringBuilder("{\"event\":" + Quote(ev));
+		for(int i = 0; i + 1 < keyValues.Length; i += 2) {
+			object v = keyValues[i + 1];
+			sb.Append(",").Append(Quote((string)keyValues[i])).Append(":");
+			if(v is bool) {
+				sb.Append((bool)v ? "true" : "false");
+			} else if(v is int || v is long || v is uint) {
+				sb.Append(v);
+			} else {
+				sb.Append(v == null ? "null" : Quote(v.ToString()));
+			}
+		}
+		string line = sb.Append("}").ToString();
+		if(socket.socketReady) {
+			socket.writeSocket(line);
+		} else {
+			pendingMsgs.Add(line);
+			if(!fetchingVersion) {
+				StartCoroutine(FetchVersion(false));
+			}
+		}
+	}
+
+	static string Quote (string s) {
+		return "\"" + s.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n").Replace("\r", "\\r").Replace("\t", "\\t") + "\"";
+	}
+
+	/// <summary>
+	/// Copies every key of node that names a public field of obj (text, numbers, bools, enums by
+	/// name, lists and nested objects); other fields keep their values. Returns obj.
+	/// </summary>
+	static T Read<T> (JSONNode node, T obj) {
+		return (T)Fill(node, obj);
+	}
+
+	static List<T> ReadList<T> (JSONNode node) {
+		return node == null ? new List<T>() : (List<T>)ToValue(node, typeof(List<T>), null);
+	}
+
+	static object Fill (JSONNode node, object obj) {
+		if(node == null) {
+			return obj;
+		}
+		foreach(FieldInfo f in obj.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)) {
+			JSONNode v = node[f.Name];
+			if(v != null && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) {
+				f.SetValue(obj, ToValue(v, f.FieldType, f.GetValue(obj)));
+			}
+		}
+		return obj;
+	}
+
+	static object ToValue (JSONNode v, Type type, object current) {
+		if(type == typeof(string)) return v.Value;
+		if(type == typeof(bool)) return v.AsBool;
+		if(type == typeof(int)) return v.AsInt;
+		if(type == typeof(float)) return v.AsFloat;
+		if(type == typeof(long)) {
+			long n;
+			long.TryParse(v.Value, out n);
+			return n;
+		}
+		if(type.IsEnum) return Enum.Parse(type, v.Value);
+		if(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) {
+			IList list = (IList)Activator.CreateInstance(type);
+			for(int i = 0; i < v.Count; i++) {
+				list.Add(ToValue(v[i], type.GetGenericArguments()[0], null));
+			}
+			return list;
+		}
+		return Fill(v, current ?? Activator.CreateInstance(type));
+	}
+}

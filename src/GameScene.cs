@@ -1,0 +1,253 @@
+// Stand-in for the game's first scene and its prefabs (Unity scenes and prefabs were never part of
+// the scripts): builds the objects the scene held, and hands every prefab field that a script
+// instantiates a template object named like the prefab, carrying only the controller that the
+// prefab's code implies. Children of a prefab are not built here: the engine makes them when the
+// code looks them up.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class GameScene
+{
+	/// <summary>
+	/// Inactive holder of the templates, outside the UI, so that nothing on a template runs.
+	/// Instantiate copies a template's own active flag (on), so the copies are live.
+	/// </summary>
+	static Transform Templates;
+
+	/// <summary>
+	/// One template per prefab (name and controller), shared by every field that names it, as one
+	/// prefab asset is.
+	/// </summary>
+	static Dictionary<string, GameObject> Made = new Dictionary<string, GameObject>();
+
+	public static void Load()
+	{
+		Made.Clear();
+		GameObject holder = new GameObject("Templates");
+		holder.SetActive(false);
+		Templates = holder.transform;
+
+		// UI Root / Camera / Anchor / TeenPattiPanel: screens go under the panel, so a screen's
+		// parent.parent.parent is the Camera.
+		GameObject uiRoot = new GameObject("UI Root");
+		uiRoot.AddComponent<UIRoot>();
+		GameObject camera = Child(uiRoot, "Camera");
+		camera.AddComponent<Camera>();
+		GameObject anchor = Child(camera, "Anchor");
+		GameObject panel = Child(anchor, "TeenPattiPanel");
+		GameObject preloader = Child(panel, "Preloader");
+		preloader.SetActive(false);
+
+		// The fields are set before the object wakes, as a scene's are.
+		GameObject managerObj = new GameObject("GameManager");
+		managerObj.SetActive(false);
+		GameManager manager = managerObj.AddComponent<GameManager>();
+		manager.LoadingScreenPrefab = LoadingScreen();
+		manager.LobbyScreenPrefab = LobbyScreen();
+		manager.GameplayScreenPrefab = GameplayScreen();
+		manager.TutorialScreenPrefab = Template<TutorialCtrl>("NUF");
+		manager.MessagePopupPrefab = Template("MessagePopup");
+		manager.Preloader = preloader;
+		manager.DrawerCloseSound = new AudioClip();
+		managerObj.SetActive(true);
+	}
+
+	/// <summary>
+	/// The loading screen, with what its Start job needs: the game part and its login options
+	/// hidden until shown, the preloader's Spin off until StartPreloader, and the loading text's
+	/// two tweens (fade in; hold, fade out, then OnFadeOutCompletion on the screen's controller).
+	/// </summary>
+	static GameObject LoadingScreen()
+	{
+		return Template<LoadingScreenController>("LoadingScreen", delegate(LoadingScreenController ctrl) {
+			GameObject gameCont = Child(ctrl.gameObject, "GameCont");
+			gameCont.SetActive(false);
+			Child(gameCont, "LoginOptions").SetActive(false);
+			Child(gameCont, "PreloaderTexture").AddComponent<Spin>().enabled = false;
+
+			GameObject loadingTxt = Child(gameCont, "LoadingTxt");
+			loadingTxt.AddComponent<UILabel>().text = "MIXING THE DRINKS";
+			TweenAlphaCopy fadeIn = loadingTxt.AddComponent<TweenAlphaCopy>();
+			fadeIn.from = 0f;
+			fadeIn.to = 1f;
+			fadeIn.duration = 0.5f;
+			TweenAlpha fadeOut = loadingTxt.AddComponent<TweenAlpha>();
+			fadeOut.from = 1f;
+			fadeOut.to = 0f;
+			fadeOut.delay = 2f;
+			fadeOut.duration = 0.5f;
+			fadeOut.eventReceiver = ctrl.gameObject;
+			fadeOut.callWhenFinished = "OnFadeOutCompletion";
+		});
+	}
+
+	static GameObject LobbyScreen()
+	{
+		return Template<LobbyScreenCtrl>("LobbyScreen", delegate(LobbyScreenCtrl ctrl) {
+			ctrl.BootSelectionPanelPrefab = Template("BootSelectionPanel");
+			ctrl.VipLobbyPrefab = VipLobby();
+			ctrl.SettingPanelPrefab = Template<SettingPanelCtrl>("SettingPanel");
+			ctrl.VipModePanelPrefab = Template("VipModePanel");
+			ctrl.VipSubscriptionPanelPrefab = Template("VipSubscriptionPanel");
+			ctrl.AchievementPanelPrefab = Template("AchievementPanel");
+			ctrl.LeaderboardPanelPrefab = Template<LeaderboardCtrl>("LeaderboardPanel", delegate(LeaderboardCtrl board) {
+				board.GlobalPlayerPrefab = Template<LeaderboardPlayerCtrl>("GlobalPlayer");
+				board.InvitePlayerPrefab = Template<LbInviteFriendCtrl>("InvitePlayer");
+			});
+			ctrl.PlayerInfoPrefab = Template<PlayerInfoCtrl>("PlayerInfo");
+			ctrl.InvitePanelPrefab = Template<InvitePanelCtrl>("InvitePanel");
+			ctrl.StorePanelPrefab = StorePanel();
+			ctrl.ProfilePanelPrefab = Template<PlayerProfileCtrl>("ProfilePanel");
+			ctrl.BonusPanelPrefab = Template<DailyLoginBonusCtrl>("BonusPanel", delegate(DailyLoginBonusCtrl bonus) {
+				bonus.SpinPrefab = Spin();
+			});
+			ctrl.AvatarPanelPrefab = Template<AvatarPanelCtrl>("AvatarPanel", delegate(AvatarPanelCtrl avatars) {
+				avatars.SingleAvatarPrefab = Template<SingleAvatarCtrl>("SingleAvatar");
+			});
+			ctrl.PromoPanelPrefab = Template<PromoPanelCtrl>("PromoPanel");
+			ctrl.KickMsgPanelPrefab = Template("KickMsgPanel");
+			ctrl.InviteReqPanelPrefab = Template<InviteReqPanelCtrl>("InviteReqPanel");
+			ctrl.FConnectPanelPrefab = Template("FConnectPanel");
+			ctrl.InGameNewsPanelPrefab = Template<InGameNewsCtrl>("InGameNewsPanel");
+			ctrl.TournamentPopupPrefab = Template<TournamentPopupCtrl>("TournamentPopup");
+			ctrl.PrivateTablePrefab = Template<PrivateTableCtrl>("PrivateTable");
+			ctrl.SultanInvitePrefab = SultanInvite("SultanInvite");
+		});
+	}
+
+	static GameObject VipLobby()
+	{
+		return Template<VipLobbyCtrl>("VipLobby", delegate(VipLobbyCtrl ctrl) {
+			ctrl.BootSelectionPanelPrefab = Template("BootSelectionPanel");
+			ctrl.StorePanelPrefab = StorePanel();
+			// The VIP lobby's news panel is renamed "InGameVipNewsPanel", which InGameVipNewsCtrl
+			// answers to.
+			ctrl.InGameNewsPanelPrefab = Template<InGameVipNewsCtrl>("InGameNewsPanel");
+		});
+	}
+
+	/// <summary>
+	/// The table screen. GameTableCtrl sits on its child Table (read back through
+	/// transform.parent), and PlayerCtrl on the seats Table/Player1..5 (PlayerCtrl reads
+	/// GameplayManager two levels up), whose MovingAnimPrefab is filled too.
+	/// </summary>
+	static GameObject GameplayScreen()
+	{
+		return Template<GameplayManager>("GameplayScreen", delegate(GameplayManager ctrl) {
+			ctrl.CountDownAnimPrefab = Template("CountDownAnim");
+			ctrl.InGameAchievementPopupPrefab = Template<InGameAchievementCtrl>("InGameAchievementPopup");
+			ctrl.ChatPanelPrefab = Template<ChatPanelCtrl>("ChatPanel", delegate(ChatPanelCtrl chat) {
+				// QuickChatActionCtrl reads ChatPanelCtrl three levels up and its Label below, so it
+				// sits on the button's child QuickChatDynamicBtn.
+				chat.QuickChatBtnPrefab = Template("QuickChatBtn", delegate(GameObject btn) {
+					Child(btn, "QuickChatDynamicBtn").AddComponent<QuickChatActionCtrl>();
+				});
+			});
+			ctrl.StorePanelPrefab = StorePanel();
+			ctrl.WinAnimationPrefab = Template("WinAnimation");
+			ctrl.SideShowPanelPrefab = Template<SideShowCtrl>("SideshowPanel");
+			ctrl.AllInPanelPrefab = Template<AllInCtrl>("AllInPanel");
+			ctrl.InviteReqPanelPrefab = Template<InviteReqPanelCtrl>("InviteReqPanel");
+			ctrl.InfoPanelPrefab = Template<InfoPanelCtrl>("InfoPanel");
+			ctrl.BackMenuPrefab = Template<GameBackMenuCtrl>("GameBackMenu");
+			ctrl.GiftPanelprefab = Template<GiftPanelCtrl>("GiftPanel");
+			ctrl.ProfilePanelprefab = Template<PlayerProfileCtrl>("ProfilePanel");
+			ctrl.InvitePanelPrefab = Template<InvitePanelCtrl>("InvitePanel");
+			ctrl.SultanInvitePanelPrefab = SultanInvite("SultanInvitePanel");
+			ctrl.CardDistAnimPrefab = Template<CardDistAnimCtrl>("CardDistAnim");
+			ctrl.DealerPanelPrefab = Template<DealerPanelCtrl>("DealerPanel", delegate(DealerPanelCtrl dealers) {
+				dealers.SingleDealerPrefab = Template<SingleDealerCtrl>("SingleDealer");
+			});
+			ctrl.MsgPopupPrefab = Template("MsgPopup");
+			ctrl.ToolTipPopupPrefab = Template<ToolTipPopupCtrl>("TootTipPopup");
+			ctrl.AchievementDetailedPrefab = Template<AchievementDetailCtrl>("AchievementDetailed");
+			ctrl.TrailAnimPrefab = Template<TrailChipAnimCtrl>("TrailAnim");
+			ctrl.BetAnimPrefab = Template<BetAnimCtrl>("BetAnim");
+			ctrl.LevelUpStarAnimPrefab = Template<LevelUpAnimCtrl>("LevelUpStarAnim");
+			ctrl.LevelUpAnimPrefab = Template<LevelUpEffectCtrl>("LevelUpAnim");
+			ctrl.HukamCardAnimPrefab = Template<HukamCardAnimCtrl>("HukamCardAnim");
+			ctrl.BigWinEffectPrefab = Template("BigWinEffect");
+
+			GameObject table = Child(ctrl.gameObject, "Table");
+			table.AddComponent<GameTableCtrl>();
+			GameObject movingAnim = Template("MovingAnim");
+			for (int i = 1; i <= 5; i++)
+			{
+				Child(table, "Player" + i).AddComponent<PlayerCtrl>().MovingAnimPrefab = movingAnim;
+			}
+		});
+	}
+
+	static GameObject StorePanel()
+	{
+		return Template<StorePanelCtrl>("StorePanel", delegate(StorePanelCtrl ctrl) {
+			ctrl.SpinPrefab = Spin();
+			ctrl.StoreSinglePrefab = Template<StoreSingleCtrl>("StoreSingle");
+		});
+	}
+
+	/// <summary>
+	/// The flying bonus chip of the store and of the daily bonus panel.
+	/// </summary>
+	static GameObject Spin()
+	{
+		return Template<BonusChipAniCtrl>("Spin");
+	}
+
+	static GameObject SultanInvite(string name)
+	{
+		return Template<SultanInvitePanelCtrl>(name, delegate(SultanInvitePanelCtrl ctrl) {
+			ctrl.GlobalPlayerPrefab = Template<LeaderboardPlayerCtrl>("GlobalPlayer");
+			ctrl.InvitePlayerPrefab = Template<LbInviteFriendCtrl>("InvitePlayer");
+		});
+	}
+
+	/// <summary>
+	/// A template carrying controller T; fill sets its own prefab fields (made once per name and
+	/// controller).
+	/// </summary>
+	static GameObject Template<T>(string name, Action<T> fill = null) where T : Component
+	{
+		GameObject template;
+		string key = name + ":" + typeof(T).Name;
+		if (Made.TryGetValue(key, out template))
+		{
+			return template;
+		}
+		template = Child(Templates.gameObject, name);
+		Made[key] = template;
+		T ctrl = template.AddComponent<T>();
+		if (fill != null)
+		{
+			fill(ctrl);
+		}
+		return template;
+	}
+
+	/// <summary>
+	/// A template with no controller of its own.
+	/// </summary>
+	static GameObject Template(string name, Action<GameObject> fill = null)
+	{
+		GameObject template;
+		if (Made.TryGetValue(name, out template))
+		{
+			return template;
+		}
+		template = Child(Templates.gameObject, name);
+		Made[name] = template;
+		if (fill != null)
+		{
+			fill(template);
+		}
+		return template;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject child = new GameObject(name);
+		child.transform.parent = parent.transform;
+		return child;
+	}
+}

@@ -1,0 +1,92 @@
+// Test harness: each test gets a temporary PLAYER_PREFS file, a fresh engine, the game server
+// stand-in running in the process, the first scene loaded, and a player to click, type and read.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+// The engine is one global player loop, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests {
+	public sealed class Harness : IDisposable {
+		public readonly UnityPlayer.Player Player = new UnityPlayer.Player();
+		readonly string prefs;
+		readonly GameServer.Server server;
+
+		public Harness() {
+			prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+			Environment.SetEnvironmentVariable("PLAYER_PREFS", prefs);
+			Engine.Reset();
+			server = StartServer();
+			GameScene.Load();
+		}
+
+		// The client's port is fixed (8007): wait until a server of another run lets the ports go.
+		static GameServer.Server StartServer() {
+			Stopwatch clock = Stopwatch.StartNew();
+			while (true) {
+				try {
+					if (Free(8007) && Free(8008)) return GameServer.Server.Start();
+				} catch (Exception) when (clock.Elapsed.TotalSeconds < 120) {
+				}
+				if (clock.Elapsed.TotalSeconds > 120) throw new InvalidOperationException("ports 8007/8008 stay in use");
+				System.Threading.Thread.Sleep(500);
+			}
+		}
+
+		static bool Free(int port) {
+			try {
+				TcpListener probe = new TcpListener(IPAddress.Loopback, port);
+				probe.Start();
+				probe.Stop();
+				return true;
+			} catch (SocketException) {
+				return false;
+			}
+		}
+
+		/// <summary>Seconds on the player's clock.</summary>
+		public float Time { get { return UnityEngine.Time.time; } }
+
+		/// <summary>
+		/// Steps frames of 1/30 s until cond holds; false when realSeconds of real time ran out first.
+		/// The player's clock runs at most speed times as fast as real time (0: as fast as frames
+		/// run), so that the server's replies arrive after a likely game time.
+		/// </summary>
+		public bool StepUntil(Func<bool> cond, double realSeconds, float speed = 10f) {
+			Stopwatch clock = Stopwatch.StartNew();
+			double played = 0;
+			while (!cond()) {
+				double now = clock.Elapsed.TotalSeconds;
+				if (now > realSeconds) return false;
+				if (speed > 0f && played / speed > now) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(played / speed - now));
+				Engine.Step(1f / 30f);
+				played += 1f / 30f;
+			}
+			return true;
+		}
+
+		/// <summary>Steps frames until the player's clock reads that many seconds.</summary>
+		public void StepTo(float seconds) {
+			while (Time + 1e-4f < seconds) Engine.Step(1f / 30f);
+		}
+
+		/// <summary>The object at PATH (see Player), or null when its first name is not shown.</summary>
+		public GameObject Find(string path) {
+			string error;
+			return UnityPlayer.Player.Resolve(path, out error);
+		}
+
+		public string Run(string command) { return Player.Run(command); }
+
+		public void Dispose() {
+			server.Stop();
+			Engine.Reset();
+			File.Delete(prefs);
+		}
+	}
+}
