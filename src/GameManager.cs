@@ -473,6 +473,14 @@ public class GameManager : MonoBehaviour {
 			case "error":
 				ShowErrorMsg(msg["msg"], false);
 				break;
+			// Lobby panels
+
+			// Tables and seats
+
+			// The hand
+
+			// Chat, gifts and dealers
+
 			default:
 				Debug.Log("Unhandled server message: " + ev);
 				break;

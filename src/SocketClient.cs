@@ -30,14 +30,15 @@ public class SocketClient : MonoBehaviour {
 
 	public void FixedUpdate() {
 		// An exception from one handler is swallowed so the remaining messages are still
-		// delivered. The list is cleared only after all have been passed on.
+		// delivered. Only the messages passed on are removed: the receive thread may add more meanwhile.
 		if(messages.Count > 0 && onSocketResponse != null) {
-			for(int i=0; i<messages.Count; i++){
+			int count = messages.Count;
+			for(int i=0; i<count; i++){
 				try{
 					onSocketResponse(messages[i].ToString());
 				}catch (Exception){}
 			}
-			messages.Clear();
+			lock(messages){ messages.RemoveRange(0, count); }
 		}
 	}
 
@@ -94,7 +95,7 @@ public class SocketClient : MonoBehaviour {
 			}else {
 				flag=true;
 				if(socketResponse!=string.Empty ){
-					messages.Add(socketResponse);
+					lock(messages){ messages.Add(socketResponse); }
 				}
 				socketResponse =string.Empty;
 			}

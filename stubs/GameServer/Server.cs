@@ -117,8 +117,14 @@ namespace GameServer {
 				s.LastPlayer = s.Player;
 				s.Player = null;
 				break;
-			// Lobby panels (§3), tables (§4), the hand (§5) and chat/gifts/dealers (§6) are added
-			// here by their jobs, each case calling its module (e.g. Tables.cs).
+			// Lobby panels (protocol.md §3)
+
+			// Tables and seats (§4)
+
+			// The hand (§5)
+
+			// Chat, gifts and dealers (§6)
+
 			default:
 				Log("unhandled event " + ev);
 				break;
