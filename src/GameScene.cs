@@ -85,6 +85,11 @@ public static class GameScene
 	static GameObject LobbyScreen()
 	{
 		return Template<LobbyScreenCtrl>("LobbyScreen", delegate(LobbyScreenCtrl ctrl) {
+			// The lobby music, which Start plays or stops per the player's preference.
+			AudioSource music = ctrl.gameObject.AddComponent<AudioSource>();
+			music.clip = new AudioClip { name = "LobbyMusic" };
+			music.playOnAwake = false;
+			music.loop = true;
 			ctrl.BootSelectionPanelPrefab = Template("BootSelectionPanel");
 			ctrl.VipLobbyPrefab = VipLobby();
 			ctrl.SettingPanelPrefab = Template<SettingPanelCtrl>("SettingPanel");
