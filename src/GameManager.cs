@@ -200,10 +200,14 @@ public class GameManager : MonoBehaviour {
 
 	/// <summary>
 	/// Asks the game host for the version and the socket host, connects, sends what waited, and
-	/// (for GetVersion) raises onGetVersionSuccess once: its handlers are dropped after the call,
-	/// so a start-up tried again does not sign in twice.
+	/// (for GetVersion) raises onGetVersionSuccess once: its handlers are taken at the start, so a
+	/// start-up tried again (after a failure too) does not sign in twice.
 	/// </summary>
 	IEnumerator FetchVersion (bool raise) {
+		ON_SUCCESS handlers = raise ? onGetVersionSuccess : null;
+		if(raise) {
+			onGetVersionSuccess = null;
+		}
 		fetchingVersion = true;
 		WWW www = new WWW("https://game-host.example/version?v=" + WWW.EscapeURL(CLIENT_VERSION) + "&os=" + Application.platform);
 		yield return www;
@@ -234,9 +238,7 @@ public class GameManager : MonoBehaviour {
 			socket.writeSocket(msg);
 		}
 		pendingMsgs.Clear();
-		if(raise && onGetVersionSuccess != null) {
-			ON_SUCCESS handlers = onGetVersionSuccess;
-			onGetVersionSuccess = null;
+		if(handlers != null) {
 			handlers();
 		}
 	}

@@ -167,6 +167,8 @@ namespace Tests {
 				Assert.Equal("", h.Run("click MessagePopup(Clone)/OkBtn"));
 				Assert.True(h.StepUntil(() => h.Find(Lobby) != null, 20), "no lobby after OK");
 				Assert.True(GameManager.Instance._netStatus);
+				h.StepTo(h.Time + 1f);
+				Assert.Single(Server(h).Accounts.All);
 			}
 		}
 
