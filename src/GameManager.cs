@@ -386,7 +386,14 @@ public class GameManager : MonoBehaviour {
 	public void AllIn () { Send("all_in"); }
 
 	// Chat, gifts, dealers
-	public void ChatMsg (string msg) { Send("chat", "msg", msg); }
+	/// <summary>
+	/// The chat panel shows the own line already; it goes into the history here (the server sends
+	/// it to the others only).
+	/// </summary>
+	public void ChatMsg (string msg) {
+		ChatList.Add(new TpChatMsg { playerName = player.name, msg = msg });
+		Send("chat", "msg", msg);
+	}
 	public void SendGift (string toPlayerId, string giftIndex) { Send("gift", "to", toPlayerId, "gift_index", giftIndex); }
 	public void TipDealer () { Send("tip_dealer"); }
 	public void ChangeDealer (string dealerId) { Send("change_dealer", "dealer_id", dealerId); }
@@ -398,7 +405,19 @@ public class GameManager : MonoBehaviour {
 	public void SharingOnTwitter (string fromScreen) { Share("twitter", fromScreen == "GameplayScreen(Clone)" ? config.inv_tbl_gn + table.id : config.inv_game); }
 	public void SocialShareAchievement (string type, string cardType, string cardValue, string name, string snapMsg) { Share(type, snapMsg + " " + config.brag_ach); }
 	public void SocialShareLevelUp (string type, int level, bool isStaticAnim, string message) { Share(type, message + " " + config.brag_lvl); }
-	public void ShareScreenShot () { Application.CaptureScreenshot("screenshot.png"); }
+	public void ShareScreenShot () { StartCoroutine(ShareShot()); }
+
+	/// <summary>
+	/// The picture is written at the end of the frame; then the device's share sheet gets it with
+	/// the invitation text.
+	/// </summary>
+	IEnumerator ShareShot () {
+		Application.CaptureScreenshot("screenshot.png");
+		yield return null;
+		Application.OpenURL("intent:#Intent;action=android.intent.action.SEND;type=image/png;S.android.intent.extra.STREAM="
+			+ WWW.EscapeURL("file://" + Application.persistentDataPath + "/screenshot.png") + ";S.android.intent.extra.TEXT="
+			+ WWW.EscapeURL(config.app_tag + " " + config.inv_game) + ";end");
+	}
 
 	void Share (string type, string text) {
 		string url = type == "fb" ? "https://www.facebook.com/sharer/sharer.php?quote=" : type == "twitter" ? "https://twitter.com/intent/tweet?text=" : "whatsapp://send?text=";
@@ -480,6 +499,52 @@ public class GameManager : MonoBehaviour {
 			// The hand
 
 			// Chat, gifts and dealers
+			case "chat": {
+				TpChatMsg chat = new TpChatMsg { playerName = msg["playerName"], msg = msg["msg"] };
+				ChatList.Add(chat);
+				if(gameplayScreen != null) {
+					gameplayScreen.GetComponent<GameplayManager>().UpdateChatHistory();
+					gameplayScreen.GetComponent<GameplayManager>().AddMsgpopup(chat.msg, msg["player_id"]);
+				}
+				break;
+			}
+			case "gift": {
+				Player to = SocialSeat(msg["to"]);
+				if(to != null) {
+					to.currentGift = msg["gift_id"];
+				}
+				SocialChips(msg["from"], msg["chipsBal"]);
+				if(gameplayScreen != null) {
+					gameplayScreen.GetComponent<GameplayManager>().SendGiftToPlayer(msg["gift_id"], msg["from"], msg["to"]);
+					gameplayScreen.GetComponent<GameplayManager>().UpdateTopBarDetail();
+				}
+				break;
+			}
+			case "tip_dealer":
+				SocialChips(msg["tip_by"], msg["chipsBal"]);
+				if(gameplayScreen != null) {
+					gameplayScreen.transform.FindChild("Table").GetComponent<GameTableCtrl>().OnTipDealerSuccess(msg["tip_by"], msg["tip_amount"]);
+					gameplayScreen.GetComponent<GameplayManager>().UpdateTopBarDetail();
+				}
+				break;
+			case "dealer_changed":
+				table.dealerId = msg["dealer_id"];
+				SocialChips(msg["changed_by"], msg["chipsBal"]);
+				if(gameplayScreen != null) {
+					gameplayScreen.GetComponent<GameplayManager>().OnDealerChange(msg["changed_by"], msg["dealer_id"]);
+				}
+				break;
+			case "profile": {
+				// The panels read the reply from player or the seat, so it is copied there first.
+				Player seat = SocialSeat(msg["player"]["tpId"]);
+				if(seat != null) {
+					Read(msg["player"], seat);
+				}
+				if(onGetProfileSuccess != null) {
+					onGetProfileSuccess();
+				}
+				break;
+			}
 
 			default:
 				Debug.Log("Unhandled server message: " + ev);
@@ -487,6 +552,30 @@ public class GameManager : MonoBehaviour {
 			}
 		} catch(Exception e) {
 			Debug.Log("Server message " + (ev ?? line) + " failed: " + e);
+		}
+	}
+
+	/// <summary>
+	/// The own player, or the player of that id at the table (null when none).
+	/// </summary>
+	Player SocialSeat (string tpId) {
+		if(tpId == null) {
+			return null;
+		}
+		if(tpId == player.tpId) {
+			return player;
+		}
+		return table.players == null ? null : table.players.Find(p => p != null && p.tpId == tpId);
+	}
+
+	/// <summary>
+	/// A balance the server sent for the player of that id (the one who paid).
+	/// </summary>
+	void SocialChips (string tpId, JSONNode chipsBal) {
+		Player p = SocialSeat(tpId);
+		long chips;
+		if(p != null && chipsBal != null && long.TryParse(chipsBal.Value, out chips)) {
+			p.chipsBal = chips;
 		}
 	}
 

@@ -143,6 +143,8 @@ public static class GameScene
 				chat.QuickChatBtnPrefab = Template("QuickChatBtn", delegate(GameObject btn) {
 					Child(btn, "QuickChatDynamicBtn").AddComponent<QuickChatActionCtrl>();
 				});
+				// The typed message: OnChatInput sits on an input that is the panel's direct child.
+				Child(chat.gameObject, "ChatInput").AddComponent<OnChatInput>();
 			});
 			ctrl.StorePanelPrefab = StorePanel();
 			ctrl.WinAnimationPrefab = Template("WinAnimation");
@@ -151,7 +153,15 @@ public static class GameScene
 			ctrl.InviteReqPanelPrefab = Template<InviteReqPanelCtrl>("InviteReqPanel");
 			ctrl.InfoPanelPrefab = Template<InfoPanelCtrl>("InfoPanel");
 			ctrl.BackMenuPrefab = Template<GameBackMenuCtrl>("GameBackMenu");
-			ctrl.GiftPanelprefab = Template<GiftPanelCtrl>("GiftPanel");
+			ctrl.GiftPanelprefab = Template<GiftPanelCtrl>("GiftPanel", delegate(GiftPanelCtrl gifts) {
+				// One Item<n> per gift of the data file (OnGiftSelection reads TpGiftsList[n-1] and
+				// GiftPanelCtrl three levels up).
+				GameObject grid = Child(Child(gifts.gameObject, "GiftScrollPanel"), "Grid");
+				for (int i = 1; i <= 12; i++)
+				{
+					Child(grid, "Item" + i).AddComponent<OnGiftSelection>();
+				}
+			});
 			ctrl.ProfilePanelprefab = Template<PlayerProfileCtrl>("ProfilePanel");
 			ctrl.InvitePanelPrefab = Template<InvitePanelCtrl>("InvitePanel");
 			ctrl.SultanInvitePanelPrefab = SultanInvite("SultanInvitePanel");

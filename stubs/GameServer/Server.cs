@@ -124,6 +124,11 @@ namespace GameServer {
 			// The hand (§5)
 
 			// Chat, gifts and dealers (§6)
+			case "chat": TableSocial.Chat(this, s, msg); break;
+			case "gift": TableSocial.Gift(this, s, msg); break;
+			case "tip_dealer": TableSocial.TipDealer(this, s); break;
+			case "change_dealer": TableSocial.ChangeDealer(this, s, msg); break;
+			case "profile": TableSocial.Profile(this, s, msg); break;
 
 			default:
 				Log("unhandled event " + ev);
