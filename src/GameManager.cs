@@ -476,6 +476,19 @@ public class GameManager : MonoBehaviour {
 			// Lobby panels
 
 			// Tables and seats
+			case "join_table":
+				OnTableJoined(msg);
+				break;
+			case "join_failed":
+				IsJoinTableFail = true;
+				SwitchReque = false;
+				ReturningFromTutorial = false;
+				ShowErrorMsg(msg["msg"], false);
+				// A switch or the tutorial left no screen behind: back to the lobby.
+				if(lobbyScreen == null && gameplayScreen == null) {
+					UpdateScreen("lobbyScreen");
+				}
+				break;
 
 			// The hand
 
@@ -488,6 +501,41 @@ public class GameManager : MonoBehaviour {
 		} catch(Exception e) {
 			Debug.Log("Server message " + (ev ?? line) + " failed: " + e);
 		}
+	}
+
+	/// <summary>
+	/// The join reply: a new table whose own seat object is `player` itself, then the table screen:
+	/// from the lobby through OnTableJoinSuccess, else (switch, tutorial, invitation at a table)
+	/// the old screen goes and a new one is built.
+	/// </summary>
+	void OnTableJoined (JSONNode msg) {
+		Table t = Read(msg["table"], new Table());
+		t.players = new List<Player>();
+		JSONNode seats = msg["table"]["players"];
+		for(int i = 0; seats != null && i < seats.Count; i++) {
+			t.players.Add(seats[i]["tpId"].Value == player.tpId ? Read(seats[i], player) : Read(seats[i], NewPlayer()));
+		}
+		table = t;
+		Read(msg["player"], player);
+		InitialChipBal = player.chipsBal;
+		IsJoinTableFail = false;
+		if(lobbyScreen != null && !SwitchReque && !ReturningFromTutorial) {
+			lobbyScreen.GetComponent<LobbyScreenCtrl>().OnTableJoinSuccess();
+		} else {
+			if(gameplayScreen != null) {
+				Destroy(gameplayScreen);
+			}
+			if(lobbyScreen != null) {
+				Destroy(lobbyScreen);
+			}
+			GameObject tutorial = GameObject.Find("NUF");
+			if(tutorial != null) {
+				Destroy(tutorial);
+			}
+			UpdateScreen("gameplayScreen");
+		}
+		SwitchReque = false;
+		ReturningFromTutorial = false;
 	}
 
 	/// <summary>

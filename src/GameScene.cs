@@ -85,7 +85,7 @@ public static class GameScene
 	static GameObject LobbyScreen()
 	{
 		return Template<LobbyScreenCtrl>("LobbyScreen", delegate(LobbyScreenCtrl ctrl) {
-			ctrl.BootSelectionPanelPrefab = Template("BootSelectionPanel");
+			ctrl.BootSelectionPanelPrefab = Template<BootSelectionPanelCtrl>("BootSelectionPanel");
 			ctrl.VipLobbyPrefab = VipLobby();
 			ctrl.SettingPanelPrefab = Template<SettingPanelCtrl>("SettingPanel");
 			ctrl.VipModePanelPrefab = Template("VipModePanel");
@@ -119,7 +119,7 @@ public static class GameScene
 	static GameObject VipLobby()
 	{
 		return Template<VipLobbyCtrl>("VipLobby", delegate(VipLobbyCtrl ctrl) {
-			ctrl.BootSelectionPanelPrefab = Template("BootSelectionPanel");
+			ctrl.BootSelectionPanelPrefab = Template<BootSelectionPanelCtrl>("BootSelectionPanel");
 			ctrl.StorePanelPrefab = StorePanel();
 			// The VIP lobby's news panel is renamed "InGameVipNewsPanel", which InGameVipNewsCtrl
 			// answers to.

@@ -14,6 +14,7 @@ namespace GameServer {
 		public readonly object Sync = new object();
 		public readonly Data Data;
 		public readonly Accounts Accounts;
+		public readonly Tables Tables;
 		public readonly string AppUrl;
 		public readonly List<Session> Sessions = new List<Session>();
 
@@ -25,6 +26,7 @@ namespace GameServer {
 			AppUrl = "http://127.0.0.1:" + httpPort;
 			Data = Data.Load(AppUrl);
 			Accounts = new Accounts(Data);
+			Tables = new Tables(this);
 			tcp = new TcpListener(IPAddress.Loopback, tcpPort);
 			tcp.Start();
 			http = new HttpListener();
@@ -63,7 +65,10 @@ namespace GameServer {
 		}
 
 		internal void Closed(Session s) {
-			lock (Sync) Sessions.Remove(s);
+			lock (Sync) {
+				Sessions.Remove(s);
+				if (s.Player != null) Tables.Leave(s);
+			}
 		}
 
 		/// <summary>The one switch on the event name (protocol.md). Runs under Sync.</summary>
@@ -82,6 +87,7 @@ namespace GameServer {
 					s.Send(Msg("login_failed", "msg", "We could not find your guest account. Please sign in again."));
 				} else {
 					s.Player = a;
+					Tables.SignedInElsewhere(a, s);
 					s.Send(LoginReply(a, false));
 				}
 				break;
@@ -92,6 +98,7 @@ namespace GameServer {
 					s.Send(Msg("login_failed", "msg", "Unable to login using Facebook"));
 				} else {
 					s.Player = a;
+					Tables.SignedInElsewhere(a, s);
 					s.Send(LoginReply(a, false));
 				}
 				break;
@@ -120,6 +127,32 @@ namespace GameServer {
 			// Lobby panels (protocol.md §3)
 
 			// Tables and seats (§4)
+			case "join_table":
+			case "join_private":
+			case "join_custom":
+				if (s.Player == null) s.Send(Msg("join_failed", "msg", "Please sign in first."));
+				else if (ev == "join_table") Tables.JoinTable(s, Str(msg, "variation"), Str(msg, "boot"));
+				else if (ev == "join_private") Tables.JoinPrivate(s, Str(msg, "variation"), (bool?)msg["is_fast"] ?? false, (long?)msg["boot"] ?? 0);
+				else Tables.JoinCustom(s, Str(msg, "table_id"));
+				break;
+			case "sit":
+				Tables.Sit(s, (int?)msg["seat"] ?? 0);
+				break;
+			case "stand_up":
+				Tables.StandUp(s);
+				break;
+			case "leave_table":
+				Tables.Leave(s);
+				break;
+			case "invite":
+				if (s.Player != null) Tables.Invite(s, Str(msg, "player_id"), Str(msg, "table_id"));
+				break;
+			case "invite_url":
+				s.Send(Msg("invite_url", "url", AppUrl + "/t/" + Str(msg, "table_id")));
+				break;
+			case "friends":
+				if (s.Player != null) s.Send(Tables.Friends(s));
+				break;
 
 			// The hand (§5)
 
