@@ -54,7 +54,7 @@ namespace Tests {
 				AtTable(h);
 				h.Run("click GameplayScreen(Clone)/TopBarCont/RightAnchor/ChatBtn GameplayActionCtrl");
 				Assert.True(h.StepUntil(() => h.Find("ChatPanel(Clone)") != null, 5));
-				Assert.Equal("", h.Run("type GameplayScreen(Clone)/ChatPanel(Clone)/ChatInput \"\""));
+				Assert.Equal("", h.Run("type GameplayScreen(Clone)/ChatPanel(Clone)/ChatInput"));
 				h.StepUntil(() => false, 0.5);
 				Assert.Empty(GM.ChatList);
 				Assert.True(h.Find("ChatPanel(Clone)") != null, "the panel closed");
@@ -120,7 +120,9 @@ namespace Tests {
 				Assert.True(h.StepUntil(() => h.Find("GameplayScreen(Clone)/TipBtn").activeInHierarchy, 30), "no tip button");
 				Assert.Equal("", h.Run("click GameplayScreen(Clone)/TipBtn OnDealerSelection"));
 				Assert.True(h.StepUntil(() => GM.player.chipsBal < before, 5), "no tip taken");
-				Assert.EndsWith(GM.player.name.ToUpper() + "!", Label(h, "GameplayScreen(Clone)/MsgPopup(Clone)/Label").Split('\n').Last());
+				// A thank-you line of the dealer at the top, naming the tipper where the line has a name.
+				Assert.Contains(Label(h, "GameplayScreen(Clone)/MsgPopup(Clone)/Label"),
+					GM.DealerChatMessages.OnDealerTip.Select(t => t.Replace("%NAME", GM.player.name).ToUpper()));
 				Assert.Equal(GM.GetFormatedChips(GM.player.chipsBal), Label(h, "GameplayScreen(Clone)/TopBarCont/CenterAnchor/ChipsDetail/Balance"));
 			}
 		}
@@ -148,7 +150,7 @@ namespace Tests {
 				Player other = AtTable(h);
 				string seat = Seats(h).GetVisibleSeatName(other.tpId);
 				Assert.Equal("", h.Run("click GameplayScreen(Clone)/Table/" + seat));
-				Assert.True(h.StepUntil(() => h.Find("GameplayScreen(Clone)/ProfilePanel(Clone)/ActionsContainer/GiftBtn").activeInHierarchy, 5), "no profile");
+				Assert.True(h.StepUntil(() => Label(h, "GameplayScreen(Clone)/ProfilePanel(Clone)/ProfileInfo/NameVAL") != "", 5), "no profile");
 				Assert.Equal(other.name.ToUpper(), Label(h, "GameplayScreen(Clone)/ProfilePanel(Clone)/ProfileInfo/NameVAL"));
 				Assert.Equal(GM.GetFormatedChips(other.chipsBal), Label(h, "GameplayScreen(Clone)/ProfilePanel(Clone)/ProfileInfo/BalanceVal"));
 				Assert.True(h.Find("GameplayScreen(Clone)/ProfilePanel(Clone)/ActionsContainer/SendMsgBtn").activeSelf);
@@ -157,7 +159,7 @@ namespace Tests {
 				Assert.True(h.StepUntil(() => h.Find("GiftPanel(Clone)") != null, 5));
 				Assert.Equal(other.tpId, h.Find("GiftPanel(Clone)").GetComponent<GiftPanelCtrl>().SendGiftTo);
 				h.Run("click GameplayScreen(Clone)/Table/" + seat);
-				Assert.True(h.StepUntil(() => h.Find("GameplayScreen(Clone)/ProfilePanel(Clone)/ActionsContainer/SendMsgBtn").activeInHierarchy, 5));
+				Assert.True(h.StepUntil(() => Label(h, "GameplayScreen(Clone)/ProfilePanel(Clone)/ProfileInfo/NameVAL") != "", 5));
 				Assert.Equal("", h.Run("click GameplayScreen(Clone)/ProfilePanel(Clone)/ActionsContainer/SendMsgBtn ProfileActionCtrl"));
 				Assert.True(h.StepUntil(() => h.Find("ChatPanel(Clone)") != null, 5));
 			}
@@ -270,7 +272,9 @@ namespace Tests {
 		}
 
 		static void JoinTable(Harness h) {
-			GM.RoomJoinReq("Classic", "");
+			Assert.Equal("", h.Run("click LobbyScreen(Clone)/ModeCont/ClassicMode GameModeCtrl"));
+			h.StepUntil(() => h.Find("BootSelectionPanel") != null, 5);
+			Assert.Equal("", h.Run("click BootSelectionPanel/Boot1 BootSelectionPanelCtrl"));
 		}
 
 		static void StandUp(Harness h) {

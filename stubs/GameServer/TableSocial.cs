@@ -10,44 +10,42 @@ namespace GameServer {
 		/// <summary>`chat` {msg}: to the others at the sender's table (the sender shows it already).</summary>
 		public static void Chat(Server server, Session s, JsonObject msg) {
 			string text = (Server.Str(msg, "msg") ?? "").Trim();
-			TableRef t = TableRef.Of(server, s);
+			GameTable t = SeatedAt(server, s);
 			if (t == null || text.Length == 0) return;
-			JsonObject m = Server.Msg("chat", "player_id", s.Player.tpId, "playerName", s.Player.name, "msg", text);
-			foreach (Session other in t.Sessions())
-				if (other != s) other.Send((JsonObject)m.DeepClone());
+			t.Broadcast(Server.Msg("chat", "player_id", s.Player.tpId, "playerName", s.Player.name, "msg", text), s);
 		}
 
 		/// <summary>`gift` {to, gift_index (1-based)}: the gift's cost is taken from the sender, then everyone at the table sees it fly.</summary>
 		public static void Gift(Server server, Session s, JsonObject msg) {
-			TableRef t = TableRef.Of(server, s);
+			GameTable t = SeatedAt(server, s);
 			if (t == null) { Error(s, "gift", "Join a seat first.."); return; }
 			JsonArray gifts = (JsonArray)server.Data.Root["gifts"];
 			int index;
 			if (!int.TryParse(Server.Str(msg, "gift_index"), out index) || index < 1 || index > gifts.Count) { Error(s, "gift", "This gift is not available."); return; }
 			JsonNode gift = gifts[index - 1];
-			Account to = t.Player(Server.Str(msg, "to"));
+			Account to = PlayerAt(t, Server.Str(msg, "to"));
 			if (to == null) { Error(s, "gift", "This player has left the table."); return; }
 			if ((bool)gift["forVipOnly"] && !s.Player.vipSubscription.is_vip) { Error(s, "gift", "This gift is for VIP members only."); return; }
 			long cost = long.Parse((string)gift["cost"]);
 			if (s.Player.chipsBal < cost) { Error(s, "gift", "You don't have enough chips to send this gift!"); return; }
 			s.Player.chipsBal -= cost;
 			to.currentGift = (string)gift["id"];
-			t.SendAll(Server.Msg("gift", "gift_id", to.currentGift, "from", s.Player.tpId, "to", to.tpId, "chipsBal", s.Player.chipsBal));
+			t.Broadcast(Server.Msg("gift", "gift_id", to.currentGift, "from", s.Player.tpId, "to", to.tpId, "chipsBal", s.Player.chipsBal));
 		}
 
 		/// <summary>`tip_dealer`: the tip is the table's boot amount.</summary>
 		public static void TipDealer(Server server, Session s) {
-			TableRef t = TableRef.Of(server, s);
+			GameTable t = SeatedAt(server, s);
 			if (t == null) { Error(s, "tip_dealer", "Join a seat first.."); return; }
-			long tip = Math.Max(1, t.Boot);
+			long tip = Math.Max(1, t.bootAmount);
 			if (s.Player.chipsBal < tip) { Error(s, "tip_dealer", "You don't have enough chips to tip the dealer!"); return; }
 			s.Player.chipsBal -= tip;
-			t.SendAll(Server.Msg("tip_dealer", "tip_by", s.Player.tpId, "tip_amount", tip, "chipsBal", s.Player.chipsBal));
+			t.Broadcast(Server.Msg("tip_dealer", "tip_by", s.Player.tpId, "tip_amount", tip, "chipsBal", s.Player.chipsBal));
 		}
 
 		/// <summary>`change_dealer` {dealer_id}: the dealer's cost (data.json) is taken from the player.</summary>
 		public static void ChangeDealer(Server server, Session s, JsonObject msg) {
-			TableRef t = TableRef.Of(server, s);
+			GameTable t = SeatedAt(server, s);
 			if (t == null) { Error(s, "change_dealer", "Join a seat first.."); return; }
 			string id = Server.Str(msg, "dealer_id");
 			JsonNode dealer = ((JsonArray)server.Data.Root["dealers"]).FirstOrDefault(d => (string)d["id"] == id);
@@ -55,8 +53,8 @@ namespace GameServer {
 			long cost = long.Parse((string)dealer["cost"]);
 			if (s.Player.chipsBal < cost) { Error(s, "change_dealer", "You don't have enough chips to change the dealer!"); return; }
 			s.Player.chipsBal -= cost;
-			t.DealerId = id;
-			t.SendAll(Server.Msg("dealer_changed", "changed_by", s.Player.tpId, "dealer_id", id, "chipsBal", s.Player.chipsBal));
+			t.dealerId = id;
+			t.Broadcast(Server.Msg("dealer_changed", "changed_by", s.Player.tpId, "dealer_id", id, "chipsBal", s.Player.chipsBal));
 		}
 
 		/// <summary>`profile` {player_id}: any account, or a server-played player at the asker's table.</summary>
@@ -64,8 +62,8 @@ namespace GameServer {
 			string id = Server.Str(msg, "player_id");
 			Account a = server.Accounts.ById(id);
 			if (a == null) {
-				TableRef t = TableRef.Of(server, s);
-				if (t != null) a = t.Player(id);
+				GameTable t = s.Player == null ? null : server.Tables.Of(s);
+				if (t != null) a = PlayerAt(t, id);
 			}
 			if (a == null) { Error(s, "profile", "This player could not be found."); return; }
 			JsonObject full = Accounts.ToJson(a);
@@ -75,20 +73,19 @@ namespace GameServer {
 			s.Send(Server.Msg("profile", "player", p));
 		}
 
+		/// <summary>The table where the signed-in player of s has a seat (null for watchers).</summary>
+		static GameTable SeatedAt(Server server, Session s) {
+			GameTable t = s.Player == null ? null : server.Tables.Of(s);
+			return t != null && t.SeatOf(s) != null ? t : null;
+		}
+
+		static Account PlayerAt(GameTable t, string tpId) {
+			Seat seat = t.Seated.FirstOrDefault(x => x.Player.tpId == tpId);
+			return seat == null ? null : seat.Player;
+		}
+
 		static void Error(Session s, string ev, string text) {
 			s.Send(Server.Msg("error", "for", ev, "msg", text));
-		}
-	}
-
-	/// <summary>The asker's table as this module sees it (Tables.cs holds it).</summary>
-	public class TableRef {
-		public static TableRef Of(Server server, Session s) { return null; }
-		public IEnumerable<Session> Sessions() { yield break; }
-		public Account Player(string tpId) { return null; }
-		public long Boot { get { return 0; } }
-		public string DealerId { get; set; }
-		public void SendAll(JsonObject m) {
-			foreach (Session other in Sessions()) other.Send((JsonObject)m.DeepClone());
 		}
 	}
 }
