@@ -489,6 +489,56 @@ public class GameManager : MonoBehaviour {
 					UpdateScreen("lobbyScreen");
 				}
 				break;
+			case "player_joined":
+				OnPlayerJoined(msg);
+				break;
+			case "player_left": {
+				string id = msg["player_id"];
+				table.watchers_count = msg["watchers_count"].AsInt;
+				if(gameplayScreen != null) {
+					Player p = table.players.Find(x => x.tpId == id);
+					if(p != null) {
+						gameplayScreen.GetComponent<GameplayManager>().AddDealerChat(DealerChatMessages.PlayerLeft.Replace("%NAME", p.name));
+					}
+					gameplayScreen.transform.FindChild("Table").GetComponent<GameTableCtrl>().UpdateOnPlayerLeft(id, msg["became_watcher"].AsBool);
+				}
+				table.players.RemoveAll(x => x.tpId == id);
+				break;
+			}
+			case "stand_up": {
+				// OnPlayerStandUp counts the new watcher itself.
+				string id = msg["player_id"];
+				if(id == player.tpId) {
+					player.is_watcher = true;
+				}
+				if(gameplayScreen != null) {
+					gameplayScreen.transform.FindChild("Table").GetComponent<GameTableCtrl>().OnPlayerStandUp(id);
+				}
+				table.players.RemoveAll(x => x.tpId == id);
+				break;
+			}
+			case "kicked":
+				player.IsKicked = true;
+				player.is_watcher = false;
+				if(gameplayScreen != null) {
+					Destroy(gameplayScreen);
+				}
+				if(lobbyScreen == null) {
+					UpdateScreen("lobbyScreen");
+				}
+				StartCoroutine(ShowKickMsg());
+				break;
+			case "invite_url":
+				InviteUrl = msg["url"];
+				break;
+			case "friends": {
+				// The friends panel of the lobby or of the table (both named SultanInvite).
+				GameObject panel = GameObject.Find("SultanInvite");
+				if(panel != null) {
+					panel.GetComponent<SultanInvitePanelCtrl>().OnLbDataSuccess(msg);
+				}
+				break;
+			}
 
 			// The hand
 
@@ -506,7 +556,7 @@ public class GameManager : MonoBehaviour {
 	/// <summary>
 	/// The join reply: a new table whose own seat object is `player` itself, then the table screen:
 	/// from the lobby through OnTableJoinSuccess, else (switch, tutorial, invitation at a table)
-	/// the old screen goes and a new one is built.
+	/// the old table screen goes (the tutorial removes itself) and a new one is built.
 	/// </summary>
 	void OnTableJoined (JSONNode msg) {
 		Table t = Read(msg["table"], new Table());
@@ -528,14 +578,53 @@ public class GameManager : MonoBehaviour {
 			if(lobbyScreen != null) {
 				Destroy(lobbyScreen);
 			}
-			GameObject tutorial = GameObject.Find("NUF");
-			if(tutorial != null) {
-				Destroy(tutorial);
-			}
 			UpdateScreen("gameplayScreen");
 		}
 		SwitchReque = false;
 		ReturningFromTutorial = false;
+	}
+
+	/// <summary>
+	/// A player sat down: another one takes his seat on the table screen; when it is me (from
+	/// watching), the table screen is built again around my seat.
+	/// </summary>
+	void OnPlayerJoined (JSONNode msg) {
+		JSONNode node = msg["player"];
+		string id = node["tpId"];
+		if(msg["watchers_count"] != null) {
+			table.watchers_count = msg["watchers_count"].AsInt;
+		}
+		Player p = id == player.tpId ? player : table.players.Find(x => x.tpId == id);
+		if(p == null) {
+			p = NewPlayer();
+		}
+		Read(node, p);
+		if(!table.players.Contains(p)) {
+			table.players.Add(p);
+		}
+		if(gameplayScreen == null) {
+			return;
+		}
+		if(p == player) {
+			player.is_watcher = false;
+			player.join_via_watcher = true;
+			Destroy(gameplayScreen);
+			PlayerGameCounter--;
+			UpdateScreen("gameplayScreen");
+		} else {
+			gameplayScreen.transform.FindChild("Table").GetComponent<GameTableCtrl>().UpdateIndividualSeat(p, p.seatIndex);
+			gameplayScreen.GetComponent<GameplayManager>().AddDealerChat(DealerChatMessages.OtherPlayerJoined.Replace("%NAME", p.name));
+		}
+	}
+
+	/// <summary>
+	/// The kick notice opens on the lobby after the lobby's own start, which would close it.
+	/// </summary>
+	IEnumerator ShowKickMsg () {
+		yield return null;
+		if(lobbyScreen != null) {
+			lobbyScreen.GetComponent<LobbyScreenCtrl>().ShowKickMsgPanel();
+		}
 	}
 
 	/// <summary>

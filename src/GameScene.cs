@@ -106,7 +106,7 @@ public static class GameScene
 				avatars.SingleAvatarPrefab = Template<SingleAvatarCtrl>("SingleAvatar");
 			});
 			ctrl.PromoPanelPrefab = Template<PromoPanelCtrl>("PromoPanel");
-			ctrl.KickMsgPanelPrefab = Template("KickMsgPanel");
+			ctrl.KickMsgPanelPrefab = Template<KickMsgPanelCtrl>("KickMsgPanel");
 			ctrl.InviteReqPanelPrefab = Template<InviteReqPanelCtrl>("InviteReqPanel");
 			ctrl.FConnectPanelPrefab = Template("FConnectPanel");
 			ctrl.InGameNewsPanelPrefab = Template<InGameNewsCtrl>("InGameNewsPanel");
@@ -174,7 +174,10 @@ public static class GameScene
 			GameObject movingAnim = Template("MovingAnim");
 			for (int i = 1; i <= 5; i++)
 			{
-				Child(table, "Player" + i).AddComponent<PlayerCtrl>().MovingAnimPrefab = movingAnim;
+				GameObject seat = Child(table, "Player" + i);
+				seat.AddComponent<PlayerCtrl>().MovingAnimPrefab = movingAnim;
+				// An empty seat shows EmptyState; "sit here" only while watching.
+				Child(seat, "SitHereState").SetActive(false);
 			}
 		});
 	}

@@ -302,7 +302,10 @@ namespace GameServer {
 			// The server-played player comes before the reply, so the reply holds it.
 			Seat bot = t.Bot;
 			bool alone = t.Persons == 1 && bot == null;
-			if (alone && t.FreeSeat() > 0) t.Sit(Tables.NewBot(), null, t.FreeSeat(), true);
+			if (alone && t.FreeSeat() > 0) {
+				Seat b = t.Sit(Tables.NewBot(), null, t.FreeSeat(), true);
+				t.Broadcast(Server.Msg("player_joined", "player", GameTable.SeatJson(b), "watchers_count", t.Watchers.Count), s);
+			}
 			JsonObject me = new JsonObject();
 			me["seatIndex"] = seat.Index;
 			me["is_watcher"] = false;
@@ -320,8 +323,12 @@ namespace GameServer {
 			if (index == 0) { s.Send(Server.Msg("error", "for", "sit", "msg", "This table is full.")); return; }
 			t.Watchers.Remove(s);
 			Seat seat = t.Sit(s.Player, s, index);
-			JsonObject m = Server.Msg("player_joined", "player", GameTable.SeatJson(seat), "watchers_count", t.Watchers.Count);
-			t.Broadcast(m);
+			// The server-played player first: the sitter's table screen is built again on his own arrival.
+			if (t.Persons == 1 && t.Bot == null && t.FreeSeat() > 0) {
+				Seat b = t.Sit(Tables.NewBot(), null, t.FreeSeat(), true);
+				t.Broadcast(Server.Msg("player_joined", "player", GameTable.SeatJson(b), "watchers_count", t.Watchers.Count));
+			}
+			t.Broadcast(Server.Msg("player_joined", "player", GameTable.SeatJson(seat), "watchers_count", t.Watchers.Count));
 			t.CheckSeats();
 		}
 
