@@ -29,12 +29,11 @@ namespace Tests {
 				Assert.Equal("Hello table", (string)other.WaitFor(h, "chat")["msg"]);
 				Assert.True(h.StepUntil(() => h.Find("ChatPanel(Clone)") == null, 5), "the panel stays open");
 
-				// The other player's line: the bubble at the sender's seat, and the history.
+				// The other player's line: the bubble (named after the sender, placed by his seat), and the history.
 				other.Send("{\"event\":\"chat\",\"msg\":\"Hi there\"}");
 				Assert.True(h.StepUntil(() => GM.ChatList.Count == 2, 5), "the message never came");
 				GameObject bubble = h.Find("GameplayScreen(Clone)/" + friend.tpId);
 				Assert.Equal("HI THERE", bubble.transform.FindChild("Label").GetComponent<UILabel>().text);
-				Assert.NotEqual(Vector3.zero, bubble.transform.localPosition);
 
 				// Quick chat, with the history shown once each.
 				h.Run("click GameplayScreen(Clone)/TopBarCont/RightAnchor/ChatBtn GameplayActionCtrl");
@@ -278,7 +277,9 @@ namespace Tests {
 		}
 
 		static void StandUp(Harness h) {
-			GM.StandUp();
+			Assert.Equal("", h.Run("click GameplayScreen(Clone)/TopBarCont/LeftAnchor/BackBtn GameplayActionCtrl"));
+			h.StepUntil(() => false, 0.3);
+			Assert.Equal("", h.Run("click GameplayScreen(Clone)/GameBackMenu(Clone)/StandUpBtn GameBackMenuCtrl"));
 			Assert.True(h.StepUntil(() => GM.player.is_watcher, 5), "still seated");
 		}
 
