@@ -285,9 +285,10 @@ namespace Tests {
 
 		static void OpenInvitePanel(Harness h) {
 			Assert.Equal("", h.Run("click GameplayScreen(Clone)/TopBarCont/RightAnchor/InviteBtn GameplayActionCtrl"));
-			Assert.True(h.StepUntil(() => h.Find("SultanInvite") != null, 5), "no invite list");
 			// An invite tile of the friends list (padded up to seven places).
-			Assert.Equal("", h.Run("click GameplayScreen(Clone)/SultanInvite/FriendDetailCont/NotInTop100/GlobalScroller/Invite LbInviteFriendCtrl"));
+			string tile = "GameplayScreen(Clone)/SultanInvite/FriendDetailCont/NotInTop100/GlobalScroller/InvitePlayer(Clone)";
+			Assert.True(h.StepUntil(() => h.Find("SultanInvite") != null && h.Find(tile) != null, 5), "no invite tile");
+			Assert.Equal("", h.Run("click " + tile));
 			Assert.True(h.StepUntil(() => h.Find("InvitePanel(Clone)") != null, 5), "no invite panel");
 		}
 
