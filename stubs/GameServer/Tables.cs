@@ -121,7 +121,7 @@ namespace GameServer {
 			p["tpId"] = a.tpId;
 			p["name"] = a.name;
 			p["avatarId"] = a.avatarId;
-			p["fbId"] = a.fbId ?? "null";
+			if (a.fbId != null) p["fbId"] = a.fbId;
 			p["chipsBal"] = a.chipsBal;
 			p["level"] = a.level;
 			p["seatIndex"] = s.Index;
