@@ -376,80 +376,6 @@ public class GameManager : MonoBehaviour {
 	public void StandUp () { Send("stand_up"); }
 	public void LeaveTable () { Send("leave_table"); }
 
-	/// <summary>
-	/// The join reply: a new table whose own seat object is `player` itself, then the table screen:
-	/// from the lobby through OnTableJoinSuccess, else (switch, tutorial, invitation at a table)
-	/// the old table screen goes (the tutorial removes itself) and a new one is built.
-	/// </summary>
-	void OnTableJoined (JSONNode msg) {
-		Table t = Read(msg["table"], new Table());
-		t.players = new List<Player>();
-		JSONNode seats = msg["table"]["players"];
-		for(int i = 0; seats != null && i < seats.Count; i++) {
-			t.players.Add(seats[i]["tpId"].Value == player.tpId ? Read(seats[i], player) : Read(seats[i], NewPlayer()));
-		}
-		table = t;
-		Read(msg["player"], player);
-		InitialChipBal = player.chipsBal;
-		IsJoinTableFail = false;
-		if(lobbyScreen != null && !SwitchReque && !ReturningFromTutorial) {
-			lobbyScreen.GetComponent<LobbyScreenCtrl>().OnTableJoinSuccess();
-		} else {
-			if(gameplayScreen != null) {
-				Destroy(gameplayScreen);
-			}
-			if(lobbyScreen != null) {
-				Destroy(lobbyScreen);
-			}
-			UpdateScreen("gameplayScreen");
-		}
-		SwitchReque = false;
-		ReturningFromTutorial = false;
-	}
-
-	/// <summary>
-	/// A player sat down: another one takes his seat on the table screen; when it is me (from
-	/// watching), the table screen is built again around my seat.
-	/// </summary>
-	void OnPlayerJoined (JSONNode msg) {
-		JSONNode node = msg["player"];
-		string id = node["tpId"];
-		if(msg["watchers_count"] != null) {
-			table.watchers_count = msg["watchers_count"].AsInt;
-		}
-		Player p = id == player.tpId ? player : table.players.Find(x => x.tpId == id);
-		if(p == null) {
-			p = NewPlayer();
-		}
-		Read(node, p);
-		if(!table.players.Contains(p)) {
-			table.players.Add(p);
-		}
-		if(gameplayScreen == null) {
-			return;
-		}
-		if(p == player) {
-			player.is_watcher = false;
-			player.join_via_watcher = true;
-			Destroy(gameplayScreen);
-			PlayerGameCounter--;
-			UpdateScreen("gameplayScreen");
-		} else {
-			gameplayScreen.transform.FindChild("Table").GetComponent<GameTableCtrl>().UpdateIndividualSeat(p, p.seatIndex);
-			gameplayScreen.GetComponent<GameplayManager>().AddDealerChat(DealerChatMessages.OtherPlayerJoined.Replace("%NAME", p.name));
-		}
-	}
-
-	/// <summary>
-	/// The kick notice opens on the lobby after the lobby's own start, which would close it.
-	/// </summary>
-	IEnumerator ShowKickMsg () {
-		yield return null;
-		if(lobbyScreen != null) {
-			lobbyScreen.GetComponent<LobbyScreenCtrl>().ShowKickMsgPanel();
-		}
-	}
-
 	// The hand
 	public void SeeCards () { Send("see"); }
 	public void Bet (long amount) { Send("bet", "amount", amount); }
@@ -624,6 +550,80 @@ public class GameManager : MonoBehaviour {
 			}
 		} catch(Exception e) {
 			Debug.Log("Server message " + (ev ?? line) + " failed: " + e);
+		}
+	}
+
+	/// <summary>
+	/// The join reply: a new table whose own seat object is `player` itself, then the table screen:
+	/// from the lobby through OnTableJoinSuccess, else (switch, tutorial, invitation at a table)
+	/// the old table screen goes (the tutorial removes itself) and a new one is built.
+	/// </summary>
+	void OnTableJoined (JSONNode msg) {
+		Table t = Read(msg["table"], new Table());
+		t.players = new List<Player>();
+		JSONNode seats = msg["table"]["players"];
+		for(int i = 0; seats != null && i < seats.Count; i++) {
+			t.players.Add(seats[i]["tpId"].Value == player.tpId ? Read(seats[i], player) : Read(seats[i], NewPlayer()));
+		}
+		table = t;
+		Read(msg["player"], player);
+		InitialChipBal = player.chipsBal;
+		IsJoinTableFail = false;
+		if(lobbyScreen != null && !SwitchReque && !ReturningFromTutorial) {
+			lobbyScreen.GetComponent<LobbyScreenCtrl>().OnTableJoinSuccess();
+		} else {
+			if(gameplayScreen != null) {
+				Destroy(gameplayScreen);
+			}
+			if(lobbyScreen != null) {
+				Destroy(lobbyScreen);
+			}
+			UpdateScreen("gameplayScreen");
+		}
+		SwitchReque = false;
+		ReturningFromTutorial = false;
+	}
+
+	/// <summary>
+	/// A player sat down: another one takes his seat on the table screen; when it is me (from
+	/// watching), the table screen is built again around my seat.
+	/// </summary>
+	void OnPlayerJoined (JSONNode msg) {
+		JSONNode node = msg["player"];
+		string id = node["tpId"];
+		if(msg["watchers_count"] != null) {
+			table.watchers_count = msg["watchers_count"].AsInt;
+		}
+		Player p = id == player.tpId ? player : table.players.Find(x => x.tpId == id);
+		if(p == null) {
+			p = NewPlayer();
+		}
+		Read(node, p);
+		if(!table.players.Contains(p)) {
+			table.players.Add(p);
+		}
+		if(gameplayScreen == null) {
+			return;
+		}
+		if(p == player) {
+			player.is_watcher = false;
+			player.join_via_watcher = true;
+			Destroy(gameplayScreen);
+			PlayerGameCounter--;
+			UpdateScreen("gameplayScreen");
+		} else {
+			gameplayScreen.transform.FindChild("Table").GetComponent<GameTableCtrl>().UpdateIndividualSeat(p, p.seatIndex);
+			gameplayScreen.GetComponent<GameplayManager>().AddDealerChat(DealerChatMessages.OtherPlayerJoined.Replace("%NAME", p.name));
+		}
+	}
+
+	/// <summary>
+	/// The kick notice opens on the lobby after the lobby's own start, which would close it.
+	/// </summary>
+	IEnumerator ShowKickMsg () {
+		yield return null;
+		if(lobbyScreen != null) {
+			lobbyScreen.GetComponent<LobbyScreenCtrl>().ShowKickMsgPanel();
 		}
 	}
 
