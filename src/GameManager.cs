@@ -388,7 +388,14 @@ public class GameManager : MonoBehaviour {
 	public void AllIn () { Send("all_in"); }
 
 	// Chat, gifts, dealers
-	public void ChatMsg (string msg) { Send("chat", "msg", msg); }
+	/// <summary>
+	/// The chat panel shows the own line already; it goes into the history here (the server sends
+	/// it to the others only).
+	/// </summary>
+	public void ChatMsg (string msg) {
+		ChatList.Add(new TpChatMsg { playerName = player.name, msg = msg });
+		Send("chat", "msg", msg);
+	}
 	public void SendGift (string toPlayerId, string giftIndex) { Send("gift", "to", toPlayerId, "gift_index", giftIndex); }
 	public void TipDealer () { Send("tip_dealer"); }
 	public void ChangeDealer (string dealerId) { Send("change_dealer", "dealer_id", dealerId); }
@@ -400,7 +407,19 @@ public class GameManager : MonoBehaviour {
 	public void SharingOnTwitter (string fromScreen) { Share("twitter", fromScreen == "GameplayScreen(Clone)" ? config.inv_tbl_gn + table.id : config.inv_game); }
 	public void SocialShareAchievement (string type, string cardType, string cardValue, string name, string snapMsg) { Share(type, snapMsg + " " + config.brag_ach); }
 	public void SocialShareLevelUp (string type, int level, bool isStaticAnim, string message) { Share(type, message + " " + config.brag_lvl); }
-	public void ShareScreenShot () { Application.CaptureScreenshot("screenshot.png"); }
+	public void ShareScreenShot () { StartCoroutine(ShareShot()); }
+
+	/// <summary>
+	/// The picture is written at the end of the frame; then the device's share sheet gets it with
+	/// the invitation text.
+	/// </summary>
+	IEnumerator ShareShot () {
+		Application.CaptureScreenshot("screenshot.png");
+		yield return null;
+		Application.OpenURL("intent:#Intent;action=android.intent.action.SEND;type=image/png;S.android.intent.extra.STREAM="
+			+ WWW.EscapeURL("file://" + Application.persistentDataPath + "/screenshot.png") + ";S.android.intent.extra.TEXT="
+			+ WWW.EscapeURL(config.app_tag + " " + config.inv_game) + ";end");
+	}
 
 	void Share (string type, string text) {
 		string url = type == "fb" ? "https://www.facebook.com/sharer/sharer.php?quote=" : type == "twitter" ? "https://twitter.com/intent/tweet?text=" : "whatsapp://send?text=";
@@ -478,10 +497,119 @@ public class GameManager : MonoBehaviour {
 			// Lobby panels
 
 			// Tables and seats
+			case "join_table":
+				OnTableJoined(msg);
+				break;
+			case "join_failed":
+				IsJoinTableFail = true;
+				SwitchReque = false;
+				ReturningFromTutorial = false;
+				ShowErrorMsg(msg["msg"], false);
+				// A switch or the tutorial left no screen behind: back to the lobby.
+				if(lobbyScreen == null && gameplayScreen == null) {
+					UpdateScreen("lobbyScreen");
+				}
+				break;
+			case "player_joined":
+				OnPlayerJoined(msg);
+				break;
+			case "player_left": {
+				string id = msg["player_id"];
+				table.watchers_count = msg["watchers_count"].AsInt;
+				if(gameplayScreen != null) {
+					Player p = table.players.Find(x => x.tpId == id);
+					if(p != null) {
+						gameplayScreen.GetComponent<GameplayManager>().AddDealerChat(DealerChatMessages.PlayerLeft.Replace("%NAME", p.name));
+					}
+					gameplayScreen.transform.FindChild("Table").GetComponent<GameTableCtrl>().UpdateOnPlayerLeft(id, msg["became_watcher"].AsBool);
+				}
+				table.players.RemoveAll(x => x.tpId == id);
+				break;
+			}
+			case "stand_up": {
+				// OnPlayerStandUp counts the new watcher itself.
+				string id = msg["player_id"];
+				if(id == player.tpId) {
+					player.is_watcher = true;
+				}
+				if(gameplayScreen != null) {
+					gameplayScreen.transform.FindChild("Table").GetComponent<GameTableCtrl>().OnPlayerStandUp(id);
+				}
+				table.players.RemoveAll(x => x.tpId == id);
+				break;
+			}
+			case "kicked":
+				player.IsKicked = true;
+				player.is_watcher = false;
+				if(gameplayScreen != null) {
+					Destroy(gameplayScreen);
+				}
+				if(lobbyScreen == null) {
+					UpdateScreen("lobbyScreen");
+				}
+				StartCoroutine(ShowKickMsg());
+				break;
+			case "invite_url":
+				InviteUrl = msg["url"];
+				break;
+			case "friends": {
+				// The friends panel of the lobby or of the table (both named SultanInvite).
+				GameObject panel = GameObject.Find("SultanInvite");
+				if(panel != null) {
+					panel.GetComponent<SultanInvitePanelCtrl>().OnLbDataSuccess(msg);
+				}
+				break;
+			}
 
 			// The hand
 
 			// Chat, gifts and dealers
+			case "chat": {
+				TpChatMsg chat = new TpChatMsg { playerName = msg["playerName"], msg = msg["msg"] };
+				ChatList.Add(chat);
+				if(gameplayScreen != null) {
+					gameplayScreen.GetComponent<GameplayManager>().UpdateChatHistory();
+					gameplayScreen.GetComponent<GameplayManager>().AddMsgpopup(chat.msg, msg["player_id"]);
+				}
+				break;
+			}
+			case "gift": {
+				Player to = SocialSeat(msg["to"]);
+				if(to != null) {
+					to.currentGift = msg["gift_id"];
+				}
+				SocialChips(msg["from"], msg["chipsBal"]);
+				if(gameplayScreen != null) {
+					gameplayScreen.GetComponent<GameplayManager>().SendGiftToPlayer(msg["gift_id"], msg["from"], msg["to"]);
+					gameplayScreen.GetComponent<GameplayManager>().UpdateTopBarDetail();
+				}
+				break;
+			}
+			case "tip_dealer":
+				SocialChips(msg["tip_by"], msg["chipsBal"]);
+				if(gameplayScreen != null) {
+					gameplayScreen.transform.FindChild("Table").GetComponent<GameTableCtrl>().OnTipDealerSuccess(msg["tip_by"], msg["tip_amount"]);
+					gameplayScreen.GetComponent<GameplayManager>().UpdateTopBarDetail();
+				}
+				break;
+			case "dealer_changed":
+				table.dealerId = msg["dealer_id"];
+				SocialChips(msg["changed_by"], msg["chipsBal"]);
+				if(gameplayScreen != null) {
+					gameplayScreen.GetComponent<GameplayManager>().OnDealerChange(msg["changed_by"], msg["dealer_id"]);
+				}
+				break;
+			case "profile": {
+				// The panels read the reply from player or the seat, so it is copied there first.
+				Player seat = SocialSeat(msg["player"]["tpId"]);
+				if(seat != null) {
+					Read(msg["player"], seat);
+				}
+				if(onGetProfileSuccess != null) {
+					onGetProfileSuccess();
+				}
+				break;
+			}
 
 			default:
 				Debug.Log("Unhandled server message: " + ev);
@@ -489,6 +617,104 @@ public class GameManager : MonoBehaviour {
 			}
 		} catch(Exception e) {
 			Debug.Log("Server message " + (ev ?? line) + " failed: " + e);
+		}
+	}
+
+	/// <summary>
+	/// The own player, or the player of that id at the table (null when none).
+	/// </summary>
+	Player SocialSeat (string tpId) {
+		if(tpId == null) {
+			return null;
+		}
+		if(tpId == player.tpId) {
+			return player;
+		}
+		return table.players == null ? null : table.players.Find(p => p != null && p.tpId == tpId);
+	}
+
+	/// <summary>
+	/// A balance the server sent for the player of that id (the one who paid).
+	/// </summary>
+	void SocialChips (string tpId, JSONNode chipsBal) {
+		Player p = SocialSeat(tpId);
+		long chips;
+		if(p != null && chipsBal != null && long.TryParse(chipsBal.Value, out chips)) {
+			p.chipsBal = chips;
+		}
+	}
+
+	/// <summary>
+	/// The join reply: a new table whose own seat object is `player` itself, then the table screen:
+	/// from the lobby through OnTableJoinSuccess, else (switch, tutorial, invitation at a table)
+	/// the old table screen goes (the tutorial removes itself) and a new one is built.
+	/// </summary>
+	void OnTableJoined (JSONNode msg) {
+		Table t = Read(msg["table"], new Table());
+		t.players = new List<Player>();
+		JSONNode seats = msg["table"]["players"];
+		for(int i = 0; seats != null && i < seats.Count; i++) {
+			t.players.Add(seats[i]["tpId"].Value == player.tpId ? Read(seats[i], player) : Read(seats[i], NewPlayer()));
+		}
+		table = t;
+		Read(msg["player"], player);
+		InitialChipBal = player.chipsBal;
+		IsJoinTableFail = false;
+		if(lobbyScreen != null && !SwitchReque && !ReturningFromTutorial) {
+			lobbyScreen.GetComponent<LobbyScreenCtrl>().OnTableJoinSuccess();
+		} else {
+			if(gameplayScreen != null) {
+				Destroy(gameplayScreen);
+			}
+			if(lobbyScreen != null) {
+				Destroy(lobbyScreen);
+			}
+			UpdateScreen("gameplayScreen");
+		}
+		SwitchReque = false;
+		ReturningFromTutorial = false;
+	}
+
+	/// <summary>
+	/// A player sat down: another one takes his seat on the table screen; when it is me (from
+	/// watching), the table screen is built again around my seat.
+	/// </summary>
+	void OnPlayerJoined (JSONNode msg) {
+		JSONNode node = msg["player"];
+		string id = node["tpId"];
+		if(msg["watchers_count"] != null) {
+			table.watchers_count = msg["watchers_count"].AsInt;
+		}
+		Player p = id == player.tpId ? player : table.players.Find(x => x.tpId == id);
+		if(p == null) {
+			p = NewPlayer();
+		}
+		Read(node, p);
+		if(!table.players.Contains(p)) {
+			table.players.Add(p);
+		}
+		if(gameplayScreen == null) {
+			return;
+		}
+		if(p == player) {
+			player.is_watcher = false;
+			player.join_via_watcher = true;
+			Destroy(gameplayScreen);
+			PlayerGameCounter--;
+			UpdateScreen("gameplayScreen");
+		} else {
+			gameplayScreen.transform.FindChild("Table").GetComponent<GameTableCtrl>().UpdateIndividualSeat(p, p.seatIndex);
+			gameplayScreen.GetComponent<GameplayManager>().AddDealerChat(DealerChatMessages.OtherPlayerJoined.Replace("%NAME", p.name));
+		}
+	}
+
+	/// <summary>
+	/// The kick notice opens on the lobby after the lobby's own start, which would close it.
+	/// </summary>
+	IEnumerator ShowKickMsg () {
+		yield return null;
+		if(lobbyScreen != null) {
+			lobbyScreen.GetComponent<LobbyScreenCtrl>().ShowKickMsgPanel();
 		}
 	}
 

@@ -90,7 +90,7 @@ public static class GameScene
 			music.clip = new AudioClip { name = "LobbyMusic" };
 			music.playOnAwake = false;
 			music.loop = true;
-			ctrl.BootSelectionPanelPrefab = Template("BootSelectionPanel");
+			ctrl.BootSelectionPanelPrefab = Template<BootSelectionPanelCtrl>("BootSelectionPanel");
 			ctrl.VipLobbyPrefab = VipLobby();
 			ctrl.SettingPanelPrefab = Template<SettingPanelCtrl>("SettingPanel");
 			ctrl.VipModePanelPrefab = Template("VipModePanel");
@@ -111,7 +111,7 @@ public static class GameScene
 				avatars.SingleAvatarPrefab = Template<SingleAvatarCtrl>("SingleAvatar");
 			});
 			ctrl.PromoPanelPrefab = Template<PromoPanelCtrl>("PromoPanel");
-			ctrl.KickMsgPanelPrefab = Template("KickMsgPanel");
+			ctrl.KickMsgPanelPrefab = Template<KickMsgPanelCtrl>("KickMsgPanel");
 			ctrl.InviteReqPanelPrefab = Template<InviteReqPanelCtrl>("InviteReqPanel");
 			ctrl.FConnectPanelPrefab = Template("FConnectPanel");
 			ctrl.InGameNewsPanelPrefab = Template<InGameNewsCtrl>("InGameNewsPanel");
@@ -124,7 +124,7 @@ public static class GameScene
 	static GameObject VipLobby()
 	{
 		return Template<VipLobbyCtrl>("VipLobby", delegate(VipLobbyCtrl ctrl) {
-			ctrl.BootSelectionPanelPrefab = Template("BootSelectionPanel");
+			ctrl.BootSelectionPanelPrefab = Template<BootSelectionPanelCtrl>("BootSelectionPanel");
 			ctrl.StorePanelPrefab = StorePanel();
 			// The VIP lobby's news panel is renamed "InGameVipNewsPanel", which InGameVipNewsCtrl
 			// answers to.
@@ -148,6 +148,8 @@ public static class GameScene
 				chat.QuickChatBtnPrefab = Template("QuickChatBtn", delegate(GameObject btn) {
 					Child(btn, "QuickChatDynamicBtn").AddComponent<QuickChatActionCtrl>();
 				});
+				// The typed message: OnChatInput sits on an input that is the panel's direct child.
+				Child(chat.gameObject, "ChatInput").AddComponent<OnChatInput>();
 			});
 			ctrl.StorePanelPrefab = StorePanel();
 			ctrl.WinAnimationPrefab = Template("WinAnimation");
@@ -156,7 +158,15 @@ public static class GameScene
 			ctrl.InviteReqPanelPrefab = Template<InviteReqPanelCtrl>("InviteReqPanel");
 			ctrl.InfoPanelPrefab = Template<InfoPanelCtrl>("InfoPanel");
 			ctrl.BackMenuPrefab = Template<GameBackMenuCtrl>("GameBackMenu");
-			ctrl.GiftPanelprefab = Template<GiftPanelCtrl>("GiftPanel");
+			ctrl.GiftPanelprefab = Template<GiftPanelCtrl>("GiftPanel", delegate(GiftPanelCtrl gifts) {
+				// One Item<n> per gift of the data file (OnGiftSelection reads TpGiftsList[n-1] and
+				// GiftPanelCtrl three levels up).
+				GameObject grid = Child(Child(gifts.gameObject, "GiftScrollPanel"), "Grid");
+				for (int i = 1; i <= 12; i++)
+				{
+					Child(grid, "Item" + i).AddComponent<OnGiftSelection>();
+				}
+			});
 			ctrl.ProfilePanelprefab = Template<PlayerProfileCtrl>("ProfilePanel");
 			ctrl.InvitePanelPrefab = Template<InvitePanelCtrl>("InvitePanel");
 			ctrl.SultanInvitePanelPrefab = SultanInvite("SultanInvitePanel");
@@ -179,7 +189,10 @@ public static class GameScene
 			GameObject movingAnim = Template("MovingAnim");
 			for (int i = 1; i <= 5; i++)
 			{
-				Child(table, "Player" + i).AddComponent<PlayerCtrl>().MovingAnimPrefab = movingAnim;
+				GameObject seat = Child(table, "Player" + i);
+				seat.AddComponent<PlayerCtrl>().MovingAnimPrefab = movingAnim;
+				// An empty seat shows EmptyState; "sit here" only while watching.
+				Child(seat, "SitHereState").SetActive(false);
 			}
 		});
 	}
