@@ -323,6 +323,7 @@ public class GameManager : MonoBehaviour {
 	public void ChangePlayerAvatar (string avatarId) { Send("avatar", "avatar_id", avatarId); }
 	public void GetLeaderBoardData (string type) { Send("leaderboard", "type", type); }
 	public void GetSultanInviteData () { Send("friends"); }
+	public void MarkAchievementsRead () { Send("achievements_read"); }
 	public void InviteForGame (string playerId, string tableId) { Send("invite", "player_id", playerId, "table_id", tableId); }
 	public void InGameInviteUrl () { Send("invite_url", "table_id", table.id); }
 
@@ -367,6 +368,20 @@ public class GameManager : MonoBehaviour {
 	/// Rewarded video; the ad is taken as watched and the reward asked for.
 	/// </summary>
 	public void ShowUnityAd () { Send("video_reward"); }
+
+	static long Long (JSONNode n) {
+		long v;
+		long.TryParse(n, out v);
+		return v;
+	}
+
+	/// <summary>
+	/// The open store panel (named "Store" by the lobby, the VIP lobby and the table), or null.
+	/// </summary>
+	static StorePanelCtrl OpenStore () {
+		GameObject store = GameObject.Find("Store");
+		return store != null ? store.GetComponent<StorePanelCtrl>() : null;
+	}
 
 	// Tables
 	public void RoomJoinReq (string variation, string bootAmount) { Send("join_table", "variation", variation, "boot", bootAmount); }
@@ -474,6 +489,102 @@ public class GameManager : MonoBehaviour {
 				ShowErrorMsg(msg["msg"], false);
 				break;
 			// Lobby panels
+			case "daily_bonus": {
+				player.chipsBal = Long(msg["chipsBal"]);
+				int timeLeft = msg["time_left"].AsInt;
+				if(lobbyScreen != null) {
+					LobbyScreenCtrl lobby = lobbyScreen.GetComponent<LobbyScreenCtrl>();
+					lobby.TimeLeft = timeLeft;
+					if(Long(msg["granted"]) > 0) {
+						lobby.ShowDailyLoginBonusPanel((int)Long(msg["granted"]));
+					} else if(timeLeft == 0) {
+						lobby.DailyBonusIsReady();
+					}
+				}
+				if(OpenStore() != null) {
+					OpenStore().DailyBonusResponse(Long(msg["xp"]), timeLeft);
+				}
+				break;
+			}
+			case "bonus_claimed":
+				player.chipsBal = Long(msg["chipsBal"]);
+				if(lobbyScreen != null) {
+					lobbyScreen.GetComponent<LobbyScreenCtrl>().OnBonusClaimedSuccessfully(msg["claimed_val"], msg["time_left"], msg["next_bonus_val"]);
+				} else if(gameplayScreen != null) {
+					gameplayScreen.GetComponent<GameplayManager>().UpdateTopBarDetail();
+					if(OpenStore() != null) {
+						OpenStore().OnClaimSuccessfully(msg["time_left"], msg["next_bonus_val"]);
+					}
+				}
+				break;
+			case "store_items":
+				// The store counts the bonus clock and the list as its two replies.
+				if(OpenStore() != null) {
+					OpenStore().DailyBonusResponse(Long(msg["xp"]), msg["time_left"].AsInt);
+				}
+				if(onGetStoreItemSuccess != null) {
+					onGetStoreItemSuccess(msg["list"]);
+				}
+				break;
+			case "purchase":
+				Read(msg["player"], player);
+				if(lobbyScreen != null) {
+					lobbyScreen.GetComponent<LobbyScreenCtrl>().RedrawLobbyValues();
+					lobbyScreen.GetComponent<LobbyScreenCtrl>().PlayGoldChipAnim();
+					lobbyScreen.GetComponent<LobbyScreenCtrl>().UpdateVipSubscription();
+				}
+				if(gameplayScreen != null) {
+					gameplayScreen.GetComponent<GameplayManager>().UpdateTopBarDetail();
+					gameplayScreen.GetComponent<GameplayManager>().PlayGoldChipAnim();
+					gameplayScreen.transform.FindChild("GameControl/BombBtn/Count").GetComponent<UILabel>().text = player.bomb_count.ToString();
+				}
+				break;
+			case "first_offer":
+				if(lobbyScreen != null) {
+					lobbyScreen.GetComponent<LobbyScreenCtrl>().ShowFirstPurchaseOffer(msg["chips"], msg["price"], msg["sku"], msg["time_remain"], msg["cap"], msg["cta"], msg["sub"]);
+				}
+				break;
+			case "reward":
+				player.chipsBal = Long(msg["chipsBal"]);
+				player.IsBusted = player.chipsBal <= config.min_boot * config.min_fact;
+				if(lobbyScreen != null) {
+					lobbyScreen.GetComponent<LobbyScreenCtrl>().RedrawLobbyValues();
+					lobbyScreen.GetComponent<LobbyScreenCtrl>().OnBustedShowVideo();
+				}
+				break;
+			case "avatar":
+				player.avatarId = msg["avatarId"];
+				player.fb_texture = null;
+				if(lobbyScreen != null) {
+					lobbyScreen.transform.FindChild("LeftAnchor/PlayerInfo").GetComponent<PlayerInfoCtrl>().UpdateProfilePic();
+				}
+				break;
+			case "leaderboard":
+				if(GameObject.Find("Leaderboard") != null) {
+					GameObject.Find("Leaderboard").GetComponent<LeaderboardCtrl>().OnLbDataSuccess(msg);
+				}
+				break;
+			case "tournament":
+				TpTournaments = Read(msg["tournament"], new TpTournament());
+				if(lobbyScreen != null) {
+					lobbyScreen.GetComponent<LobbyScreenCtrl>().ShowTournamentpopup();
+				}
+				break;
+			case "vip_subscription":
+				Read(msg["vipSubscription"], player.vipSubscription);
+				if(lobbyScreen != null) {
+					lobbyScreen.GetComponent<LobbyScreenCtrl>().UpdateVipSubscription();
+				}
+				break;
+			case "vip_offer":
+				if(lobbyScreen != null) {
+					lobbyScreen.GetComponent<LobbyScreenCtrl>().ShowVipSubscriptionPanel();
+				}
+				break;
+			case "news":
+				TpCurrentNews = Read(msg["news"], new TpNews());
+				TpCurrentVipNews = Read(msg["vip_news"], new TpNews());
+				break;
 
 			// Tables and seats
 

@@ -90,7 +90,7 @@ public static class GameScene
 			ctrl.SettingPanelPrefab = Template<SettingPanelCtrl>("SettingPanel");
 			ctrl.VipModePanelPrefab = Template("VipModePanel");
 			ctrl.VipSubscriptionPanelPrefab = Template("VipSubscriptionPanel");
-			ctrl.AchievementPanelPrefab = Template("AchievementPanel");
+			ctrl.AchievementPanelPrefab = Template<AchievementPanelCtrl>("AchievementPanel");
 			ctrl.LeaderboardPanelPrefab = Template<LeaderboardCtrl>("LeaderboardPanel", delegate(LeaderboardCtrl board) {
 				board.GlobalPlayerPrefab = Template<LeaderboardPlayerCtrl>("GlobalPlayer");
 				board.InvitePlayerPrefab = Template<LbInviteFriendCtrl>("InvitePlayer");

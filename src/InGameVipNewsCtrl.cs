@@ -35,11 +35,13 @@ public class InGameVipNewsCtrl : MonoBehaviour {
 
 			if(mode.Contains("play_"))
 			{
-				// Keeps the text after the first underscore, so an action of "play_poker" opens
-				// "pokerMode".
+				// Keeps the text after the first underscore, so an action of "play_AllIn" opens
+				// the AllIn boot panel.
 				mode = mode.Substring(mode.IndexOf("_")+1);
-				// The lobby controller must sit two levels above this image.
-				transform.parent.parent.GetComponent<LobbyScreenCtrl>().OnModeSelection(mode+"Mode");
+				// The VIP lobby two levels above opens the boot panel for that mode, as its mode
+				// buttons do ("play_VIP" or "play_AllIn").
+				GameManager.Instance.BOOT_MODE = mode;
+				transform.parent.parent.GetComponent<VipLobbyCtrl>().ShowBootSelectionPanel();
 				Destroy (transform.parent.gameObject);
 			}
 		}

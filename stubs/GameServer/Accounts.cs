@@ -82,6 +82,7 @@ namespace GameServer {
 			a.chipsBal = StartChips;
 			a.tpToken = Guid.NewGuid().ToString("N");
 			a.achievements = (JsonArray)data.Copy("achievements");
+			foreach (JsonNode n in a.achievements) if ((bool)n["is_unlocked"] && !(bool)n["is_notified"]) a.UnreadAchievements++;
 			All.Add(a);
 			return a;
 		}

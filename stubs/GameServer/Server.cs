@@ -16,6 +16,7 @@ namespace GameServer {
 		public readonly Accounts Accounts;
 		public readonly string AppUrl;
 		public readonly List<Session> Sessions = new List<Session>();
+		public readonly Lobby Lobby;
 
 		TcpListener tcp;
 		HttpListener http;
@@ -25,6 +26,7 @@ namespace GameServer {
 			AppUrl = "http://127.0.0.1:" + httpPort;
 			Data = Data.Load(AppUrl);
 			Accounts = new Accounts(Data);
+			Lobby = new Lobby(this);
 			tcp = new TcpListener(IPAddress.Loopback, tcpPort);
 			tcp.Start();
 			http = new HttpListener();
@@ -118,6 +120,10 @@ namespace GameServer {
 				s.Player = null;
 				break;
 			// Lobby panels (protocol.md §3)
+			case "daily_bonus": case "claim_bonus": case "store_items": case "buy": case "video_reward":
+			case "avatar": case "leaderboard": case "achievements_read": case "settings": case "tutorial":
+				Lobby.Handle(s, ev, msg);
+				break;
 
 			// Tables and seats (§4)
 
@@ -139,7 +145,7 @@ namespace GameServer {
 			m["gifts"] = Data.Copy("gifts");
 			m["dealers"] = Data.Copy("dealers");
 			m["news"] = Data.Copy("news");
-			m["vip_news"] = Data.Copy("vip_news");
+			m["vip_news"] = Lobby.VipNews(a);
 			m["tournament"] = Data.Copy("tournament");
 			return m;
 		}
