@@ -87,7 +87,20 @@ public static class GameScene
 		return Template<LobbyScreenCtrl>("LobbyScreen", delegate(LobbyScreenCtrl ctrl) {
 			ctrl.BootSelectionPanelPrefab = Template("BootSelectionPanel");
 			ctrl.VipLobbyPrefab = VipLobby();
-			ctrl.SettingPanelPrefab = Template<SettingPanelCtrl>("SettingPanel");
+			ctrl.SettingPanelPrefab = Template<SettingPanelCtrl>("SettingPanel", delegate(SettingPanelCtrl panel) {
+				// The toggles and language buttons carry their controllers: the panel saves what
+				// they hold when it closes.
+				foreach (string toggle in new[] { "MusicToogleBtn", "SoundToogleBtn", "VibrationToogleBtn", "FreeChipToogleBtn", "PromosToogleBtn", "FriendsToogleBtn", "InviteToogleBtn" })
+				{
+					Child(panel.gameObject, toggle).AddComponent<ToggleBtnCtrl>();
+				}
+				GameObject langs = Child(panel.gameObject, "LangContainer");
+				langs.AddComponent<LanguageCtrl>();
+				foreach (string lang in new[] { "EngToogleBtn", "HindiToogleBtn", "GujratiToogleBtn", "MarathiToogleBtn" })
+				{
+					Child(langs, lang).AddComponent<LanguageOptCtrl>();
+				}
+			});
 			ctrl.VipModePanelPrefab = Template("VipModePanel");
 			ctrl.VipSubscriptionPanelPrefab = Template("VipSubscriptionPanel");
 			ctrl.AchievementPanelPrefab = Template<AchievementPanelCtrl>("AchievementPanel");

@@ -1,0 +1,363 @@
+// Jobs of the lobby panels: the daily bonus and free chips, the store and its purchases, the
+// first-purchase offer, the rewarded video, own profile, avatar, leaderboard, achievements, news,
+// push notifications, the tournament popup, settings, language, rating, support, feedback, more
+// games and buying bombs at the table; and the mistakes the code checks.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Tests {
+	public class LobbyTests {
+		const string Lobby = "LobbyScreen(Clone)";
+
+		// A new guest reaches the lobby.
+		static Harness Start() {
+			Harness h = new Harness();
+			Assert.True(h.StepUntil(() => h.Find(Lobby) != null, 30), "no lobby");
+			return h;
+		}
+
+		// The game is quit and started again (the same prefs file, so the guest signs in again),
+		// with a push notification naming a screen when one is given.
+		static void Restart(Harness h, string pushScreen = null) {
+			Environment.SetEnvironmentVariable("PUSH_OPEN_SCREEN", pushScreen);
+			try {
+				Engine.Reset();
+				GameScene.Load();
+				Assert.True(h.StepUntil(() => h.Find(Lobby) != null && h.Find("LoadingScreen(Clone)") == null, 30), "no lobby after the restart");
+			} finally {
+				Environment.SetEnvironmentVariable("PUSH_OPEN_SCREEN", null);
+			}
+		}
+
+		static string Text(Harness h, string path) {
+			return h.Find(path).GetComponent<UILabel>().text;
+		}
+
+		// Active, whether the code made it or a lookup did (a part of the prefab).
+		static bool Shown(Harness h, string path) {
+			GameObject go = h.Find(path);
+			return !ReferenceEquals(go, null) && go.activeInHierarchy;
+		}
+
+		static string Popup(Harness h) {
+			return h.Find("MessagePopup(Clone)") != null ? Text(h, "MessagePopup(Clone)/MsgLabel") : null;
+		}
+
+		// Prints of the device and the SDK stand-ins while act runs.
+		static string Printed(Action act) {
+			TextWriter old = Console.Out;
+			StringWriter sw = new StringWriter();
+			Console.SetOut(sw);
+			try { act(); } finally { Console.SetOut(old); }
+			return sw.ToString();
+		}
+
+		static void OpenStore(Harness h) {
+			h.Run("click " + Lobby + "/RightAnchor/StoreBtn GameModeCtrl");
+			Assert.True(h.StepUntil(() => h.Find("Store/StoreScroller/item4") != null, 10), "no store rows");
+		}
+
+		[Fact]
+		public void J14_DailyBonus() {
+			using (Harness h = Start()) {
+				// One second after the lobby starts the bonus check grants the daily bonus.
+				Assert.True(h.StepUntil(() => h.Find(Lobby + "/BonusPanel(Clone)") != null, 10), "no bonus panel");
+				Assert.Equal("2000", Text(h, Lobby + "/BonusPanel(Clone)/BonusLabel"));
+				Assert.True(h.StepUntil(() => Text(h, Lobby + "/CenterAnchor/ChipsLabel") == "52,000", 10), "chips not added");
+
+				// The store's free-chips row claims the free chips.
+				h.Run("click " + Lobby + "/BonusChipsBtn GameModeCtrl");
+				Assert.True(h.StepUntil(() => h.Find("Store/StoreScroller/item4") != null, 10), "no store rows");
+				Assert.Equal("$ FREE", Text(h, "Store/StoreScroller/item4/PriceLbl"));
+				h.Run("click Store/StoreScroller/item4");
+				Assert.True(h.StepUntil(() => Text(h, Lobby + "/CenterAnchor/ChipsLabel") == "53,000", 10), "free chips not added");
+				Assert.Equal("FREE CHIPS", Text(h, "Store/StoreScroller/item4/ChipsLbl"));
+
+				// A second claim is refused until the clock runs out.
+				h.Run("click Store/StoreScroller/item4");
+				Assert.True(h.StepUntil(() => Popup(h) != null, 10), "no refusal");
+				Assert.Contains("not ready", Popup(h));
+			}
+		}
+
+		[Fact]
+		public void J15_Store() {
+			using (Harness h = Start()) {
+				Assert.True(h.StepUntil(() => Text(h, Lobby + "/CenterAnchor/ChipsLabel") == "52,000", 10), "no daily bonus");
+				OpenStore(h);
+				Assert.Equal("50,000", Text(h, "Store/StoreScroller/item0/ChipsLbl"));
+				Assert.Equal("$ 0.99", Text(h, "Store/StoreScroller/item0/PriceLbl"));
+				// An offer row shows the offer's chips over the struck-out amount.
+				Assert.Equal("400,000", Text(h, "Store/StoreScroller/item1/ChipsLbl"));
+				Assert.Equal("300,000", Text(h, "Store/StoreScroller/item1/OldChipsLbl"));
+				Assert.Equal("BOMBS", Text(h, "Store/StoreScroller/item2/ChipsStaticLbl"));
+
+				// Billing answers paid only after the test's own approval.
+				Unibiller.ApproveNextPurchase();
+				string printed = Printed(() => h.Run("click Store/StoreScroller/item0"));
+				Assert.Contains("[billing] purchased chips_50k", printed);
+				Assert.True(h.StepUntil(() => Text(h, Lobby + "/CenterAnchor/ChipsLabel") == "102,000", 10), "chips not credited");
+			}
+		}
+
+		[Fact]
+		public void PurchaseRefused() {
+			using (Harness h = Start()) {
+				OpenStore(h);
+				string printed = Printed(() => h.Run("click Store/StoreScroller/item1"));
+				Assert.Contains("[billing] purchase of chips_300k_offer failed: unpaid", printed);
+				Assert.Equal("Your purchase could not be completed.", Popup(h));
+			}
+		}
+
+		[Fact]
+		public void J16_FirstPurchaseOffer() {
+			using (Harness h = Start()) {
+				Assert.True(h.StepUntil(() => Text(h, Lobby + "/CenterAnchor/ChipsLabel") == "52,000", 10), "no daily bonus");
+				// Back the same day, a player who never bought is offered the first purchase.
+				Restart(h);
+				Assert.True(h.StepUntil(() => Shown(h, "Store/FirstPurchaseOffer"), 10), "no offer");
+				Assert.Equal("500000 FOR ONLY $ 0.99", Text(h, "Store/FirstPurchaseOffer/PriceLabel"));
+				Assert.Equal("SPECIAL OFFER", Text(h, "Store/FirstPurchaseOffer/SpecialOfferLabel"));
+				Assert.False(Shown(h, "Store/StoreScroller"));
+				Unibiller.ApproveNextPurchase();
+				h.Run("click Store/FirstPurchaseOffer/BuyBtnTexture SpecialOfferCtrl");
+				Assert.True(h.StepUntil(() => Text(h, Lobby + "/CenterAnchor/ChipsLabel") == "552,000", 10), "offer not credited");
+			}
+		}
+
+		[Fact]
+		public void J17_RewardedVideo() {
+			using (Harness h = Start()) {
+				Assert.True(h.StepUntil(() => Text(h, Lobby + "/CenterAnchor/ChipsLabel") == "52,000", 10), "no daily bonus");
+				// The push screen "profile" opens the video promo panel on the lobby.
+				Restart(h, "profile");
+				Assert.True(h.StepUntil(() => h.Find(Lobby + "/PromoPanel(Clone)") != null, 10), "no promo panel");
+				h.Run("click " + Lobby + "/PromoPanel(Clone)/YesBtn PromosOptCtrl");
+				Assert.True(h.StepUntil(() => Text(h, Lobby + "/CenterAnchor/ChipsLabel") == "52,500", 10), "no reward");
+				Assert.False(Shown(h, Lobby + "/RightAnchor/VideoPlayBtn"));
+			}
+		}
+
+		[Fact]
+		public void J19_ChangeAvatar() {
+			using (Harness h = Start()) {
+				h.Run("click " + Lobby + "/LeftAnchor/ProfileBtn GameModeCtrl");
+				h.Run("click " + Lobby + "/ProfilePanel(Clone)/ProfileInfo/EditAvatarBtn ProfileActionCtrl");
+				Assert.True(h.StepUntil(() => h.Find(Lobby + "/AvatarPanel(Clone)/AvatarScrollPanel/Avatar10") != null, 10), "no avatars");
+				string id = GameManager.Instance.player.avatarId == "3" ? "4" : "3";
+				h.Run("click " + Lobby + "/AvatarPanel(Clone)/AvatarScrollPanel/Avatar" + id);
+				Renderer picture = h.Find(Lobby + "/LeftAnchor/PlayerInfo/ProfilePicture").GetComponent<Renderer>();
+				Assert.True(h.StepUntil(() => picture.sharedMaterial.mainTexture != null && picture.sharedMaterial.mainTexture.name == "Avatar/" + id, 10), "lobby picture unchanged");
+			}
+		}
+
+		[Fact]
+		public void J20_Leaderboard() {
+			using (Harness h = Start()) {
+				string first = GameManager.Instance.player.name;
+				// A second guest on the same server.
+				string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+				string old = Environment.GetEnvironmentVariable("PLAYER_PREFS");
+				Environment.SetEnvironmentVariable("PLAYER_PREFS", prefs);
+				try {
+					Restart(h);
+					string me = GameManager.Instance.player.name;
+					Assert.NotEqual(first, me);
+					h.Run("click " + Lobby + "/RightAnchor/LeaderboardBtn GameModeCtrl");
+					string global = "Leaderboard/GlobalDetailCont/InTop100/GlobalScroller/";
+					Assert.True(h.StepUntil(() => h.Find(global + "1") != null && h.Find("Leaderboard/FriendDetailCont/InTop100/GlobalScroller/0") != null, 10), "no boards");
+					// Both guests, the richer first (the first one has its daily bonus).
+					Assert.Equal(first.ToUpper(), Text(h, global + "0/PlayerName"));
+					Assert.Equal(me.ToUpper(), Text(h, global + "1/PlayerName"));
+					// A guest's friends board holds only the player, and invite tiles.
+					h.Run("click Leaderboard/FriendBtn LeaderboardOptCtrl");
+					Assert.True(Shown(h, "Leaderboard/FriendDetailCont"));
+					Assert.False(Shown(h, "Leaderboard/GlobalDetailCont"));
+					Assert.Equal(me.ToUpper(), Text(h, "Leaderboard/FriendDetailCont/InTop100/GlobalScroller/0/PlayerName"));
+					Assert.Equal(7, h.Find("Leaderboard/FriendDetailCont/InTop100/GlobalScroller").transform.childCount);
+				} finally {
+					Environment.SetEnvironmentVariable("PLAYER_PREFS", old);
+					File.Delete(prefs);
+				}
+			}
+		}
+
+		[Fact]
+		public void J23_Achievements() {
+			using (Harness h = Start()) {
+				// A new player has the welcome achievement unread.
+				Assert.Equal("1", Text(h, Lobby + "/RightAnchor/AchievementBtn/UnreadLabel"));
+				h.Run("click " + Lobby + "/RightAnchor/AchievementBtn GameModeCtrl");
+				Assert.True(h.StepUntil(() => Text(h, "AchievementPanel/AchievementScroller/Achievement4/NameLabel") == "WELCOME", 10), "no list");
+				Assert.True(Shown(h, "AchievementPanel/AchievementScroller/Achievement4/NewSprite"));
+				Assert.Equal("FIRST WIN", Text(h, "AchievementPanel/AchievementScroller/Achievement1/NameLabel"));
+				Assert.True(Shown(h, "AchievementPanel/AchievementScroller/Achievement1/LockedSprite"));
+				Assert.False(Shown(h, "AchievementPanel/AchievementScroller/Achievement1/NewSprite"));
+				h.Run("click AchievementPanel/CloseBtnTexture AchievementOptCtrl");
+				Assert.True(h.StepUntil(() => h.Find("AchievementPanel") == null, 10), "panel not closed");
+				Assert.False(Shown(h, Lobby + "/RightAnchor/AchievementBtn"));
+				// Read on the server too: no badge on the next start.
+				Restart(h);
+				Assert.False(Shown(h, Lobby + "/RightAnchor/AchievementBtn"));
+			}
+		}
+
+		[Fact]
+		public void J24_News() {
+			using (Harness h = Start()) {
+				h.Run("click " + Lobby + "/RightAnchor/MsgBtn GameModeCtrl");
+				Assert.True(h.StepUntil(() => h.Find("InGameNewsPanel/NewsTexture").GetComponent<UITexture>().mainTexture != null, 10), "no news image");
+				Assert.False(Shown(h, "InGameNewsPanel/PreloaderTexture"));
+				// The link "play_Joker" opens the Joker boot panel.
+				h.Run("click InGameNewsPanel/NewsTexture InGameNewsCtrl");
+				Assert.True(h.StepUntil(() => h.Find(Lobby + "/BootSelectionPanel") != null && h.Find("InGameNewsPanel") == null, 10), "no boot panel");
+				Assert.Equal("Joker", GameManager.Instance.BOOT_MODE);
+			}
+		}
+
+		// A guest links Facebook (the connect panel of new players) and opens the VIP lobby.
+		static void ToVipLobby(Harness h) {
+			h.Run("click " + Lobby + "/FConnectPanel(Clone)/FConnectTexture FConnectCtrl");
+			Assert.True(h.StepUntil(() => GameManager.Instance.player.regType == 2, 10), "not linked");
+			h.Run("click " + Lobby + "/Modes/VIPMode GameModeCtrl");
+			Assert.True(h.StepUntil(() => h.Find("VipLobby(Clone)") != null, 10), "no VIP lobby");
+		}
+
+		[Fact]
+		public void J24_VipNews() {
+			using (Harness h = Start()) {
+				ToVipLobby(h);
+				// VIP news is for VIP members: buy the pass.
+				h.Run("click VipLobby(Clone)/BuyChipsBtn VipLobbyOptCtrl");
+				Assert.True(h.StepUntil(() => h.Find("Store/StoreScroller/item3") != null, 10), "no store");
+				Unibiller.ApproveNextPurchase();
+				h.Run("click Store/StoreScroller/item3");
+				Assert.True(h.StepUntil(() => GameManager.Instance.TpCurrentVipNews.id != null, 10), "no VIP news");
+				h.Run("click Store/CloseBtnTexture StoreOptCtrl");
+				h.Run("click VipLobby(Clone)/RightAnchor/MsgBtn VipLobbyOptCtrl");
+				Assert.True(h.StepUntil(() => h.Find("InGameVipNewsPanel/NewsTexture").GetComponent<UITexture>().mainTexture != null, 10), "no VIP news image");
+				h.Run("click InGameVipNewsPanel/NewsTexture InGameVipNewsCtrl");
+				Assert.True(h.StepUntil(() => h.Find("VipLobby(Clone)/BootSelectionPanel") != null, 10), "no boot panel");
+				Assert.Equal("VIP", GameManager.Instance.BOOT_MODE);
+			}
+		}
+
+		[Fact]
+		public void NoNewsInGame() {
+			using (Harness h = Start()) {
+				ToVipLobby(h);
+				h.Run("click VipLobby(Clone)/RightAnchor/MsgBtn VipLobbyOptCtrl");
+				Assert.Equal(GameManager.Instance.DealerChatMessages.NoNewsInGame, Popup(h));
+				Assert.True(h.Find("InGameVipNewsPanel") == null);
+			}
+		}
+
+		[Fact]
+		public void J25_PushNotification() {
+			using (Harness h = Start()) {
+				Restart(h, "leaderboard");
+				Assert.True(h.StepUntil(() => h.Find(Lobby + "/Leaderboard") != null, 10), "no leaderboard");
+				Assert.Equal("", GameManager.Instance.PNS_screenName);
+			}
+		}
+
+		[Fact]
+		public void J26_Tournament() {
+			using (Harness h = Start()) {
+				string popup = Lobby + "/TournamentPopup(Clone)";
+				Assert.True(h.StepUntil(() => h.Find(popup) != null, 10), "no tournament");
+				Assert.Equal("CLASSIC", Text(h, popup + "/ModeName"));
+				Assert.Equal("MINS", Text(h, popup + "/HrLbl"));
+				string seconds = Text(h, popup + "/MinLabel");
+				Assert.True(h.StepUntil(() => h.Find(popup) == null || Text(h, popup + "/MinLabel") != seconds, 5, 0f), "no countdown");
+				// The round ends within ten minutes: the popup goes and the tournament with it.
+				Assert.True(h.StepUntil(() => h.Find(popup) == null, 60, 0f), "the popup stayed");
+				Assert.Null(GameManager.Instance.TpTournaments.id);
+			}
+		}
+
+		static void OpenSettings(Harness h) {
+			h.Run("click " + Lobby + "/RightAnchor/SettingsBtn GameModeCtrl");
+			Assert.True(h.StepUntil(() => h.Find("SettingPanel(Clone)") != null, 10), "no settings");
+			h.StepTo(h.Time + 0.1f);
+		}
+
+		static void CloseSettings(Harness h) {
+			h.Run("click SettingPanel(Clone)/CloseBtnTexture SettingOptCtrl");
+			Assert.True(h.StepUntil(() => h.Find("SettingPanel(Clone)") == null, 10), "settings not closed");
+		}
+
+		[Fact]
+		public void J28_Settings() {
+			using (Harness h = Start()) {
+				OpenSettings(h);
+				Assert.True(Shown(h, "SettingPanel(Clone)/SoundToogleBtn/OnSprite"));
+				h.Run("click SettingPanel(Clone)/SoundToogleBtn");
+				h.Run("click SettingPanel(Clone)/PromosToogleBtn");
+				Assert.True(Shown(h, "SettingPanel(Clone)/SoundToogleBtn/OffSprite"));
+				CloseSettings(h);
+				// Saved when the panel closed, so kept on the next start.
+				Restart(h);
+				Assert.False(GameManager.Instance.player.prefrences.soundOn);
+				OpenSettings(h);
+				Assert.True(Shown(h, "SettingPanel(Clone)/SoundToogleBtn/OffSprite"));
+				Assert.False(Shown(h, "SettingPanel(Clone)/SoundToogleBtn/OnSprite"));
+				Assert.True(Shown(h, "SettingPanel(Clone)/PromosToogleBtn/OffSprite"));
+				Assert.True(Shown(h, "SettingPanel(Clone)/MusicToogleBtn/OnSprite"));
+			}
+		}
+
+		[Fact]
+		public void J29_Language() {
+			using (Harness h = Start()) {
+				OpenSettings(h);
+				h.Run("click SettingPanel(Clone)/LangContainer/GujratiToogleBtn");
+				CloseSettings(h);
+				Restart(h);
+				Assert.Equal("gj", GameManager.Instance.player.prefrences.lang);
+				OpenSettings(h);
+				Assert.True(Shown(h, "SettingPanel(Clone)/LangContainer/GujratiToogleBtn/SelectedSprite"));
+				Assert.False(Shown(h, "SettingPanel(Clone)/LangContainer/EngToogleBtn/SelectedSprite"));
+			}
+		}
+
+		[Fact]
+		public void LanguageNotReady() {
+			using (Harness h = Start()) {
+				OpenSettings(h);
+				h.Run("click SettingPanel(Clone)/LangContainer/HindiToogleBtn");
+				Assert.Equal("Coming soon...", Popup(h));
+			}
+		}
+
+		static string SettingsButton(string button) {
+			using (Harness h = Start()) {
+				OpenSettings(h);
+				return Printed(() => h.Run("click SettingPanel(Clone)/" + button + " SettingOptCtrl"));
+			}
+		}
+
+		[Fact]
+		public void J30_Rate() {
+			Assert.Contains("[rating] prompt shown; the user declined", SettingsButton("RateUsBtn"));
+		}
+
+		[Fact]
+		public void J31_SupportMail() {
+			Assert.Matches(@"\[device\] open URL mailto:support@\S+\?subject=\S*version%207\.4\.2", SettingsButton("SupportBtn"));
+		}
+
+		[Fact]
+		public void J32_Feedback() {
+			Assert.Matches(@"\[device\] open URL http://127\.0\.0\.1:8008/feedback\?pid=\d+&did=push-user-1", SettingsButton("FeedbackBtn"));
+		}
+
+		[Fact]
+		public void J33_MoreGames() {
+			Assert.Contains("[device] open URL market://search?q=pub:", SettingsButton("MoreGamesBtn"));
+		}
+	}
+}
