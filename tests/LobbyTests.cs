@@ -142,6 +142,24 @@ namespace Tests {
 		}
 
 		[Fact]
+		public void J18_OwnProfile() {
+			using (Harness h = Start()) {
+				Assert.True(h.StepUntil(() => Text(h, Lobby + "/CenterAnchor/ChipsLabel") == "52,000", 10), "no daily bonus");
+				h.Run("click " + Lobby + "/LeftAnchor/ProfileBtn GameModeCtrl");
+				string info = Lobby + "/ProfilePanel(Clone)/ProfileInfo/";
+				Assert.True(h.StepUntil(() => Text(h, info + "NameVAL") != "", 10), "no profile");
+				Assert.Equal(GameManager.Instance.player.name.ToUpper(), Text(h, info + "NameVAL"));
+				Assert.Equal("52,000", Text(h, info + "BalanceVal"));
+				Assert.Equal("1", Text(h, info + "LevelVal"));
+				Assert.True(Shown(h, info + "EditAvatarBtn"));
+				string game = Lobby + "/ProfilePanel(Clone)/PlayerGameInfo/";
+				Assert.Equal("0", Text(h, game + "HandPlayedValLabel"));
+				Assert.Equal("0%", Text(h, game + "PercentValLabel"));
+				Assert.Equal("Card", h.Find(game + "Card1Sprite").GetComponent<UISprite>().spriteName);
+			}
+		}
+
+		[Fact]
 		public void J19_ChangeAvatar() {
 			using (Harness h = Start()) {
 				h.Run("click " + Lobby + "/LeftAnchor/ProfileBtn GameModeCtrl");
@@ -358,6 +376,24 @@ namespace Tests {
 		[Fact]
 		public void J33_MoreGames() {
 			Assert.Contains("[device] open URL market://search?q=pub:", SettingsButton("MoreGamesBtn"));
+		}
+
+		[Fact]
+		public void J46_BuyBombsAtTable() {
+			using (Harness h = Start()) {
+				h.Run("click " + Lobby + "/ModeCont/ClassicMode GameModeCtrl");
+				Assert.True(h.StepUntil(() => h.Find("BootSelectionPanel") != null, 5), "no boot panel");
+				h.Run("click BootSelectionPanel/Boot1 BootSelectionPanelCtrl");
+				string table = "GameplayScreen(Clone)";
+				Assert.True(h.StepUntil(() => h.Find(table) != null, 10), "no table");
+				h.StepTo(h.Time + 0.5f);
+				Assert.Equal("0", Text(h, table + "/GameControl/BombBtn/Count"));
+				Unibiller.ApproveNextPurchase();
+				string printed = Printed(() => h.Run("click " + table + "/GameControl/BuyBombBtn GameplayActionCtrl"));
+				Assert.Contains("[billing] purchased", printed);
+				Assert.True(h.StepUntil(() => Text(h, table + "/GameControl/BombBtn/Count") == "5", 10), "bomb count unchanged");
+				Assert.Equal(5, GameManager.Instance.player.bomb_count);
+			}
 		}
 	}
 }
