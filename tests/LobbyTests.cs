@@ -132,9 +132,12 @@ namespace Tests {
 		public void J17_RewardedVideo() {
 			using (Harness h = Start()) {
 				Assert.True(h.StepUntil(() => Text(h, Lobby + "/CenterAnchor/ChipsLabel") == "52,000", 10), "no daily bonus");
-				// The push screen "profile" opens the video promo panel on the lobby.
+				Restart(h);
+				Assert.True(h.StepUntil(() => Shown(h, "Store/FirstPurchaseOffer"), 10), "no offer");
+				// The next start, the push screen "profile" opens the video promo panel on the lobby.
 				Restart(h, "profile");
 				Assert.True(h.StepUntil(() => h.Find(Lobby + "/PromoPanel(Clone)") != null, 10), "no promo panel");
+				h.StepTo(h.Time + 3f);
 				h.Run("click " + Lobby + "/PromoPanel(Clone)/YesBtn PromosOptCtrl");
 				Assert.True(h.StepUntil(() => Text(h, Lobby + "/CenterAnchor/ChipsLabel") == "52,500", 10), "no reward");
 				Assert.False(Shown(h, Lobby + "/RightAnchor/VideoPlayBtn"));
@@ -276,8 +279,12 @@ namespace Tests {
 		[Fact]
 		public void J25_PushNotification() {
 			using (Harness h = Start()) {
+				Restart(h);
+				Assert.True(h.StepUntil(() => Shown(h, "Store/FirstPurchaseOffer"), 10), "no offer");
 				Restart(h, "leaderboard");
 				Assert.True(h.StepUntil(() => h.Find(Lobby + "/Leaderboard") != null, 10), "no leaderboard");
+				h.StepTo(h.Time + 3f);
+				Assert.True(h.Find(Lobby + "/Leaderboard") != null);
 				Assert.Equal("", GameManager.Instance.PNS_screenName);
 			}
 		}

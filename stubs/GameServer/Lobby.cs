@@ -13,6 +13,7 @@ namespace GameServer {
 			public DateTime NextDaily = DateTime.MinValue;
 			public DateTime NextFree = DateTime.MinValue;
 			public bool Purchased;
+			public bool Offered;
 		}
 
 		readonly Server server;
@@ -61,7 +62,7 @@ namespace GameServer {
 		/// <summary>
 		/// The daily login bonus is granted once a day at the first check; time_left is the wait for
 		/// the store's free chips. The first check of a connection also tells the tournament, and
-		/// gives a returning player who never bought the first-purchase offer.
+		/// gives a returning player who never bought the first-purchase offer (once).
 		/// </summary>
 		void DailyBonus(Session s) {
 			Account a = s.Player;
@@ -78,7 +79,8 @@ namespace GameServer {
 			if (firstCheck) {
 				s.Send(Server.Msg("tournament", "tournament", Tournament()));
 			}
-			if (firstCheck && granted == 0 && !st.Purchased) {
+			if (firstCheck && granted == 0 && !st.Purchased && !st.Offered) {
+				st.Offered = true;
 				JsonObject offer = (JsonObject)server.Data.Copy("first_offer");
 				offer["event"] = "first_offer";
 				s.Send(offer);
