@@ -134,7 +134,8 @@ namespace Tests {
 				Assert.Equal(0f, h.Find(Lobby + "/LeftAnchor/LevelDetail/LevelProgressBar").GetComponent<UISlider>().sliderValue);
 				Assert.Equal(p.name.ToUpper(), Text(h, Lobby + "/LeftAnchor/PlayerInfo/PlayerName"));
 				Assert.Equal("Avatar/" + p.avatarId, Picture(h).name);
-				Assert.False(h.Find(Lobby + "/RightAnchor/AchievementBtn").activeSelf, "badge without unread achievements");
+				Assert.True(h.Find(Lobby + "/RightAnchor/AchievementBtn").activeSelf, "no badge for the welcome achievement");
+				Assert.Equal("1", Text(h, Lobby + "/RightAnchor/AchievementBtn/UnreadLabel"));
 				Assert.True(h.Find(Lobby).GetComponent<AudioSource>().isPlaying, "no music");
 
 				// The account as the server keeps it after some play, with the music turned off.
