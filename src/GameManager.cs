@@ -478,6 +478,108 @@ public class GameManager : MonoBehaviour {
 			// Tables and seats
 
 			// The hand
+			case "table_state":
+				Read(msg["table"], table);
+				ReadHandSeats(msg["players"]);
+				if(gameplayScreen != null) {
+					GameTable().UpdateOnTableStateChange();
+				}
+				break;
+			case "turn":
+				Read(msg["turnData"], table.turnData);
+				Read(msg["table"], table);
+				ReadHandSeats(msg["players"]);
+				if(gameplayScreen != null) {
+					GameTable().UpdateOnTurnChange();
+				}
+				break;
+			case "bet":
+				Read(msg["turnData"], table.turnData);
+				Read(msg["table"], table);
+				ReadHandSeats(msg["players"]);
+				if(gameplayScreen != null) {
+					GameTable().UpdatePlayerLastBet();
+					string seat = GameTable().GetVisibleSeatName(msg["player_id"]);
+					if(seat != null) {
+						GameTable().PlayChaalAnim(seat);
+					}
+					if(msg["player_id"].Value == player.tpId) {
+						gameplayScreen.GetComponent<GameplayManager>().UpdateTopBarDetail();
+					}
+					if(table.turnData.previous_turn.player_state == "AllIn") {
+						gameplayScreen.GetComponent<GameplayManager>().PlaySound("all_in");
+					}
+				}
+				break;
+			case "see_cards":
+				Read(msg["turnData"], table.turnData);
+				Read(msg["table"], table);
+				ReadHandSeats(msg["players"]);
+				if(gameplayScreen != null) {
+					if(msg["player_id"].Value == player.tpId) {
+						GameTable().UpdateOnSeeCards(player.tpId);
+					} else {
+						GameTable().UpdateStateOnSeeCard(msg["player_id"]);
+					}
+				}
+				break;
+			case "player_state":
+				ReadHandSeats(msg["players"]);
+				if(gameplayScreen != null) {
+					GameTable().UpdateOnPlayerStateChange();
+					if(msg["packed"] != null) {
+						gameplayScreen.GetComponent<GameplayManager>().PlaySound("pack");
+					}
+				}
+				break;
+			case "side_show_request":
+				if(gameplayScreen != null) {
+					GameTable().OnSideShowRequest(msg["requested_by"], msg["requested_to"], msg["time_remain"], msg["is_bomb"].AsBool);
+				}
+				break;
+			case "side_show_accept":
+				ReadHandSeats(msg["players"]);
+				if(gameplayScreen != null) {
+					GameTable().ShowCardOnSideShow(msg["requested_by"]);
+					GameTable().ShowCardOnSideShow(msg["requested_to"]);
+					GameTable().OnSideShowAccept(msg["requested_by"], msg["requested_to"], msg["winner_id"]);
+				}
+				break;
+			case "side_show_decline":
+				if(gameplayScreen != null) {
+					GameTable().OnSideShowDecline(msg["requested_by"], msg["requested_to"]);
+				}
+				break;
+			case "game_over":
+				Read(msg["table"], table);
+				ReadHandSeats(msg["players"]);
+				table.state = TableStates.GameOver;
+				if(gameplayScreen != null) {
+					GameTable().UpdateOnTableStateChange();
+					if(msg["big_win"].AsBool) {
+						gameplayScreen.GetComponent<GameplayManager>().AddBigWinEffect();
+					}
+				}
+				break;
+			case "level_up":
+				Read(msg["player"], player);
+				if(gameplayScreen != null) {
+					gameplayScreen.GetComponent<GameplayManager>().OnPlayerLevelUp();
+				}
+				break;
+			case "achievement": {
+				TpAchievement a = Read(msg["achievement"], new TpAchievement());
+				TpAchievement known = player.achievements.Find(x => x.id == a.id);
+				if(known != null) {
+					player.achievements.Remove(known);
+				}
+				player.achievements.Add(a);
+				player.UnreadAchievements++;
+				if(gameplayScreen != null) {
+					gameplayScreen.GetComponent<GameplayManager>().AddInGameAchiePopup(a);
+				}
+				break;
+			}
 
 			// Chat, gifts and dealers
 
@@ -487,6 +589,24 @@ public class GameManager : MonoBehaviour {
 			}
 		} catch(Exception e) {
 			Debug.Log("Server message " + (ev ?? line) + " failed: " + e);
+		}
+	}
+
+	// The hand: the table screen's GameTableCtrl, and seat objects copied into table.players by tpId.
+	GameTableCtrl GameTable () {
+		return gameplayScreen.transform.FindChild("Table").GetComponent<GameTableCtrl>();
+	}
+
+	void ReadHandSeats (JSONNode list) {
+		if(list == null) {
+			return;
+		}
+		for(int i = 0; i < list.Count; i++) {
+			string id = list[i]["tpId"];
+			Player seat = id == player.tpId ? player : table.players.Find(p => p.tpId == id);
+			if(seat != null) {
+				Read(list[i], seat);
+			}
 		}
 	}
 

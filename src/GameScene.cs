@@ -162,12 +162,37 @@ public static class GameScene
 			ctrl.MsgPopupPrefab = Template("MsgPopup");
 			ctrl.ToolTipPopupPrefab = Template<ToolTipPopupCtrl>("TootTipPopup");
 			ctrl.AchievementDetailedPrefab = Template<AchievementDetailCtrl>("AchievementDetailed");
-			ctrl.TrailAnimPrefab = Template<TrailChipAnimCtrl>("TrailAnim");
-			ctrl.BetAnimPrefab = Template<BetAnimCtrl>("BetAnim");
-			ctrl.LevelUpStarAnimPrefab = Template<LevelUpAnimCtrl>("LevelUpStarAnim");
+			// The chip, star, card and crown animations call back when the tween of their first
+			// moving part finishes.
+			ctrl.TrailAnimPrefab = Template<TrailChipAnimCtrl>("TrailAnim", delegate(TrailChipAnimCtrl trail) {
+				for (int i = 1; i <= 5; i++)
+				{
+					Tween(Child(trail.gameObject, "TrailChip" + i), trail.gameObject, i == 1 ? "OnTrailChipanimCompleted" : null);
+				}
+			});
+			ctrl.BetAnimPrefab = Template<BetAnimCtrl>("BetAnim", delegate(BetAnimCtrl bet) {
+				Tween(bet.gameObject, null, "OnBetChipanimCompleted");
+			});
+			ctrl.LevelUpStarAnimPrefab = Template<LevelUpAnimCtrl>("LevelUpStarAnim", delegate(LevelUpAnimCtrl star) {
+				for (int i = 1; i <= 5; i++)
+				{
+					Tween(Child(star.gameObject, "StarGlow" + i), star.gameObject, i == 1 ? "OnTrailStarAnimCompleted" : null);
+				}
+			});
 			ctrl.LevelUpAnimPrefab = Template<LevelUpEffectCtrl>("LevelUpAnim");
-			ctrl.HukamCardAnimPrefab = Template<HukamCardAnimCtrl>("HukamCardAnim");
+			ctrl.HukamCardAnimPrefab = Template<HukamCardAnimCtrl>("HukamCardAnim", delegate(HukamCardAnimCtrl hukam) {
+				Child(hukam.gameObject, "BackCardTexture").SetActive(false);
+				Child(hukam.gameObject, "FrontCardSprite").AddComponent<UISprite>();
+				hukam.transform.FindChild("FrontCardSprite").gameObject.SetActive(false);
+				Tween(Child(hukam.gameObject, "CardTexture"), hukam.gameObject, "OnBlurCompletion").enabled = true;
+			});
+			ctrl.DealerChatPrefab = Template<DealerChatCtrl>("DealerChat");
 			ctrl.BigWinEffectPrefab = Template("BigWinEffect");
+
+			GameObject crown = Child(ctrl.gameObject, "CrownSprite");
+			crown.AddComponent<CrownAnimCtrl>();
+			Tween(crown, null, "OnAnimComplete");
+			crown.SetActive(false);
 
 			GameObject table = Child(ctrl.gameObject, "Table");
 			table.AddComponent<GameTableCtrl>();
@@ -242,6 +267,20 @@ public static class GameScene
 			fill(template);
 		}
 		return template;
+	}
+
+	/// <summary>
+	/// A half-second position tween, off until its controller plays it, that sends call to
+	/// receiver (its own object when null) when done; none when call is null.
+	/// </summary>
+	static TweenPosition Tween(GameObject go, GameObject receiver, string call)
+	{
+		TweenPosition tween = go.AddComponent<TweenPosition>();
+		tween.duration = 0.5f;
+		tween.eventReceiver = receiver;
+		tween.callWhenFinished = call;
+		tween.enabled = false;
+		return tween;
 	}
 
 	static GameObject Child(GameObject parent, string name)

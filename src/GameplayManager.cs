@@ -1021,6 +1021,24 @@ public class GameplayManager : MonoBehaviour
 
     public void AddDealerChat(string msg, int timerVal = 0)
     {
+        // One line at a time: a new line replaces the shown one. It slides down from the top;
+        // with a timer it counts %SEC down, else it goes after 3 s.
+        if (DealerChat != null)
+        {
+            Destroy(DealerChat);
+        }
+        DealerChat = NGUITools.AddChild(this.gameObject, DealerChatPrefab);
+        DealerChat.transform.localPosition = new Vector3(0f, 465f, -500f);
+        DealerChat.GetComponent<SpringPosition>().target = new Vector3(0f, 365f, -500f);
+        DealerChat.GetComponent<SpringPosition>().enabled = true;
+        if (timerVal > 0)
+        {
+            DealerChat.GetComponent<DealerChatCtrl>().ShowMsgWithTimer(msg, timerVal);
+        }
+        else
+        {
+            DealerChat.GetComponent<DealerChatCtrl>().ShowMsg(msg, true);
+        }
     }
 
     /* add gift panel */

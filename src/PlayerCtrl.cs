@@ -426,7 +426,7 @@ public class PlayerCtrl : MonoBehaviour
 			transform.FindChild ("PlayingState/ProfileDetail/PlayingCard/StaticCardCont").gameObject.SetActive (false);
 			return;
 		}
-		if (PlayerData.state.Equals ("pack") || PlayerData.state.Equals ("Idle") || PlayerData.state.Equals("TimedOut")) {
+		if (PlayerData.state.Equals ("Packed") || PlayerData.state.Equals ("Idle") || PlayerData.state.Equals("TimedOut")) {
 			return;
 		}
 
