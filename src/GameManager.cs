@@ -488,6 +488,7 @@ public class GameManager : MonoBehaviour {
 			case "turn":
 				Read(msg["turnData"], table.turnData);
 				Read(msg["table"], table);
+				table.currentBetVal = Read(msg, new Table()).currentBetVal;
 				ReadHandSeats(msg["players"]);
 				if(gameplayScreen != null) {
 					GameTable().UpdateOnTurnChange();
@@ -518,9 +519,8 @@ public class GameManager : MonoBehaviour {
 				if(gameplayScreen != null) {
 					if(msg["player_id"].Value == player.tpId) {
 						GameTable().UpdateOnSeeCards(player.tpId);
-					} else {
-						GameTable().UpdateStateOnSeeCard(msg["player_id"]);
 					}
+					GameTable().UpdateStateOnSeeCard(msg["player_id"]);
 				}
 				break;
 			case "player_state":

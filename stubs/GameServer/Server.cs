@@ -122,6 +122,15 @@ namespace GameServer {
 			// Tables and seats (§4)
 
 			// The hand (§5)
+			case "see":
+			case "bet":
+			case "pack":
+			case "show":
+			case "accept_side_show":
+			case "decline_side_show":
+			case "all_in":
+				Hand.Handle(s, ev, msg);
+				break;
 
 			// Chat, gifts and dealers (§6)
 
