@@ -506,7 +506,7 @@ namespace GameServer {
 			t["gameOverData"] = g;
 			Send(Server.Msg("game_over", "table", t, "players", ps, "big_win", won >= 20 * Boot));
 			Pot = 0;
-			foreach (HandSeat s in inHand) Earn(s, s == winner);
+			foreach (HandSeat s in inHand) Earn(s, s == winner, !allPacked, won);
 			After(7f, delegate {
 				State = "WaitingForPlayers";
 				Check();
@@ -515,7 +515,7 @@ namespace GameServer {
 		}
 
 		/// <summary>XP for a hand played (more for a win), a level-up when it is full, and achievements when earned.</summary>
-		void Earn(HandSeat s, bool won) {
+		void Earn(HandSeat s, bool won, bool showed, long pot) {
 			Account a = s.A;
 			int xp = won ? 100 : 60;
 			a.xp += xp;
@@ -535,7 +535,8 @@ namespace GameServer {
 				JsonObject ach = n as JsonObject;
 				if (ach == null || (bool?)ach["is_unlocked"] == true) continue;
 				string id = (string)ach["id"];
-				bool earned = id == "1" ? a.handsPlayed >= 1 : id == "2" ? a.handsWon >= 1 : id == "3" && a.level >= 2;
+				// data.json: 1 first win, 2 a win with a trail, 3 a pot of 100,000.
+				bool earned = won && (id == "1" || id == "2" && showed && Plain(s.cards) >= 50000 || id == "3" && pot >= 100000);
 				if (!earned) continue;
 				ach["is_unlocked"] = true;
 				a.UnreadAchievements++;
