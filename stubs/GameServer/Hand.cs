@@ -114,7 +114,8 @@ namespace GameServer {
 
 		// Round states
 
-		void Check() {
+		/// <summary>Seats changed: a round starts when two can play, or the table waits.</summary>
+		public void Check() {
 			int can = Seats.Count(s => s.A.chipsBal >= Boot);
 			if (State == "WaitingForPlayers" || State == "Idle") {
 				if (can >= 2) CountDownStart();
@@ -536,7 +537,7 @@ namespace GameServer {
 				if (ach == null || (bool?)ach["is_unlocked"] == true) continue;
 				string id = (string)ach["id"];
 				// data.json: 1 first win, 2 a win with a trail, 3 a pot of 100,000.
-				bool earned = won && (id == "1" || id == "2" && showed && Plain(s.cards) >= 50000 || id == "3" && pot >= 100000);
+				bool earned = won && (id == "1" || id == "2" && showed && Score(s.cards) >= 50000 || id == "3" && pot >= 100000);
 				if (!earned) continue;
 				ach["is_unlocked"] = true;
 				a.UnreadAchievements++;
