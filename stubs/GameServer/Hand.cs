@@ -44,6 +44,9 @@ namespace GameServer {
 		readonly List<Timer> timers = new List<Timer>();
 		readonly Random random = new Random();
 
+		/// <summary>The lock every message and timer runs under.</summary>
+		public object Sync { get { return server.Sync; } }
+
 		public Hand(Server server) {
 			this.server = server;
 			All.Add(this);
@@ -207,7 +210,8 @@ namespace GameServer {
 		long MinBet(HandSeat s) { return s.isSeen ? 2 * Stake : Stake; }
 
 		long MaxBet(HandSeat s) {
-			long max = 2 * MinBet(s);
+			// VIP and All-In tables have no limit but the ladder: up to eight times the stake.
+			long max = (Variation == "VIP" || Variation == "AllIn" ? 8 : 2) * MinBet(s);
 			long limit = s.isSeen ? ChaalLimit : BlindLimit;
 			if (limit > 0 && max > limit) max = Math.Max(limit, MinBet(s));
 			return max;

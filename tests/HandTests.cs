@@ -1,0 +1,290 @@
+// Jobs of the hand (J37-J45, J47-J49, J51) and its mistakes: a guest signs in, sits at a Classic
+// table against the server's own player, and plays as a person would with the table's buttons.
+// The server's hand timers run five times as fast, and so does the player's clock.
+using System;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Tests {
+	public class HandTests {
+		const float Fast = 5f;
+		const string Screen = "GameplayScreen(Clone)";
+		const string Control = Screen + "/GameControl/";
+		const string Me = Screen + "/Table/Player3/PlayingState/";
+
+		// Signs in, joins a table and waits until the first hand is dealt and the turns begin.
+		static Harness Seated(string variation = "Classic") {
+			Hand.Speed = Fast;
+			Harness h = new Harness();
+			Assert.True(h.StepUntil(() => h.Find("LobbyScreen(Clone)") != null, 30, 0f), "no lobby");
+			GameManager.Instance.RoomJoinReq(variation, "");
+			Assert.True(h.StepUntil(() => h.Find(Screen) != null, 10, Fast), "no table");
+			Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.TurnInProgress, 20, Fast), "no turns");
+			return h;
+		}
+
+		static Hand ServerHand { get { return Hand.All[Hand.All.Count - 1]; } }
+		static HandSeat MySeat { get { return ServerHand.Seat(GameManager.Instance.player.tpId); } }
+		static HandSeat BotSeat { get { return ServerHand.Seats.First(s => s.Bot); } }
+		static bool MyTurn { get { return GameManager.Instance.table.turnData.turn_player_id == GameManager.Instance.player.tpId && Shown(Control.TrimEnd('/')); } }
+
+		static bool Shown(string path) {
+			// Parts of the screen are made when looked up (they compare equal to null while shown).
+			GameObject go = GameObject.Find(Screen);
+			return go != null && go.transform.FindChild(path.Substring(Screen.Length + 1)).gameObject.activeInHierarchy;
+		}
+
+		static string Label(Harness h, string path) {
+			return h.Find(path).GetComponent<UILabel>().text;
+		}
+
+		static void WaitMyTurn(Harness h) {
+			Assert.True(h.StepUntil(() => MyTurn, 30, Fast), "my turn never came");
+		}
+
+		static void Click(Harness h, string path, string component = "GameplayActionCtrl") {
+			Assert.Equal("", h.Run("click " + path + " " + component));
+		}
+
+		// The table path of a server seat as the table shows it.
+		static string Seat(HandSeat s) {
+			return Screen + "/Table/" + GameObject.Find(Screen).transform.FindChild("Table").GetComponent<GameTableCtrl>().GetVisibleSeatName(s.A.tpId);
+		}
+
+		// On my turn the server is told my cards beat the other player's, then I ask for the show.
+		static void WinByShow(Harness h) {
+			WaitMyTurn(h);
+			lock (ServerHand.Sync) {
+				MySeat.cards = new System.Collections.Generic.List<string> { "14S", "14H", "14D" };
+				BotSeat.cards = new System.Collections.Generic.List<string> { "2C", "5D", "9H" };
+			}
+			Click(h, Control + "ShowBtn");
+			Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.GameOver, 10, Fast), "no result");
+		}
+
+		[Fact]
+		public void J38Turns() {
+			using (Harness h = Seated()) {
+				// My turn: the timer runs on my seat and the action bar shows blind, pack and see.
+				WaitMyTurn(h);
+				Assert.True(Shown(Me + "BlindState/TimerSprite"));
+				Assert.True(Shown(Control + "BlindBtn") && Shown(Control + "PackBtn") && Shown(Me + "BlindState/SeeCardBtn"));
+				Assert.False(Shown(Control + "ChaalBtn"));
+				// Nothing done: the turn times out, the bar goes and my seat is out of the hand.
+				Assert.True(h.StepUntil(() => GameManager.Instance.player.state == "TimedOut", 40, Fast), "no time-out");
+				Assert.True(Shown(Me + "PackState"));
+				Assert.False(Shown(Control.TrimEnd('/')));
+				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.GameOver, 10, Fast), "no result");
+				Assert.Equal(BotSeat.A.tpId, GameManager.Instance.table.gameOverData.winner_id);
+			}
+		}
+
+		[Fact]
+		public void J39SeeCards() {
+			using (Harness h = Seated()) {
+				WaitMyTurn(h);
+				Click(h, Me + "BlindState/SeeCardBtn");
+				Assert.True(h.StepUntil(() => Shown(Me + "ProfileDetail/PlayingCard/FrontCardCont"), 10, Fast), "no cards shown");
+				for (int i = 0; i < 3; i++) {
+					Assert.Equal(MySeat.cards[i], h.Find(Me + "ProfileDetail/PlayingCard/FrontCardCont/CardSprite" + (i + 1)).GetComponent<UISprite>().spriteName);
+				}
+				// Seen on my turn: chaal replaces blind, at twice the stake.
+				Assert.True(GameManager.Instance.player.isSeen);
+				Assert.True(Shown(Control + "ChaalBtn"));
+				Assert.False(Shown(Control + "BlindBtn"));
+				Assert.False(Shown(Me + "BlindState/SeeCardBtn"));
+				Assert.Equal(200, GameManager.Instance.table.currentBetVal);
+			}
+		}
+
+		[Fact]
+		public void J40AdjustTheBet() {
+			using (Harness h = Seated()) {
+				WaitMyTurn(h);
+				long min = GameManager.Instance.table.turnData.min_bet, max = GameManager.Instance.table.turnData.max_bet;
+				Click(h, Control + "IncreaseBtn");
+				Assert.Equal(max, GameManager.Instance.table.currentBetVal);
+				Assert.Equal(string.Format("{0:n0}", max), Label(h, Me + "ProfileDetail/ChipsVal"));
+				Click(h, Control + "DecreaseBtn");
+				Assert.Equal(min, GameManager.Instance.table.currentBetVal);
+				Assert.Equal(string.Format("{0:n0}", min), Label(h, Me + "ProfileDetail/ChipsVal"));
+			}
+			// VIP tables step along the doubling ladder.
+			using (Harness h = Seated("VIP")) {
+				WaitMyTurn(h);
+				long min = GameManager.Instance.table.turnData.min_bet;
+				Click(h, Control + "IncreaseBtn");
+				Assert.Equal(2 * min, GameManager.Instance.table.currentBetVal);
+				Click(h, Control + "IncreaseBtn");
+				Assert.Equal(4 * min, GameManager.Instance.table.currentBetVal);
+				Click(h, Control + "DecreaseBtn");
+				Assert.Equal(2 * min, GameManager.Instance.table.currentBetVal);
+			}
+		}
+
+		[Fact]
+		public void RaisingPastTheMaximum() {
+			using (Harness h = Seated()) {
+				WaitMyTurn(h);
+				long max = GameManager.Instance.table.turnData.max_bet;
+				Click(h, Control + "IncreaseBtn");
+				Click(h, Control + "IncreaseBtn");
+				Assert.Equal(max, GameManager.Instance.table.currentBetVal);
+				// The bet placed is the maximum, not more.
+				long before = GameManager.Instance.player.chipsBal;
+				Click(h, Control + "BlindBtn");
+				Assert.True(h.StepUntil(() => GameManager.Instance.player.chipsBal == before - max, 10, Fast), "no bet");
+			}
+		}
+
+		[Fact]
+		public void J41BlindAndChaal() {
+			using (Harness h = Seated()) {
+				WaitMyTurn(h);
+				long before = GameManager.Instance.player.chipsBal, pot = GameManager.Instance.table.currentPot;
+				Click(h, Control + "BlindBtn");
+				Assert.False(Shown(Control.TrimEnd('/')));
+				Assert.True(h.StepUntil(() => GameManager.Instance.player.chipsBal == before - 100, 10, Fast), "no blind");
+				Assert.True(h.StepUntil(() => Label(h, Screen + "/TopBarCont/CenterAnchor/ChipsDetail/Balance") == string.Format("{0:n0}", before - 100), 5, Fast), "balance");
+				Assert.True(h.StepUntil(() => Label(h, Screen + "/Table/PotValue") == string.Format("{0:n0}", GameManager.Instance.table.currentPot), 5, Fast), "pot");
+				Assert.True(GameManager.Instance.table.currentPot > pot);
+				// Next turn: see, then chaal at twice the stake.
+				WaitMyTurn(h);
+				Click(h, Me + "BlindState/SeeCardBtn");
+				Assert.True(h.StepUntil(() => Shown(Control + "ChaalBtn"), 5, Fast), "no chaal");
+				before = GameManager.Instance.player.chipsBal;
+				long chaal = GameManager.Instance.table.currentBetVal;
+				Click(h, Control + "ChaalBtn");
+				Assert.True(h.StepUntil(() => GameManager.Instance.player.chipsBal == before - chaal, 10, Fast), "no chaal bet");
+			}
+		}
+
+		[Fact]
+		public void J42Pack() {
+			using (Harness h = Seated()) {
+				WaitMyTurn(h);
+				Click(h, Control + "PackBtn");
+				Assert.True(h.StepUntil(() => GameManager.Instance.player.state == "Packed", 10, Fast), "not packed");
+				Assert.True(Shown(Me + "PackState"));
+				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.GameOver, 10, Fast), "no result");
+				Assert.Equal(BotSeat.A.tpId, GameManager.Instance.table.gameOverData.winner_id);
+			}
+		}
+
+		[Fact]
+		public void J43Show() {
+			using (Harness h = Seated()) {
+				WaitMyTurn(h);
+				Assert.True(Shown(Control + "ShowBtn"));
+				WinByShow(h);
+				Assert.Equal(GameManager.Instance.player.tpId, GameManager.Instance.table.gameOverData.winner_id);
+				// Both hands are shown.
+				Assert.True(h.StepUntil(() => Shown(Seat(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/FrontCardCont"), 5, Fast), "cards");
+				Assert.Equal("2C", h.Find(Seat(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/FrontCardCont/CardSprite1").GetComponent<UISprite>().spriteName);
+			}
+		}
+
+		[Fact]
+		public void J47AllIn() {
+			using (Harness h = Seated()) {
+				// Short of chips on my turn: the all-in panel instead of the bar; accept goes all in.
+				lock (ServerHand.Sync) MySeat.A.chipsBal = 60;
+				Assert.True(h.StepUntil(() => h.Find("AllInPanel(Clone)") != null, 30, Fast), "no all-in panel");
+				Assert.Equal("NOT ENOUGH CHIPS. WHAT WILL YOU DO?", Label(h, "AllInPanel(Clone)/SideShowLabel"));
+				Click(h, "AllInPanel(Clone)/AcceptBtn", "AllInCtrl");
+				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.GameOver, 10, Fast), "no result");
+				Assert.Equal("AllIn", GameManager.Instance.table.turnData.previous_turn.player_state);
+			}
+			using (Harness h = Seated()) {
+				// Cancel packs.
+				lock (ServerHand.Sync) MySeat.A.chipsBal = 60;
+				Assert.True(h.StepUntil(() => h.Find("AllInPanel(Clone)") != null, 30, Fast), "no all-in panel");
+				Click(h, "AllInPanel(Clone)/CancelBtn", "AllInCtrl");
+				Assert.True(h.StepUntil(() => GameManager.Instance.player.state == "Packed", 10, Fast), "not packed");
+			}
+		}
+
+		[Fact]
+		public void NotEnoughChips() {
+			using (Harness h = Seated()) {
+				// Enough for a blind, not for the chaal once the cards are seen.
+				lock (ServerHand.Sync) MySeat.A.chipsBal = 150;
+				WaitMyTurn(h);
+				Click(h, Me + "BlindState/SeeCardBtn");
+				Assert.True(h.StepUntil(() => Shown(Control + "ChaalBtn"), 5, Fast), "no chaal");
+				Click(h, Control + "ChaalBtn");
+				Assert.Equal("You don't have enough chips to play this turn!", Label(h, "MessagePopup(Clone)/MsgLabel"));
+				Assert.True(h.StepUntil(() => GameManager.Instance.player.state == "Packed", 10, Fast), "not packed");
+			}
+		}
+
+		[Fact]
+		public void J48Result() {
+			using (Harness h = Seated()) {
+				long pot = 0;
+				WaitMyTurn(h);
+				pot = GameManager.Instance.table.currentPot;
+				WinByShow(h);
+				GameOverData g = GameManager.Instance.table.gameOverData;
+				Assert.Equal(GameManager.Instance.player.tpId, g.winner_id);
+				Assert.Equal(g.winner_id, g.current_crown);
+				// The winner's ring and text, the crown, then the pot goes to the winner.
+				Assert.True(h.StepUntil(() => h.Find(Screen + "/Table/Player3/WinAnimation") != null, 5, Fast), "no ring");
+				Assert.True(Shown(Me + "ProfileDetail/WinnerText"));
+				Assert.True(h.StepUntil(() => Shown(Me + "BlindState/Crown") || Shown(Me + "SeenState/Crown"), 5, Fast), "no crown");
+				Assert.True(h.StepUntil(() => Label(h, Screen + "/Table/PotValue") == "0", 5, Fast), "pot not collected");
+				Assert.Equal(MySeat.A.chipsBal, GameManager.Instance.player.chipsBal);
+				Assert.Equal(string.Format("{0:n0}", MySeat.A.chipsBal), Label(h, Screen + "/TopBarCont/CenterAnchor/ChipsDetail/Balance"));
+				// The next round.
+				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.RoundCountDownStart, 20, Fast), "no next round");
+			}
+		}
+
+		[Fact]
+		public void J49LevelUp() {
+			using (Harness h = Seated()) {
+				Assert.Equal(1, GameManager.Instance.player.level);
+				WinByShow(h);
+				Assert.True(h.StepUntil(() => h.Find("LevelUpAnim(Clone)") != null, 5, Fast), "no level-up");
+				Assert.Equal(2, GameManager.Instance.player.level);
+				Assert.Equal("2", Label(h, Screen + "/TopBarCont/LeftAnchor/LevelDetail/LevelVal"));
+				Assert.Equal("LEVEL 2", Label(h, "LevelUpAnim(Clone)/SharingOptions/LevelupVal"));
+			}
+		}
+
+		[Fact]
+		public void J51AchievementUnlocked() {
+			using (Harness h = Seated()) {
+				WinByShow(h);
+				Assert.True(h.StepUntil(() => h.Find("InGameAchievementPopup(Clone)") != null, 5, Fast), "no popup");
+				Assert.True(GameManager.Instance.player.achievements.Exists(a => a.name == "First Win" && a.is_unlocked));
+				Click(h, "InGameAchievementPopup(Clone)", "InGameAchievementCtrl");
+				Assert.True(h.StepUntil(() => h.Find("AchievementDetailed(Clone)") != null, 5, Fast), "no detail card");
+				Assert.Equal("FIRST WIN", Label(h, "AchievementDetailed(Clone)/AchievementContain/AchievementName"));
+			}
+		}
+
+		[Fact]
+		public void J37RoundStart() {
+			Hand.Speed = Fast;
+			using (Harness h = new Harness()) {
+				Assert.True(h.StepUntil(() => h.Find("LobbyScreen(Clone)") != null, 30, 0f), "no lobby");
+				GameManager.Instance.RoomJoinReq("Classic", "");
+				Assert.True(h.StepUntil(() => h.Find(Screen) != null, 10, Fast), "no table");
+				// The countdown, with the dealer's line counting the seconds down.
+				Assert.True(h.StepUntil(() => h.Find("CountDownAnim(Clone)") != null, 10, Fast), "no countdown");
+				Assert.True(h.StepUntil(() => h.Find("DealerChat(Clone)") != null, 5, Fast), "no dealer line");
+				// The boot: both seats pay it into the pot.
+				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.BootCollectionStart, 10, Fast), "no boot");
+				Assert.True(h.StepUntil(() => Label(h, Screen + "/Table/PotValue") == "200", 10, Fast), "pot " + Label(h, Screen + "/Table/PotValue"));
+				// The deal: the card animation, then card backs on both seats.
+				Assert.True(h.StepUntil(() => h.Find("CardDistAnim(Clone)") != null, 10, Fast), "no deal");
+				Assert.True(h.StepUntil(() => Shown(Me + "ProfileDetail/PlayingCard/StaticCardCont") && Shown(Seat(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/StaticCardCont"), 10, Fast), "no cards");
+				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.TurnInProgress, 10, Fast), "no turns");
+				Assert.Equal(49900, GameManager.Instance.player.chipsBal);
+			}
+		}
+	}
+}
