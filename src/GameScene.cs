@@ -85,7 +85,7 @@ public static class GameScene
 	static GameObject LobbyScreen()
 	{
 		return Template<LobbyScreenCtrl>("LobbyScreen", delegate(LobbyScreenCtrl ctrl) {
-			ctrl.BootSelectionPanelPrefab = Template("BootSelectionPanel");
+			ctrl.BootSelectionPanelPrefab = Template<BootSelectionPanelCtrl>("BootSelectionPanel");
 			ctrl.VipLobbyPrefab = VipLobby();
 			ctrl.SettingPanelPrefab = Template<SettingPanelCtrl>("SettingPanel");
 			ctrl.VipModePanelPrefab = Template("VipModePanel");
@@ -106,7 +106,7 @@ public static class GameScene
 				avatars.SingleAvatarPrefab = Template<SingleAvatarCtrl>("SingleAvatar");
 			});
 			ctrl.PromoPanelPrefab = Template<PromoPanelCtrl>("PromoPanel");
-			ctrl.KickMsgPanelPrefab = Template("KickMsgPanel");
+			ctrl.KickMsgPanelPrefab = Template<KickMsgPanelCtrl>("KickMsgPanel");
 			ctrl.InviteReqPanelPrefab = Template<InviteReqPanelCtrl>("InviteReqPanel");
 			ctrl.FConnectPanelPrefab = Template("FConnectPanel");
 			ctrl.InGameNewsPanelPrefab = Template<InGameNewsCtrl>("InGameNewsPanel");
@@ -119,7 +119,7 @@ public static class GameScene
 	static GameObject VipLobby()
 	{
 		return Template<VipLobbyCtrl>("VipLobby", delegate(VipLobbyCtrl ctrl) {
-			ctrl.BootSelectionPanelPrefab = Template("BootSelectionPanel");
+			ctrl.BootSelectionPanelPrefab = Template<BootSelectionPanelCtrl>("BootSelectionPanel");
 			ctrl.StorePanelPrefab = StorePanel();
 			// The VIP lobby's news panel is renamed "InGameVipNewsPanel", which InGameVipNewsCtrl
 			// answers to.
@@ -199,7 +199,10 @@ public static class GameScene
 			GameObject movingAnim = Template("MovingAnim");
 			for (int i = 1; i <= 5; i++)
 			{
-				Child(table, "Player" + i).AddComponent<PlayerCtrl>().MovingAnimPrefab = movingAnim;
+				GameObject seat = Child(table, "Player" + i);
+				seat.AddComponent<PlayerCtrl>().MovingAnimPrefab = movingAnim;
+				// An empty seat shows EmptyState; "sit here" only while watching.
+				Child(seat, "SitHereState").SetActive(false);
 			}
 		});
 	}
