@@ -2,7 +2,11 @@
 // table against the server's own player, and plays as a person would with the table's buttons.
 // The server's hand timers run five times as fast, and so does the player's clock.
 using System;
+using System.IO;
 using System.Linq;
+using System.Net.Sockets;
+using System.Text.Json.Nodes;
+using System.Threading;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -14,20 +18,27 @@ namespace Tests {
 		const string Control = Screen + "/GameControl/";
 		const string Me = Screen + "/Table/Player3/PlayingState/";
 
-		// Signs in, joins a table and waits until the first hand is dealt and the turns begin.
-		static Harness Seated(string variation = "Classic") {
-			Hand.Speed = Fast;
+		// Signs in, joins a table and waits until the first hand is dealt and the turns begin; with
+		// another person at the table first when asked.
+		static Harness Seated(string variation = "Classic", Func<OtherPerson> other = null) {
+			GameTable.Speed = Fast;
 			Harness h = new Harness();
+			if (other != null) other();
 			Assert.True(h.StepUntil(() => h.Find("LobbyScreen(Clone)") != null, 30, 0f), "no lobby");
-			GameManager.Instance.RoomJoinReq(variation, "");
+			if (variation == "VIP") {
+				// VIP tables are for Facebook players.
+				GameManager.Instance.UpgradeGuestToFb();
+				Assert.True(h.StepUntil(() => GameManager.Instance.player.regType == 2, 10, 0f), "no Facebook link");
+			}
+			GameManager.Instance.RoomJoinReq(variation, "100");
 			Assert.True(h.StepUntil(() => h.Find(Screen) != null, 10, Fast), "no table");
 			Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.TurnInProgress, 20, Fast), "no turns");
 			return h;
 		}
 
-		static Hand ServerHand { get { return Hand.All[Hand.All.Count - 1]; } }
-		static HandSeat MySeat { get { return ServerHand.Seat(GameManager.Instance.player.tpId); } }
-		static HandSeat BotSeat { get { return ServerHand.Seats.First(s => s.Bot); } }
+		static GameTable ServerHand { get { return GameTable.Hands.Last(); } }
+		static Seat MySeat { get { return ServerHand.SeatOf(GameManager.Instance.player.tpId); } }
+		static Seat BotSeat { get { return ServerHand.Bot; } }
 		static bool MyTurn { get { return GameManager.Instance.table.turnData.turn_player_id == GameManager.Instance.player.tpId && Shown(Control.TrimEnd('/')); } }
 
 		static bool Shown(string path) {
@@ -49,14 +60,14 @@ namespace Tests {
 		}
 
 		// The table path of a server seat as the table shows it.
-		static string Seat(HandSeat s) {
-			return Screen + "/Table/" + GameObject.Find(Screen).transform.FindChild("Table").GetComponent<GameTableCtrl>().GetVisibleSeatName(s.A.tpId);
+		static string SeatPath(Seat s) {
+			return Screen + "/Table/" + GameObject.Find(Screen).transform.FindChild("Table").GetComponent<GameTableCtrl>().GetVisibleSeatName(s.Player.tpId);
 		}
 
 		// On my turn the server is told my cards beat the other player's, then I ask for the show.
 		static void WinByShow(Harness h) {
 			WaitMyTurn(h);
-			lock (ServerHand.Sync) {
+			lock (ServerHand.Server.Sync) {
 				MySeat.cards = new System.Collections.Generic.List<string> { "14S", "14H", "14D" };
 				BotSeat.cards = new System.Collections.Generic.List<string> { "2C", "5D", "9H" };
 			}
@@ -77,7 +88,7 @@ namespace Tests {
 				Assert.True(Shown(Me + "PackState"));
 				Assert.False(Shown(Control.TrimEnd('/')));
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.GameOver, 10, Fast), "no result");
-				Assert.Equal(BotSeat.A.tpId, GameManager.Instance.table.gameOverData.winner_id);
+				Assert.Equal(BotSeat.Player.tpId, GameManager.Instance.table.gameOverData.winner_id);
 			}
 		}
 
@@ -169,7 +180,7 @@ namespace Tests {
 				Assert.True(h.StepUntil(() => GameManager.Instance.player.state == "Packed", 10, Fast), "not packed");
 				Assert.True(Shown(Me + "PackState"));
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.GameOver, 10, Fast), "no result");
-				Assert.Equal(BotSeat.A.tpId, GameManager.Instance.table.gameOverData.winner_id);
+				Assert.Equal(BotSeat.Player.tpId, GameManager.Instance.table.gameOverData.winner_id);
 			}
 		}
 
@@ -181,8 +192,8 @@ namespace Tests {
 				WinByShow(h);
 				Assert.Equal(GameManager.Instance.player.tpId, GameManager.Instance.table.gameOverData.winner_id);
 				// Both hands are shown.
-				Assert.True(h.StepUntil(() => Shown(Seat(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/FrontCardCont"), 5, Fast), "cards");
-				Assert.Equal("2C", h.Find(Seat(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/FrontCardCont/CardSprite1").GetComponent<UISprite>().spriteName);
+				Assert.True(h.StepUntil(() => Shown(SeatPath(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/FrontCardCont"), 5, Fast), "cards");
+				Assert.Equal("2C", h.Find(SeatPath(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/FrontCardCont/CardSprite1").GetComponent<UISprite>().spriteName);
 			}
 		}
 
@@ -190,7 +201,7 @@ namespace Tests {
 		public void J47AllIn() {
 			using (Harness h = Seated()) {
 				// Short of chips on my turn: the all-in panel instead of the bar; accept goes all in.
-				lock (ServerHand.Sync) MySeat.A.chipsBal = 60;
+				lock (ServerHand.Server.Sync) MySeat.Player.chipsBal = 60;
 				Assert.True(h.StepUntil(() => h.Find("AllInPanel(Clone)") != null, 30, Fast), "no all-in panel");
 				Assert.Equal("NOT ENOUGH CHIPS. WHAT WILL YOU DO?", Label(h, "AllInPanel(Clone)/SideShowLabel"));
 				Click(h, "AllInPanel(Clone)/AcceptBtn", "AllInCtrl");
@@ -199,7 +210,7 @@ namespace Tests {
 			}
 			using (Harness h = Seated()) {
 				// Cancel packs.
-				lock (ServerHand.Sync) MySeat.A.chipsBal = 60;
+				lock (ServerHand.Server.Sync) MySeat.Player.chipsBal = 60;
 				Assert.True(h.StepUntil(() => h.Find("AllInPanel(Clone)") != null, 30, Fast), "no all-in panel");
 				Click(h, "AllInPanel(Clone)/CancelBtn", "AllInCtrl");
 				Assert.True(h.StepUntil(() => GameManager.Instance.player.state == "Packed", 10, Fast), "not packed");
@@ -210,7 +221,7 @@ namespace Tests {
 		public void NotEnoughChips() {
 			using (Harness h = Seated()) {
 				// Enough for a blind, not for the chaal once the cards are seen.
-				lock (ServerHand.Sync) MySeat.A.chipsBal = 150;
+				lock (ServerHand.Server.Sync) MySeat.Player.chipsBal = 150;
 				WaitMyTurn(h);
 				Click(h, Me + "BlindState/SeeCardBtn");
 				Assert.True(h.StepUntil(() => Shown(Control + "ChaalBtn"), 5, Fast), "no chaal");
@@ -235,8 +246,8 @@ namespace Tests {
 				Assert.True(Shown(Me + "ProfileDetail/WinnerText"));
 				Assert.True(h.StepUntil(() => Shown(Me + "BlindState/Crown") || Shown(Me + "SeenState/Crown"), 5, Fast), "no crown");
 				Assert.True(h.StepUntil(() => Label(h, Screen + "/Table/PotValue") == "0", 5, Fast), "pot not collected");
-				Assert.Equal(MySeat.A.chipsBal, GameManager.Instance.player.chipsBal);
-				Assert.Equal(string.Format("{0:n0}", MySeat.A.chipsBal), Label(h, Screen + "/TopBarCont/CenterAnchor/ChipsDetail/Balance"));
+				Assert.Equal(MySeat.Player.chipsBal, GameManager.Instance.player.chipsBal);
+				Assert.Equal(string.Format("{0:n0}", MySeat.Player.chipsBal), Label(h, Screen + "/TopBarCont/CenterAnchor/ChipsDetail/Balance"));
 				// The next round.
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.RoundCountDownStart, 20, Fast), "no next round");
 			}
@@ -268,10 +279,10 @@ namespace Tests {
 
 		[Fact]
 		public void J37RoundStart() {
-			Hand.Speed = Fast;
+			GameTable.Speed = Fast;
 			using (Harness h = new Harness()) {
 				Assert.True(h.StepUntil(() => h.Find("LobbyScreen(Clone)") != null, 30, 0f), "no lobby");
-				GameManager.Instance.RoomJoinReq("Classic", "");
+				GameManager.Instance.RoomJoinReq("Classic", "100");
 				Assert.True(h.StepUntil(() => h.Find(Screen) != null, 10, Fast), "no table");
 				// The countdown, with the dealer's line counting the seconds down.
 				Assert.True(h.StepUntil(() => h.Find("CountDownAnim(Clone)") != null, 10, Fast), "no countdown");
@@ -281,9 +292,116 @@ namespace Tests {
 				Assert.True(h.StepUntil(() => Label(h, Screen + "/Table/PotValue") == "200", 10, Fast), "pot " + Label(h, Screen + "/Table/PotValue"));
 				// The deal: the card animation, then card backs on both seats.
 				Assert.True(h.StepUntil(() => h.Find("CardDistAnim(Clone)") != null, 10, Fast), "no deal");
-				Assert.True(h.StepUntil(() => Shown(Me + "ProfileDetail/PlayingCard/StaticCardCont") && Shown(Seat(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/StaticCardCont"), 10, Fast), "no cards");
+				Assert.True(h.StepUntil(() => Shown(Me + "ProfileDetail/PlayingCard/StaticCardCont") && Shown(SeatPath(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/StaticCardCont"), 10, Fast), "no cards");
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.TurnInProgress, 10, Fast), "no turns");
 				Assert.Equal(49900, GameManager.Instance.player.chipsBal);
+			}
+		}
+	
+
+		/// <summary>
+		/// A second person at the table, on a plain connection: sees on the first turn, then bets
+		/// the minimum, and asks the player before him for a side show when he may (once a hand).
+		/// </summary>
+		public sealed class OtherPerson : IDisposable {
+			readonly TcpClient client = new TcpClient("127.0.0.1", 8007);
+			readonly StreamWriter writer;
+			string id;
+			bool seen, asked;
+
+			public OtherPerson() {
+				writer = new StreamWriter(client.GetStream()) { AutoFlush = true };
+				new Thread(Read) { IsBackground = true }.Start();
+				Send("{\"event\":\"register\",\"reg_type\":\"1\"}");
+				Send("{\"event\":\"join_table\",\"variation\":\"Classic\",\"boot\":\"100\"}");
+				DateTime until = DateTime.Now.AddSeconds(10);
+				while (!joined && DateTime.Now < until) Thread.Sleep(50);
+			}
+
+			volatile bool joined;
+
+			void Send(string line) { lock (writer) writer.WriteLine(line); }
+
+			void Read() {
+				try {
+					StreamReader reader = new StreamReader(client.GetStream());
+					string line;
+					while ((line = reader.ReadLine()) != null) {
+						JsonObject m = (JsonObject)JsonNode.Parse(line);
+						string ev = (string)m["event"];
+						if (ev == "login") id = (string)m["player"]["tpId"];
+						if (ev == "join_table") joined = true;
+						if (ev == "table_state" && (string)m["table"]["state"] == "BootCollectionStart") seen = asked = false;
+						if (ev != "turn" || (string)m["turnData"]["turn_player_id"] != id) continue;
+						Thread.Sleep(200);
+						if (!seen) { seen = true; Send("{\"event\":\"see\"}"); }
+						if ((bool)m["turnData"]["can_side_show"] && !asked) { asked = true; Send("{\"event\":\"show\",\"amount\":0,\"bomb\":0}"); }
+						else Send("{\"event\":\"bet\",\"amount\":0}");
+					}
+				} catch (Exception) {
+				}
+			}
+
+			public void Dispose() { client.Close(); }
+		}
+
+		// My turns: see, then chaal, until cond holds.
+		static void PlayUntil(Harness h, Func<bool> cond) {
+			Assert.True(h.StepUntil(delegate() {
+				if (cond()) return true;
+				if (MyTurn && Shown(Me + "BlindState/SeeCardBtn")) h.Run("click " + Me + "BlindState/SeeCardBtn GameplayActionCtrl");
+				else if (MyTurn && Shown(Control + "ChaalBtn") && !cond()) h.Run("click " + Control + "ChaalBtn GameplayActionCtrl");
+				return false;
+			}, 60, Fast), "never came");
+		}
+
+		[Fact]
+		public void J44SideShow() {
+			OtherPerson other = null;
+			using (Harness h = Seated("Classic", () => other = new OtherPerson()))
+			using (other) {
+				// The other person asks me: my panel with accept and cancel; I accept.
+				PlayUntil(h, () => h.Find("SideshowPanel(Clone)") != null && h.Find("SideshowPanel(Clone)").GetComponent<SideShowCtrl>().requested_to == GameManager.Instance.player.tpId);
+				Assert.Contains("SIDESHOW", Label(h, "SideshowPanel(Clone)/SideShowLabel"));
+				Click(h, "SideshowPanel(Clone)/AcceptBtn", "SideShowCtrl");
+				// Both hands are shown, and the winner gets the ring.
+				Assert.True(h.StepUntil(() => Shown(Me + "ProfileDetail/PlayingCard/FrontCardCont"), 5, Fast), "my cards");
+				Assert.True(h.StepUntil(() => GameObject.Find("SideShowWinAnimation") != null, 5, Fast), "no winner ring");
+				// The next hand: he asks again and I decline.
+				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.BootCollectionStart, 60, Fast), "no next hand");
+				PlayUntil(h, () => h.Find("SideshowPanel(Clone)") != null && h.Find("SideshowPanel(Clone)").GetComponent<SideShowCtrl>().requested_to == GameManager.Instance.player.tpId);
+				Click(h, "SideshowPanel(Clone)/CancelBtn", "SideShowCtrl");
+				Assert.True(h.StepUntil(() => h.Find("DealerChat(Clone)") != null && Label(h, "DealerChat(Clone)/DealerChatLabel").Contains("DECLINED"), 5, Fast), "no decline line");
+			}
+		}
+
+		[Fact]
+		public void J45Bomb() {
+			OtherPerson other = null;
+			using (Harness h = Seated("Classic", () => other = new OtherPerson()))
+			using (other) {
+				lock (ServerHand.Server.Sync) MySeat.Player.bomb_count = 1;
+				GameManager.Instance.player.bomb_count = 1;
+				// Seen, with the player before me seen: the bomb goes to him and is not asked.
+				PlayUntil(h, () => MyTurn && Shown(Control + "BombBtn") && GameManager.Instance.table.turnData.can_side_show);
+				Click(h, Control + "BombBtn");
+				Assert.True(h.StepUntil(() => GameManager.Instance.player.bomb_count == 0, 5, Fast), "no bomb");
+				Assert.Equal("0", Label(h, Control + "BombBtn/Count"));
+				Assert.True(h.StepUntil(() => GameObject.Find("SideShowWinAnimation") != null, 5, Fast), "no result");
+			}
+		}
+
+		[Fact]
+		public void SideShowNotAllowed() {
+			using (Harness h = Seated()) {
+				// Two players: a side show is not offered; its greyed button does nothing.
+				WaitMyTurn(h);
+				Assert.False(GameManager.Instance.table.turnData.can_side_show);
+				h.Find(Control + "SideShowBtn").SetActive(true);
+				Click(h, Control + "SideShowBtn");
+				h.StepUntil(() => false, 1, Fast);
+				Assert.True(MyTurn);
+				Assert.True(h.Find("SideshowPanel(Clone)") == null);
 			}
 		}
 	}

@@ -9,98 +9,54 @@ using System.Text.Json.Nodes;
 using System.Threading;
 
 namespace GameServer {
-	/// <summary>A seat in the hand: the account, its connection (none for the server's own player) and the hand's state.</summary>
-	public class HandSeat {
-		public Account A;
-		public Session S;
-		public bool Bot;
-		public int seatIndex;
-		public List<string> cards = new List<string>();
-		/// <summary>Idle (not in this hand), Active, Packed, TimedOut.</summary>
-		public string state = "Idle";
-		public bool isSeen;
-		public bool is_all_in;
-		public int blinds;
-		public bool InHand { get { return state == "Active"; } }
-	}
-
-	public class Hand {
+	/// <summary>
+	/// The hand of a table (Tables.cs holds the table and its seats; the seat's hand fields are
+	/// state: Idle (not in this hand), Active, Packed or TimedOut, isSeen, is_all_in, cards).
+	/// </summary>
+	public partial class GameTable {
 		/// <summary>How fast the hand's timers run (tests make them run faster).</summary>
 		public static float Speed = 1f;
-		public const int TurnTime = 20, SsTurnTime = 10, CountDown = 5;
-		public static readonly List<Hand> All = new List<Hand>();
+		public const int CountDown = 5;
+		/// <summary>Tables that have played a round, newest last.</summary>
+		public static readonly List<GameTable> Hands = new List<GameTable>();
 
-		readonly Server server;
-		public readonly List<HandSeat> Seats = new List<HandSeat>();
-		/// <summary>Everyone the table's messages go to; the seated people when not set.</summary>
-		public Func<IEnumerable<Session>> Audience;
-		public string Variation = "Classic";
-		public long Boot = 100, PotLimit, ChaalLimit, BlindLimit;
-		public string State = "WaitingForPlayers";
-		public long Pot, Stake;
-		public string HukumCard = "-1", Dealer = "", Crown, LastWinner;
-		string turnId, ssBy, ssTo;
+		long stake;
+		string crown, lastWinner, turnId, ssBy, ssTo;
 		int gen;
+		readonly Dictionary<Seat, int> blinds = new Dictionary<Seat, int>();
 		readonly List<Timer> timers = new List<Timer>();
-		readonly Random random = new Random();
+		static readonly Random deal = new Random();
 
-		/// <summary>The lock every message and timer runs under.</summary>
-		public object Sync { get { return server.Sync; } }
-
-		public Hand(Server server) {
-			this.server = server;
-			All.Add(this);
+		public Seat SeatOf(string id) {
+			return Seated.FirstOrDefault(s => s.Player.tpId == id);
 		}
 
-		public static Hand Of(Account a) {
-			return a == null ? null : All.Find(h => h.Seats.Exists(s => s.A == a));
+		static bool InHand(Seat s) { return s.state == "Active"; }
+
+		List<Seat> Playing { get { return Seated.Where(InHand).ToList(); } }
+
+		// Hooks of Tables.cs
+
+		partial void RoundCanStart() {
+			if (!Hands.Contains(this)) Hands.Add(this);
+			CountDownStart();
 		}
 
-		public HandSeat Seat(string id) {
-			return Seats.Find(s => s.A.tpId == id);
+		partial void BotTurn(Seat bot) {
+			BotPlay(bot);
 		}
 
-		List<HandSeat> Playing { get { return Seats.Where(s => s.InHand).OrderBy(s => s.seatIndex).ToList(); } }
-
-		// Seats
-
-		/// <summary>Seats a player (not in the running hand); a round starts when two can play.</summary>
-		public HandSeat Sit(Account a, Session s, int seatIndex, bool bot) {
-			HandSeat seat = new HandSeat { A = a, S = s, Bot = bot, seatIndex = seatIndex };
-			Seats.Add(seat);
-			Check();
-			return seat;
+		partial void SeatLeaving(Seat seat) {
+			if (InHand(seat)) Fold(seat, "Packed");
 		}
 
-		/// <summary>A player leaves or stands up: packed in the running hand, then taken off.</summary>
-		public void Leave(string id) {
-			HandSeat seat = Seat(id);
-			if (seat == null) return;
-			if (seat.InHand) Fold(seat, "Packed");
-			Seats.Remove(seat);
-			if (Seats.Count(s => !s.Bot) == 0) { gen++; All.Remove(this); return; }
-			Check();
-		}
-
-		/// <summary>The hand's fields of the table object (join snapshot).</summary>
-		public void FillTable(JsonObject t) {
-			t["state"] = State;
-			t["currentPot"] = Pot;
-			t["currentBetVal"] = Stake;
-			t["turn_time"] = TurnTime;
-			t["ssturn_time"] = SsTurnTime;
-			t["hukumCardVal"] = HukumCard;
-			t["dealer_index"] = Dealer;
-			t["roundStartsIn"] = CountDown;
-		}
-
-		// Timers: every step of a round runs under server.Sync; a newer step cancels older ones.
+		// Timers: every step of a round runs under Server.Sync; a newer step cancels older ones.
 
 		void After(float seconds, Action action) {
 			int g = gen;
 			Timer t = null;
 			t = new Timer(delegate {
-				lock (server.Sync) {
+				lock (Server.Sync) {
 					timers.Remove(t);
 					if (g == gen) {
 						try { action(); } catch (Exception e) { Server.Log("hand error: " + e); }
@@ -110,82 +66,77 @@ namespace GameServer {
 			timers.Add(t);
 		}
 
-		void Send(JsonObject m) {
-			IEnumerable<Session> to = Audience != null ? Audience() : Seats.Where(s => s.S != null).Select(s => s.S);
-			foreach (Session s in to.ToList()) s.Send((JsonObject)JsonNode.Parse(m.ToJsonString()));
-		}
-
 		// Round states
 
-		/// <summary>Seats changed: a round starts when two can play, or the table waits.</summary>
-		public void Check() {
-			int can = Seats.Count(s => s.A.chipsBal >= Boot);
-			if (State == "WaitingForPlayers" || State == "Idle") {
-				if (can >= 2) CountDownStart();
-			} else if (Playing.Count == 0 && can < 2 && State != "GameOver") {
-				gen++;
-				State = "WaitingForPlayers";
-				SendState();
-			}
+		/// <summary>After a round: the next one when two can play, else the table waits.</summary>
+		void NextRound() {
+			state = "WaitingForPlayers";
+			if (Seated.Count(x => x.Player.chipsBal >= bootAmount) >= 2) CountDownStart();
+			else SendState();
 		}
 
 		void SendState(bool withCards = false) {
 			JsonObject t = new JsonObject();
-			FillTable(t);
-			t["all_packed"] = false;
+			t["state"] = state;
+			t["roundStartsIn"] = state == "RoundCountDownStart" ? CountDown : 3;
+			t["currentPot"] = currentPot;
+			t["currentBetVal"] = currentBetVal = stake;
+			t["hukumCardVal"] = hukumCardVal;
+			t["dealer_index"] = dealer_index;
+			t["all_packed"] = all_packed = false;
 			JsonArray ps = new JsonArray();
-			foreach (HandSeat s in Seats) {
-				JsonObject p = SeatJson(s);
+			foreach (Seat s in Seated) {
+				JsonObject p = HandJson(s);
 				if (withCards) p["cards"] = new JsonArray();
 				ps.Add(p);
 			}
-			Send(Server.Msg("table_state", "table", t, "players", ps));
+			Broadcast(Server.Msg("table_state", "table", t, "players", ps));
 		}
 
-		static JsonObject SeatJson(HandSeat s) {
+		static JsonObject HandJson(Seat s) {
 			JsonObject p = new JsonObject();
-			p["tpId"] = s.A.tpId;
+			p["tpId"] = s.Player.tpId;
 			p["state"] = s.state;
 			p["isSeen"] = s.isSeen;
 			p["is_all_in"] = s.is_all_in;
-			p["chipsBal"] = s.A.chipsBal;
+			p["chipsBal"] = s.Player.chipsBal;
 			return p;
 		}
 
 		void CountDownStart() {
 			gen++;
-			State = "RoundCountDownStart";
-			Pot = 0;
-			foreach (HandSeat s in Seats) { s.state = "Idle"; s.isSeen = false; s.is_all_in = false; }
+			state = "RoundCountDownStart";
+			currentPot = 0;
+			foreach (Seat s in Seated) { s.state = "Idle"; s.isSeen = false; s.is_all_in = false; }
 			SendState();
 			After(CountDown, BootCollection);
 		}
 
 		void BootCollection() {
-			List<HandSeat> ready = Seats.Where(s => s.A.chipsBal >= Boot).ToList();
-			if (ready.Count < 2) { State = "WaitingForPlayers"; SendState(); return; }
-			State = "BootCollectionStart";
-			Stake = Boot;
-			Pot = 0;
-			foreach (HandSeat s in ready) {
+			List<Seat> ready = Seated.Where(s => s.Player.chipsBal >= bootAmount).ToList();
+			if (ready.Count < 2) { NextRound(); return; }
+			state = "BootCollectionStart";
+			stake = bootAmount;
+			currentPot = 0;
+			foreach (Seat s in ready) {
 				s.state = "Active";
-				s.blinds = 0;
-				s.A.chipsBal -= Boot;
-				Pot += Boot;
+				blinds[s] = 0;
+				s.Player.chipsBal -= bootAmount;
+				currentPot += bootAmount;
 			}
 			Deal();
-			List<HandSeat> playing = Playing;
-			int d = playing.FindIndex(s => s.A.tpId == Dealer);
-			Dealer = playing[(d + 1) % playing.Count].A.tpId;
+			List<Seat> playing = Playing;
+			int d = playing.FindIndex(s => s.Player.tpId == dealer_index);
+			dealer_index = playing[(d + 1) % playing.Count].Player.tpId;
 			SendState(true);
 			After(1.5f, delegate {
-				State = "CardDealingStart";
+				state = "CardDealingStart";
 				SendState();
 				After(3.5f, delegate {
-					State = "TurnInProgress";
+					state = "TurnInProgress";
 					SendState();
-					List<HandSeat> p = Playing;
-					NextTurn(p[p.FindIndex(s => s.A.tpId == Dealer)], false);
+					List<Seat> p = Playing;
+					NextTurn(p[p.FindIndex(s => s.Player.tpId == dealer_index)], false);
 				});
 			});
 		}
@@ -195,75 +146,75 @@ namespace GameServer {
 			List<string> deck = new List<string>();
 			foreach (char suit in "CDHS")
 				for (int r = 2; r <= 14; r++) deck.Add(r.ToString() + suit);
-			deck = deck.OrderBy(c => random.Next()).ToList();
+			deck = deck.OrderBy(c => deal.Next()).ToList();
 			int n = 0;
-			foreach (HandSeat s in Playing) {
+			foreach (Seat s in Playing) {
 				s.cards = new List<string> { deck[n++], deck[n++], deck[n++] };
 				// Joker: each player's first card is the joker, which stands for any card.
-				if (Variation == "Joker") s.cards[0] = "*";
+				if (variation == "Joker") s.cards[0] = "*";
 			}
-			HukumCard = Variation == "Hukam" ? deck[n] : "-1";
+			hukumCardVal = variation == "Hukam" ? deck[n] : "-1";
 		}
 
 		// Turns
 
-		long MinBet(HandSeat s) { return s.isSeen ? 2 * Stake : Stake; }
+		long MinBet(Seat s) { return s.isSeen ? 2 * stake : stake; }
 
-		long MaxBet(HandSeat s) {
+		long MaxBet(Seat s) {
 			// VIP and All-In tables have no limit but the ladder: up to eight times the stake.
-			long max = (Variation == "VIP" || Variation == "AllIn" ? 8 : 2) * MinBet(s);
-			long limit = s.isSeen ? ChaalLimit : BlindLimit;
+			long max = (variation == "VIP" || variation == "AllIn" ? 8 : 2) * MinBet(s);
+			long limit = s.isSeen ? chaalLimit : blindLimit;
 			if (limit > 0 && max > limit) max = Math.Max(limit, MinBet(s));
 			return max;
 		}
 
-		HandSeat Before(HandSeat s) {
-			List<HandSeat> p = Playing;
+		Seat Before(Seat s) {
+			List<Seat> p = Playing;
 			int i = p.IndexOf(s);
 			return i < 0 ? null : p[(i - 1 + p.Count) % p.Count];
 		}
 
-		bool CanSideShow(HandSeat s) {
-			HandSeat prev = Before(s);
+		bool CanSideShow(Seat s) {
+			Seat prev = Before(s);
 			return Playing.Count > 2 && s.isSeen && prev != null && prev != s && prev.isSeen;
 		}
 
 		/// <summary>The turn passes to the next player in the hand after from.</summary>
-		void NextTurn(HandSeat from, bool timedOut) {
-			List<HandSeat> p = Seats.Where(s => s.InHand || s == from).OrderBy(s => s.seatIndex).ToList();
+		void NextTurn(Seat from, bool timedOut) {
+			List<Seat> p = Seated.Where(s => InHand(s) || s == from).OrderBy(s => s.Index).ToList();
 			int i = p.IndexOf(from);
-			HandSeat next = null;
+			Seat next = null;
 			for (int k = 1; k <= p.Count; k++) {
-				HandSeat c = p[(i + k) % p.Count];
-				if (c.InHand && !c.is_all_in) { next = c; break; }
+				Seat c = p[(i + k) % p.Count];
+				if (InHand(c) && !c.is_all_in) { next = c; break; }
 			}
 			if (next == null || Playing.Count < 2) { ShowDown(); return; }
 			Turn(next, from, timedOut);
 		}
 
-		void Turn(HandSeat p, HandSeat last, bool timedOut) {
+		void Turn(Seat p, Seat last, bool timedOut) {
 			gen++;
-			turnId = p.A.tpId;
+			turnId = p.Player.tpId;
 			JsonObject td = TurnData(p);
-			td["last_turn_id"] = last == null ? "" : last.A.tpId;
+			td["last_turn_id"] = last == null ? "" : last.Player.tpId;
 			td["last_turn_timedout"] = timedOut;
 			JsonArray ps = new JsonArray();
-			foreach (HandSeat s in Seats) {
-				JsonObject j = SeatJson(s);
-				j["lacks_chips"] = s.InHand && s.A.chipsBal < MinBet(s);
+			foreach (Seat s in Seated) {
+				JsonObject j = HandJson(s);
+				j["lacks_chips"] = s.lacks_chips = InHand(s) && s.Player.chipsBal < MinBet(s);
 				ps.Add(j);
 			}
 			JsonObject t = new JsonObject();
 			t["currentBetVal"] = MinBet(p);
-			t["currentPot"] = Pot;
-			Send(Server.Msg("turn", "turnData", td, "currentBetVal", MinBet(p), "table", t, "players", ps));
-			After(TurnTime, delegate { TimeOut(p); });
-			if (p.Bot) After(1.5f, delegate { BotPlay(p); });
+			t["currentPot"] = currentPot;
+			Broadcast(Server.Msg("turn", "turnData", td, "currentBetVal", MinBet(p), "table", t, "players", ps));
+			After(turn_time, delegate { TimeOut(p); });
+			if (p.IsBot) After(1.5f, delegate { BotPlay(p); });
 		}
 
-		JsonObject TurnData(HandSeat p) {
+		JsonObject TurnData(Seat p) {
 			JsonObject td = new JsonObject();
-			td["turn_player_id"] = p.A.tpId;
+			td["turn_player_id"] = p.Player.tpId;
 			td["can_show"] = Playing.Count == 2;
 			td["can_side_show"] = CanSideShow(p);
 			td["min_bet"] = MinBet(p);
@@ -271,69 +222,70 @@ namespace GameServer {
 			return td;
 		}
 
-		void TimeOut(HandSeat p) {
-			if (turnId != p.A.tpId || !p.InHand) return;
+		void TimeOut(Seat p) {
+			if (turnId != p.Player.tpId || !InHand(p)) return;
 			Fold(p, "TimedOut");
 		}
 
 		/// <summary>Packed or timed out: out of the hand; the last one left wins.</summary>
-		void Fold(HandSeat p, string state) {
-			bool onTurn = turnId == p.A.tpId;
-			p.state = state;
-			JsonObject j = SeatJson(p);
-			Send(Server.Msg("player_state", "packed", p.A.tpId, "players", new JsonArray(j)));
-			if (ssBy != null && (ssBy == p.A.tpId || ssTo == p.A.tpId)) ssBy = ssTo = null;
-			if (State != "TurnInProgress") return;
+		void Fold(Seat p, string how) {
+			bool onTurn = turnId == p.Player.tpId;
+			p.state = how;
+			JsonObject j = HandJson(p);
+			Broadcast(Server.Msg("player_state", "packed", p.Player.tpId, "players", new JsonArray(j)));
+			if (ssBy != null && (ssBy == p.Player.tpId || ssTo == p.Player.tpId)) ssBy = ssTo = null;
+			if (state != "TurnInProgress") return;
 			if (Playing.Count == 1) { GameOver(Playing[0], true); return; }
-			if (onTurn) NextTurn(p, state == "TimedOut");
+			if (onTurn) NextTurn(p, how == "TimedOut");
 		}
 
 		// Requests (protocol.md §5), from the Server switch
 
-		public static void Handle(Session s, string ev, JsonObject msg) {
-			Hand h = Hand.Of(s.Player);
-			if (h == null) { s.Send(Server.Msg("error", "for", ev, "msg", "You are not playing at a table.")); return; }
-			h.Act(h.Seat(s.Player.tpId), s, ev, msg);
+		public static void Handle(Server server, Session s, string ev, JsonObject msg) {
+			GameTable t = server.Tables.Of(s);
+			Seat seat = t == null ? null : t.SeatOf(s);
+			if (seat == null) { s.Send(Server.Msg("error", "for", ev, "msg", "Please wait for the next round.")); return; }
+			t.Act(seat, s, ev, msg);
 		}
 
 		void Error(Session s, string ev, string text) {
 			if (s != null) s.Send(Server.Msg("error", "for", ev, "msg", text));
 		}
 
-		void Act(HandSeat p, Session s, string ev, JsonObject msg) {
-			if (State != "TurnInProgress" || !p.InHand) { Error(s, ev, "Please wait for the next round."); return; }
+		void Act(Seat p, Session s, string ev, JsonObject msg) {
+			if (state != "TurnInProgress" || !InHand(p)) { Error(s, ev, "Please wait for the next round."); return; }
 			switch (ev) {
 			case "see": See(p); return;
 			case "pack": Fold(p, "Packed"); return;
 			case "accept_side_show":
 			case "decline_side_show":
-				if (ssTo != p.A.tpId) { Error(s, ev, "There is no side show for you."); return; }
+				if (ssTo != p.Player.tpId) { Error(s, ev, "There is no side show for you."); return; }
 				SideShowAnswer(ev == "accept_side_show");
 				return;
 			}
-			if (turnId != p.A.tpId || ssBy != null) { Error(s, ev, "Please wait for your turn."); return; }
+			if (turnId != p.Player.tpId || ssBy != null) { Error(s, ev, "Please wait for your turn."); return; }
 			long amount = msg["amount"] != null ? (long)msg["amount"] : MinBet(p);
 			switch (ev) {
 			case "bet":
 				if (amount > MaxBet(p)) { Error(s, ev, "You can't bet more than " + MaxBet(p) + "."); return; }
 				if (amount < MinBet(p)) amount = MinBet(p);
-				if (p.A.chipsBal < amount) { Error(s, ev, "You don't have enough chips to play this turn!"); return; }
+				if (p.Player.chipsBal < amount) { Error(s, ev, "You don't have enough chips to play this turn!"); return; }
 				Bet(p, amount, false);
-				if (PotLimit > 0 && Pot >= PotLimit) ShowDown();
+				if (potLimit > 0 && currentPot >= potLimit) ShowDown();
 				else NextTurn(p, false);
 				return;
 			case "all_in":
-				if (p.A.chipsBal >= MinBet(p) || p.A.chipsBal <= 0) { Error(s, ev, "All-in is only for a player short of chips."); return; }
-				Bet(p, p.A.chipsBal, true);
+				if (p.Player.chipsBal >= MinBet(p) || p.Player.chipsBal <= 0) { Error(s, ev, "All-in is only for a player short of chips."); return; }
+				Bet(p, p.Player.chipsBal, true);
 				ShowDown();
 				return;
 			case "show": {
 				bool bomb = msg["bomb"] != null && (int)msg["bomb"] == 1;
 				if (amount < MinBet(p)) amount = MinBet(p);
-				if (p.A.chipsBal < amount) { Error(s, ev, "You don't have enough chips to play this turn!"); return; }
+				if (p.Player.chipsBal < amount) { Error(s, ev, "You don't have enough chips to play this turn!"); return; }
 				if (!bomb && Playing.Count == 2) { Bet(p, amount, false); ShowDown(); return; }
 				if (!CanSideShow(p)) { Error(s, ev, "A side show is not allowed now."); return; }
-				if (bomb && p.A.bomb_count <= 0) { Error(s, ev, "You have no bombs left."); return; }
+				if (bomb && p.Player.bomb_count <= 0) { Error(s, ev, "You have no bombs left."); return; }
 				Bet(p, amount, false);
 				SideShowRequest(p, Before(p), bomb);
 				return;
@@ -341,96 +293,95 @@ namespace GameServer {
 			}
 		}
 
-		void See(HandSeat p) {
+		void See(Seat p) {
 			if (p.isSeen) return;
 			p.isSeen = true;
-			bool onTurn = turnId == p.A.tpId;
+			bool onTurn = turnId == p.Player.tpId;
 			JsonObject t = new JsonObject();
 			if (onTurn) t["currentBetVal"] = MinBet(p);
-			List<Session> to = (Audience != null ? Audience() : Seats.Where(x => x.S != null).Select(x => x.S)).ToList();
-			foreach (Session s in to) {
-				JsonObject j = SeatJson(p);
-				if (s == p.S) j["cards"] = new JsonArray(p.cards.Select(c => (JsonNode)c).ToArray());
-				JsonObject m = Server.Msg("see_cards", "player_id", p.A.tpId, "players", new JsonArray(j));
-				if (s == p.S) m["cards"] = new JsonArray(p.cards.Select(c => (JsonNode)c).ToArray());
+			foreach (Session s in Sessions.ToList()) {
+				JsonObject j = HandJson(p);
+				if (s == p.Session) j["cards"] = new JsonArray(p.cards.Select(c => (JsonNode)c).ToArray());
+				JsonObject m = Server.Msg("see_cards", "player_id", p.Player.tpId, "players", new JsonArray(j));
+				if (s == p.Session) m["cards"] = new JsonArray(p.cards.Select(c => (JsonNode)c).ToArray());
 				if (onTurn) { m["turnData"] = TurnData(p); m["table"] = JsonNode.Parse(t.ToJsonString()); }
 				s.Send(m);
 			}
 		}
 
-		void Bet(HandSeat p, long amount, bool allIn) {
-			p.A.chipsBal -= amount;
-			Pot += amount;
+		void Bet(Seat p, long amount, bool allIn) {
+			p.Player.chipsBal -= amount;
+			currentPot += amount;
 			if (allIn) p.is_all_in = true;
 			else {
-				Stake = p.isSeen ? amount / 2 : amount;
-				if (!p.isSeen) p.blinds++;
+				stake = p.isSeen ? amount / 2 : amount;
+				if (!p.isSeen) blinds[p] = Blinds(p) + 1;
 			}
 			JsonObject prev = new JsonObject();
-			prev["player_id"] = p.A.tpId;
+			prev["player_id"] = p.Player.tpId;
 			prev["player_state"] = allIn ? "AllIn" : "Active";
 			prev["last_bet"] = amount;
 			JsonObject td = new JsonObject();
 			td["last_bet"] = amount;
 			td["previous_turn"] = prev;
 			JsonObject t = new JsonObject();
-			t["currentPot"] = Pot;
-			Send(Server.Msg("bet", "player_id", p.A.tpId, "amount", amount, "chipsBal", p.A.chipsBal, "currentPot", Pot,
-				"turnData", td, "table", t, "players", new JsonArray(SeatJson(p))));
+			t["currentPot"] = currentPot;
+			Broadcast(Server.Msg("bet", "player_id", p.Player.tpId, "amount", amount, "chipsBal", p.Player.chipsBal, "currentPot", currentPot,
+				"turnData", td, "table", t, "players", new JsonArray(HandJson(p))));
 		}
 
 		// Side show and bomb: to the previous player in the hand; a bomb is not asked, it is thrown.
 
-		void SideShowRequest(HandSeat by, HandSeat to, bool bomb) {
+		void SideShowRequest(Seat by, Seat to, bool bomb) {
 			gen++;
-			ssBy = by.A.tpId;
-			ssTo = to.A.tpId;
-			if (bomb) by.A.bomb_count--;
-			Send(Server.Msg("side_show_request", "requested_by", ssBy, "requested_to", ssTo, "time_remain", SsTurnTime.ToString(), "is_bomb", bomb));
-			if (bomb || to.Bot) After(1.5f, delegate { SideShowAnswer(true); });
-			else After(SsTurnTime, delegate { SideShowAnswer(false); });
+			ssBy = by.Player.tpId;
+			ssTo = to.Player.tpId;
+			if (bomb) by.Player.bomb_count--;
+			Broadcast(Server.Msg("side_show_request", "requested_by", ssBy, "requested_to", ssTo, "time_remain", ssturn_time.ToString(), "is_bomb", bomb));
+			if (bomb || to.IsBot) After(1.5f, delegate { SideShowAnswer(true); });
+			else After(ssturn_time, delegate { SideShowAnswer(false); });
 		}
 
 		void SideShowAnswer(bool accept) {
-			HandSeat by = Seat(ssBy), to = Seat(ssTo);
+			Seat by = SeatOf(ssBy), to = SeatOf(ssTo);
 			ssBy = ssTo = null;
 			if (by == null || to == null) return;
 			gen++;
 			if (!accept) {
-				Send(Server.Msg("side_show_decline", "requested_by", by.A.tpId, "requested_to", to.A.tpId));
+				Broadcast(Server.Msg("side_show_decline", "requested_by", by.Player.tpId, "requested_to", to.Player.tpId));
 				NextTurn(by, false);
 				return;
 			}
-			HandSeat winner = Compare(by, to) >= 0 ? by : to;
-			HandSeat loser = winner == by ? to : by;
+			Seat winner = Compare(by, to) >= 0 ? by : to;
+			Seat loser = winner == by ? to : by;
 			loser.state = "Packed";
 			JsonArray ps = new JsonArray();
-			foreach (HandSeat s in new[] { by, to }) {
+			foreach (Seat s in new[] { by, to }) {
 				JsonObject j = new JsonObject();
-				j["tpId"] = s.A.tpId;
+				j["tpId"] = s.Player.tpId;
 				j["cards"] = new JsonArray(s.cards.Select(c => (JsonNode)c).ToArray());
 				ps.Add(j);
 			}
-			Send(Server.Msg("side_show_accept", "requested_by", by.A.tpId, "requested_to", to.A.tpId, "winner_id", winner.A.tpId, "players", ps));
+			Broadcast(Server.Msg("side_show_accept", "requested_by", by.Player.tpId, "requested_to", to.Player.tpId, "winner_id", winner.Player.tpId, "players", ps));
 			After(2f, delegate {
-				JsonObject j = SeatJson(loser);
-				Send(Server.Msg("player_state", "players", new JsonArray(j)));
-				NextTurn(by.InHand ? by : loser, false);
+				JsonObject j = HandJson(loser);
+				Broadcast(Server.Msg("player_state", "players", new JsonArray(j)));
+				NextTurn(InHand(by) ? by : loser, false);
 			});
 		}
 
 		// The result
 
 		void ShowDown() {
-			List<HandSeat> p = Playing;
-			HandSeat best = p[0];
-			foreach (HandSeat s in p) if (Compare(s, best) > 0) best = s;
+			List<Seat> p = Playing;
+			Seat best = p[0];
+			foreach (Seat s in p) if (Compare(s, best) > 0) best = s;
 			GameOver(best, false);
 		}
 
-		int Compare(HandSeat a, HandSeat b) {
+		int Compare(Seat a, Seat b) {
 			long x = Score(a.cards), y = Score(b.cards);
-			if (Variation == "Muflis") { x = -x; y = -y; }
+			if (variation == "Muflis") { x = -x; y = -y; }
 			return x.CompareTo(y);
 		}
 
@@ -440,7 +391,7 @@ namespace GameServer {
 		/// value that scores best.
 		/// </summary>
 		long Score(List<string> cards) {
-			string wildRank = HukumCard != "-1" ? HukumCard.Substring(0, HukumCard.Length - 1) : null;
+			string wildRank = hukumCardVal != "-1" ? hukumCardVal.Substring(0, hukumCardVal.Length - 1) : null;
 			List<string> fixedCards = new List<string>();
 			int wilds = 0;
 			foreach (string c in cards) {
@@ -476,52 +427,48 @@ namespace GameServer {
 			return cat * 10000L + key;
 		}
 
-		void GameOver(HandSeat winner, bool allPacked) {
+		void GameOver(Seat winner, bool allPacked) {
 			gen++;
 			turnId = null;
 			ssBy = ssTo = null;
-			State = "GameOver";
-			long won = Pot;
-			winner.A.chipsBal += won;
-			winner.A.handsWon++;
-			if (won > winner.A.bestPot) winner.A.bestPot = won;
-			if (!allPacked) winner.A.bestHand = string.Join(",", winner.cards);
-			string previous = Crown;
-			string last = LastWinner;
-			Crown = LastWinner = winner.A.tpId;
-			List<HandSeat> inHand = Seats.Where(s => s.state != "Idle").ToList();
+			state = "GameOver";
+			long won = currentPot;
+			winner.Player.chipsBal += won;
+			winner.Player.handsWon++;
+			if (won > winner.Player.bestPot) winner.Player.bestPot = won;
+			if (!allPacked) winner.Player.bestHand = string.Join(",", winner.cards);
+			string previous = crown;
+			string last = lastWinner;
+			crown = lastWinner = winner.Player.tpId;
+			List<Seat> inHand = Seated.Where(s => s.state != "Idle").ToList();
 			JsonArray ps = new JsonArray();
-			foreach (HandSeat s in inHand) {
-				s.A.handsPlayed++;
-				JsonObject j = SeatJson(s);
-				if (!allPacked && s.InHand) j["cards"] = new JsonArray(s.cards.Select(c => (JsonNode)c).ToArray());
+			foreach (Seat s in inHand) {
+				s.Player.handsPlayed++;
+				JsonObject j = HandJson(s);
+				if (!allPacked && InHand(s)) j["cards"] = new JsonArray(s.cards.Select(c => (JsonNode)c).ToArray());
 				j["IsRoundWinner"] = s == winner;
-				j["handsPlayed"] = s.A.handsPlayed;
-				j["handsWon"] = s.A.handsWon;
+				j["handsPlayed"] = s.Player.handsPlayed;
+				j["handsWon"] = s.Player.handsWon;
 				ps.Add(j);
 			}
 			JsonObject g = new JsonObject();
-			g["previous_crown"] = previous ?? winner.A.tpId;
-			g["current_crown"] = winner.A.tpId;
-			g["winner_id"] = winner.A.tpId;
-			g["last_round_winner"] = last ?? winner.A.tpId;
+			g["previous_crown"] = previous ?? winner.Player.tpId;
+			g["current_crown"] = winner.Player.tpId;
+			g["winner_id"] = winner.Player.tpId;
+			g["last_round_winner"] = last ?? winner.Player.tpId;
 			JsonObject t = new JsonObject();
 			t["currentPot"] = won;
 			t["all_packed"] = allPacked;
 			t["gameOverData"] = g;
-			Send(Server.Msg("game_over", "table", t, "players", ps, "big_win", won >= 20 * Boot));
-			Pot = 0;
-			foreach (HandSeat s in inHand) Earn(s, s == winner, !allPacked, won);
-			After(7f, delegate {
-				State = "WaitingForPlayers";
-				Check();
-				if (State == "WaitingForPlayers") SendState();
-			});
+			Broadcast(Server.Msg("game_over", "table", t, "players", ps, "big_win", won >= 20 * bootAmount));
+			currentPot = 0;
+			foreach (Seat s in inHand) Earn(s, s == winner, !allPacked, won);
+			After(7f, NextRound);
 		}
 
 		/// <summary>XP for a hand played (more for a win), a level-up when it is full, and achievements when earned.</summary>
-		void Earn(HandSeat s, bool won, bool showed, long pot) {
-			Account a = s.A;
+		void Earn(Seat s, bool won, bool showed, long pot) {
+			Account a = s.Player;
 			int xp = won ? 100 : 60;
 			a.xp += xp;
 			a.levelup_xp_in -= xp;
@@ -533,7 +480,7 @@ namespace GameServer {
 				p["xp"] = a.xp;
 				p["levelup_xp_in"] = a.levelup_xp_in;
 				p["chipsBal"] = a.chipsBal;
-				if (s.S != null) s.S.Send(Server.Msg("level_up", "player", p));
+				if (s.Session != null) s.Session.Send(Server.Msg("level_up", "player", p));
 			}
 			if (a.achievements == null) return;
 			foreach (JsonNode n in a.achievements) {
@@ -545,24 +492,29 @@ namespace GameServer {
 				if (!earned) continue;
 				ach["is_unlocked"] = true;
 				a.UnreadAchievements++;
-				if (s.S != null) s.S.Send(Server.Msg("achievement", "achievement", JsonNode.Parse(ach.ToJsonString())));
+				if (s.Session != null) s.Session.Send(Server.Msg("achievement", "achievement", JsonNode.Parse(ach.ToJsonString())));
 			}
 		}
 
 		// The server's own player: blind twice, then sees, chaals once and shows when it can.
 
-		void BotPlay(HandSeat p) {
-			if (turnId != p.A.tpId || !p.InHand || ssBy != null) return;
-			if (p.A.chipsBal < MinBet(p)) {
-				if (p.A.chipsBal > 0) { Bet(p, p.A.chipsBal, true); ShowDown(); } else Fold(p, "Packed");
+		int Blinds(Seat p) {
+			int n;
+			return blinds.TryGetValue(p, out n) ? n : 0;
+		}
+
+		void BotPlay(Seat p) {
+			if (turnId != p.Player.tpId || !InHand(p) || ssBy != null) return;
+			if (p.Player.chipsBal < MinBet(p)) {
+				if (p.Player.chipsBal > 0) { Bet(p, p.Player.chipsBal, true); ShowDown(); } else Fold(p, "Packed");
 				return;
 			}
-			if (!p.isSeen && p.blinds < 2) { Bet(p, MinBet(p), false); NextTurn(p, false); return; }
+			if (!p.isSeen && Blinds(p) < 2) { Bet(p, MinBet(p), false); NextTurn(p, false); return; }
 			if (!p.isSeen) See(p);
-			if (Playing.Count == 2 && p.blinds + 1 > 3) { Bet(p, MinBet(p), false); ShowDown(); return; }
-			p.blinds++;
+			if (Playing.Count == 2 && Blinds(p) + 1 > 3) { Bet(p, MinBet(p), false); ShowDown(); return; }
+			blinds[p] = Blinds(p) + 1;
 			Bet(p, MinBet(p), false);
-			if (PotLimit > 0 && Pot >= PotLimit) ShowDown(); else NextTurn(p, false);
+			if (potLimit > 0 && currentPot >= potLimit) ShowDown(); else NextTurn(p, false);
 		}
 	}
 }

@@ -162,7 +162,7 @@ namespace GameServer {
 			case "accept_side_show":
 			case "decline_side_show":
 			case "all_in":
-				Hand.Handle(s, ev, msg);
+				GameTable.Handle(this, s, ev, msg);
 				break;
 
 			// Chat, gifts and dealers (§6)
