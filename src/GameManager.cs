@@ -544,7 +544,8 @@ public class GameManager : MonoBehaviour {
 			case "table_state":
 				Read(msg["table"], table);
 				ReadHandSeats(msg["players"]);
-				if(gameplayScreen != null) {
+				// A table screen that has not started yet shows the state when it starts.
+				if(gameplayScreen != null && GameTable().seatList.Count > 0) {
 					GameTable().UpdateOnTableStateChange();
 				}
 				break;
