@@ -203,6 +203,15 @@ public static class GameScene
 				seat.AddComponent<PlayerCtrl>().MovingAnimPrefab = movingAnim;
 				// An empty seat shows EmptyState; "sit here" only while watching.
 				Child(seat, "SitHereState").SetActive(false);
+				// A thrown bomb's chip spin, off until thrown; SpinAnimCompleted when it has spun.
+				GameObject detail = Child(Child(seat, "PlayingState"), "ProfileDetail");
+				foreach (string spin in new[] { "ChipSpinAnim_01", "ChipSpinAnim_2", "ChipSpinAnim_5" })
+				{
+					GameObject go = Child(detail, spin);
+					go.AddComponent<SpinAnimationCtrl>();
+					Tween(go, null, "SpinAnimCompleted").enabled = true;
+					go.SetActive(false);
+				}
 			}
 		});
 	}

@@ -387,6 +387,11 @@ namespace Tests {
 				Click(h, Control + "BombBtn");
 				Assert.True(h.StepUntil(() => GameManager.Instance.player.bomb_count == 0, 5, Fast), "no bomb");
 				Assert.Equal("0", Label(h, Control + "BombBtn/Count"));
+				// The chips spin from my seat towards his, then the bomb goes off.
+				string spin = Me + "ProfileDetail/ChipSpinAnim_" + (SeatPath(BotSeat).EndsWith("1") ? "01" : SeatPath(BotSeat).Substring(SeatPath(BotSeat).Length - 1));
+				Assert.True(Shown(spin), "no spin");
+				Assert.True(h.StepUntil(() => !Shown(spin), 5, Fast), "the spin never ended");
+				Assert.True(Shown(SeatPath(BotSeat) + "/PlayingState/ProfileDetail/grenade blast"));
 				Assert.True(h.StepUntil(() => GameObject.Find("SideShowWinAnimation") != null, 5, Fast), "no result");
 			}
 		}
