@@ -209,7 +209,7 @@ namespace GameServer {
 			t["currentPot"] = currentPot;
 			Broadcast(Server.Msg("turn", "turnData", td, "currentBetVal", MinBet(p), "table", t, "players", ps));
 			After(turn_time, delegate { TimeOut(p); });
-			if (p.IsBot) After(1.5f, delegate { BotPlay(p); });
+			if (p.IsBot) After(1.5f, delegate { BotTurn(p); });
 		}
 
 		JsonObject TurnData(Seat p) {
@@ -233,10 +233,16 @@ namespace GameServer {
 			p.state = how;
 			JsonObject j = HandJson(p);
 			Broadcast(Server.Msg("player_state", "packed", p.Player.tpId, "players", new JsonArray(j)));
-			if (ssBy != null && (ssBy == p.Player.tpId || ssTo == p.Player.tpId)) ssBy = ssTo = null;
+			// A side show waiting for him is off; the turn goes on from the one who asked.
+			Seat asker = null;
+			if (ssBy != null && (ssBy == p.Player.tpId || ssTo == p.Player.tpId)) {
+				asker = SeatOf(ssBy);
+				ssBy = ssTo = null;
+			}
 			if (state != "TurnInProgress") return;
 			if (Playing.Count == 1) { GameOver(Playing[0], true); return; }
 			if (onTurn) NextTurn(p, how == "TimedOut");
+			else if (asker != null) NextTurn(asker, false);
 		}
 
 		// Requests (protocol.md §5), from the Server switch
@@ -352,7 +358,8 @@ namespace GameServer {
 				NextTurn(by, false);
 				return;
 			}
-			Seat winner = Compare(by, to) >= 0 ? by : to;
+			// Equal hands: the one who asked loses.
+			Seat winner = Compare(by, to) > 0 ? by : to;
 			Seat loser = winner == by ? to : by;
 			loser.state = "Packed";
 			JsonArray ps = new JsonArray();
@@ -366,7 +373,7 @@ namespace GameServer {
 			After(2f, delegate {
 				JsonObject j = HandJson(loser);
 				Broadcast(Server.Msg("player_state", "players", new JsonArray(j)));
-				NextTurn(InHand(by) ? by : loser, false);
+				NextTurn(by, false);
 			});
 		}
 
@@ -442,14 +449,15 @@ namespace GameServer {
 			crown = lastWinner = winner.Player.tpId;
 			List<Seat> inHand = Seated.Where(s => s.state != "Idle").ToList();
 			JsonArray ps = new JsonArray();
-			foreach (Seat s in inHand) {
-				s.Player.handsPlayed++;
+			foreach (Seat s in Seated) {
 				JsonObject j = HandJson(s);
-				if (!allPacked && InHand(s)) j["cards"] = new JsonArray(s.cards.Select(c => (JsonNode)c).ToArray());
 				j["IsRoundWinner"] = s == winner;
-				j["handsPlayed"] = s.Player.handsPlayed;
-				j["handsWon"] = s.Player.handsWon;
 				ps.Add(j);
+				if (!inHand.Contains(s)) continue;
+				s.Player.handsPlayed++;
+				if (!allPacked && InHand(s)) j["cards"] = new JsonArray(s.cards.Select(c => (JsonNode)c).ToArray());
+				// handsPlayed is not sent: the table counts it itself at the result.
+				j["handsWon"] = s.Player.handsWon;
 			}
 			JsonObject g = new JsonObject();
 			g["previous_crown"] = previous ?? winner.Player.tpId;
