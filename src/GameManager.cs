@@ -552,7 +552,6 @@ public class GameManager : MonoBehaviour {
 			case "turn":
 				Read(msg["turnData"], table.turnData);
 				Read(msg["table"], table);
-				table.currentBetVal = Read(msg, new Table()).currentBetVal;
 				ReadHandSeats(msg["players"]);
 				if(gameplayScreen != null) {
 					GameTable().UpdateOnTurnChange();
@@ -574,6 +573,10 @@ public class GameManager : MonoBehaviour {
 					if(table.turnData.previous_turn.player_state == "AllIn") {
 						gameplayScreen.GetComponent<GameplayManager>().PlaySound("all_in");
 					}
+					Player by = HandSeat(msg["player_id"]);
+					if(by != null) {
+						AddHandDealerLine(by.isSeen ? DealerChatMessages.PlayerChaal : DealerChatMessages.PlayerBet, by, table.turnData.last_bet);
+					}
 				}
 				break;
 			case "see_cards":
@@ -585,6 +588,9 @@ public class GameManager : MonoBehaviour {
 						GameTable().UpdateOnSeeCards(player.tpId);
 					}
 					GameTable().UpdateStateOnSeeCard(msg["player_id"]);
+					if(msg["player_id"].Value != player.tpId) {
+						AddHandDealerLine(DealerChatMessages.SeenCard, HandSeat(msg["player_id"]), 0);
+					}
 				}
 				break;
 			case "player_state":
@@ -593,6 +599,10 @@ public class GameManager : MonoBehaviour {
 					GameTable().UpdateOnPlayerStateChange();
 					if(msg["packed"] != null) {
 						gameplayScreen.GetComponent<GameplayManager>().PlaySound("pack");
+						Player packed = HandSeat(msg["packed"]);
+						if(packed != null && packed.state == "Packed") {
+							AddHandDealerLine(DealerChatMessages.PlayerPacked, packed, 0);
+						}
 					}
 				}
 				break;
@@ -661,13 +671,23 @@ public class GameManager : MonoBehaviour {
 		return gameplayScreen.transform.FindChild("Table").GetComponent<GameTableCtrl>();
 	}
 
+	Player HandSeat (string id) {
+		return id == player.tpId ? player : table.players.Find(p => p.tpId == id);
+	}
+
+	// A dealer line about a seated player (%NAME, %CHIPS).
+	void AddHandDealerLine (string text, Player p, long chips) {
+		if(p != null) {
+			gameplayScreen.GetComponent<GameplayManager>().AddDealerChat(text.Replace("%NAME", p.name).Replace("%CHIPS", GetFormatedChips(chips)));
+		}
+	}
+
 	void ReadHandSeats (JSONNode list) {
 		if(list == null) {
 			return;
 		}
 		for(int i = 0; i < list.Count; i++) {
-			string id = list[i]["tpId"];
-			Player seat = id == player.tpId ? player : table.players.Find(p => p.tpId == id);
+			Player seat = HandSeat(list[i]["tpId"]);
 			if(seat != null) {
 				Read(list[i], seat);
 			}

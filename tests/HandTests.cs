@@ -161,6 +161,7 @@ namespace Tests {
 				Assert.True(h.StepUntil(() => Label(h, Screen + "/TopBarCont/CenterAnchor/ChipsDetail/Balance") == string.Format("{0:n0}", before - 100), 5, Fast), "balance");
 				Assert.True(h.StepUntil(() => Label(h, Screen + "/Table/PotValue") == string.Format("{0:n0}", GameManager.Instance.table.currentPot), 5, Fast), "pot");
 				Assert.True(GameManager.Instance.table.currentPot > pot);
+				Assert.Equal((GameManager.Instance.player.name + " has played a bet of 100 chips").ToUpper(), Label(h, Screen + "/DealerChat(Clone)/DealerChatLabel"));
 				// Next turn: see, then chaal at twice the stake.
 				WaitMyTurn(h);
 				Click(h, Me + "BlindState/SeeCardBtn");
