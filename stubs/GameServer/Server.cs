@@ -161,6 +161,15 @@ namespace GameServer {
 				break;
 
 			// The hand (§5)
+			case "see":
+			case "bet":
+			case "pack":
+			case "show":
+			case "accept_side_show":
+			case "decline_side_show":
+			case "all_in":
+				GameTable.Handle(this, s, ev, msg);
+				break;
 
 			// Chat, gifts and dealers (§6)
 			case "chat": TableSocial.Chat(this, s, msg); break;
