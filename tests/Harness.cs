@@ -85,6 +85,7 @@ namespace Tests {
 
 		public void Dispose() {
 			server.Stop();
+			GameServer.GameTable.Speed = 1f;
 			Engine.Reset();
 			File.Delete(prefs);
 		}

@@ -99,14 +99,15 @@ namespace Tests {
 		public void GiftVipOnlyForNonVip() {
 			using (Harness h = new Harness()) {
 				Player other = AtTable(h);
-				long before = GM.player.chipsBal;
-				h.Run("click GameplayScreen(Clone)/Table/" + Seats(h).GetVisibleSeatName(other.tpId) + "/PlayingState/BlindState/GiftIcon PlayerOptHandler");
+				string seat = Seats(h).GetVisibleSeatName(other.tpId);
+				h.Run("click GameplayScreen(Clone)/Table/" + seat + "/PlayingState/BlindState/GiftIcon PlayerOptHandler");
 				Assert.True(h.StepUntil(() => h.Find("GiftPanel(Clone)") != null, 5));
 				h.StepUntil(() => false, 0.2);
 				Assert.True(h.Find("GameplayScreen(Clone)/GiftPanel(Clone)/GiftScrollPanel/Grid/Item10/VipOnly").activeSelf);
 				Assert.Equal("", h.Run("click GameplayScreen(Clone)/GiftPanel(Clone)/GiftScrollPanel/Grid/Item10"));
 				h.StepUntil(() => false, 1);
-				Assert.Equal(before, GM.player.chipsBal);
+				Assert.True(h.Find(Seats(h).GetVisibleSeatName(GM.player.tpId) + "TO" + seat) == null, "a gift flew");
+				Assert.NotEqual("10", other.currentGift);
 				Assert.True(h.Find("GiftPanel(Clone)") != null, "the panel closed");
 			}
 		}
@@ -204,8 +205,7 @@ namespace Tests {
 				// The level_up push (the hand's issue) sets the level, then GameManager calls this.
 				GM.player.level = 2;
 				h.Find("GameplayScreen(Clone)").GetComponent<GameplayManager>().OnPlayerLevelUp();
-				h.StepUntil(() => false, 0.2);
-				Assert.Equal("LEVEL 2", Label(h, "GameplayScreen(Clone)/LevelUpAnim(Clone)/SharingOptions/LevelupVal"));
+				Assert.True(h.StepUntil(() => Label(h, "GameplayScreen(Clone)/LevelUpAnim(Clone)/SharingOptions/LevelupVal") == "LEVEL 2", 2), "no level-up");
 				using (Device device = new Device()) {
 					Assert.Equal("", h.Run("click GameplayScreen(Clone)/LevelUpAnim(Clone)/SharingOptions/TwitterBtnTexture LevelupSharingCtrl"));
 					string text = GM.DealerChatMessages.LevelUp[2].Replace("%NAME", GM.player.name) + " " + GM.config.brag_lvl;
