@@ -311,8 +311,9 @@ namespace Tests {
 				Assert.Equal("Dealer/" + GM.table.dealerId, h.Find(Table + "/DealerTexture").GetComponent<UITexture>().mainTexture.name);
 				Assert.False(Shown(h, Table + "/TopBarCont/RightAnchor/WatcherHolder"));
 				// The info panel shows for 5 s.
-				Assert.NotNull(h.Find(Table + "/InfoPanel(Clone)"));
-				Wait(h, 6f);
+				Wait(h, 4f);
+				Assert.True(h.Find(Table + "/InfoPanel(Clone)") != null, "no info panel");
+				Wait(h, 2f);
 				Assert.True(Gone(h, Table + "/InfoPanel(Clone)"), "still there");
 
 				// A friend arrives at my table, then leaves.

@@ -28,7 +28,8 @@ namespace GameServer {
 	/// One table. The round itself belongs to the hand (Hand.cs, issue 5), which fills the three
 	/// partial methods below in its own `public partial class GameTable { ... }`:
 	/// - RoundCanStart(): called after every seat change while two or more sit and no round runs
-	///   (state "WaitingForPlayers"); start the countdown and the round there.
+	///   (state "Idle", as a new table starts, or "WaitingForPlayers"); start the countdown and the
+	///   round there (and leave those two states).
 	/// - BotTurn(Seat bot): the server-played player's move; call it from the turn logic when the
 	///   turn comes to a seat with IsBot (tables never call it themselves).
 	/// - SeatLeaving(Seat seat): a seated player stands up, leaves or is kicked, just before the
@@ -48,7 +49,7 @@ namespace GameServer {
 		public int ssturn_time = 10;
 		public string dealerId = "1";
 		// The round (Hand.cs writes these)
-		public string state = "WaitingForPlayers";
+		public string state = "Idle";
 		public int roundStartsIn;
 		public long currentPot;
 		public long currentBetVal;
@@ -168,7 +169,7 @@ namespace GameServer {
 				Empty(bot);
 				Broadcast(Server.Msg("player_left", "player_id", bot.Player.tpId, "became_watcher", false, "watchers_count", Watchers.Count));
 			}
-			if (Seated.Count() >= 2 && state == "WaitingForPlayers") RoundCanStart();
+			if (Seated.Count() >= 2 && (state == "Idle" || state == "WaitingForPlayers")) RoundCanStart();
 		}
 	}
 
