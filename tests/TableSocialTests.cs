@@ -137,7 +137,8 @@ namespace Tests {
 				h.StepUntil(() => false, 0.2);
 				Assert.Equal("2,500", Label(h, "GameplayScreen(Clone)/DealerPanel(Clone)/DealerScrollPanel/Dealer3/CostLabel"));
 				Assert.Equal("", h.Run("click GameplayScreen(Clone)/DealerPanel(Clone)/DealerScrollPanel/Dealer3"));
-				Assert.True(h.StepUntil(() => GM.table.dealerId == "3", 5), "the dealer did not change");
+				// The table may have had dealer 3 already: the change is seen by its cost.
+				Assert.True(h.StepUntil(() => GM.table.dealerId == "3" && GM.player.chipsBal < before, 5), "the dealer did not change");
 				Assert.Equal("Dealer/3", h.Find("GameplayScreen(Clone)/DealerTexture").GetComponent<UITexture>().mainTexture.name);
 				Assert.Equal(before - 2500, GM.player.chipsBal);
 				Assert.True(h.StepUntil(() => h.Find("DealerPanel(Clone)") == null, 5), "the panel stays open");
@@ -248,6 +249,8 @@ namespace Tests {
 
 		/// <summary>Signed in (a new guest), at a table with another player seated; returns that player.</summary>
 		static Player AtTable(Harness h) {
+			// The hand is not these jobs': its rounds are held back so that no boot moves the chips.
+			GameServer.GameTable.Speed = 0.01f;
 			Assert.True(h.StepUntil(() => h.Find("LobbyScreen(Clone)") != null, 30), "no lobby");
 			JoinTable(h);
 			Assert.True(h.StepUntil(() => h.Find("GameplayScreen(Clone)") != null, 10), "no table");
