@@ -15,13 +15,13 @@ namespace Tests {
 	public sealed class Harness : IDisposable {
 		public readonly UnityPlayer.Player Player = new UnityPlayer.Player();
 		readonly string prefs;
-		readonly GameServer.Server server;
+		public readonly GameServer.Server Server;
 
 		public Harness() {
 			prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
 			Environment.SetEnvironmentVariable("PLAYER_PREFS", prefs);
 			Engine.Reset();
-			server = StartServer();
+			Server = StartServer();
 			GameScene.Load();
 		}
 
@@ -84,7 +84,7 @@ namespace Tests {
 		public string Run(string command) { return Player.Run(command); }
 
 		public void Dispose() {
-			server.Stop();
+			Server.Stop();
 			GameServer.GameTable.Speed = 1f;
 			Engine.Reset();
 			File.Delete(prefs);

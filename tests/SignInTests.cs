@@ -204,7 +204,7 @@ namespace Tests {
 		}
 
 		static GameServer.Server Server(Harness h) {
-			return (GameServer.Server)typeof(Harness).GetField("server", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(h);
+			return h.Server;
 		}
 
 		static string Text(Harness h, string path) {

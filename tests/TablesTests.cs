@@ -5,7 +5,6 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Net.Http;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text.Json.Nodes;
 using Facebook.Unity;
 using UnityEngine;
@@ -93,7 +92,7 @@ namespace Tests {
 		}
 
 		static GameServer.Server Server(Harness h) {
-			return (GameServer.Server)typeof(Harness).GetField("server", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(h);
+			return h.Server;
 		}
 
 		[Fact]
