@@ -12,7 +12,8 @@ using Facebook.Unity;
 /// screens read (player, table, config, lists), has one method per request to the game server,
 /// and takes every server message in OnSocketResponse: the data is filled first, then the screen
 /// methods that answer the message are called. Screens are switched by UpdateScreen under
-/// TeenPattiPanel; messages go in one popup. Message names and fields: the team's protocol list.
+/// TeenPattiPanel; messages go in one popup. Message names and fields are kept in OnSocketResponse
+/// and in the game server stand-in's one switch.
 /// </summary>
 public class GameManager : MonoBehaviour {
 

@@ -7,7 +7,7 @@ using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
 
 namespace GameServer {
-	/// <summary>Field names are the client's Player field names (protocol.md §0).</summary>
+	/// <summary>Field names are the client's Player field names.</summary>
 	public class Account {
 		public string tpId;
 		public string name;

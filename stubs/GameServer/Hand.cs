@@ -1,4 +1,4 @@
-// Stand-in for the game server: the hand at one table (protocol.md §5). It deals from a shuffled
+// Stand-in for the game server: the hand at one table. It deals from a shuffled
 // deck, runs the round states and the turn timer, takes the bets, see, pack, show, side show, bomb
 // and all-in, decides by the usual three-card ranking, moves the chips, sends level-ups and
 // achievements, and plays the server's own seat plainly.
@@ -245,7 +245,7 @@ namespace GameServer {
 			else if (asker != null) NextTurn(asker, false);
 		}
 
-		// Requests (protocol.md §5), from the Server switch
+		// Requests, from the Server switch
 
 		public static void Handle(Server server, Session s, string ev, JsonObject msg) {
 			GameTable t = server.Tables.Of(s);

@@ -1,4 +1,4 @@
-// Stand-in for the game server: the lobby panels (protocol.md §3): the bonus clocks, the store and
+// Stand-in for the game server: the lobby panels: the bonus clocks, the store and
 // its purchases, the first-purchase offer, the video reward, profiles, avatars, the leaderboard
 // from the accounts, achievements read, settings, the tutorial flag, news and the tournament.
 using System;

@@ -1,5 +1,5 @@
 // Stand-in for the game server: TCP on 127.0.0.1 (one JSON message a line, one switch on the
-// event name, see /work/protocol.md) and a small HTTP side (version, invitation poll, pictures).
+// event name) and a small HTTP side (version, invitation poll, pictures).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -73,12 +73,12 @@ namespace GameServer {
 			}
 		}
 
-		/// <summary>The one switch on the event name (protocol.md). Runs under Sync.</summary>
+		/// <summary>The one switch on the event name. Runs under Sync.</summary>
 		internal void Handle(Session s, JsonObject msg) {
 			string ev = (string)msg["event"] ?? "";
 			Log("<- " + ev + (s.Player != null ? " (" + s.Player.tpId + ")" : ""));
 			switch (ev) {
-			// Sign-in (protocol.md §2)
+			// Sign-in
 			case "register":
 				s.Player = Accounts.Register(Str(msg, "gpgs_id"), Str(msg, "name"));
 				s.Send(LoginReply(s.Player, true));
@@ -126,7 +126,7 @@ namespace GameServer {
 				s.LastPlayer = s.Player;
 				s.Player = null;
 				break;
-			// Lobby panels (protocol.md §3)
+			// Lobby panels
 			case "daily_bonus": case "claim_bonus": case "store_items": case "buy": case "video_reward":
 			case "avatar": case "leaderboard": case "achievements_read": case "settings": case "tutorial":
 				Lobby.Handle(s, ev, msg);
@@ -184,7 +184,7 @@ namespace GameServer {
 			}
 		}
 
-		/// <summary>The `login` reply: player, config, lists, news and tournament (protocol.md §2).</summary>
+		/// <summary>The `login` reply: player, config, lists, news and tournament.</summary>
 		public JsonObject LoginReply(Account a, bool newUser) {
 			JsonObject m = Msg("login", "new_user", newUser, "show_ad_panel", false);
 			m["player"] = Accounts.ToJson(a);
@@ -213,7 +213,7 @@ namespace GameServer {
 			return n == null ? null : n.ToString();
 		}
 
-		// HTTP side (protocol.md §1)
+		// HTTP side
 
 		static readonly byte[] BlankPng = Convert.FromBase64String(
 			"iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");

@@ -1,5 +1,5 @@
 // Stand-in for the game server: at a table, chat, gifts, dealer tips and dealer changes relayed to
-// the players there, and player profiles (protocol.md §6 and §3 `profile`).
+// the players there, and player profiles.
 using System;
 using System.Collections.Generic;
 using System.Linq;

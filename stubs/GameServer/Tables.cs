@@ -1,4 +1,4 @@
-// Stand-in for the game server: the tables (protocol.md §4). Tables are kept per variation and
+// Stand-in for the game server: the tables. Tables are kept per variation and
 // boot; a person takes the lowest free seat (1..5); a table where a person sits alone gets one
 // server-played player, so that a hand can be played. Watchers are persons who stood up. Also:
 // private tables, joining a table by id, invitations (picked up by the HTTP poll), the friends
@@ -25,7 +25,7 @@ namespace GameServer {
 	}
 
 	/// <summary>
-	/// One table. The round itself belongs to the hand (Hand.cs, issue 5), which fills the three
+	/// One table. The round itself belongs to the hand (Hand.cs), which fills the three
 	/// partial methods below in its own `public partial class GameTable { ... }`:
 	/// - RoundCanStart(): called after every seat change while two or more sit and no round runs
 	///   (state "Idle", as a new table starts, or "WaitingForPlayers"); start the countdown and the
