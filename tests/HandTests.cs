@@ -2,9 +2,7 @@
 // table against the server's own player, and plays as a person would with the table's buttons.
 // The server's hand timers run five times as fast, and so does the player's clock.
 using System;
-using System.IO;
 using System.Linq;
-using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using System.Threading;
 using GameServer;
@@ -20,7 +18,7 @@ namespace Tests {
 
 		// Signs in, joins a table and waits until the first hand is dealt and the turns begin; with
 		// another person at the table first when asked.
-		static Harness Seated(string variation = "Classic", Func<OtherPerson> other = null) {
+		static Harness Seated(string variation = "Classic", Func<RawClient> other = null) {
 			GameTable.Speed = Fast;
 			Harness h = new Harness();
 			if (other != null) other();
@@ -39,24 +37,14 @@ namespace Tests {
 		static GameTable ServerHand { get { return GameTable.Hands.Last(); } }
 		static Seat MySeat { get { return ServerHand.SeatOf(GameManager.Instance.player.tpId); } }
 		static Seat BotSeat { get { return ServerHand.Bot; } }
-		static bool MyTurn { get { return GameManager.Instance.table.turnData.turn_player_id == GameManager.Instance.player.tpId && Shown(Control.TrimEnd('/')); } }
-
-		static bool Shown(string path) {
-			// Parts of the screen are made when looked up (they compare equal to null while shown).
-			GameObject go = GameObject.Find(Screen);
-			return go != null && go.transform.FindChild(path.Substring(Screen.Length + 1)).gameObject.activeInHierarchy;
-		}
-
-		static string Label(Harness h, string path) {
-			return h.Find(path).GetComponent<UILabel>().text;
-		}
+		static bool MyTurn(Harness h) { return GameManager.Instance.table.turnData.turn_player_id == GameManager.Instance.player.tpId && h.Shown(Control.TrimEnd('/')); }
 
 		static void WaitMyTurn(Harness h) {
-			Assert.True(h.StepUntil(() => MyTurn, 30, Fast), "my turn never came");
+			Assert.True(h.StepUntil(() => MyTurn(h), 30, Fast), "my turn never came");
 		}
 
 		static void Click(Harness h, string path, string component = "GameplayActionCtrl") {
-			Assert.Equal("", h.Run("click " + path + " " + component));
+			h.Click(path + " " + component);
 		}
 
 		// The table path of a server seat as the table shows it.
@@ -80,13 +68,13 @@ namespace Tests {
 			using (Harness h = Seated()) {
 				// My turn: the timer runs on my seat and the action bar shows blind, pack and see.
 				WaitMyTurn(h);
-				Assert.True(Shown(Me + "BlindState/TimerSprite"));
-				Assert.True(Shown(Control + "BlindBtn") && Shown(Control + "PackBtn") && Shown(Me + "BlindState/SeeCardBtn"));
-				Assert.False(Shown(Control + "ChaalBtn"));
+				Assert.True(h.Shown(Me + "BlindState/TimerSprite"));
+				Assert.True(h.Shown(Control + "BlindBtn") && h.Shown(Control + "PackBtn") && h.Shown(Me + "BlindState/SeeCardBtn"));
+				Assert.False(h.Shown(Control + "ChaalBtn"));
 				// Nothing done: the turn times out, the bar goes and my seat is out of the hand.
 				Assert.True(h.StepUntil(() => GameManager.Instance.player.state == "TimedOut", 40, Fast), "no time-out");
-				Assert.True(Shown(Me + "PackState"));
-				Assert.False(Shown(Control.TrimEnd('/')));
+				Assert.True(h.Shown(Me + "PackState"));
+				Assert.False(h.Shown(Control.TrimEnd('/')));
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.GameOver, 10, Fast), "no result");
 				Assert.Equal(BotSeat.Player.tpId, GameManager.Instance.table.gameOverData.winner_id);
 			}
@@ -97,15 +85,15 @@ namespace Tests {
 			using (Harness h = Seated()) {
 				WaitMyTurn(h);
 				Click(h, Me + "BlindState/SeeCardBtn");
-				Assert.True(h.StepUntil(() => Shown(Me + "ProfileDetail/PlayingCard/FrontCardCont"), 10, Fast), "no cards shown");
+				Assert.True(h.StepUntil(() => h.Shown(Me + "ProfileDetail/PlayingCard/FrontCardCont"), 10, Fast), "no cards shown");
 				for (int i = 0; i < 3; i++) {
 					Assert.Equal(MySeat.cards[i], h.Find(Me + "ProfileDetail/PlayingCard/FrontCardCont/CardSprite" + (i + 1)).GetComponent<UISprite>().spriteName);
 				}
 				// Seen on my turn: chaal replaces blind, at twice the stake.
 				Assert.True(GameManager.Instance.player.isSeen);
-				Assert.True(Shown(Control + "ChaalBtn"));
-				Assert.False(Shown(Control + "BlindBtn"));
-				Assert.False(Shown(Me + "BlindState/SeeCardBtn"));
+				Assert.True(h.Shown(Control + "ChaalBtn"));
+				Assert.False(h.Shown(Control + "BlindBtn"));
+				Assert.False(h.Shown(Me + "BlindState/SeeCardBtn"));
 				Assert.Equal(200, GameManager.Instance.table.currentBetVal);
 			}
 		}
@@ -117,10 +105,10 @@ namespace Tests {
 				long min = GameManager.Instance.table.turnData.min_bet, max = GameManager.Instance.table.turnData.max_bet;
 				Click(h, Control + "IncreaseBtn");
 				Assert.Equal(max, GameManager.Instance.table.currentBetVal);
-				Assert.Equal(string.Format("{0:n0}", max), Label(h, Me + "ProfileDetail/ChipsVal"));
+				Assert.Equal(string.Format("{0:n0}", max), h.Label(Me + "ProfileDetail/ChipsVal"));
 				Click(h, Control + "DecreaseBtn");
 				Assert.Equal(min, GameManager.Instance.table.currentBetVal);
-				Assert.Equal(string.Format("{0:n0}", min), Label(h, Me + "ProfileDetail/ChipsVal"));
+				Assert.Equal(string.Format("{0:n0}", min), h.Label(Me + "ProfileDetail/ChipsVal"));
 			}
 			// VIP tables step along the doubling ladder.
 			using (Harness h = Seated("VIP")) {
@@ -156,16 +144,16 @@ namespace Tests {
 				WaitMyTurn(h);
 				long before = GameManager.Instance.player.chipsBal, pot = GameManager.Instance.table.currentPot;
 				Click(h, Control + "BlindBtn");
-				Assert.False(Shown(Control.TrimEnd('/')));
+				Assert.False(h.Shown(Control.TrimEnd('/')));
 				Assert.True(h.StepUntil(() => GameManager.Instance.player.chipsBal == before - 100, 10, Fast), "no blind");
-				Assert.True(h.StepUntil(() => Label(h, Screen + "/TopBarCont/CenterAnchor/ChipsDetail/Balance") == string.Format("{0:n0}", before - 100), 5, Fast), "balance");
-				Assert.True(h.StepUntil(() => Label(h, Screen + "/Table/PotValue") == string.Format("{0:n0}", GameManager.Instance.table.currentPot), 5, Fast), "pot");
+				Assert.True(h.StepUntil(() => h.Label(Screen + "/TopBarCont/CenterAnchor/ChipsDetail/Balance") == string.Format("{0:n0}", before - 100), 5, Fast), "balance");
+				Assert.True(h.StepUntil(() => h.Label(Screen + "/Table/PotValue") == string.Format("{0:n0}", GameManager.Instance.table.currentPot), 5, Fast), "pot");
 				Assert.True(GameManager.Instance.table.currentPot > pot);
-				Assert.Equal((GameManager.Instance.player.name + " has played a bet of 100 chips").ToUpper(), Label(h, Screen + "/DealerChat(Clone)/DealerChatLabel"));
+				Assert.Equal((GameManager.Instance.player.name + " has played a bet of 100 chips").ToUpper(), h.Label(Screen + "/DealerChat(Clone)/DealerChatLabel"));
 				// Next turn: see, then chaal at twice the stake.
 				WaitMyTurn(h);
 				Click(h, Me + "BlindState/SeeCardBtn");
-				Assert.True(h.StepUntil(() => Shown(Control + "ChaalBtn"), 5, Fast), "no chaal");
+				Assert.True(h.StepUntil(() => h.Shown(Control + "ChaalBtn"), 5, Fast), "no chaal");
 				before = GameManager.Instance.player.chipsBal;
 				long chaal = GameManager.Instance.table.currentBetVal;
 				Click(h, Control + "ChaalBtn");
@@ -179,7 +167,7 @@ namespace Tests {
 				WaitMyTurn(h);
 				Click(h, Control + "PackBtn");
 				Assert.True(h.StepUntil(() => GameManager.Instance.player.state == "Packed", 10, Fast), "not packed");
-				Assert.True(Shown(Me + "PackState"));
+				Assert.True(h.Shown(Me + "PackState"));
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.GameOver, 10, Fast), "no result");
 				Assert.Equal(BotSeat.Player.tpId, GameManager.Instance.table.gameOverData.winner_id);
 			}
@@ -189,11 +177,11 @@ namespace Tests {
 		public void J43Show() {
 			using (Harness h = Seated()) {
 				WaitMyTurn(h);
-				Assert.True(Shown(Control + "ShowBtn"));
+				Assert.True(h.Shown(Control + "ShowBtn"));
 				WinByShow(h);
 				Assert.Equal(GameManager.Instance.player.tpId, GameManager.Instance.table.gameOverData.winner_id);
 				// Both hands are shown.
-				Assert.True(h.StepUntil(() => Shown(SeatPath(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/FrontCardCont"), 5, Fast), "cards");
+				Assert.True(h.StepUntil(() => h.Shown(SeatPath(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/FrontCardCont"), 5, Fast), "cards");
 				Assert.Equal("2C", h.Find(SeatPath(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/FrontCardCont/CardSprite1").GetComponent<UISprite>().spriteName);
 			}
 		}
@@ -204,7 +192,7 @@ namespace Tests {
 				// Short of chips on my turn: the all-in panel instead of the bar; accept goes all in.
 				lock (ServerHand.Server.Sync) MySeat.Player.chipsBal = 60;
 				Assert.True(h.StepUntil(() => h.Find("AllInPanel(Clone)") != null, 30, Fast), "no all-in panel");
-				Assert.Equal("NOT ENOUGH CHIPS. WHAT WILL YOU DO?", Label(h, "AllInPanel(Clone)/SideShowLabel"));
+				Assert.Equal("NOT ENOUGH CHIPS. WHAT WILL YOU DO?", h.Label("AllInPanel(Clone)/SideShowLabel"));
 				Click(h, "AllInPanel(Clone)/AcceptBtn", "AllInCtrl");
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.GameOver, 10, Fast), "no result");
 				Assert.Equal("AllIn", GameManager.Instance.table.turnData.previous_turn.player_state);
@@ -225,9 +213,9 @@ namespace Tests {
 				lock (ServerHand.Server.Sync) MySeat.Player.chipsBal = 150;
 				WaitMyTurn(h);
 				Click(h, Me + "BlindState/SeeCardBtn");
-				Assert.True(h.StepUntil(() => Shown(Control + "ChaalBtn"), 5, Fast), "no chaal");
+				Assert.True(h.StepUntil(() => h.Shown(Control + "ChaalBtn"), 5, Fast), "no chaal");
 				Click(h, Control + "ChaalBtn");
-				Assert.Equal("You don't have enough chips to play this turn!", Label(h, "MessagePopup(Clone)/MsgLabel"));
+				Assert.Equal("You don't have enough chips to play this turn!", h.Label("MessagePopup(Clone)/MsgLabel"));
 				Assert.True(h.StepUntil(() => GameManager.Instance.player.state == "Packed", 10, Fast), "not packed");
 			}
 		}
@@ -244,11 +232,11 @@ namespace Tests {
 				Assert.Equal(g.winner_id, g.current_crown);
 				// The winner's ring and text, the crown, then the pot goes to the winner.
 				Assert.True(h.StepUntil(() => h.Find(Screen + "/Table/Player3/WinAnimation") != null, 5, Fast), "no ring");
-				Assert.True(Shown(Me + "ProfileDetail/WinnerText"));
-				Assert.True(h.StepUntil(() => Shown(Me + "BlindState/Crown") || Shown(Me + "SeenState/Crown"), 5, Fast), "no crown");
-				Assert.True(h.StepUntil(() => Label(h, Screen + "/Table/PotValue") == "0", 5, Fast), "pot not collected");
+				Assert.True(h.Shown(Me + "ProfileDetail/WinnerText"));
+				Assert.True(h.StepUntil(() => h.Shown(Me + "BlindState/Crown") || h.Shown(Me + "SeenState/Crown"), 5, Fast), "no crown");
+				Assert.True(h.StepUntil(() => h.Label(Screen + "/Table/PotValue") == "0", 5, Fast), "pot not collected");
 				Assert.Equal(MySeat.Player.chipsBal, GameManager.Instance.player.chipsBal);
-				Assert.Equal(string.Format("{0:n0}", MySeat.Player.chipsBal), Label(h, Screen + "/TopBarCont/CenterAnchor/ChipsDetail/Balance"));
+				Assert.Equal(string.Format("{0:n0}", MySeat.Player.chipsBal), h.Label(Screen + "/TopBarCont/CenterAnchor/ChipsDetail/Balance"));
 				// The next round.
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.RoundCountDownStart, 20, Fast), "no next round");
 			}
@@ -261,8 +249,8 @@ namespace Tests {
 				WinByShow(h);
 				Assert.True(h.StepUntil(() => h.Find("LevelUpAnim(Clone)") != null, 5, Fast), "no level-up");
 				Assert.Equal(2, GameManager.Instance.player.level);
-				Assert.Equal("2", Label(h, Screen + "/TopBarCont/LeftAnchor/LevelDetail/LevelVal"));
-				Assert.Equal("LEVEL 2", Label(h, "LevelUpAnim(Clone)/SharingOptions/LevelupVal"));
+				Assert.Equal("2", h.Label(Screen + "/TopBarCont/LeftAnchor/LevelDetail/LevelVal"));
+				Assert.Equal("LEVEL 2", h.Label("LevelUpAnim(Clone)/SharingOptions/LevelupVal"));
 			}
 		}
 
@@ -274,7 +262,7 @@ namespace Tests {
 				Assert.True(GameManager.Instance.player.achievements.Exists(a => a.name == "First Win" && a.is_unlocked));
 				Click(h, "InGameAchievementPopup(Clone)", "InGameAchievementCtrl");
 				Assert.True(h.StepUntil(() => h.Find("AchievementDetailed(Clone)") != null, 5, Fast), "no detail card");
-				Assert.Equal("FIRST WIN", Label(h, "AchievementDetailed(Clone)/AchievementContain/AchievementName"));
+				Assert.Equal("FIRST WIN", h.Label("AchievementDetailed(Clone)/AchievementContain/AchievementName"));
 			}
 		}
 
@@ -290,10 +278,10 @@ namespace Tests {
 				Assert.True(h.StepUntil(() => h.Find("DealerChat(Clone)") != null, 5, Fast), "no dealer line");
 				// The boot: both seats pay it into the pot.
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.BootCollectionStart, 10, Fast), "no boot");
-				Assert.True(h.StepUntil(() => Label(h, Screen + "/Table/PotValue") == "200", 10, Fast), "pot " + Label(h, Screen + "/Table/PotValue"));
+				Assert.True(h.StepUntil(() => h.Label(Screen + "/Table/PotValue") == "200", 10, Fast), "pot " + h.Label(Screen + "/Table/PotValue"));
 				// The deal: the card animation, then card backs on both seats.
 				Assert.True(h.StepUntil(() => h.Find("CardDistAnim(Clone)") != null, 10, Fast), "no deal");
-				Assert.True(h.StepUntil(() => Shown(Me + "ProfileDetail/PlayingCard/StaticCardCont") && Shown(SeatPath(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/StaticCardCont"), 10, Fast), "no cards");
+				Assert.True(h.StepUntil(() => h.Shown(Me + "ProfileDetail/PlayingCard/StaticCardCont") && h.Shown(SeatPath(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/StaticCardCont"), 10, Fast), "no cards");
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.TurnInProgress, 10, Fast), "no turns");
 				Assert.Equal(49900, GameManager.Instance.player.chipsBal);
 			}
@@ -304,95 +292,68 @@ namespace Tests {
 		/// A second person at the table, on a plain connection: sees on the first turn, then bets
 		/// the minimum, and asks the player before him for a side show when he may (once a hand).
 		/// </summary>
-		public sealed class OtherPerson : IDisposable {
-			readonly TcpClient client = new TcpClient("127.0.0.1", 8007);
-			readonly StreamWriter writer;
-			string id;
-			bool seen, asked;
-
-			public OtherPerson() {
-				writer = new StreamWriter(client.GetStream()) { AutoFlush = true };
-				new Thread(Read) { IsBackground = true }.Start();
-				Send("{\"event\":\"register\",\"reg_type\":\"1\"}");
-				Send("{\"event\":\"join_table\",\"variation\":\"Classic\",\"boot\":\"100\"}");
-				DateTime until = DateTime.Now.AddSeconds(10);
-				while (!joined && DateTime.Now < until) Thread.Sleep(50);
-			}
-
-			volatile bool joined;
-
-			void Send(string line) { lock (writer) writer.WriteLine(line); }
-
-			void Read() {
-				try {
-					StreamReader reader = new StreamReader(client.GetStream());
-					string line;
-					while ((line = reader.ReadLine()) != null) {
-						JsonObject m = (JsonObject)JsonNode.Parse(line);
-						string ev = (string)m["event"];
-						if (ev == "login") id = (string)m["player"]["tpId"];
-						if (ev == "join_table") joined = true;
-						if (ev == "table_state" && (string)m["table"]["state"] == "BootCollectionStart") seen = asked = false;
-						if (ev != "turn" || (string)m["turnData"]["turn_player_id"] != id) continue;
-						Thread.Sleep(200);
-						if (!seen) { seen = true; Send("{\"event\":\"see\"}"); }
-						if ((bool)m["turnData"]["can_side_show"] && !asked) { asked = true; Send("{\"event\":\"show\",\"amount\":0,\"bomb\":0}"); }
-						else Send("{\"event\":\"bet\",\"amount\":0}");
-					}
-				} catch (Exception) {
-				}
-			}
-
-			public void Dispose() { client.Close(); }
+		static RawClient OtherPerson() {
+			bool seen = false, asked = false;
+			RawClient c = new RawClient(delegate(RawClient me, JsonObject m) {
+				string ev = (string)m["event"];
+				if (ev == "table_state" && (string)m["table"]["state"] == "BootCollectionStart") seen = asked = false;
+				if (ev != "turn" || (string)m["turnData"]["turn_player_id"] != me.Id) return;
+				Thread.Sleep(200);
+				if (!seen) { seen = true; me.Send("{\"event\":\"see\"}"); }
+				if ((bool)m["turnData"]["can_side_show"] && !asked) { asked = true; me.Send("{\"event\":\"show\",\"amount\":0,\"bomb\":0}"); }
+				else me.Send("{\"event\":\"bet\",\"amount\":0}");
+			});
+			c.SignIn().Join("Classic", "100");
+			return c;
 		}
 
 		// My turns: see, then chaal, until cond holds.
 		static void PlayUntil(Harness h, Func<bool> cond) {
 			Assert.True(h.StepUntil(delegate() {
 				if (cond()) return true;
-				if (MyTurn && Shown(Me + "BlindState/SeeCardBtn")) h.Run("click " + Me + "BlindState/SeeCardBtn GameplayActionCtrl");
-				else if (MyTurn && Shown(Control + "ChaalBtn") && !cond()) h.Run("click " + Control + "ChaalBtn GameplayActionCtrl");
+				if (MyTurn(h) && h.Shown(Me + "BlindState/SeeCardBtn")) h.Run("click " + Me + "BlindState/SeeCardBtn GameplayActionCtrl");
+				else if (MyTurn(h) && h.Shown(Control + "ChaalBtn") && !cond()) h.Run("click " + Control + "ChaalBtn GameplayActionCtrl");
 				return false;
 			}, 60, Fast), "never came");
 		}
 
 		[Fact]
 		public void J44SideShow() {
-			OtherPerson other = null;
-			using (Harness h = Seated("Classic", () => other = new OtherPerson()))
+			RawClient other = null;
+			using (Harness h = Seated("Classic", () => other = OtherPerson()))
 			using (other) {
 				// The other person asks me: my panel with accept and cancel; I accept.
 				PlayUntil(h, () => h.Find("SideshowPanel(Clone)") != null && h.Find("SideshowPanel(Clone)").GetComponent<SideShowCtrl>().requested_to == GameManager.Instance.player.tpId);
-				Assert.Contains("SIDESHOW", Label(h, "SideshowPanel(Clone)/SideShowLabel"));
+				Assert.Contains("SIDESHOW", h.Label("SideshowPanel(Clone)/SideShowLabel"));
 				Click(h, "SideshowPanel(Clone)/AcceptBtn", "SideShowCtrl");
 				// Both hands are shown, and the winner gets the ring.
-				Assert.True(h.StepUntil(() => Shown(Me + "ProfileDetail/PlayingCard/FrontCardCont"), 5, Fast), "my cards");
+				Assert.True(h.StepUntil(() => h.Shown(Me + "ProfileDetail/PlayingCard/FrontCardCont"), 5, Fast), "my cards");
 				Assert.True(h.StepUntil(() => GameObject.Find("SideShowWinAnimation") != null, 5, Fast), "no winner ring");
 				// The next hand: he asks again and I decline.
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.BootCollectionStart, 60, Fast), "no next hand");
 				PlayUntil(h, () => h.Find("SideshowPanel(Clone)") != null && h.Find("SideshowPanel(Clone)").GetComponent<SideShowCtrl>().requested_to == GameManager.Instance.player.tpId);
 				Click(h, "SideshowPanel(Clone)/CancelBtn", "SideShowCtrl");
-				Assert.True(h.StepUntil(() => h.Find("DealerChat(Clone)") != null && Label(h, "DealerChat(Clone)/DealerChatLabel").Contains("DECLINED"), 5, Fast), "no decline line");
+				Assert.True(h.StepUntil(() => h.Find("DealerChat(Clone)") != null && h.Label("DealerChat(Clone)/DealerChatLabel").Contains("DECLINED"), 5, Fast), "no decline line");
 			}
 		}
 
 		[Fact]
 		public void J45Bomb() {
-			OtherPerson other = null;
-			using (Harness h = Seated("Classic", () => other = new OtherPerson()))
+			RawClient other = null;
+			using (Harness h = Seated("Classic", () => other = OtherPerson()))
 			using (other) {
 				lock (ServerHand.Server.Sync) MySeat.Player.bomb_count = 1;
 				GameManager.Instance.player.bomb_count = 1;
 				// Seen, with the player before me seen: the bomb goes to him and is not asked.
-				PlayUntil(h, () => MyTurn && Shown(Control + "BombBtn") && GameManager.Instance.table.turnData.can_side_show);
+				PlayUntil(h, () => MyTurn(h) && h.Shown(Control + "BombBtn") && GameManager.Instance.table.turnData.can_side_show);
 				Click(h, Control + "BombBtn");
 				Assert.True(h.StepUntil(() => GameManager.Instance.player.bomb_count == 0, 5, Fast), "no bomb");
-				Assert.Equal("0", Label(h, Control + "BombBtn/Count"));
+				Assert.Equal("0", h.Label(Control + "BombBtn/Count"));
 				// The chips spin from my seat towards his, then the bomb goes off.
 				string spin = Me + "ProfileDetail/ChipSpinAnim_" + (SeatPath(BotSeat).EndsWith("1") ? "01" : SeatPath(BotSeat).Substring(SeatPath(BotSeat).Length - 1));
-				Assert.True(Shown(spin), "no spin");
-				Assert.True(h.StepUntil(() => !Shown(spin), 5, Fast), "the spin never ended");
-				Assert.True(Shown(SeatPath(BotSeat) + "/PlayingState/ProfileDetail/grenade blast"));
+				Assert.True(h.Shown(spin), "no spin");
+				Assert.True(h.StepUntil(() => !h.Shown(spin), 5, Fast), "the spin never ended");
+				Assert.True(h.Shown(SeatPath(BotSeat) + "/PlayingState/ProfileDetail/grenade blast"));
 				Assert.True(h.StepUntil(() => GameObject.Find("SideShowWinAnimation") != null, 5, Fast), "no result");
 			}
 		}
@@ -406,8 +367,8 @@ namespace Tests {
 				h.Find(Control + "SideShowBtn").SetActive(true);
 				Click(h, Control + "SideShowBtn");
 				h.StepUntil(() => false, 1, Fast);
-				Assert.True(MyTurn);
-				Assert.True(h.Find("SideshowPanel(Clone)") == null);
+				Assert.True(MyTurn(h));
+				Assert.True(h.Gone("SideshowPanel(Clone)"));
 			}
 		}
 	}

@@ -83,11 +83,72 @@ namespace Tests {
 
 		public string Run(string command) { return Player.Run(command); }
 
+		/// <summary>A click (PATH, then the component when named) that the player takes.</summary>
+		public void Click(string command) { Assert.Equal("", Run("click " + command)); }
+
+		public void Wait(float seconds) { StepTo(Time + seconds); }
+
+		/// <summary>The text of the UILabel at PATH.</summary>
+		public string Label(string path) { return Find(path).GetComponent<UILabel>().text; }
+
+		/// <summary>Active, whether the code made it or a lookup did (a part of the prefab).</summary>
+		public bool Shown(string path) {
+			GameObject go = Find(path);
+			return !ReferenceEquals(go, null) && go.activeInHierarchy;
+		}
+
+		/// <summary>Not there (an object a lookup made compares equal to null).</summary>
+		public bool Gone(string path) { return Find(path) == null; }
+
+		const string Lobby = "LobbyScreen(Clone)";
+
+		public void OpenSettings() {
+			Click(Lobby + "/RightAnchor/SettingsBtn GameModeCtrl");
+			Wait(0.5f);
+		}
+
+		/// <summary>The guest in the lobby links Facebook from the settings, which are closed again.</summary>
+		public void LinkFacebook() {
+			OpenSettings();
+			Click(Lobby + "/SettingPanel(Clone)/FbBtn SettingOptCtrl");
+			Assert.True(StepUntil(() => GameManager.Instance.player.regType == 2, 20), "no link reply");
+			Click(Lobby + "/SettingPanel(Clone)/CloseBtnTexture SettingOptCtrl");
+			Assert.True(StepUntil(() => Gone(Lobby + "/SettingPanel(Clone)"), 20), "settings stayed open");
+		}
+
 		public void Dispose() {
 			Server.Stop();
 			GameServer.GameTable.Speed = 1f;
 			Engine.Reset();
 			File.Delete(prefs);
+		}
+	}
+
+	// An environment setting for the stand-ins, restored afterwards.
+	public sealed class Setting : IDisposable {
+		readonly string name, old;
+		public Setting(string name, string value) {
+			this.name = name;
+			old = Environment.GetEnvironmentVariable(name);
+			Environment.SetEnvironmentVariable(name, value);
+		}
+		public void Dispose() { Environment.SetEnvironmentVariable(name, old); }
+	}
+
+	/// <summary>What the device and SDK stand-ins print while it is open.</summary>
+	public sealed class Device : IDisposable {
+		readonly StringWriter text = new StringWriter();
+		readonly TextWriter old = Console.Out;
+		public Device() { Console.SetOut(TextWriter.Synchronized(text)); }
+		public string Text { get { return text.ToString(); } }
+		public void Dispose() { Console.SetOut(old); }
+
+		/// <summary>What is printed while act runs.</summary>
+		public static string Printed(Action act) {
+			using (Device d = new Device()) {
+				act();
+				return d.Text;
+			}
 		}
 	}
 }

@@ -21,37 +21,15 @@ namespace Tests {
 		// The game is quit and started again (the same prefs file, so the guest signs in again),
 		// with a push notification naming a screen when one is given.
 		static void Restart(Harness h, string pushScreen = null) {
-			Environment.SetEnvironmentVariable("PUSH_OPEN_SCREEN", pushScreen);
-			try {
+			using (new Setting("PUSH_OPEN_SCREEN", pushScreen)) {
 				Engine.Reset();
 				GameScene.Load();
-				Assert.True(h.StepUntil(() => h.Find(Lobby) != null && h.Find("LoadingScreen(Clone)") == null, 30), "no lobby after the restart");
-			} finally {
-				Environment.SetEnvironmentVariable("PUSH_OPEN_SCREEN", null);
+				Assert.True(h.StepUntil(() => h.Find(Lobby) != null && h.Gone("LoadingScreen(Clone)"), 30), "no lobby after the restart");
 			}
 		}
 
-		static string Text(Harness h, string path) {
-			return h.Find(path).GetComponent<UILabel>().text;
-		}
-
-		// Active, whether the code made it or a lookup did (a part of the prefab).
-		static bool Shown(Harness h, string path) {
-			GameObject go = h.Find(path);
-			return !ReferenceEquals(go, null) && go.activeInHierarchy;
-		}
-
 		static string Popup(Harness h) {
-			return h.Find("MessagePopup(Clone)") != null ? Text(h, "MessagePopup(Clone)/MsgLabel") : null;
-		}
-
-		// Prints of the device and the SDK stand-ins while act runs.
-		static string Printed(Action act) {
-			TextWriter old = Console.Out;
-			StringWriter sw = new StringWriter();
-			Console.SetOut(sw);
-			try { act(); } finally { Console.SetOut(old); }
-			return sw.ToString();
+			return h.Find("MessagePopup(Clone)") != null ? h.Label("MessagePopup(Clone)/MsgLabel") : null;
 		}
 
 		static void OpenStore(Harness h) {
@@ -64,16 +42,16 @@ namespace Tests {
 			using (Harness h = Start()) {
 				// One second after the lobby starts the bonus check grants the daily bonus.
 				Assert.True(h.StepUntil(() => h.Find(Lobby + "/BonusPanel(Clone)") != null, 10), "no bonus panel");
-				Assert.Equal("2000", Text(h, Lobby + "/BonusPanel(Clone)/BonusLabel"));
-				Assert.True(h.StepUntil(() => Text(h, Lobby + "/CenterAnchor/ChipsLabel") == "52,000", 10), "chips not added");
+				Assert.Equal("2000", h.Label(Lobby + "/BonusPanel(Clone)/BonusLabel"));
+				Assert.True(h.StepUntil(() => h.Label(Lobby + "/CenterAnchor/ChipsLabel") == "52,000", 10), "chips not added");
 
 				// The store's free-chips row claims the free chips.
 				h.Run("click " + Lobby + "/BonusChipsBtn GameModeCtrl");
 				Assert.True(h.StepUntil(() => h.Find("Store/StoreScroller/item4") != null, 10), "no store rows");
-				Assert.Equal("$ FREE", Text(h, "Store/StoreScroller/item4/PriceLbl"));
+				Assert.Equal("$ FREE", h.Label("Store/StoreScroller/item4/PriceLbl"));
 				h.Run("click Store/StoreScroller/item4");
-				Assert.True(h.StepUntil(() => Text(h, Lobby + "/CenterAnchor/ChipsLabel") == "53,000", 10), "free chips not added");
-				Assert.Equal("FREE CHIPS", Text(h, "Store/StoreScroller/item4/ChipsLbl"));
+				Assert.True(h.StepUntil(() => h.Label(Lobby + "/CenterAnchor/ChipsLabel") == "53,000", 10), "free chips not added");
+				Assert.Equal("FREE CHIPS", h.Label("Store/StoreScroller/item4/ChipsLbl"));
 
 				// A second claim is refused until the clock runs out.
 				h.Run("click Store/StoreScroller/item4");
@@ -85,20 +63,20 @@ namespace Tests {
 		[Fact]
 		public void J15_Store() {
 			using (Harness h = Start()) {
-				Assert.True(h.StepUntil(() => Text(h, Lobby + "/CenterAnchor/ChipsLabel") == "52,000", 10), "no daily bonus");
+				Assert.True(h.StepUntil(() => h.Label(Lobby + "/CenterAnchor/ChipsLabel") == "52,000", 10), "no daily bonus");
 				OpenStore(h);
-				Assert.Equal("50,000", Text(h, "Store/StoreScroller/item0/ChipsLbl"));
-				Assert.Equal("$ 0.99", Text(h, "Store/StoreScroller/item0/PriceLbl"));
+				Assert.Equal("50,000", h.Label("Store/StoreScroller/item0/ChipsLbl"));
+				Assert.Equal("$ 0.99", h.Label("Store/StoreScroller/item0/PriceLbl"));
 				// An offer row shows the offer's chips over the struck-out amount.
-				Assert.Equal("400,000", Text(h, "Store/StoreScroller/item1/ChipsLbl"));
-				Assert.Equal("300,000", Text(h, "Store/StoreScroller/item1/OldChipsLbl"));
-				Assert.Equal("BOMBS", Text(h, "Store/StoreScroller/item2/ChipsStaticLbl"));
+				Assert.Equal("400,000", h.Label("Store/StoreScroller/item1/ChipsLbl"));
+				Assert.Equal("300,000", h.Label("Store/StoreScroller/item1/OldChipsLbl"));
+				Assert.Equal("BOMBS", h.Label("Store/StoreScroller/item2/ChipsStaticLbl"));
 
 				// Billing answers paid only after the test's own approval.
 				Unibiller.ApproveNextPurchase();
-				string printed = Printed(() => h.Run("click Store/StoreScroller/item0"));
+				string printed = Device.Printed(() => h.Run("click Store/StoreScroller/item0"));
 				Assert.Contains("[billing] purchased chips_50k", printed);
-				Assert.True(h.StepUntil(() => Text(h, Lobby + "/CenterAnchor/ChipsLabel") == "102,000", 10), "chips not credited");
+				Assert.True(h.StepUntil(() => h.Label(Lobby + "/CenterAnchor/ChipsLabel") == "102,000", 10), "chips not credited");
 			}
 		}
 
@@ -106,7 +84,7 @@ namespace Tests {
 		public void PurchaseRefused() {
 			using (Harness h = Start()) {
 				OpenStore(h);
-				string printed = Printed(() => h.Run("click Store/StoreScroller/item1"));
+				string printed = Device.Printed(() => h.Run("click Store/StoreScroller/item1"));
 				Assert.Contains("[billing] purchase of chips_300k_offer failed: unpaid", printed);
 				Assert.Equal("Your purchase could not be completed.", Popup(h));
 			}
@@ -115,49 +93,49 @@ namespace Tests {
 		[Fact]
 		public void J16_FirstPurchaseOffer() {
 			using (Harness h = Start()) {
-				Assert.True(h.StepUntil(() => Text(h, Lobby + "/CenterAnchor/ChipsLabel") == "52,000", 10), "no daily bonus");
+				Assert.True(h.StepUntil(() => h.Label(Lobby + "/CenterAnchor/ChipsLabel") == "52,000", 10), "no daily bonus");
 				// Back the same day, a player who never bought is offered the first purchase.
 				Restart(h);
-				Assert.True(h.StepUntil(() => Shown(h, "Store/FirstPurchaseOffer"), 10), "no offer");
-				Assert.Equal("500000 FOR ONLY $ 0.99", Text(h, "Store/FirstPurchaseOffer/PriceLabel"));
-				Assert.Equal("SPECIAL OFFER", Text(h, "Store/FirstPurchaseOffer/SpecialOfferLabel"));
-				Assert.False(Shown(h, "Store/StoreScroller"));
+				Assert.True(h.StepUntil(() => h.Shown("Store/FirstPurchaseOffer"), 10), "no offer");
+				Assert.Equal("500000 FOR ONLY $ 0.99", h.Label("Store/FirstPurchaseOffer/PriceLabel"));
+				Assert.Equal("SPECIAL OFFER", h.Label("Store/FirstPurchaseOffer/SpecialOfferLabel"));
+				Assert.False(h.Shown("Store/StoreScroller"));
 				Unibiller.ApproveNextPurchase();
 				h.Run("click Store/FirstPurchaseOffer/BuyBtnTexture SpecialOfferCtrl");
-				Assert.True(h.StepUntil(() => Text(h, Lobby + "/CenterAnchor/ChipsLabel") == "552,000", 10), "offer not credited");
+				Assert.True(h.StepUntil(() => h.Label(Lobby + "/CenterAnchor/ChipsLabel") == "552,000", 10), "offer not credited");
 			}
 		}
 
 		[Fact]
 		public void J17_RewardedVideo() {
 			using (Harness h = Start()) {
-				Assert.True(h.StepUntil(() => Text(h, Lobby + "/CenterAnchor/ChipsLabel") == "52,000", 10), "no daily bonus");
+				Assert.True(h.StepUntil(() => h.Label(Lobby + "/CenterAnchor/ChipsLabel") == "52,000", 10), "no daily bonus");
 				Restart(h);
-				Assert.True(h.StepUntil(() => Shown(h, "Store/FirstPurchaseOffer"), 10), "no offer");
+				Assert.True(h.StepUntil(() => h.Shown("Store/FirstPurchaseOffer"), 10), "no offer");
 				// The next start, the push screen "profile" opens the video promo panel on the lobby.
 				Restart(h, "profile");
 				Assert.True(h.StepUntil(() => h.Find(Lobby + "/PromoPanel(Clone)") != null, 10), "no promo panel");
-				h.StepTo(h.Time + 3f);
+				h.Wait(3f);
 				h.Run("click " + Lobby + "/PromoPanel(Clone)/YesBtn PromosOptCtrl");
-				Assert.True(h.StepUntil(() => Text(h, Lobby + "/CenterAnchor/ChipsLabel") == "52,500", 10), "no reward");
-				Assert.False(Shown(h, Lobby + "/RightAnchor/VideoPlayBtn"));
+				Assert.True(h.StepUntil(() => h.Label(Lobby + "/CenterAnchor/ChipsLabel") == "52,500", 10), "no reward");
+				Assert.False(h.Shown(Lobby + "/RightAnchor/VideoPlayBtn"));
 			}
 		}
 
 		[Fact]
 		public void J18_OwnProfile() {
 			using (Harness h = Start()) {
-				Assert.True(h.StepUntil(() => Text(h, Lobby + "/CenterAnchor/ChipsLabel") == "52,000", 10), "no daily bonus");
+				Assert.True(h.StepUntil(() => h.Label(Lobby + "/CenterAnchor/ChipsLabel") == "52,000", 10), "no daily bonus");
 				h.Run("click " + Lobby + "/LeftAnchor/ProfileBtn GameModeCtrl");
 				string info = Lobby + "/ProfilePanel(Clone)/ProfileInfo/";
-				Assert.True(h.StepUntil(() => Text(h, info + "NameVAL") != "", 10), "no profile");
-				Assert.Equal(GameManager.Instance.player.name.ToUpper(), Text(h, info + "NameVAL"));
-				Assert.Equal("52,000", Text(h, info + "BalanceVal"));
-				Assert.Equal("1", Text(h, info + "LevelVal"));
-				Assert.True(Shown(h, info + "EditAvatarBtn"));
+				Assert.True(h.StepUntil(() => h.Label(info + "NameVAL") != "", 10), "no profile");
+				Assert.Equal(GameManager.Instance.player.name.ToUpper(), h.Label(info + "NameVAL"));
+				Assert.Equal("52,000", h.Label(info + "BalanceVal"));
+				Assert.Equal("1", h.Label(info + "LevelVal"));
+				Assert.True(h.Shown(info + "EditAvatarBtn"));
 				string game = Lobby + "/ProfilePanel(Clone)/PlayerGameInfo/";
-				Assert.Equal("0", Text(h, game + "HandPlayedValLabel"));
-				Assert.Equal("0%", Text(h, game + "PercentValLabel"));
+				Assert.Equal("0", h.Label(game + "HandPlayedValLabel"));
+				Assert.Equal("0%", h.Label(game + "PercentValLabel"));
 				Assert.Equal("Card", h.Find(game + "Card1Sprite").GetComponent<UISprite>().spriteName);
 			}
 		}
@@ -181,9 +159,7 @@ namespace Tests {
 				string first = GameManager.Instance.player.name;
 				// A second guest on the same server.
 				string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
-				string old = Environment.GetEnvironmentVariable("PLAYER_PREFS");
-				Environment.SetEnvironmentVariable("PLAYER_PREFS", prefs);
-				try {
+				using (new Setting("PLAYER_PREFS", prefs)) try {
 					Restart(h);
 					string me = GameManager.Instance.player.name;
 					Assert.NotEqual(first, me);
@@ -191,16 +167,15 @@ namespace Tests {
 					string global = "Leaderboard/GlobalDetailCont/InTop100/GlobalScroller/";
 					Assert.True(h.StepUntil(() => h.Find(global + "1") != null && h.Find("Leaderboard/FriendDetailCont/InTop100/GlobalScroller/0") != null, 10), "no boards");
 					// Both guests, the richer first (the first one has its daily bonus).
-					Assert.Equal(first.ToUpper(), Text(h, global + "0/PlayerName"));
-					Assert.Equal(me.ToUpper(), Text(h, global + "1/PlayerName"));
+					Assert.Equal(first.ToUpper(), h.Label(global + "0/PlayerName"));
+					Assert.Equal(me.ToUpper(), h.Label(global + "1/PlayerName"));
 					// A guest's friends board holds only the player, and invite tiles.
 					h.Run("click Leaderboard/FriendBtn LeaderboardOptCtrl");
-					Assert.True(Shown(h, "Leaderboard/FriendDetailCont"));
-					Assert.False(Shown(h, "Leaderboard/GlobalDetailCont"));
-					Assert.Equal(me.ToUpper(), Text(h, "Leaderboard/FriendDetailCont/InTop100/GlobalScroller/0/PlayerName"));
+					Assert.True(h.Shown("Leaderboard/FriendDetailCont"));
+					Assert.False(h.Shown("Leaderboard/GlobalDetailCont"));
+					Assert.Equal(me.ToUpper(), h.Label("Leaderboard/FriendDetailCont/InTop100/GlobalScroller/0/PlayerName"));
 					Assert.Equal(7, h.Find("Leaderboard/FriendDetailCont/InTop100/GlobalScroller").transform.childCount);
 				} finally {
-					Environment.SetEnvironmentVariable("PLAYER_PREFS", old);
 					File.Delete(prefs);
 				}
 			}
@@ -210,19 +185,19 @@ namespace Tests {
 		public void J23_Achievements() {
 			using (Harness h = Start()) {
 				// A new player has the welcome achievement unread.
-				Assert.Equal("1", Text(h, Lobby + "/RightAnchor/AchievementBtn/UnreadLabel"));
+				Assert.Equal("1", h.Label(Lobby + "/RightAnchor/AchievementBtn/UnreadLabel"));
 				h.Run("click " + Lobby + "/RightAnchor/AchievementBtn GameModeCtrl");
-				Assert.True(h.StepUntil(() => Text(h, "AchievementPanel/AchievementScroller/Achievement4/NameLabel") == "WELCOME", 10), "no list");
-				Assert.True(Shown(h, "AchievementPanel/AchievementScroller/Achievement4/NewSprite"));
-				Assert.Equal("FIRST WIN", Text(h, "AchievementPanel/AchievementScroller/Achievement1/NameLabel"));
-				Assert.True(Shown(h, "AchievementPanel/AchievementScroller/Achievement1/LockedSprite"));
-				Assert.False(Shown(h, "AchievementPanel/AchievementScroller/Achievement1/NewSprite"));
+				Assert.True(h.StepUntil(() => h.Label("AchievementPanel/AchievementScroller/Achievement4/NameLabel") == "WELCOME", 10), "no list");
+				Assert.True(h.Shown("AchievementPanel/AchievementScroller/Achievement4/NewSprite"));
+				Assert.Equal("FIRST WIN", h.Label("AchievementPanel/AchievementScroller/Achievement1/NameLabel"));
+				Assert.True(h.Shown("AchievementPanel/AchievementScroller/Achievement1/LockedSprite"));
+				Assert.False(h.Shown("AchievementPanel/AchievementScroller/Achievement1/NewSprite"));
 				h.Run("click AchievementPanel/CloseBtnTexture AchievementOptCtrl");
-				Assert.True(h.StepUntil(() => h.Find("AchievementPanel") == null, 10), "panel not closed");
-				Assert.False(Shown(h, Lobby + "/RightAnchor/AchievementBtn"));
+				Assert.True(h.StepUntil(() => h.Gone("AchievementPanel"), 10), "panel not closed");
+				Assert.False(h.Shown(Lobby + "/RightAnchor/AchievementBtn"));
 				// Read on the server too: no badge on the next start.
 				Restart(h);
-				Assert.False(Shown(h, Lobby + "/RightAnchor/AchievementBtn"));
+				Assert.False(h.Shown(Lobby + "/RightAnchor/AchievementBtn"));
 			}
 		}
 
@@ -231,10 +206,10 @@ namespace Tests {
 			using (Harness h = Start()) {
 				h.Run("click " + Lobby + "/RightAnchor/MsgBtn GameModeCtrl");
 				Assert.True(h.StepUntil(() => h.Find("InGameNewsPanel/NewsTexture").GetComponent<UITexture>().mainTexture != null, 10), "no news image");
-				Assert.False(Shown(h, "InGameNewsPanel/PreloaderTexture"));
+				Assert.False(h.Shown("InGameNewsPanel/PreloaderTexture"));
 				// The link "play_Joker" opens the Joker boot panel.
 				h.Run("click InGameNewsPanel/NewsTexture InGameNewsCtrl");
-				Assert.True(h.StepUntil(() => h.Find(Lobby + "/BootSelectionPanel") != null && h.Find("InGameNewsPanel") == null, 10), "no boot panel");
+				Assert.True(h.StepUntil(() => h.Find(Lobby + "/BootSelectionPanel") != null && h.Gone("InGameNewsPanel"), 10), "no boot panel");
 				Assert.Equal("Joker", GameManager.Instance.BOOT_MODE);
 			}
 		}
@@ -272,7 +247,7 @@ namespace Tests {
 				ToVipLobby(h);
 				h.Run("click VipLobby(Clone)/RightAnchor/MsgBtn VipLobbyOptCtrl");
 				Assert.Equal(GameManager.Instance.DealerChatMessages.NoNewsInGame, Popup(h));
-				Assert.True(h.Find("InGameVipNewsPanel") == null);
+				Assert.True(h.Gone("InGameVipNewsPanel"));
 			}
 		}
 
@@ -280,10 +255,10 @@ namespace Tests {
 		public void J25_PushNotification() {
 			using (Harness h = Start()) {
 				Restart(h);
-				Assert.True(h.StepUntil(() => Shown(h, "Store/FirstPurchaseOffer"), 10), "no offer");
+				Assert.True(h.StepUntil(() => h.Shown("Store/FirstPurchaseOffer"), 10), "no offer");
 				Restart(h, "leaderboard");
 				Assert.True(h.StepUntil(() => h.Find(Lobby + "/Leaderboard") != null, 10), "no leaderboard");
-				h.StepTo(h.Time + 3f);
+				h.Wait(3f);
 				Assert.True(h.Find(Lobby + "/Leaderboard") != null);
 				Assert.Equal("", GameManager.Instance.PNS_screenName);
 			}
@@ -294,12 +269,12 @@ namespace Tests {
 			using (Harness h = Start()) {
 				string popup = Lobby + "/TournamentPopup(Clone)";
 				Assert.True(h.StepUntil(() => h.Find(popup) != null, 10), "no tournament");
-				Assert.Equal("CLASSIC", Text(h, popup + "/ModeName"));
-				Assert.Equal("MINS", Text(h, popup + "/HrLbl"));
-				string seconds = Text(h, popup + "/MinLabel");
-				Assert.True(h.StepUntil(() => h.Find(popup) == null || Text(h, popup + "/MinLabel") != seconds, 5, 0f), "no countdown");
+				Assert.Equal("CLASSIC", h.Label(popup + "/ModeName"));
+				Assert.Equal("MINS", h.Label(popup + "/HrLbl"));
+				string seconds = h.Label(popup + "/MinLabel");
+				Assert.True(h.StepUntil(() => h.Gone(popup) || h.Label(popup + "/MinLabel") != seconds, 5, 0f), "no countdown");
 				// The round ends within ten minutes: the popup goes and the tournament with it.
-				Assert.True(h.StepUntil(() => h.Find(popup) == null, 60, 0f), "the popup stayed");
+				Assert.True(h.StepUntil(() => h.Gone(popup), 60, 0f), "the popup stayed");
 				Assert.Null(GameManager.Instance.TpTournaments.id);
 			}
 		}
@@ -307,31 +282,31 @@ namespace Tests {
 		static void OpenSettings(Harness h) {
 			h.Run("click " + Lobby + "/RightAnchor/SettingsBtn GameModeCtrl");
 			Assert.True(h.StepUntil(() => h.Find("SettingPanel(Clone)") != null, 10), "no settings");
-			h.StepTo(h.Time + 0.1f);
+			h.Wait(0.1f);
 		}
 
 		static void CloseSettings(Harness h) {
 			h.Run("click SettingPanel(Clone)/CloseBtnTexture SettingOptCtrl");
-			Assert.True(h.StepUntil(() => h.Find("SettingPanel(Clone)") == null, 10), "settings not closed");
+			Assert.True(h.StepUntil(() => h.Gone("SettingPanel(Clone)"), 10), "settings not closed");
 		}
 
 		[Fact]
 		public void J28_Settings() {
 			using (Harness h = Start()) {
 				OpenSettings(h);
-				Assert.True(Shown(h, "SettingPanel(Clone)/SoundToogleBtn/OnSprite"));
+				Assert.True(h.Shown("SettingPanel(Clone)/SoundToogleBtn/OnSprite"));
 				h.Run("click SettingPanel(Clone)/SoundToogleBtn");
 				h.Run("click SettingPanel(Clone)/PromosToogleBtn");
-				Assert.True(Shown(h, "SettingPanel(Clone)/SoundToogleBtn/OffSprite"));
+				Assert.True(h.Shown("SettingPanel(Clone)/SoundToogleBtn/OffSprite"));
 				CloseSettings(h);
 				// Saved when the panel closed, so kept on the next start.
 				Restart(h);
 				Assert.False(GameManager.Instance.player.prefrences.soundOn);
 				OpenSettings(h);
-				Assert.True(Shown(h, "SettingPanel(Clone)/SoundToogleBtn/OffSprite"));
-				Assert.False(Shown(h, "SettingPanel(Clone)/SoundToogleBtn/OnSprite"));
-				Assert.True(Shown(h, "SettingPanel(Clone)/PromosToogleBtn/OffSprite"));
-				Assert.True(Shown(h, "SettingPanel(Clone)/MusicToogleBtn/OnSprite"));
+				Assert.True(h.Shown("SettingPanel(Clone)/SoundToogleBtn/OffSprite"));
+				Assert.False(h.Shown("SettingPanel(Clone)/SoundToogleBtn/OnSprite"));
+				Assert.True(h.Shown("SettingPanel(Clone)/PromosToogleBtn/OffSprite"));
+				Assert.True(h.Shown("SettingPanel(Clone)/MusicToogleBtn/OnSprite"));
 			}
 		}
 
@@ -344,8 +319,8 @@ namespace Tests {
 				Restart(h);
 				Assert.Equal("gj", GameManager.Instance.player.prefrences.lang);
 				OpenSettings(h);
-				Assert.True(Shown(h, "SettingPanel(Clone)/LangContainer/GujratiToogleBtn/SelectedSprite"));
-				Assert.False(Shown(h, "SettingPanel(Clone)/LangContainer/EngToogleBtn/SelectedSprite"));
+				Assert.True(h.Shown("SettingPanel(Clone)/LangContainer/GujratiToogleBtn/SelectedSprite"));
+				Assert.False(h.Shown("SettingPanel(Clone)/LangContainer/EngToogleBtn/SelectedSprite"));
 			}
 		}
 
@@ -361,7 +336,7 @@ namespace Tests {
 		static string SettingsButton(string button) {
 			using (Harness h = Start()) {
 				OpenSettings(h);
-				return Printed(() => h.Run("click SettingPanel(Clone)/" + button + " SettingOptCtrl"));
+				return Device.Printed(() => h.Run("click SettingPanel(Clone)/" + button + " SettingOptCtrl"));
 			}
 		}
 
@@ -393,12 +368,12 @@ namespace Tests {
 				h.Run("click BootSelectionPanel/Boot1 BootSelectionPanelCtrl");
 				string table = "GameplayScreen(Clone)";
 				Assert.True(h.StepUntil(() => h.Find(table) != null, 10), "no table");
-				h.StepTo(h.Time + 0.5f);
-				Assert.Equal("0", Text(h, table + "/GameControl/BombBtn/Count"));
+				h.Wait(0.5f);
+				Assert.Equal("0", h.Label(table + "/GameControl/BombBtn/Count"));
 				Unibiller.ApproveNextPurchase();
-				string printed = Printed(() => h.Run("click " + table + "/GameControl/BuyBombBtn GameplayActionCtrl"));
+				string printed = Device.Printed(() => h.Run("click " + table + "/GameControl/BuyBombBtn GameplayActionCtrl"));
 				Assert.Contains("[billing] purchased", printed);
-				Assert.True(h.StepUntil(() => Text(h, table + "/GameControl/BombBtn/Count") == "5", 10), "bomb count unchanged");
+				Assert.True(h.StepUntil(() => h.Label(table + "/GameControl/BombBtn/Count") == "5", 10), "bomb count unchanged");
 				Assert.Equal(5, GameManager.Instance.player.bomb_count);
 			}
 		}

@@ -1,6 +1,5 @@
 // Jobs: sign-in and the lobby (J1-J7), from the start as a person runs them, and the two mistakes
 // the start checks: the server not reachable and Play Games refused.
-using System;
 using System.Reflection;
 using Facebook.Unity;
 using GooglePlayGames;
@@ -19,14 +18,14 @@ namespace Tests {
 				string id = GameManager.Instance.player.tpId;
 				Assert.Equal(id, PlayerPrefs.GetString("tp_player_id"));
 				Assert.True(GameManager.Instance.IsNewUser);
-				Assert.Equal("50,000", Text(h, Lobby + "/CenterAnchor/ChipsLabel"));
+				Assert.Equal("50,000", h.Label(Lobby + "/CenterAnchor/ChipsLabel"));
 
 				// A second start with the same prefs file logs the same guest in, chips kept.
 				Restart(h);
 				Assert.Equal(id, GameManager.Instance.player.tpId);
 				Assert.False(GameManager.Instance.IsNewUser);
-				Assert.Equal("50,000", Text(h, Lobby + "/CenterAnchor/ChipsLabel"));
-				Assert.Single(Server(h).Accounts.All);
+				Assert.Equal("50,000", h.Label(Lobby + "/CenterAnchor/ChipsLabel"));
+				Assert.Single(h.Server.Accounts.All);
 			}
 		}
 
@@ -38,7 +37,7 @@ namespace Tests {
 				}
 				Assert.Equal("g-test-7", GameManager.Instance.GPGSUserID);
 				Assert.Equal("Player g-test-7", GameManager.Instance.GPGSUserDisplayName);
-				Assert.Equal("g-test-7", Server(h).Accounts.ById(GameManager.Instance.player.tpId).gpgsId);
+				Assert.Equal("g-test-7", h.Server.Accounts.ById(GameManager.Instance.player.tpId).gpgsId);
 			}
 		}
 
@@ -46,11 +45,11 @@ namespace Tests {
 		public void J3_GuestButton() {
 			using (Harness h = Start()) {
 				string first = LogOutToLoginOptions(h);
-				Assert.Equal("", h.Run("click " + Options + "/GuestLoginBtn LoginOptCtrl"));
+				h.Click(Options + "/GuestLoginBtn LoginOptCtrl");
 				Assert.True(h.StepUntil(() => h.Find(Lobby) != null, 20), "no lobby after the guest button");
 				Assert.NotEqual(first, GameManager.Instance.player.tpId);
 				Assert.Equal(1, GameManager.Instance.player.regType);
-				Assert.Equal("50,000", Text(h, Lobby + "/CenterAnchor/ChipsLabel"));
+				Assert.Equal("50,000", h.Label(Lobby + "/CenterAnchor/ChipsLabel"));
 				Assert.Equal(GameManager.Instance.player.tpId, PlayerPrefs.GetString("tp_player_id"));
 			}
 		}
@@ -59,7 +58,7 @@ namespace Tests {
 		public void J4_FacebookButton() {
 			using (Harness h = Start()) {
 				string linked = LogOutToLoginOptions(h);
-				Assert.Equal("", h.Run("click " + Options + "/FLoginBtn LoginOptCtrl"));
+				h.Click(Options + "/FLoginBtn LoginOptCtrl");
 				Assert.True(GameManager.Instance.Preloader.activeSelf, "no preloader while the reply is awaited");
 				Assert.True(h.StepUntil(() => h.Find(Lobby) != null, 20), "no lobby after the Facebook button");
 				Assert.False(GameManager.Instance.Preloader.activeSelf);
@@ -83,19 +82,19 @@ namespace Tests {
 			using (Harness h = Start()) {
 				Assert.True(h.StepUntil(() => h.Find(Lobby + "/FConnectPanel(Clone)") != null, 20), "no FConnect panel");
 				using (new Setting("FB_ACCOUNT", "fb-one")) {
-					Assert.Equal("", h.Run("click " + Lobby + "/FConnectPanel(Clone)/FConnectTexture FConnectCtrl"));
+					h.Click(Lobby + "/FConnectPanel(Clone)/FConnectTexture FConnectCtrl");
 				}
 				AssertLinked(h, "fb-one");
-				Assert.True(h.Find(Lobby + "/FConnectPanel(Clone)") == null, "the FConnect panel stayed");
+				Assert.True(h.Gone(Lobby + "/FConnectPanel(Clone)"), "the FConnect panel stayed");
 			}
 			// From the settings button, which reads LOGIN for a guest.
 			FB.LogOut();
 			using (Harness h = Start()) {
 				Assert.True(h.StepUntil(() => h.Find(Lobby) != null, 20), "no lobby");
-				OpenSettings(h);
-				Assert.Equal("LOGIN", Text(h, Lobby + "/SettingPanel(Clone)/FbBtn/Label"));
+				h.OpenSettings();
+				Assert.Equal("LOGIN", h.Label(Lobby + "/SettingPanel(Clone)/FbBtn/Label"));
 				using (new Setting("FB_ACCOUNT", "fb-two")) {
-					Assert.Equal("", h.Run("click " + Lobby + "/SettingPanel(Clone)/FbBtn SettingOptCtrl"));
+					h.Click(Lobby + "/SettingPanel(Clone)/FbBtn SettingOptCtrl");
 				}
 				AssertLinked(h, "fb-two");
 			}
@@ -113,11 +112,11 @@ namespace Tests {
 				Assert.False(screen.transform.FindChild("GameCont/PreloaderTexture").gameObject.activeSelf);
 				Assert.False(screen.transform.FindChild("GameCont/LoadingTxt").gameObject.activeSelf);
 				// No splash and no sign-in by itself: the options stay.
-				h.StepTo(h.Time + 6f);
+				h.Wait(6f);
 				foreach (Transform t in screen.transform)
 					Assert.False(t.name.EndsWith("LogoTexture") && t.gameObject.activeSelf, "splash shown");
 				Assert.True(h.Find(Options).activeInHierarchy);
-				Assert.True(h.Find(Lobby) == null, "a lobby came back");
+				Assert.True(h.Gone(Lobby), "a lobby came back");
 			}
 		}
 
@@ -125,32 +124,32 @@ namespace Tests {
 		public void J7_LobbyOverview() {
 			using (Harness h = Start()) {
 				Assert.True(h.StepUntil(() => h.Find(Lobby) != null, 20), "no lobby");
-				h.StepTo(h.Time + 0.2f);
+				h.Wait(0.2f);
 				Player p = GameManager.Instance.player;
-				Assert.Equal("50,000", Text(h, Lobby + "/CenterAnchor/ChipsLabel"));
-				Assert.Equal("1", Text(h, Lobby + "/LeftAnchor/LevelDetail/LevelVal"));
-				Assert.Equal("0", Text(h, Lobby + "/LeftAnchor/LevelDetail/PointsLabel"));
-				Assert.Equal("100", Text(h, Lobby + "/LeftAnchor/LevelDetail/LevelUpInVal"));
+				Assert.Equal("50,000", h.Label(Lobby + "/CenterAnchor/ChipsLabel"));
+				Assert.Equal("1", h.Label(Lobby + "/LeftAnchor/LevelDetail/LevelVal"));
+				Assert.Equal("0", h.Label(Lobby + "/LeftAnchor/LevelDetail/PointsLabel"));
+				Assert.Equal("100", h.Label(Lobby + "/LeftAnchor/LevelDetail/LevelUpInVal"));
 				Assert.Equal(0f, h.Find(Lobby + "/LeftAnchor/LevelDetail/LevelProgressBar").GetComponent<UISlider>().sliderValue);
-				Assert.Equal(p.name.ToUpper(), Text(h, Lobby + "/LeftAnchor/PlayerInfo/PlayerName"));
+				Assert.Equal(p.name.ToUpper(), h.Label(Lobby + "/LeftAnchor/PlayerInfo/PlayerName"));
 				Assert.Equal("Avatar/" + p.avatarId, Picture(h).name);
 				Assert.True(h.Find(Lobby + "/RightAnchor/AchievementBtn").activeSelf, "no badge for the welcome achievement");
-				Assert.Equal("1", Text(h, Lobby + "/RightAnchor/AchievementBtn/UnreadLabel"));
+				Assert.Equal("1", h.Label(Lobby + "/RightAnchor/AchievementBtn/UnreadLabel"));
 				Assert.True(h.Find(Lobby).GetComponent<AudioSource>().isPlaying, "no music");
 
 				// The account as the server keeps it after some play, with the music turned off.
-				GameServer.Account a = Server(h).Accounts.ById(p.tpId);
+				GameServer.Account a = h.Server.Accounts.ById(p.tpId);
 				a.chipsBal = 1234567; a.level = 7; a.xp = 300; a.levelup_xp_in = 101;
 				a.UnreadAchievements = 3; a.prefrences.musicOn = false;
 				Restart(h);
-				h.StepTo(h.Time + 0.2f);
-				Assert.Equal("1,234,567", Text(h, Lobby + "/CenterAnchor/ChipsLabel"));
-				Assert.Equal("7", Text(h, Lobby + "/LeftAnchor/LevelDetail/LevelVal"));
-				Assert.Equal("300", Text(h, Lobby + "/LeftAnchor/LevelDetail/PointsLabel"));
-				Assert.Equal("101", Text(h, Lobby + "/LeftAnchor/LevelDetail/LevelUpInVal"));
+				h.Wait(0.2f);
+				Assert.Equal("1,234,567", h.Label(Lobby + "/CenterAnchor/ChipsLabel"));
+				Assert.Equal("7", h.Label(Lobby + "/LeftAnchor/LevelDetail/LevelVal"));
+				Assert.Equal("300", h.Label(Lobby + "/LeftAnchor/LevelDetail/PointsLabel"));
+				Assert.Equal("101", h.Label(Lobby + "/LeftAnchor/LevelDetail/LevelUpInVal"));
 				Assert.Equal(0.75f, h.Find(Lobby + "/LeftAnchor/LevelDetail/LevelProgressBar").GetComponent<UISlider>().sliderValue, 3);
 				Assert.True(h.Find(Lobby + "/RightAnchor/AchievementBtn").activeSelf, "no unread badge");
-				Assert.Equal("3", Text(h, Lobby + "/RightAnchor/AchievementBtn/UnreadLabel"));
+				Assert.Equal("3", h.Label(Lobby + "/RightAnchor/AchievementBtn/UnreadLabel"));
 				Assert.False(h.Find(Lobby).GetComponent<AudioSource>().isPlaying, "music with the preference off");
 			}
 		}
@@ -160,16 +159,16 @@ namespace Tests {
 			using (Harness h = Start()) {
 				using (new Setting("WEB_HOST", "127.0.0.1:1")) {
 					Assert.True(h.StepUntil(() => h.Find("MessagePopup(Clone)") != null, 20), "no message");
-					Assert.Contains("Unable to connect to the server", Text(h, "MessagePopup(Clone)/MsgLabel"));
+					Assert.Contains("Unable to connect to the server", h.Label("MessagePopup(Clone)/MsgLabel"));
 					Assert.False(GameManager.Instance._netStatus);
-					Assert.True(h.Find(Lobby) == null);
+					Assert.True(h.Gone(Lobby));
 				}
 				// Back on the network, OK tries the start again.
-				Assert.Equal("", h.Run("click MessagePopup(Clone)/OkBtn"));
+				h.Click("MessagePopup(Clone)/OkBtn");
 				Assert.True(h.StepUntil(() => h.Find(Lobby) != null, 20), "no lobby after OK");
 				Assert.True(GameManager.Instance._netStatus);
-				h.StepTo(h.Time + 1f);
-				Assert.Single(Server(h).Accounts.All);
+				h.Wait(1f);
+				Assert.Single(h.Server.Accounts.All);
 			}
 		}
 
@@ -179,12 +178,12 @@ namespace Tests {
 				using (new Setting("GPGS_ACCOUNT", "refuse")) {
 					Assert.True(h.StepUntil(() => h.Find("MessagePopup(Clone)") != null, 20), "no message");
 				}
-				Assert.Equal("Unable to login using Google Games", Text(h, "MessagePopup(Clone)/MsgLabel"));
-				h.StepTo(h.Time + 2f);
-				Assert.True(h.Find(Lobby) == null, "signed in although Play Games refused");
+				Assert.Equal("Unable to login using Google Games", h.Label("MessagePopup(Clone)/MsgLabel"));
+				h.Wait(2f);
+				Assert.True(h.Gone(Lobby), "signed in although Play Games refused");
 				// A tap closes the message; the login options show.
-				Assert.Equal("", h.Run("click MessagePopup(Clone)"));
-				Assert.True(h.StepUntil(() => h.Find("MessagePopup(Clone)") == null, 5), "the message stayed");
+				h.Click("MessagePopup(Clone)");
+				Assert.True(h.StepUntil(() => h.Gone("MessagePopup(Clone)"), 5), "the message stayed");
 				Assert.True(h.Find(Options).activeInHierarchy, "no login options");
 			}
 		}
@@ -203,28 +202,15 @@ namespace Tests {
 			Assert.True(h.StepUntil(() => h.Find(Lobby) != null, 20), "no lobby after the next start");
 		}
 
-		static GameServer.Server Server(Harness h) {
-			return h.Server;
-		}
-
-		static string Text(Harness h, string path) {
-			return h.Find(path).GetComponent<UILabel>().text;
-		}
-
 		static Texture Picture(Harness h) {
 			return h.Find(Lobby + "/LeftAnchor/PlayerInfo/ProfilePicture").GetComponent<ParticleSystem>().GetComponent<Renderer>().sharedMaterial.mainTexture;
-		}
-
-		static void OpenSettings(Harness h) {
-			Assert.Equal("", h.Run("click " + Lobby + "/RightAnchor/SettingsBtn GameModeCtrl"));
-			h.StepTo(h.Time + 0.5f);
 		}
 
 		static void AssertLinked(Harness h, string fbId) {
 			Assert.True(h.StepUntil(() => GameManager.Instance.player.fbId == fbId, 20), "no link reply");
 			Assert.Equal(2, GameManager.Instance.player.regType);
 			Assert.Equal("token-" + fbId, PlayerPrefs.GetString("tp_player_fb_token"));
-			Assert.Equal("75,000", Text(h, Lobby + "/CenterAnchor/ChipsLabel"));
+			Assert.Equal("75,000", h.Label(Lobby + "/CenterAnchor/ChipsLabel"));
 			Assert.True(h.StepUntil(() => Picture(h) != null && Picture(h).name.Contains("/" + fbId + "/picture"), 20), "no Facebook picture");
 		}
 
@@ -233,28 +219,13 @@ namespace Tests {
 		static string LogOutToLoginOptions(Harness h) {
 			Assert.True(h.StepUntil(() => h.Find(Lobby) != null, 20), "no lobby");
 			string id = GameManager.Instance.player.tpId;
-			OpenSettings(h);
-			Assert.Equal("", h.Run("click " + Lobby + "/SettingPanel(Clone)/FbBtn SettingOptCtrl"));
-			Assert.True(h.StepUntil(() => GameManager.Instance.player.regType == 2, 20), "no link reply");
-			// The label is set when the panel opens: close it and open it again.
-			Assert.Equal("", h.Run("click " + Lobby + "/SettingPanel(Clone)/CloseBtnTexture SettingOptCtrl"));
-			Assert.True(h.StepUntil(() => h.Find(Lobby + "/SettingPanel(Clone)") == null, 20), "settings stayed open");
-			OpenSettings(h);
-			Assert.Equal("LOGOUT", Text(h, Lobby + "/SettingPanel(Clone)/FbBtn/Label"));
-			Assert.Equal("", h.Run("click " + Lobby + "/SettingPanel(Clone)/FbBtn SettingOptCtrl"));
+			// The label is set when the panel opens: linked and closed, it is opened again.
+			h.LinkFacebook();
+			h.OpenSettings();
+			Assert.Equal("LOGOUT", h.Label(Lobby + "/SettingPanel(Clone)/FbBtn/Label"));
+			h.Click(Lobby + "/SettingPanel(Clone)/FbBtn SettingOptCtrl");
 			Assert.True(h.StepUntil(() => h.Find(Options) != null && h.Find(Options).activeInHierarchy, 20), "no login options");
 			return id;
-		}
-
-		// An environment setting for the stand-ins, restored afterwards.
-		sealed class Setting : IDisposable {
-			readonly string name, old;
-			public Setting(string name, string value) {
-				this.name = name;
-				old = Environment.GetEnvironmentVariable(name);
-				Environment.SetEnvironmentVariable(name, value);
-			}
-			public void Dispose() { Environment.SetEnvironmentVariable(name, old); }
 		}
 	}
 }

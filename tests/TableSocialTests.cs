@@ -1,14 +1,8 @@
 // Jobs at the table: chat (J53), gifts (J54), tip the dealer (J55), change the dealer (J56), another
 // player's profile (J57), and sharing an invite (J22), a level-up (J50), an achievement (J52) and a
 // screenshot (J62). A second player, when one is needed, is a raw connection to the game server.
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net.Sockets;
-using System.Text;
-using System.Text.Json.Nodes;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -22,12 +16,12 @@ namespace Tests {
 			using (RawClient other = new RawClient()) {
 				Player friend = SitTogether(h, other);
 				// Typed: the own line shows at once, goes into the history, and reaches the other player.
-				Assert.Equal("", h.Run("click GameplayScreen(Clone)/TopBarCont/RightAnchor/ChatBtn GameplayActionCtrl"));
+				h.Click("GameplayScreen(Clone)/TopBarCont/RightAnchor/ChatBtn GameplayActionCtrl");
 				Assert.True(h.StepUntil(() => h.Find("ChatPanel(Clone)") != null, 5));
 				Assert.Equal("", h.Run("type GameplayScreen(Clone)/ChatPanel(Clone)/ChatInput Hello table"));
-				Assert.Contains("HELLO TABLE", Label(h, "GameplayScreen(Clone)/ChatPanel(Clone)/ChatMessagesScroller/ChatMessages"));
-				Assert.Equal("Hello table", (string)other.WaitFor(h, "chat")["msg"]);
-				Assert.True(h.StepUntil(() => h.Find("ChatPanel(Clone)") == null, 5), "the panel stays open");
+				Assert.Contains("HELLO TABLE", h.Label("GameplayScreen(Clone)/ChatPanel(Clone)/ChatMessagesScroller/ChatMessages"));
+				Assert.Equal("Hello table", (string)other.WaitFor("chat", h)["msg"]);
+				Assert.True(h.StepUntil(() => h.Gone("ChatPanel(Clone)"), 5), "the panel stays open");
 
 				// The other player's line: the bubble (named after the sender, placed by his seat), and the history.
 				other.Send("{\"event\":\"chat\",\"msg\":\"Hi there\"}");
@@ -39,11 +33,11 @@ namespace Tests {
 				h.Run("click GameplayScreen(Clone)/TopBarCont/RightAnchor/ChatBtn GameplayActionCtrl");
 				Assert.True(h.StepUntil(() => h.Find("ChatPanel(Clone)") != null, 5));
 				h.StepUntil(() => false, 0.2);
-				string history = Label(h, "GameplayScreen(Clone)/ChatPanel(Clone)/ChatMessagesScroller/ChatMessages");
+				string history = h.Label("GameplayScreen(Clone)/ChatPanel(Clone)/ChatMessagesScroller/ChatMessages");
 				Assert.Equal(1, Count(history, "HELLO TABLE"));
 				Assert.Equal(1, Count(history, "HI THERE"));
 				Assert.Equal("", h.Run("click \"GameplayScreen(Clone)/ChatPanel(Clone)/QuickChatScroller/Good Game/QuickChatDynamicBtn\""));
-				Assert.Equal("GOOD GAME", (string)other.WaitFor(h, "chat")["msg"]);
+				Assert.Equal("GOOD GAME", (string)other.WaitFor("chat", h)["msg"]);
 			}
 		}
 
@@ -66,8 +60,8 @@ namespace Tests {
 				AtTable(h);
 				StandUp(h);
 				h.Run("click GameplayScreen(Clone)/TopBarCont/RightAnchor/ChatBtn GameplayActionCtrl");
-				Assert.Equal("Join a seat first..", Label(h, "MessagePopup(Clone)/MsgLabel"));
-				Assert.True(h.Find("ChatPanel(Clone)") == null);
+				Assert.Equal("Join a seat first..", h.Label("MessagePopup(Clone)/MsgLabel"));
+				Assert.True(h.Gone("ChatPanel(Clone)"));
 			}
 		}
 
@@ -79,19 +73,19 @@ namespace Tests {
 				string mine = Seats(h).GetVisibleSeatName(GM.player.tpId);
 				long before = GM.player.chipsBal;
 				// From the gift icon at the other player's seat: the panel lists the gifts with their costs.
-				Assert.Equal("", h.Run("click GameplayScreen(Clone)/Table/" + seat + "/PlayingState/BlindState/GiftIcon PlayerOptHandler"));
+				h.Click("GameplayScreen(Clone)/Table/" + seat + "/PlayingState/BlindState/GiftIcon PlayerOptHandler");
 				Assert.True(h.StepUntil(() => h.Find("GiftPanel(Clone)") != null, 5));
 				h.StepUntil(() => false, 0.2);
-				Assert.Equal("200", Label(h, "GameplayScreen(Clone)/GiftPanel(Clone)/GiftScrollPanel/Grid/Item2/RsLabel"));
-				Assert.Equal("", h.Run("click GameplayScreen(Clone)/GiftPanel(Clone)/GiftScrollPanel/Grid/Item2"));
+				Assert.Equal("200", h.Label("GameplayScreen(Clone)/GiftPanel(Clone)/GiftScrollPanel/Grid/Item2/RsLabel"));
+				h.Click("GameplayScreen(Clone)/GiftPanel(Clone)/GiftScrollPanel/Grid/Item2");
 				// It flies from seat to seat, then shows at the receiver; the cost is taken.
 				Assert.True(h.StepUntil(() => h.Find(mine + "TO" + seat) != null, 5), "no gift in flight");
 				GameObject arrived = h.Find("GameplayScreen(Clone)/Table/" + seat + "/PlayingState/BlindState/GiftSprite");
-				Assert.True(h.StepUntil(() => h.Find(mine + "TO" + seat) == null, 5), "the gift never arrived");
+				Assert.True(h.StepUntil(() => h.Gone(mine + "TO" + seat), 5), "the gift never arrived");
 				Assert.True(arrived.activeSelf);
 				Assert.Equal("2", arrived.GetComponent<UISprite>().spriteName);
 				Assert.Equal(before - 200, GM.player.chipsBal);
-				Assert.Equal(GM.GetFormatedChips(before - 200), Label(h, "GameplayScreen(Clone)/TopBarCont/CenterAnchor/ChipsDetail/Balance"));
+				Assert.Equal(GM.GetFormatedChips(before - 200), h.Label("GameplayScreen(Clone)/TopBarCont/CenterAnchor/ChipsDetail/Balance"));
 			}
 		}
 
@@ -104,9 +98,9 @@ namespace Tests {
 				Assert.True(h.StepUntil(() => h.Find("GiftPanel(Clone)") != null, 5));
 				h.StepUntil(() => false, 0.2);
 				Assert.True(h.Find("GameplayScreen(Clone)/GiftPanel(Clone)/GiftScrollPanel/Grid/Item10/VipOnly").activeSelf);
-				Assert.Equal("", h.Run("click GameplayScreen(Clone)/GiftPanel(Clone)/GiftScrollPanel/Grid/Item10"));
+				h.Click("GameplayScreen(Clone)/GiftPanel(Clone)/GiftScrollPanel/Grid/Item10");
 				h.StepUntil(() => false, 1);
-				Assert.True(h.Find(Seats(h).GetVisibleSeatName(GM.player.tpId) + "TO" + seat) == null, "a gift flew");
+				Assert.True(h.Gone(Seats(h).GetVisibleSeatName(GM.player.tpId) + "TO" + seat), "a gift flew");
 				Assert.NotEqual("10", other.currentGift);
 				Assert.True(h.Find("GiftPanel(Clone)") != null, "the panel closed");
 			}
@@ -118,12 +112,12 @@ namespace Tests {
 				AtTable(h);
 				long before = GM.player.chipsBal;
 				Assert.True(h.StepUntil(() => h.Find("GameplayScreen(Clone)/TipBtn").activeInHierarchy, 30), "no tip button");
-				Assert.Equal("", h.Run("click GameplayScreen(Clone)/TipBtn OnDealerSelection"));
+				h.Click("GameplayScreen(Clone)/TipBtn OnDealerSelection");
 				Assert.True(h.StepUntil(() => GM.player.chipsBal < before, 5), "no tip taken");
 				// A thank-you line of the dealer at the top, naming the tipper where the line has a name.
-				Assert.Contains(Label(h, "GameplayScreen(Clone)/MsgPopup(Clone)/Label"),
+				Assert.Contains(h.Label("GameplayScreen(Clone)/MsgPopup(Clone)/Label"),
 					GM.DealerChatMessages.OnDealerTip.Select(t => t.Replace("%NAME", GM.player.name).ToUpper()));
-				Assert.Equal(GM.GetFormatedChips(GM.player.chipsBal), Label(h, "GameplayScreen(Clone)/TopBarCont/CenterAnchor/ChipsDetail/Balance"));
+				Assert.Equal(GM.GetFormatedChips(GM.player.chipsBal), h.Label("GameplayScreen(Clone)/TopBarCont/CenterAnchor/ChipsDetail/Balance"));
 			}
 		}
 
@@ -132,16 +126,16 @@ namespace Tests {
 			using (Harness h = new Harness()) {
 				AtTable(h);
 				long before = GM.player.chipsBal;
-				Assert.Equal("", h.Run("click GameplayScreen(Clone)/DealerTexture OnDealerSelection"));
+				h.Click("GameplayScreen(Clone)/DealerTexture OnDealerSelection");
 				Assert.True(h.StepUntil(() => h.Find("DealerPanel(Clone)") != null, 5));
 				h.StepUntil(() => false, 0.2);
-				Assert.Equal("2,500", Label(h, "GameplayScreen(Clone)/DealerPanel(Clone)/DealerScrollPanel/Dealer3/CostLabel"));
-				Assert.Equal("", h.Run("click GameplayScreen(Clone)/DealerPanel(Clone)/DealerScrollPanel/Dealer3"));
+				Assert.Equal("2,500", h.Label("GameplayScreen(Clone)/DealerPanel(Clone)/DealerScrollPanel/Dealer3/CostLabel"));
+				h.Click("GameplayScreen(Clone)/DealerPanel(Clone)/DealerScrollPanel/Dealer3");
 				// The table may have had dealer 3 already: the change is seen by its cost.
 				Assert.True(h.StepUntil(() => GM.table.dealerId == "3" && GM.player.chipsBal < before, 5), "the dealer did not change");
 				Assert.Equal("Dealer/3", h.Find("GameplayScreen(Clone)/DealerTexture").GetComponent<UITexture>().mainTexture.name);
 				Assert.Equal(before - 2500, GM.player.chipsBal);
-				Assert.True(h.StepUntil(() => h.Find("DealerPanel(Clone)") == null, 5), "the panel stays open");
+				Assert.True(h.StepUntil(() => h.Gone("DealerPanel(Clone)"), 5), "the panel stays open");
 			}
 		}
 
@@ -150,18 +144,18 @@ namespace Tests {
 			using (Harness h = new Harness()) {
 				Player other = AtTable(h);
 				string seat = Seats(h).GetVisibleSeatName(other.tpId);
-				Assert.Equal("", h.Run("click GameplayScreen(Clone)/Table/" + seat));
-				Assert.True(h.StepUntil(() => Label(h, "GameplayScreen(Clone)/ProfilePanel(Clone)/ProfileInfo/NameVAL") != "", 5), "no profile");
-				Assert.Equal(other.name.ToUpper(), Label(h, "GameplayScreen(Clone)/ProfilePanel(Clone)/ProfileInfo/NameVAL"));
-				Assert.Equal(GM.GetFormatedChips(other.chipsBal), Label(h, "GameplayScreen(Clone)/ProfilePanel(Clone)/ProfileInfo/BalanceVal"));
+				h.Click("GameplayScreen(Clone)/Table/" + seat);
+				Assert.True(h.StepUntil(() => h.Label("GameplayScreen(Clone)/ProfilePanel(Clone)/ProfileInfo/NameVAL") != "", 5), "no profile");
+				Assert.Equal(other.name.ToUpper(), h.Label("GameplayScreen(Clone)/ProfilePanel(Clone)/ProfileInfo/NameVAL"));
+				Assert.Equal(GM.GetFormatedChips(other.chipsBal), h.Label("GameplayScreen(Clone)/ProfilePanel(Clone)/ProfileInfo/BalanceVal"));
 				Assert.True(h.Find("GameplayScreen(Clone)/ProfilePanel(Clone)/ActionsContainer/SendMsgBtn").activeSelf);
 				// Its gift button opens the gift panel for that player; its message button the chat.
-				Assert.Equal("", h.Run("click GameplayScreen(Clone)/ProfilePanel(Clone)/ActionsContainer/GiftBtn ProfileActionCtrl"));
+				h.Click("GameplayScreen(Clone)/ProfilePanel(Clone)/ActionsContainer/GiftBtn ProfileActionCtrl");
 				Assert.True(h.StepUntil(() => h.Find("GiftPanel(Clone)") != null, 5));
 				Assert.Equal(other.tpId, h.Find("GiftPanel(Clone)").GetComponent<GiftPanelCtrl>().SendGiftTo);
 				h.Run("click GameplayScreen(Clone)/Table/" + seat);
-				Assert.True(h.StepUntil(() => Label(h, "GameplayScreen(Clone)/ProfilePanel(Clone)/ProfileInfo/NameVAL") != "", 5));
-				Assert.Equal("", h.Run("click GameplayScreen(Clone)/ProfilePanel(Clone)/ActionsContainer/SendMsgBtn ProfileActionCtrl"));
+				Assert.True(h.StepUntil(() => h.Label("GameplayScreen(Clone)/ProfilePanel(Clone)/ProfileInfo/NameVAL") != "", 5));
+				h.Click("GameplayScreen(Clone)/ProfilePanel(Clone)/ActionsContainer/SendMsgBtn ProfileActionCtrl");
 				Assert.True(h.StepUntil(() => h.Find("ChatPanel(Clone)") != null, 5));
 			}
 		}
@@ -172,13 +166,13 @@ namespace Tests {
 				AtTable(h);
 				OpenInvitePanel(h);
 				using (Device device = new Device()) {
-					Assert.Equal("", h.Run("click GameplayScreen(Clone)/InvitePanel(Clone)/WhatsappBtn InviteOptCtrl"));
+					h.Click("GameplayScreen(Clone)/InvitePanel(Clone)/WhatsappBtn InviteOptCtrl");
 					Assert.Contains("open URL whatsapp://send?text=" + WWW.EscapeURL(GM.config.inv_tbl_gn + GM.table.id), device.Text);
-					Assert.Equal("", h.Run("click GameplayScreen(Clone)/InvitePanel(Clone)/TwitterBtn InviteOptCtrl"));
+					h.Click("GameplayScreen(Clone)/InvitePanel(Clone)/TwitterBtn InviteOptCtrl");
 					Assert.Contains("open URL https://twitter.com/intent/tweet?text=" + WWW.EscapeURL(GM.config.inv_tbl_gn + GM.table.id), device.Text);
 					// Facebook, once the account is linked (the SDK signs in).
 					Facebook.Unity.FB.LogInWithReadPermissions();
-					Assert.Equal("", h.Run("click GameplayScreen(Clone)/InvitePanel(Clone)/FacebookBtn InviteOptCtrl"));
+					h.Click("GameplayScreen(Clone)/InvitePanel(Clone)/FacebookBtn InviteOptCtrl");
 					Assert.Contains("open URL https://www.facebook.com/sharer/sharer.php?quote=" + WWW.EscapeURL(GM.config.inv_tbl_fb + GM.table.id), device.Text);
 				}
 				Facebook.Unity.FB.LogOut();
@@ -192,8 +186,8 @@ namespace Tests {
 				AtTable(h);
 				OpenInvitePanel(h);
 				using (Device device = new Device()) {
-					Assert.Equal("", h.Run("click GameplayScreen(Clone)/InvitePanel(Clone)/FacebookBtn InviteOptCtrl"));
-					Assert.Equal("Link your Facebook account in settings to invite FB friends!", Label(h, "MessagePopup(Clone)/MsgLabel"));
+					h.Click("GameplayScreen(Clone)/InvitePanel(Clone)/FacebookBtn InviteOptCtrl");
+					Assert.Equal("Link your Facebook account in settings to invite FB friends!", h.Label("MessagePopup(Clone)/MsgLabel"));
 					Assert.DoesNotContain("open URL", device.Text);
 				}
 			}
@@ -206,9 +200,9 @@ namespace Tests {
 				// The level_up push (the hand's issue) sets the level, then GameManager calls this.
 				GM.player.level = 2;
 				h.Find("GameplayScreen(Clone)").GetComponent<GameplayManager>().OnPlayerLevelUp();
-				Assert.True(h.StepUntil(() => Label(h, "GameplayScreen(Clone)/LevelUpAnim(Clone)/SharingOptions/LevelupVal") == "LEVEL 2", 2), "no level-up");
+				Assert.True(h.StepUntil(() => h.Label("GameplayScreen(Clone)/LevelUpAnim(Clone)/SharingOptions/LevelupVal") == "LEVEL 2", 2), "no level-up");
 				using (Device device = new Device()) {
-					Assert.Equal("", h.Run("click GameplayScreen(Clone)/LevelUpAnim(Clone)/SharingOptions/TwitterBtnTexture LevelupSharingCtrl"));
+					h.Click("GameplayScreen(Clone)/LevelUpAnim(Clone)/SharingOptions/TwitterBtnTexture LevelupSharingCtrl");
 					string text = GM.DealerChatMessages.LevelUp[2].Replace("%NAME", GM.player.name) + " " + GM.config.brag_lvl;
 					Assert.Contains("open URL https://twitter.com/intent/tweet?text=" + WWW.EscapeURL(text), device.Text);
 				}
@@ -222,10 +216,10 @@ namespace Tests {
 				// The achievement push (the hand's issue) ends in this call; a tap on the popup opens the card.
 				TpAchievement a = GM.player.achievements[0];
 				h.Find("GameplayScreen(Clone)").GetComponent<GameplayManager>().AddInGameAchiePopup(a);
-				Assert.Equal("", h.Run("click GameplayScreen(Clone)/InGameAchievementPopup(Clone)"));
+				h.Click("GameplayScreen(Clone)/InGameAchievementPopup(Clone)");
 				Assert.True(h.StepUntil(() => h.Find("AchievementDetailed(Clone)") != null, 5));
 				using (Device device = new Device()) {
-					Assert.Equal("", h.Run("click GameplayScreen(Clone)/AchievementDetailed(Clone)/ShareCont/WhatsAppBtn AchievementDetailOtpCtrl"));
+					h.Click("GameplayScreen(Clone)/AchievementDetailed(Clone)/ShareCont/WhatsAppBtn AchievementDetailOtpCtrl");
 					Assert.Contains("open URL whatsapp://send?text=" + WWW.EscapeURL(a.snap_msg + " " + GM.config.brag_ach), device.Text);
 				}
 			}
@@ -236,7 +230,7 @@ namespace Tests {
 			using (Harness h = new Harness()) {
 				AtTable(h);
 				using (Device device = new Device()) {
-					Assert.Equal("", h.Run("click GameplayScreen(Clone)/TopBarCont/RightAnchor/CameraBtn GameplayActionCtrl"));
+					h.Click("GameplayScreen(Clone)/TopBarCont/RightAnchor/CameraBtn GameplayActionCtrl");
 					h.StepUntil(() => device.Text.Contains("open URL"), 5);
 					Assert.Contains("screenshot screenshot.png", device.Text);
 					Assert.Contains("android.intent.action.SEND", device.Text);
@@ -262,7 +256,7 @@ namespace Tests {
 		/// <summary>At a table with the raw client seated too; returns the raw client's seat.</summary>
 		static Player SitTogether(Harness h, RawClient other) {
 			AtTable(h);
-			string id = other.SignIn(h);
+			string id = other.SignIn(h).Id;
 			other.Send("{\"event\":\"join_custom\",\"table_id\":\"" + GM.table.id + "\"}");
 			Player seat = null;
 			Assert.True(h.StepUntil(() => (seat = Others().FirstOrDefault(p => p.tpId == id)) != null && Seats(h).GetVisibleSeatName(id) != null, 10), "the other player did not sit");
@@ -274,24 +268,24 @@ namespace Tests {
 		}
 
 		static void JoinTable(Harness h) {
-			Assert.Equal("", h.Run("click LobbyScreen(Clone)/ModeCont/ClassicMode GameModeCtrl"));
+			h.Click("LobbyScreen(Clone)/ModeCont/ClassicMode GameModeCtrl");
 			h.StepUntil(() => h.Find("BootSelectionPanel") != null, 5);
-			Assert.Equal("", h.Run("click BootSelectionPanel/Boot1 BootSelectionPanelCtrl"));
+			h.Click("BootSelectionPanel/Boot1 BootSelectionPanelCtrl");
 		}
 
 		static void StandUp(Harness h) {
-			Assert.Equal("", h.Run("click GameplayScreen(Clone)/TopBarCont/LeftAnchor/BackBtn GameplayActionCtrl"));
+			h.Click("GameplayScreen(Clone)/TopBarCont/LeftAnchor/BackBtn GameplayActionCtrl");
 			h.StepUntil(() => false, 0.3);
-			Assert.Equal("", h.Run("click GameplayScreen(Clone)/GameBackMenu(Clone)/StandUpBtn GameBackMenuCtrl"));
+			h.Click("GameplayScreen(Clone)/GameBackMenu(Clone)/StandUpBtn GameBackMenuCtrl");
 			Assert.True(h.StepUntil(() => GM.player.is_watcher, 5), "still seated");
 		}
 
 		static void OpenInvitePanel(Harness h) {
-			Assert.Equal("", h.Run("click GameplayScreen(Clone)/TopBarCont/RightAnchor/InviteBtn GameplayActionCtrl"));
+			h.Click("GameplayScreen(Clone)/TopBarCont/RightAnchor/InviteBtn GameplayActionCtrl");
 			// An invite tile of the friends list (padded up to seven places).
 			string tile = "GameplayScreen(Clone)/SultanInvite/FriendDetailCont/NotInTop100/GlobalScroller/InvitePlayer(Clone)";
 			Assert.True(h.StepUntil(() => h.Find("SultanInvite") != null && h.Find(tile) != null, 5), "no invite tile");
-			Assert.Equal("", h.Run("click " + tile));
+			h.Click(tile);
 			Assert.True(h.StepUntil(() => h.Find("InvitePanel(Clone)") != null, 5), "no invite panel");
 		}
 
@@ -299,68 +293,10 @@ namespace Tests {
 			return h.Find("GameplayScreen(Clone)/Table").GetComponent<GameTableCtrl>();
 		}
 
-		static string Label(Harness h, string path) {
-			return h.Find(path).GetComponent<UILabel>().text;
-		}
-
 		static int Count(string text, string part) {
 			int n = 0;
 			for (int i = text.IndexOf(part); i >= 0; i = text.IndexOf(part, i + 1)) n++;
 			return n;
-		}
-
-		/// <summary>What the device stand-ins print while it is open.</summary>
-		sealed class Device : IDisposable {
-			readonly StringWriter text = new StringWriter();
-			readonly TextWriter old = Console.Out;
-			public Device() { Console.SetOut(TextWriter.Synchronized(text)); }
-			public string Text { get { return text.ToString(); } }
-			public void Dispose() { Console.SetOut(old); }
-		}
-
-		/// <summary>A second player: a plain connection to the game server, one JSON message a line.</summary>
-		sealed class RawClient : IDisposable {
-			readonly TcpClient client = new TcpClient("127.0.0.1", 8007);
-			readonly List<JsonObject> received = new List<JsonObject>();
-
-			public RawClient() {
-				Thread reader = new Thread(delegate() {
-					try {
-						StreamReader r = new StreamReader(client.GetStream(), Encoding.UTF8);
-						string line;
-						while ((line = r.ReadLine()) != null)
-							lock (received) received.Add(JsonNode.Parse(line).AsObject());
-					} catch (Exception) {}
-				});
-				reader.IsBackground = true;
-				reader.Start();
-			}
-
-			public void Send(string line) {
-				byte[] data = Encoding.UTF8.GetBytes(line + "\r\n");
-				client.GetStream().Write(data, 0, data.Length);
-			}
-
-			/// <summary>Registers a new guest; returns its id.</summary>
-			public string SignIn(Harness h) {
-				Send("{\"event\":\"register\",\"reg_type\":\"1\"}");
-				return (string)WaitFor(h, "login")["player"]["tpId"];
-			}
-
-			/// <summary>The next message of that event not yet taken (the game's frames run meanwhile).</summary>
-			public JsonObject WaitFor(Harness h, string ev) {
-				JsonObject found = null;
-				Assert.True(h.StepUntil(delegate() {
-					lock (received) {
-						found = received.FirstOrDefault(m => (string)m["event"] == ev);
-						if (found != null) received.Remove(found);
-					}
-					return found != null;
-				}, 10), "no " + ev + " message");
-				return found;
-			}
-
-			public void Dispose() { client.Close(); }
 		}
 	}
 }
