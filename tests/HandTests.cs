@@ -283,7 +283,8 @@ namespace Tests {
 				Assert.True(h.StepUntil(() => h.Find("CardDistAnim(Clone)") != null, 10, Fast), "no deal");
 				Assert.True(h.StepUntil(() => h.Shown(Me + "ProfileDetail/PlayingCard/StaticCardCont") && h.Shown(SeatPath(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/StaticCardCont"), 10, Fast), "no cards");
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.TurnInProgress, 10, Fast), "no turns");
-				Assert.Equal(49900, GameManager.Instance.player.chipsBal);
+				// The boot came off the balance the table was joined with (a daily bonus may have come first).
+				Assert.Equal(GameManager.Instance.InitialChipBal - 100, GameManager.Instance.player.chipsBal);
 			}
 		}
 	
