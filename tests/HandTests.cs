@@ -1,4 +1,4 @@
-// Jobs of the hand (J37-J45, J47-J49, J51) and its mistakes: a guest signs in, sits at a Classic
+// Jobs of the hand (J37-J45, J47-J52) and its mistakes: a guest signs in, sits at a Classic
 // table against the server's own player, and plays as a person would with the table's buttons.
 // The server's hand timers run five times as fast, and so does the player's clock.
 using System;
@@ -263,6 +263,35 @@ namespace Tests {
 				Click(h, "InGameAchievementPopup(Clone)", "InGameAchievementCtrl");
 				Assert.True(h.StepUntil(() => h.Find("AchievementDetailed(Clone)") != null, 5, Fast), "no detail card");
 				Assert.Equal("FIRST WIN", h.Label("AchievementDetailed(Clone)/AchievementContain/AchievementName"));
+			}
+		}
+
+		[Fact]
+		public void ShareLevelUp() {
+			using (Harness h = Seated()) {
+				WinByShow(h);
+				Assert.True(h.StepUntil(() => h.Find("LevelUpAnim(Clone)") != null, 5, Fast), "no level-up");
+				Assert.True(h.StepUntil(() => h.Label("LevelUpAnim(Clone)/SharingOptions/LevelupVal") == "LEVEL 2", 2, Fast));
+				using (Device device = new Device()) {
+					Click(h, "LevelUpAnim(Clone)/SharingOptions/TwitterBtnTexture", "LevelupSharingCtrl");
+					string text = GameManager.Instance.DealerChatMessages.LevelUp[2].Replace("%NAME", GameManager.Instance.player.name) + " " + GameManager.Instance.config.brag_lvl;
+					Assert.Contains("open URL https://twitter.com/intent/tweet?text=" + WWW.EscapeURL(text), device.Text);
+				}
+			}
+		}
+
+		[Fact]
+		public void ShareAchievement() {
+			using (Harness h = Seated()) {
+				WinByShow(h);
+				Assert.True(h.StepUntil(() => h.Find("InGameAchievementPopup(Clone)") != null, 5, Fast), "no popup");
+				Click(h, "InGameAchievementPopup(Clone)", "InGameAchievementCtrl");
+				Assert.True(h.StepUntil(() => h.Find("AchievementDetailed(Clone)") != null, 5, Fast), "no detail card");
+				TpAchievement a = GameManager.Instance.player.achievements.Find(x => x.name.ToUpper() == h.Label("AchievementDetailed(Clone)/AchievementContain/AchievementName"));
+				using (Device device = new Device()) {
+					Click(h, "AchievementDetailed(Clone)/ShareCont/WhatsAppBtn", "AchievementDetailOtpCtrl");
+					Assert.Contains("open URL whatsapp://send?text=" + WWW.EscapeURL(a.snap_msg + " " + GameManager.Instance.config.brag_ach), device.Text);
+				}
 			}
 		}
 

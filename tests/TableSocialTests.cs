@@ -1,6 +1,7 @@
 // Jobs at the table: chat (J53), gifts (J54), tip the dealer (J55), change the dealer (J56), another
-// player's profile (J57), and sharing an invite (J22), a level-up (J50), an achievement (J52) and a
-// screenshot (J62). A second player, when one is needed, is a raw connection to the game server.
+// player's profile (J57), and sharing an invite (J22) and a screenshot (J62); sharing a level-up
+// and an achievement is with the hand, which earns them. A second player, when one is needed, is a
+// raw connection to the game server.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -189,38 +190,6 @@ namespace Tests {
 					h.Click("GameplayScreen(Clone)/InvitePanel(Clone)/FacebookBtn InviteOptCtrl");
 					Assert.Equal("Link your Facebook account in settings to invite FB friends!", h.Label("MessagePopup(Clone)/MsgLabel"));
 					Assert.DoesNotContain("open URL", device.Text);
-				}
-			}
-		}
-
-		[Fact]
-		public void ShareLevelUp() {
-			using (Harness h = new Harness()) {
-				AtTable(h);
-				// The level_up push (the hand's issue) sets the level, then GameManager calls this.
-				GM.player.level = 2;
-				h.Find("GameplayScreen(Clone)").GetComponent<GameplayManager>().OnPlayerLevelUp();
-				Assert.True(h.StepUntil(() => h.Label("GameplayScreen(Clone)/LevelUpAnim(Clone)/SharingOptions/LevelupVal") == "LEVEL 2", 2), "no level-up");
-				using (Device device = new Device()) {
-					h.Click("GameplayScreen(Clone)/LevelUpAnim(Clone)/SharingOptions/TwitterBtnTexture LevelupSharingCtrl");
-					string text = GM.DealerChatMessages.LevelUp[2].Replace("%NAME", GM.player.name) + " " + GM.config.brag_lvl;
-					Assert.Contains("open URL https://twitter.com/intent/tweet?text=" + WWW.EscapeURL(text), device.Text);
-				}
-			}
-		}
-
-		[Fact]
-		public void ShareAchievement() {
-			using (Harness h = new Harness()) {
-				AtTable(h);
-				// The achievement push (the hand's issue) ends in this call; a tap on the popup opens the card.
-				TpAchievement a = GM.player.achievements[0];
-				h.Find("GameplayScreen(Clone)").GetComponent<GameplayManager>().AddInGameAchiePopup(a);
-				h.Click("GameplayScreen(Clone)/InGameAchievementPopup(Clone)");
-				Assert.True(h.StepUntil(() => h.Find("AchievementDetailed(Clone)") != null, 5));
-				using (Device device = new Device()) {
-					h.Click("GameplayScreen(Clone)/AchievementDetailed(Clone)/ShareCont/WhatsAppBtn AchievementDetailOtpCtrl");
-					Assert.Contains("open URL whatsapp://send?text=" + WWW.EscapeURL(a.snap_msg + " " + GM.config.brag_ach), device.Text);
 				}
 			}
 		}
