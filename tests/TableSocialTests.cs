@@ -130,12 +130,14 @@ namespace Tests {
 				h.Click("GameplayScreen(Clone)/DealerTexture OnDealerSelection");
 				Assert.True(h.StepUntil(() => h.Find("DealerPanel(Clone)") != null, 5));
 				h.StepUntil(() => false, 0.2);
-				Assert.Equal("2,500", h.Label("GameplayScreen(Clone)/DealerPanel(Clone)/DealerScrollPanel/Dealer3/CostLabel"));
-				h.Click("GameplayScreen(Clone)/DealerPanel(Clone)/DealerScrollPanel/Dealer3");
-				// The table may have had dealer 3 already: the change is seen by its cost.
-				Assert.True(h.StepUntil(() => GM.table.dealerId == "3" && GM.player.chipsBal < before, 5), "the dealer did not change");
-				Assert.Equal("Dealer/3", h.Find("GameplayScreen(Clone)/DealerTexture").GetComponent<UITexture>().mainTexture.name);
-				Assert.Equal(before - 2500, GM.player.chipsBal);
+				// Another dealer than the table's (picking the current one does nothing).
+				string id = GM.table.dealerId == "3" ? "4" : "3";
+				long cost = id == "3" ? 2500 : 5000;
+				Assert.Equal(GM.GetFormatedChips(cost), h.Label("GameplayScreen(Clone)/DealerPanel(Clone)/DealerScrollPanel/Dealer" + id + "/CostLabel"));
+				h.Click("GameplayScreen(Clone)/DealerPanel(Clone)/DealerScrollPanel/Dealer" + id);
+				Assert.True(h.StepUntil(() => GM.table.dealerId == id, 5), "the dealer did not change");
+				Assert.Equal("Dealer/" + id, h.Find("GameplayScreen(Clone)/DealerTexture").GetComponent<UITexture>().mainTexture.name);
+				Assert.Equal(before - cost, GM.player.chipsBal);
 				Assert.True(h.StepUntil(() => h.Gone("DealerPanel(Clone)"), 5), "the panel stays open");
 			}
 		}
