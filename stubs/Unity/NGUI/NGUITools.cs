@@ -6,30 +6,28 @@ public static class NGUITools {
 	// parent with local position zero, rotation identity and scale one, on the parent's layer, active.
 	public static GameObject AddChild(GameObject parent, GameObject prefab) {
 		GameObject go = (GameObject)Object.Instantiate(prefab);
-		if (go != null && !ReferenceEquals(parent, null)) {
-			Transform t = go.transform;
-			t.SetParent(parent.transform, false);
-			t.localPosition = Vector3.zero;
-			t.localRotation = Quaternion.identity;
-			t.localScale = Vector3.one;
-			go.layer = parent.layer;
+		if (go != null) {
+			Attach(go, parent);
+			go.SetActive(true);
 		}
-		if (go != null) go.SetActive(true);
 		return go;
 	}
 
-	// An empty child object named after the type, holding a new T.
+	// An empty child object.
 	public static GameObject AddChild(GameObject parent) {
 		GameObject go = new GameObject();
-		if (!ReferenceEquals(parent, null)) {
-			Transform t = go.transform;
-			t.SetParent(parent.transform, false);
-			t.localPosition = Vector3.zero;
-			t.localRotation = Quaternion.identity;
-			t.localScale = Vector3.one;
-			go.layer = parent.layer;
-		}
+		Attach(go, parent);
 		return go;
+	}
+
+	static void Attach(GameObject go, GameObject parent) {
+		if (ReferenceEquals(parent, null)) return;
+		Transform t = go.transform;
+		t.SetParent(parent.transform, false);
+		t.localPosition = Vector3.zero;
+		t.localRotation = Quaternion.identity;
+		t.localScale = Vector3.one;
+		go.layer = parent.layer;
 	}
 
 	public static T AddWidget<T>(GameObject go) where T : UIWidget {
