@@ -72,13 +72,13 @@ namespace UnityPlayer {
 			string error;
 			GameObject go = Resolve(Word(ref args), out error);
 			if (ReferenceEquals(go, null)) return error;
+			if (!go.activeInHierarchy) return "click: " + PathOf(go) + " is not shown";
 			string component = Word(ref args);
 			if (component.Length > 0) {
 				Type type = Engine.FindType(component);
 				if (type == null) return "click: no component named " + component;
 				go.GetComponent(type);
 			}
-			if (!go.activeInHierarchy) return "click: " + PathOf(go) + " is not shown";
 			if (!Handles(go, "OnClick")) return "click: nothing on " + PathOf(go) + " takes OnClick (name the component: click PATH Component)";
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			return "";
@@ -110,18 +110,26 @@ namespace UnityPlayer {
 		}
 
 		// show [PATH]: the active objects below PATH (all roots when omitted), indented, with what
-		// their widgets show.
+		// their widgets show. It makes nothing: a PATH that is not there is reported.
 		string Show(string args) {
 			StringBuilder sb = new StringBuilder();
 			string path = Word(ref args);
 			if (path.Length == 0) {
 				foreach (GameObject root in Engine.Roots)
-					if (root.activeSelf) Describe(root, 0, sb);
+					if (root.activeSelf && !Engine.IsMade(root)) Describe(root, 0, sb);
 				return sb.ToString().TrimEnd('\n');
 			}
-			string error;
-			GameObject go = Resolve(path, out error);
-			if (ReferenceEquals(go, null)) return error;
+			int slash = path.IndexOf('/');
+			GameObject go = FindShown(slash < 0 ? path : path.Substring(0, slash));
+			if (ReferenceEquals(go, null)) return "no object named " + (slash < 0 ? path : path.Substring(0, slash)) + " is shown";
+			if (slash >= 0)
+				foreach (string part in path.Substring(slash + 1).Split('/')) {
+					Transform child = null;
+					foreach (Transform c in go.transform)
+						if (c.gameObject.name == part && (ReferenceEquals(child, null) || Engine.IsMade(child))) child = c;
+					if (ReferenceEquals(child, null)) return path + " is not there";
+					go = child.gameObject;
+				}
 			if (!go.activeInHierarchy) return PathOf(go) + " (not shown)";
 			Describe(go, 0, sb);
 			return sb.ToString().TrimEnd('\n');
@@ -166,12 +174,12 @@ namespace UnityPlayer {
 		}
 
 		// As GameObject.Find, without making an object when none is there: a real object before one
-		// made by a lookup.
+		// made by a lookup. A root made by GameObject.Find is not in the scene.
 		static GameObject FindShown(string name) {
 			GameObject made = null;
 			Stack<GameObject> todo = new Stack<GameObject>();
 			List<GameObject> roots = new List<GameObject>(Engine.Roots);
-			for (int i = roots.Count - 1; i >= 0; i--) todo.Push(roots[i]);
+			for (int i = roots.Count - 1; i >= 0; i--) if (!Engine.IsMade(roots[i])) todo.Push(roots[i]);
 			while (todo.Count > 0) {
 				GameObject go = todo.Pop();
 				if (!go.activeSelf) continue;
