@@ -11,8 +11,8 @@ using Facebook.Unity;
 /// The game's hub, one object of the first scene that outlives every screen. It holds what the
 /// screens read (player, table, config, lists), has one method per request to the game server,
 /// and takes every server message in OnSocketResponse: the data is filled first, then the screen
-/// methods that answer the message are called. Screens are switched by UpdateScreen under
-/// TeenPattiPanel; messages go in one popup. Message names and fields are kept in OnSocketResponse
+/// methods that answer the message are called. Screens are switched by UpdateScreen under the
+/// screens' panel; messages go in one popup. Message names and fields are kept in OnSocketResponse
 /// and in the game server stand-in's one switch.
 /// </summary>
 public class GameManager : MonoBehaviour {
@@ -90,7 +90,6 @@ public class GameManager : MonoBehaviour {
 		Instance = this;
 		socket = GetComponent<SocketClient>();
 		GoogleAnalytics = GetComponent<GoogleAnalyticsV4>();
-		GetComponent<PushNotificationCtrl>();
 		Unibiller.onPurchaseComplete += OnPurchaseComplete;
 		Unibiller.onPurchaseFailed += OnPurchaseFailed;
 	}
@@ -112,7 +111,7 @@ public class GameManager : MonoBehaviour {
 	// Screens and messages
 
 	/// <summary>
-	/// Adds a screen under TeenPattiPanel. Callers destroy the old screen themselves; only the
+	/// Adds a screen under the screens' panel. Callers destroy the old screen themselves; only the
 	/// tutorial, opened over the lobby from the settings, removes the lobby.
 	/// </summary>
 	public void UpdateScreen (string screen) {

@@ -28,8 +28,8 @@ public static class GameScene
 		holder.SetActive(false);
 		Templates = holder.transform;
 
-		// UI Root / Camera / Anchor / TeenPattiPanel: screens go under the panel, so a screen's
-		// parent.parent.parent is the Camera.
+		// UI Root / Camera / Anchor / the screens' panel, so a screen's parent.parent.parent is the
+		// Camera.
 		GameObject uiRoot = new GameObject("UI Root");
 		uiRoot.AddComponent<UIRoot>();
 		GameObject camera = Child(uiRoot, "Camera");
@@ -43,6 +43,7 @@ public static class GameScene
 		GameObject managerObj = new GameObject("GameManager");
 		managerObj.SetActive(false);
 		GameManager manager = managerObj.AddComponent<GameManager>();
+		managerObj.AddComponent<PushNotificationCtrl>();
 		manager.LoadingScreenPrefab = LoadingScreen();
 		manager.LobbyScreenPrefab = LobbyScreen();
 		manager.GameplayScreenPrefab = GameplayScreen();
@@ -274,34 +275,28 @@ public static class GameScene
 	/// </summary>
 	static GameObject Template<T>(string name, Action<T> fill = null) where T : Component
 	{
+		return Template(name, delegate(GameObject template) {
+			T ctrl = template.AddComponent<T>();
+			if (fill != null)
+			{
+				fill(ctrl);
+			}
+		}, name + ":" + typeof(T).Name);
+	}
+
+	/// <summary>
+	/// A template made once per key (its name when none is given); fill sets what it holds.
+	/// </summary>
+	static GameObject Template(string name, Action<GameObject> fill = null, string key = null)
+	{
 		GameObject template;
-		string key = name + ":" + typeof(T).Name;
+		key = key ?? name;
 		if (Made.TryGetValue(key, out template))
 		{
 			return template;
 		}
 		template = Child(Templates.gameObject, name);
 		Made[key] = template;
-		T ctrl = template.AddComponent<T>();
-		if (fill != null)
-		{
-			fill(ctrl);
-		}
-		return template;
-	}
-
-	/// <summary>
-	/// A template with no controller of its own.
-	/// </summary>
-	static GameObject Template(string name, Action<GameObject> fill = null)
-	{
-		GameObject template;
-		if (Made.TryGetValue(name, out template))
-		{
-			return template;
-		}
-		template = Child(Templates.gameObject, name);
-		Made[name] = template;
 		if (fill != null)
 		{
 			fill(template);

@@ -9,25 +9,14 @@ public class TweenAlphaCopy : UITweener {
 	public float from = 1f;
 	public float to = 1f;
 
-	public float alpha {
-		get {
-			UIPanel[] panels = GetComponents<UIPanel>();
-			if(panels.Length > 0) return panels[0].alpha;
-			UIWidget widget = GetComponentInChildren<UIWidget>();
-			return !ReferenceEquals(widget, null) ? widget.alpha : 0f;
-		}
-		set {
-			UIPanel[] panels = GetComponents<UIPanel>();
-			if(panels.Length > 0) {
-				panels[0].alpha = value;
-				return;
-			}
-			UIWidget widget = GetComponentInChildren<UIWidget>();
-			if(!ReferenceEquals(widget, null)) widget.alpha = value;
-		}
-	}
-
 	protected override void OnUpdate(float factor, bool isFinished) {
-		alpha = Mathf.Lerp(from, to, factor);
+		float alpha = Mathf.Lerp(from, to, factor);
+		UIPanel[] panels = GetComponents<UIPanel>();
+		if(panels.Length > 0) {
+			panels[0].alpha = alpha;
+			return;
+		}
+		UIWidget widget = GetComponentInChildren<UIWidget>();
+		if(!ReferenceEquals(widget, null)) widget.alpha = alpha;
 	}
 }

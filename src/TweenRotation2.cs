@@ -8,9 +8,7 @@ public class TweenRotation2 : UITweener {
 	public Vector3 from;
 	public Vector3 to;
 
-	public Quaternion rotation { get { return transform.localRotation; } set { transform.localRotation = value; } }
-
 	protected override void OnUpdate(float factor, bool isFinished) {
-		rotation = Quaternion.Slerp(Quaternion.Euler(from), Quaternion.Euler(to), factor);
+		transform.localRotation = Quaternion.Slerp(Quaternion.Euler(from), Quaternion.Euler(to), factor);
 	}
 }

@@ -254,6 +254,7 @@ namespace Tests {
 		[Fact]
 		public void J25_PushNotification() {
 			using (Harness h = Start()) {
+				Assert.True(h.StepUntil(() => h.Label(Lobby + "/CenterAnchor/ChipsLabel") == "52,000", 10), "no daily bonus");
 				Restart(h);
 				Assert.True(h.StepUntil(() => h.Shown("Store/FirstPurchaseOffer"), 10), "no offer");
 				Restart(h, "leaderboard");

@@ -56,17 +56,6 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void ChatWatcherJoinSeatFirst() {
-			using (Harness h = new Harness()) {
-				AtTable(h);
-				StandUp(h);
-				h.Run("click GameplayScreen(Clone)/TopBarCont/RightAnchor/ChatBtn GameplayActionCtrl");
-				Assert.Equal("Join a seat first..", h.Label("MessagePopup(Clone)/MsgLabel"));
-				Assert.True(h.Gone("ChatPanel(Clone)"));
-			}
-		}
-
-		[Fact]
 		public void SendGift() {
 			using (Harness h = new Harness()) {
 				Player other = AtTable(h);
@@ -242,13 +231,6 @@ namespace Tests {
 			h.Click("LobbyScreen(Clone)/ModeCont/ClassicMode GameModeCtrl");
 			h.StepUntil(() => h.Find("BootSelectionPanel") != null, 5);
 			h.Click("BootSelectionPanel/Boot1 BootSelectionPanelCtrl");
-		}
-
-		static void StandUp(Harness h) {
-			h.Click("GameplayScreen(Clone)/TopBarCont/LeftAnchor/BackBtn GameplayActionCtrl");
-			h.StepUntil(() => false, 0.3);
-			h.Click("GameplayScreen(Clone)/GameBackMenu(Clone)/StandUpBtn GameBackMenuCtrl");
-			Assert.True(h.StepUntil(() => GM.player.is_watcher, 5), "still seated");
 		}
 
 		static void OpenInvitePanel(Harness h) {

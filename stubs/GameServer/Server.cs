@@ -83,21 +83,11 @@ namespace GameServer {
 				s.Player = Accounts.Register(Str(msg, "gpgs_id"), Str(msg, "name"));
 				s.Send(LoginReply(s.Player, true));
 				break;
-			case "login": {
-				Account a = Accounts.ById(Str(msg, "player_id"));
-				if (a == null) {
-					s.Send(Msg("login_failed", "msg", "We could not find your guest account. Please sign in again."));
-				} else {
-					s.Player = a;
-					Tables.SignedInElsewhere(a, s);
-					s.Send(LoginReply(a, false));
-				}
-				break;
-			}
+			case "login":
 			case "fb_login": {
-				Account a = Accounts.FbLogin(Str(msg, "fb_id"), Str(msg, "fb_token"), Str(msg, "name"));
+				Account a = ev == "login" ? Accounts.ById(Str(msg, "player_id")) : Accounts.FbLogin(Str(msg, "fb_id"), Str(msg, "fb_token"), Str(msg, "name"));
 				if (a == null) {
-					s.Send(Msg("login_failed", "msg", "Unable to login using Facebook"));
+					s.Send(Msg("login_failed", "msg", ev == "login" ? "We could not find your guest account. Please sign in again." : "Unable to login using Facebook"));
 				} else {
 					s.Player = a;
 					Tables.SignedInElsewhere(a, s);

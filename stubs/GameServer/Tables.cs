@@ -162,14 +162,21 @@ namespace GameServer {
 		/// </summary>
 		public void CheckSeats() {
 			Seat bot = Bot;
-			if (Persons == 1 && bot == null && FreeSeat() > 0) {
-				Seat b = Sit(Tables.NewBot(), null, FreeSeat(), true);
-				Broadcast(Server.Msg("player_joined", "player", SeatJson(b)));
-			} else if (Persons == 0 && bot != null) {
+			if (Persons == 0 && bot != null) {
 				Empty(bot);
 				Broadcast(Server.Msg("player_left", "player_id", bot.Player.tpId, "became_watcher", false, "watchers_count", Watchers.Count));
+			} else {
+				SeatBot();
 			}
 			if (Seated.Count() >= 2 && (state == "Idle" || state == "WaitingForPlayers")) RoundCanStart();
+		}
+
+		/// <summary>A person sitting alone gets the server-played player; all but except are told.</summary>
+		public void SeatBot(Session except = null) {
+			if (Persons == 1 && Bot == null && FreeSeat() > 0) {
+				Seat b = Sit(Tables.NewBot(), null, FreeSeat(), true);
+				Broadcast(Server.Msg("player_joined", "player", SeatJson(b), "watchers_count", Watchers.Count), except);
+			}
 		}
 	}
 
@@ -301,12 +308,7 @@ namespace GameServer {
 			at[s] = t;
 			t.Broadcast(Server.Msg("player_joined", "player", GameTable.SeatJson(seat)), s);
 			// The server-played player comes before the reply, so the reply holds it.
-			Seat bot = t.Bot;
-			bool alone = t.Persons == 1 && bot == null;
-			if (alone && t.FreeSeat() > 0) {
-				Seat b = t.Sit(Tables.NewBot(), null, t.FreeSeat(), true);
-				t.Broadcast(Server.Msg("player_joined", "player", GameTable.SeatJson(b), "watchers_count", t.Watchers.Count), s);
-			}
+			t.SeatBot(s);
 			JsonObject me = new JsonObject();
 			me["seatIndex"] = seat.Index;
 			me["is_watcher"] = false;
@@ -325,10 +327,7 @@ namespace GameServer {
 			t.Watchers.Remove(s);
 			Seat seat = t.Sit(s.Player, s, index);
 			// The server-played player first: the sitter's table screen is built again on his own arrival.
-			if (t.Persons == 1 && t.Bot == null && t.FreeSeat() > 0) {
-				Seat b = t.Sit(Tables.NewBot(), null, t.FreeSeat(), true);
-				t.Broadcast(Server.Msg("player_joined", "player", GameTable.SeatJson(b), "watchers_count", t.Watchers.Count));
-			}
+			t.SeatBot();
 			t.Broadcast(Server.Msg("player_joined", "player", GameTable.SeatJson(seat), "watchers_count", t.Watchers.Count));
 			t.CheckSeats();
 		}

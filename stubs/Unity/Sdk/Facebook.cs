@@ -7,17 +7,10 @@ using System.Collections.Generic;
 namespace Facebook.Unity {
 	public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-	public interface IResult {
-		string Error { get; }
-		bool Cancelled { get; }
-		string RawResult { get; }
-	}
+	public interface IResult { }
 	public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
 
 	class LoginResult : ILoginResult {
-		public string Error { get; set; }
-		public bool Cancelled { get; set; }
-		public string RawResult { get; set; }
 		public AccessToken AccessToken { get; set; }
 	}
 
@@ -25,7 +18,6 @@ namespace Facebook.Unity {
 		public static AccessToken CurrentAccessToken { get; internal set; }
 		public string TokenString { get; internal set; }
 		public string UserId { get; internal set; }
-		public IEnumerable<string> Permissions { get; internal set; }
 	}
 
 	public static class FB {
@@ -39,14 +31,10 @@ namespace Facebook.Unity {
 			LoginResult r = new LoginResult();
 			if (account == "refuse") {
 				Console.WriteLine("[facebook] sign-in refused");
-				r.Cancelled = true;
-				r.Error = "Sign-in refused";
-				r.RawResult = "{\"cancelled\":true}";
 			} else {
-				AccessToken.CurrentAccessToken = new AccessToken { TokenString = "token-" + account, UserId = account, Permissions = permissions ?? new string[0] };
+				AccessToken.CurrentAccessToken = new AccessToken { TokenString = "token-" + account, UserId = account };
 				Console.WriteLine("[facebook] signed in as " + account);
 				r.AccessToken = AccessToken.CurrentAccessToken;
-				r.RawResult = "{\"user_id\":\"" + account + "\",\"access_token\":\"token-" + account + "\"}";
 			}
 			if (callback != null) callback(r);
 		}

@@ -57,7 +57,6 @@ namespace UnityEngine {
 		}
 
 		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s ?? ""); }
-		public static string UnEscapeURL(string s) { return WebUtility.UrlDecode(s ?? ""); }
 		public void Dispose() { }
 	}
 }
