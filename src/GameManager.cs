@@ -957,6 +957,7 @@ public class GameManager : MonoBehaviour {
 			UpdateScreen("gameplayScreen");
 		} else {
 			gameplayScreen.transform.FindChild("Table").GetComponent<GameTableCtrl>().UpdateIndividualSeat(p, p.seatIndex);
+			GameTable().UpdateOnTableStateChange(true);
 			gameplayScreen.GetComponent<GameplayManager>().AddDealerChat(DealerChatMessages.OtherPlayerJoined.Replace("%NAME", p.name));
 		}
 	}

@@ -229,10 +229,14 @@ public static class GameScene
 			{
 				GameObject seat = Child(table, "Player" + i);
 				seat.AddComponent<PlayerCtrl>().MovingAnimPrefab = movingAnim;
-				// An empty seat shows EmptyState; "sit here" only while watching.
+				// An empty seat shows EmptyState; "sit here" only while watching, the player's
+				// state only once seated.
+				Child(seat, "EmptyState");
 				Child(seat, "SitHereState").SetActive(false);
+				GameObject playing = Child(seat, "PlayingState");
+				playing.SetActive(false);
 				// A thrown bomb's chip spin, off until thrown; SpinAnimCompleted when it has spun.
-				GameObject detail = Child(Child(seat, "PlayingState"), "ProfileDetail");
+				GameObject detail = Child(playing, "ProfileDetail");
 				foreach (string spin in new[] { "ChipSpinAnim_01", "ChipSpinAnim_2", "ChipSpinAnim_5" })
 				{
 					GameObject go = Child(detail, spin);

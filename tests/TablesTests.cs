@@ -272,6 +272,8 @@ namespace Tests {
 				Assert.Equal("50,000", h.Label(Table + "/TopBarCont/CenterAnchor/ChipsDetail/Balance"));
 				Assert.Equal("Dealer/" + GM.table.dealerId, h.Find(Table + "/DealerTexture").GetComponent<UITexture>().mainTexture.name);
 				Assert.False(h.Shown(Table + "/TopBarCont/RightAnchor/WatcherHolder"));
+				// A seat nobody sat in is empty.
+				Assert.True(h.Find(Table + "/Table/Player1/EmptyState") != null && !h.Shown(Table + "/Table/Player1/PlayingState"));
 				// The info panel shows for 5 s.
 				h.Wait(4f);
 				Assert.True(h.Find(Table + "/InfoPanel(Clone)") != null, "no info panel");
@@ -286,6 +288,14 @@ namespace Tests {
 				int seat = 0;
 				for (int i = 1; i <= 5; i++) if (SeatName(h, i) == friend.Name.ToUpper()) seat = i;
 				Assert.NotEqual(0, seat);
+				// He stands up and watches (the badge counts him), then sits again (the badge goes).
+				friend.Send("{\"event\":\"stand_up\"}");
+				Assert.True(h.StepUntil(() => h.Shown(Table + "/TopBarCont/RightAnchor/WatcherHolder"), 5), "no watcher");
+				Assert.Equal("1", h.Label(Table + "/TopBarCont/RightAnchor/WatcherHolder/WatcherCount"));
+				friend.Send("{\"event\":\"sit\"}");
+				Assert.True(h.StepUntil(() => GM.table.players.Count == 3, 5), "no sitting again");
+				h.Wait(0.2f);
+				Assert.False(h.Shown(Table + "/TopBarCont/RightAnchor/WatcherHolder"));
 				friend.Send("{\"event\":\"leave_table\"}");
 				Assert.True(h.StepUntil(() => GM.table.players.Count == 2, 5), "no departure");
 				h.Wait(0.2f);
