@@ -222,6 +222,9 @@ public static class GameScene
 			Tween(crown, null, "OnAnimComplete");
 			crown.SetActive(false);
 
+			// The action bar, off until the player's turn.
+			Child(ctrl.gameObject, "GameControl").SetActive(false);
+
 			GameObject table = Child(ctrl.gameObject, "Table");
 			table.AddComponent<GameTableCtrl>();
 			GameObject movingAnim = Template("MovingAnim");

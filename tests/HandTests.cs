@@ -66,6 +66,8 @@ namespace Tests {
 		[Fact]
 		public void J38Turns() {
 			using (Harness h = Seated()) {
+				// The action bar is held off until my turn.
+				Assert.Equal(GameManager.Instance.table.turnData.turn_player_id == GameManager.Instance.player.tpId, h.Shown(Control.TrimEnd('/')));
 				// My turn: the timer runs on my seat and the action bar shows blind, pack and see.
 				WaitMyTurn(h);
 				Assert.True(h.Shown(Me + "BlindState/TimerSprite"));
@@ -304,6 +306,7 @@ namespace Tests {
 				Assert.True(h.StepUntil(() => h.Find(Screen) != null, 10, Fast), "no table");
 				// The countdown, with the dealer's line counting the seconds down.
 				Assert.True(h.StepUntil(() => h.Find("CountDownAnim(Clone)") != null, 10, Fast), "no countdown");
+				Assert.False(h.Shown(Control.TrimEnd('/')));
 				Assert.True(h.StepUntil(() => h.Find("DealerChat(Clone)") != null, 5, Fast), "no dealer line");
 				// The boot: both seats pay it into the pot.
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.BootCollectionStart, 10, Fast), "no boot");

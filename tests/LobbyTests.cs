@@ -362,6 +362,7 @@ namespace Tests {
 
 		[Fact]
 		public void J46_BuyBombsAtTable() {
+			GameServer.GameTable.Speed = 5f;
 			using (Harness h = Start()) {
 				h.Run("click " + Lobby + "/ModeCont/ClassicMode GameModeCtrl");
 				Assert.True(h.StepUntil(() => h.Find("BootSelectionPanel") != null, 5), "no boot panel");
@@ -370,6 +371,8 @@ namespace Tests {
 				Assert.True(h.StepUntil(() => h.Find(table) != null, 10), "no table");
 				h.Wait(0.5f);
 				Assert.Equal("0", h.Label(table + "/GameControl/BombBtn/Count"));
+				// The action bar shows on my turn.
+				Assert.True(h.StepUntil(() => h.Shown(table + "/GameControl/BuyBombBtn"), 30), "no turn");
 				Unibiller.ApproveNextPurchase();
 				string printed = Device.Printed(() => h.Run("click " + table + "/GameControl/BuyBombBtn GameplayActionCtrl"));
 				Assert.Contains("[billing] purchased", printed);
