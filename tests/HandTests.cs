@@ -358,10 +358,19 @@ namespace Tests {
 				// The other person asks me: my panel with accept and cancel; I accept.
 				PlayUntil(h, () => h.Find("SideshowPanel(Clone)") != null && h.Find("SideshowPanel(Clone)").GetComponent<SideShowCtrl>().requested_to == GameManager.Instance.player.tpId);
 				Assert.Contains("SIDESHOW", h.Label("SideshowPanel(Clone)/SideShowLabel"));
+				lock (ServerHand.Server.Sync) {
+					MySeat.cards = new System.Collections.Generic.List<string> { "14S", "14H", "14D" };
+					ServerHand.SeatOf(other.Id).cards = new System.Collections.Generic.List<string> { "2C", "5D", "9H" };
+				}
 				Click(h, "SideshowPanel(Clone)/AcceptBtn", "SideShowCtrl");
 				// Both hands are shown, and the winner gets the ring.
 				Assert.True(h.StepUntil(() => h.Shown(Me + "ProfileDetail/PlayingCard/FrontCardCont"), 5, Fast), "my cards");
 				Assert.True(h.StepUntil(() => GameObject.Find("SideShowWinAnimation") != null, 5, Fast), "no winner ring");
+				// He lost: packed, with his shown cards left a while on his seat.
+				string loser = SeatPath(ServerHand.SeatOf(other.Id)) + "/PlayingState/ProfileDetail/PlayingCard/FrontCardCont";
+				Assert.True(h.StepUntil(() => GameManager.Instance.table.turnData.turn_player_id != other.Id, 5, Fast), "no next turn");
+				Assert.True(h.Shown(loser));
+				Assert.True(h.StepUntil(() => !h.Shown(loser), 10, Fast), "his cards stayed");
 				// The next hand: he asks again and I decline.
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.BootCollectionStart, 60, Fast), "no next hand");
 				PlayUntil(h, () => h.Find("SideshowPanel(Clone)") != null && h.Find("SideshowPanel(Clone)").GetComponent<SideShowCtrl>().requested_to == GameManager.Instance.player.tpId);

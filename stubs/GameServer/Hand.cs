@@ -367,11 +367,14 @@ namespace GameServer {
 				JsonObject j = new JsonObject();
 				j["tpId"] = s.Player.tpId;
 				j["cards"] = new JsonArray(s.cards.Select(c => (JsonNode)c).ToArray());
+				// The loser's shown cards stay a while after he is packed.
+				j["packed_by_side_show"] = s == loser;
 				ps.Add(j);
 			}
 			Broadcast(Server.Msg("side_show_accept", "requested_by", by.Player.tpId, "requested_to", to.Player.tpId, "winner_id", winner.Player.tpId, "players", ps));
 			After(2f, delegate {
 				JsonObject j = HandJson(loser);
+				j["packed_by_side_show"] = true;
 				Broadcast(Server.Msg("player_state", "players", new JsonArray(j)));
 				NextTurn(by, false);
 			});
