@@ -760,6 +760,10 @@ public class GameManager : MonoBehaviour {
 			case "game_over":
 				Read(msg["table"], table);
 				ReadHandSeats(msg["players"]);
+				// The last bets come with the result: the pot counts them before the table is over.
+				if(gameplayScreen != null) {
+					GameTable().UpdateTableDetail();
+				}
 				table.state = TableStates.GameOver;
 				if(gameplayScreen != null) {
 					GameTable().UpdateOnTableStateChange();

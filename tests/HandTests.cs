@@ -229,6 +229,9 @@ namespace Tests {
 				WaitMyTurn(h);
 				pot = GameManager.Instance.table.currentPot;
 				WinByShow(h);
+				// The pot counts the show's bet, which came with the result.
+				Assert.True(GameManager.Instance.table.currentPot > pot);
+				Assert.Equal(string.Format("{0:n0}", GameManager.Instance.table.currentPot), h.Label(Screen + "/Table/PotValue"));
 				GameOverData g = GameManager.Instance.table.gameOverData;
 				Assert.Equal(GameManager.Instance.player.tpId, g.winner_id);
 				Assert.Equal(g.winner_id, g.current_crown);
