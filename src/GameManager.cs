@@ -770,6 +770,7 @@ public class GameManager : MonoBehaviour {
 					if(msg["big_win"].AsBool) {
 						gameplayScreen.GetComponent<GameplayManager>().AddBigWinEffect();
 					}
+					StartCoroutine(AddResultLines(table.all_packed ? null : HandSeat(table.turnData.previous_turn.player_id), HandSeat(table.gameOverData.winner_id)));
 				}
 				break;
 			case "level_up":
@@ -862,6 +863,20 @@ public class GameManager : MonoBehaviour {
 	void AddHandDealerLine (string text, Player p, long chips) {
 		if(p != null) {
 			gameplayScreen.GetComponent<GameplayManager>().AddDealerChat(text.Replace("%NAME", p.name).Replace("%CHIPS", GetFormatedChips(chips)));
+		}
+	}
+
+	/// <summary>
+	/// The dealer's lines at a result: who asked for the show (the last bet, none when all others
+	/// packed), then the winner a second later, as the rings show.
+	/// </summary>
+	IEnumerator AddResultLines (Player shower, Player winner) {
+		if(shower != null) {
+			AddHandDealerLine(DealerChatMessages.ShowRequest, shower, 0);
+			yield return new WaitForSeconds(1f);
+		}
+		if(gameplayScreen != null) {
+			AddHandDealerLine(DealerChatMessages.GameOver, winner, 0);
 		}
 	}
 

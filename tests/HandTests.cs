@@ -182,6 +182,10 @@ namespace Tests {
 				Assert.True(h.Shown(Control + "ShowBtn"));
 				WinByShow(h);
 				Assert.Equal(GameManager.Instance.player.tpId, GameManager.Instance.table.gameOverData.winner_id);
+				// The dealer tells the show, then the winner.
+				string name = GameManager.Instance.player.name.ToUpper();
+				Assert.Equal(name + " ASKED FOR A SHOW", h.Label(Screen + "/DealerChat(Clone)/DealerChatLabel"));
+				Assert.True(h.StepUntil(() => h.Label(Screen + "/DealerChat(Clone)/DealerChatLabel") == name + " HAS WON THIS ROUND", 5, Fast), "no winner line");
 				// Both hands are shown.
 				Assert.True(h.StepUntil(() => h.Shown(SeatPath(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/FrontCardCont"), 5, Fast), "cards");
 				Assert.Equal("2C", h.Find(SeatPath(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/FrontCardCont/CardSprite1").GetComponent<UISprite>().spriteName);
@@ -198,6 +202,7 @@ namespace Tests {
 				Click(h, "AllInPanel(Clone)/AcceptBtn", "AllInCtrl");
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.GameOver, 10, Fast), "no result");
 				Assert.Equal("AllIn", GameManager.Instance.table.turnData.previous_turn.player_state);
+				Assert.Equal((GameManager.Instance.player.name + " asked for a show").ToUpper(), h.Label(Screen + "/DealerChat(Clone)/DealerChatLabel"));
 			}
 			using (Harness h = Seated()) {
 				// Cancel packs.
