@@ -273,6 +273,9 @@ namespace Tests {
 				Click(h, "InGameAchievementPopup(Clone)", "InGameAchievementCtrl");
 				Assert.True(h.StepUntil(() => h.Find("AchievementDetailed(Clone)") != null, 5, Fast), "no detail card");
 				Assert.Equal("FIRST WIN", h.Label("AchievementDetailed(Clone)/AchievementContain/AchievementName"));
+				// The ace of spades.
+				Assert.Equal("A", h.Label("AchievementDetailed(Clone)/AchievementContain/CardVal"));
+				Assert.Equal("Suite/Spade", h.Find("AchievementDetailed(Clone)/AchievementContain/CardType").GetComponent<UITexture>().mainTexture.name);
 			}
 		}
 
