@@ -118,8 +118,15 @@ public static class GameScene
 			ctrl.StorePanelPrefab = StorePanel();
 			ctrl.ProfilePanelPrefab = Template<PlayerProfileCtrl>("ProfilePanel");
 			ctrl.BonusPanelPrefab = Template<DailyLoginBonusCtrl>("BonusPanel", delegate(DailyLoginBonusCtrl bonus) {
-				bonus.SpinPrefab = Spin();
+				// The flying chip is a part of the panel (off), so that each copy calls its own
+				// panel when it lands.
+				GameObject spin = Child(bonus.gameObject, "Spin");
+				Tween(spin, bonus.gameObject, "OnPlaySpinAnimCompleted").enabled = true;
+				spin.SetActive(false);
+				bonus.SpinPrefab = spin;
 			});
+			// The chips glow, off until the daily bonus chips land.
+			Child(ctrl.gameObject, "ChipGlowEffect").SetActive(false);
 			ctrl.AvatarPanelPrefab = Template<AvatarPanelCtrl>("AvatarPanel", delegate(AvatarPanelCtrl avatars) {
 				avatars.SingleAvatarPrefab = Template<SingleAvatarCtrl>("SingleAvatar");
 			});
@@ -260,11 +267,14 @@ public static class GameScene
 	}
 
 	/// <summary>
-	/// The flying bonus chip of the store and of the daily bonus panel.
+	/// The store's flying bonus chip: BonusChipAnimCompleted when its tween, played by the store,
+	/// is done.
 	/// </summary>
 	static GameObject Spin()
 	{
-		return Template<BonusChipAniCtrl>("Spin");
+		return Template<BonusChipAniCtrl>("Spin", delegate(BonusChipAniCtrl spin) {
+			Tween(spin.gameObject, null, "BonusChipAnimCompleted");
+		});
 	}
 
 	static GameObject SultanInvite(string name)

@@ -43,6 +43,8 @@ namespace Tests {
 				// One second after the lobby starts the bonus check grants the daily bonus.
 				Assert.True(h.StepUntil(() => h.Find(Lobby + "/BonusPanel(Clone)") != null, 10), "no bonus panel");
 				Assert.Equal("2000", h.Label(Lobby + "/BonusPanel(Clone)/BonusLabel"));
+				// The flying chips make the chips icon glow when they land.
+				Assert.True(h.StepUntil(() => h.Shown(Lobby + "/ChipGlowEffect") && !h.Shown(Lobby + "/ChipsIconSprite"), 5), "no glow");
 				Assert.True(h.StepUntil(() => h.Label(Lobby + "/CenterAnchor/ChipsLabel") == "52,000", 10), "chips not added");
 
 				// The store's free-chips row claims the free chips.
