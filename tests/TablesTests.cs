@@ -315,10 +315,14 @@ namespace Tests {
 
 		[Fact]
 		public void J58_StandUpAndSitHere() {
+			GameServer.GameTable.Speed = 5f;
 			using (Harness h = Start()) {
 				JoinClassic(h);
+				// Up during the boot: the hand goes on without its players, and the table then waits.
+				Assert.True(h.StepUntil(() => GM.table.state == TableStates.BootCollectionStart, 20), "no boot");
 				BackMenu(h, "StandUpBtn");
 				Assert.True(h.StepUntil(() => GM.player.is_watcher, 5), "no stand up");
+				Assert.True(h.StepUntil(() => GM.table.state == TableStates.WaitingForPlayers, 20), "the hand never ended");
 				h.Wait(0.3f);
 				Assert.Equal("1", h.Label(Table + "/TopBarCont/RightAnchor/WatcherHolder/WatcherCount"));
 				Assert.False(h.Shown(Table + "/GameControl"));
@@ -330,6 +334,7 @@ namespace Tests {
 				Assert.False(GM.player.is_watcher);
 				Assert.Equal(GM.player.name.ToUpper(), SeatName(h, 3));
 				Assert.Equal(2, GM.table.players.Count);
+				Assert.True(h.StepUntil(() => GM.table.state == TableStates.RoundCountDownStart, 10), "no next round");
 			}
 		}
 

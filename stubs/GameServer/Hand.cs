@@ -135,8 +135,11 @@ namespace GameServer {
 				After(3.5f, delegate {
 					state = "TurnInProgress";
 					SendState();
+					// The turn goes on after the dealer, or after the first seat when he has left; with no one
+					// left in the hand the table waits.
 					List<Seat> p = Playing;
-					NextTurn(p[p.FindIndex(s => s.Player.tpId == dealer_index)], false);
+					if (p.Count == 0) NextRound();
+					else NextTurn(SeatOf(dealer_index) ?? p[0], false);
 				});
 			});
 		}
