@@ -759,12 +759,17 @@ public class GameManager : MonoBehaviour {
 			case "game_over":
 				Read(msg["table"], table);
 				ReadHandSeats(msg["players"]);
+				// The last bets come with the result: the pot counts them before the table is over.
+				if(gameplayScreen != null) {
+					GameTable().UpdateTableDetail();
+				}
 				table.state = TableStates.GameOver;
 				if(gameplayScreen != null) {
 					GameTable().UpdateOnTableStateChange();
 					if(msg["big_win"].AsBool) {
 						gameplayScreen.GetComponent<GameplayManager>().AddBigWinEffect();
 					}
+					StartCoroutine(AddResultLines(table.all_packed ? null : HandSeat(table.turnData.previous_turn.player_id), HandSeat(table.gameOverData.winner_id)));
 				}
 				break;
 			case "level_up":
@@ -857,6 +862,20 @@ public class GameManager : MonoBehaviour {
 	void AddHandDealerLine (string text, Player p, long chips) {
 		if(p != null) {
 			gameplayScreen.GetComponent<GameplayManager>().AddDealerChat(text.Replace("%NAME", p.name).Replace("%CHIPS", GetFormatedChips(chips)));
+		}
+	}
+
+	/// <summary>
+	/// The dealer's lines at a result: who asked for the show (the last bet, none when all others
+	/// packed), then the winner a second later, as the rings show.
+	/// </summary>
+	IEnumerator AddResultLines (Player shower, Player winner) {
+		if(shower != null) {
+			AddHandDealerLine(DealerChatMessages.ShowRequest, shower, 0);
+			yield return new WaitForSeconds(1f);
+		}
+		if(gameplayScreen != null) {
+			AddHandDealerLine(DealerChatMessages.GameOver, winner, 0);
 		}
 	}
 
@@ -956,6 +975,7 @@ public class GameManager : MonoBehaviour {
 			UpdateScreen("gameplayScreen");
 		} else {
 			gameplayScreen.transform.FindChild("Table").GetComponent<GameTableCtrl>().UpdateIndividualSeat(p, p.seatIndex);
+			GameTable().UpdateOnTableStateChange(true);
 			gameplayScreen.GetComponent<GameplayManager>().AddDealerChat(DealerChatMessages.OtherPlayerJoined.Replace("%NAME", p.name));
 		}
 	}

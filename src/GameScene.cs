@@ -119,8 +119,15 @@ public static class GameScene
 			ctrl.StorePanelPrefab = StorePanel();
 			ctrl.ProfilePanelPrefab = Template<PlayerProfileCtrl>("ProfilePanel");
 			ctrl.BonusPanelPrefab = Template<DailyLoginBonusCtrl>("BonusPanel", delegate(DailyLoginBonusCtrl bonus) {
-				bonus.SpinPrefab = Spin();
+				// The flying chip is a part of the panel (off), so that each copy calls its own
+				// panel when it lands.
+				GameObject spin = Child(bonus.gameObject, "Spin");
+				Tween(spin, bonus.gameObject, "OnPlaySpinAnimCompleted").enabled = true;
+				spin.SetActive(false);
+				bonus.SpinPrefab = spin;
 			});
+			// The chips glow, off until the daily bonus chips land.
+			Child(ctrl.gameObject, "ChipGlowEffect").SetActive(false);
 			ctrl.AvatarPanelPrefab = Template<AvatarPanelCtrl>("AvatarPanel", delegate(AvatarPanelCtrl avatars) {
 				avatars.SingleAvatarPrefab = Template<SingleAvatarCtrl>("SingleAvatar");
 			});
@@ -223,6 +230,9 @@ public static class GameScene
 			Tween(crown, null, "OnAnimComplete");
 			crown.SetActive(false);
 
+			// The action bar, off until the player's turn.
+			Child(ctrl.gameObject, "GameControl").SetActive(false);
+
 			GameObject table = Child(ctrl.gameObject, "Table");
 			table.AddComponent<GameTableCtrl>();
 			GameObject movingAnim = Template("MovingAnim");
@@ -230,10 +240,14 @@ public static class GameScene
 			{
 				GameObject seat = Child(table, "Player" + i);
 				seat.AddComponent<PlayerCtrl>().MovingAnimPrefab = movingAnim;
-				// An empty seat shows EmptyState; "sit here" only while watching.
+				// An empty seat shows EmptyState; "sit here" only while watching, the player's
+				// state only once seated.
+				Child(seat, "EmptyState");
 				Child(seat, "SitHereState").SetActive(false);
+				GameObject playing = Child(seat, "PlayingState");
+				playing.SetActive(false);
 				// A thrown bomb's chip spin, off until thrown; SpinAnimCompleted when it has spun.
-				GameObject detail = Child(Child(seat, "PlayingState"), "ProfileDetail");
+				GameObject detail = Child(playing, "ProfileDetail");
 				foreach (string spin in new[] { "ChipSpinAnim_01", "ChipSpinAnim_2", "ChipSpinAnim_5" })
 				{
 					GameObject go = Child(detail, spin);
@@ -254,11 +268,14 @@ public static class GameScene
 	}
 
 	/// <summary>
-	/// The flying bonus chip of the store and of the daily bonus panel.
+	/// The store's flying bonus chip: BonusChipAnimCompleted when its tween, played by the store,
+	/// is done.
 	/// </summary>
 	static GameObject Spin()
 	{
-		return Template<BonusChipAniCtrl>("Spin");
+		return Template<BonusChipAniCtrl>("Spin", delegate(BonusChipAniCtrl spin) {
+			Tween(spin.gameObject, null, "BonusChipAnimCompleted");
+		});
 	}
 
 	static GameObject SultanInvite(string name)

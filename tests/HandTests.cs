@@ -66,6 +66,8 @@ namespace Tests {
 		[Fact]
 		public void J38Turns() {
 			using (Harness h = Seated()) {
+				// The action bar is held off until my turn.
+				Assert.Equal(GameManager.Instance.table.turnData.turn_player_id == GameManager.Instance.player.tpId, h.Shown(Control.TrimEnd('/')));
 				// My turn: the timer runs on my seat and the action bar shows blind, pack and see.
 				WaitMyTurn(h);
 				Assert.True(h.Shown(Me + "BlindState/TimerSprite"));
@@ -180,6 +182,10 @@ namespace Tests {
 				Assert.True(h.Shown(Control + "ShowBtn"));
 				WinByShow(h);
 				Assert.Equal(GameManager.Instance.player.tpId, GameManager.Instance.table.gameOverData.winner_id);
+				// The dealer tells the show, then the winner.
+				string name = GameManager.Instance.player.name.ToUpper();
+				Assert.Equal(name + " ASKED FOR A SHOW", h.Label(Screen + "/DealerChat(Clone)/DealerChatLabel"));
+				Assert.True(h.StepUntil(() => h.Label(Screen + "/DealerChat(Clone)/DealerChatLabel") == name + " HAS WON THIS ROUND", 5, Fast), "no winner line");
 				// Both hands are shown.
 				Assert.True(h.StepUntil(() => h.Shown(SeatPath(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/FrontCardCont"), 5, Fast), "cards");
 				Assert.Equal("2C", h.Find(SeatPath(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/FrontCardCont/CardSprite1").GetComponent<UISprite>().spriteName);
@@ -196,6 +202,7 @@ namespace Tests {
 				Click(h, "AllInPanel(Clone)/AcceptBtn", "AllInCtrl");
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.GameOver, 10, Fast), "no result");
 				Assert.Equal("AllIn", GameManager.Instance.table.turnData.previous_turn.player_state);
+				Assert.Equal((GameManager.Instance.player.name + " asked for a show").ToUpper(), h.Label(Screen + "/DealerChat(Clone)/DealerChatLabel"));
 			}
 			using (Harness h = Seated()) {
 				// Cancel packs.
@@ -227,6 +234,9 @@ namespace Tests {
 				WaitMyTurn(h);
 				pot = GameManager.Instance.table.currentPot;
 				WinByShow(h);
+				// The pot counts the show's bet, which came with the result.
+				Assert.True(GameManager.Instance.table.currentPot > pot);
+				Assert.Equal(string.Format("{0:n0}", GameManager.Instance.table.currentPot), h.Label(Screen + "/Table/PotValue"));
 				GameOverData g = GameManager.Instance.table.gameOverData;
 				Assert.Equal(GameManager.Instance.player.tpId, g.winner_id);
 				Assert.Equal(g.winner_id, g.current_crown);
@@ -263,6 +273,9 @@ namespace Tests {
 				Click(h, "InGameAchievementPopup(Clone)", "InGameAchievementCtrl");
 				Assert.True(h.StepUntil(() => h.Find("AchievementDetailed(Clone)") != null, 5, Fast), "no detail card");
 				Assert.Equal("FIRST WIN", h.Label("AchievementDetailed(Clone)/AchievementContain/AchievementName"));
+				// The ace of spades.
+				Assert.Equal("A", h.Label("AchievementDetailed(Clone)/AchievementContain/CardVal"));
+				Assert.Equal("Suite/Spade", h.Find("AchievementDetailed(Clone)/AchievementContain/CardType").GetComponent<UITexture>().mainTexture.name);
 			}
 		}
 
@@ -304,6 +317,7 @@ namespace Tests {
 				Assert.True(h.StepUntil(() => h.Find(Screen) != null, 10, Fast), "no table");
 				// The countdown, with the dealer's line counting the seconds down.
 				Assert.True(h.StepUntil(() => h.Find("CountDownAnim(Clone)") != null, 10, Fast), "no countdown");
+				Assert.False(h.Shown(Control.TrimEnd('/')));
 				Assert.True(h.StepUntil(() => h.Find("DealerChat(Clone)") != null, 5, Fast), "no dealer line");
 				// The boot: both seats pay it into the pot.
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.BootCollectionStart, 10, Fast), "no boot");
@@ -355,10 +369,19 @@ namespace Tests {
 				// The other person asks me: my panel with accept and cancel; I accept.
 				PlayUntil(h, () => h.Find("SideshowPanel(Clone)") != null && h.Find("SideshowPanel(Clone)").GetComponent<SideShowCtrl>().requested_to == GameManager.Instance.player.tpId);
 				Assert.Contains("SIDESHOW", h.Label("SideshowPanel(Clone)/SideShowLabel"));
+				lock (ServerHand.Server.Sync) {
+					MySeat.cards = new System.Collections.Generic.List<string> { "14S", "14H", "14D" };
+					ServerHand.SeatOf(other.Id).cards = new System.Collections.Generic.List<string> { "2C", "5D", "9H" };
+				}
 				Click(h, "SideshowPanel(Clone)/AcceptBtn", "SideShowCtrl");
 				// Both hands are shown, and the winner gets the ring.
 				Assert.True(h.StepUntil(() => h.Shown(Me + "ProfileDetail/PlayingCard/FrontCardCont"), 5, Fast), "my cards");
 				Assert.True(h.StepUntil(() => GameObject.Find("SideShowWinAnimation") != null, 5, Fast), "no winner ring");
+				// He lost: packed, with his shown cards left a while on his seat.
+				string loser = SeatPath(ServerHand.SeatOf(other.Id)) + "/PlayingState/ProfileDetail/PlayingCard/FrontCardCont";
+				Assert.True(h.StepUntil(() => GameManager.Instance.table.turnData.turn_player_id != other.Id, 5, Fast), "no next turn");
+				Assert.True(h.Shown(loser));
+				Assert.True(h.StepUntil(() => !h.Shown(loser), 10, Fast), "his cards stayed");
 				// The next hand: he asks again and I decline.
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.BootCollectionStart, 60, Fast), "no next hand");
 				PlayUntil(h, () => h.Find("SideshowPanel(Clone)") != null && h.Find("SideshowPanel(Clone)").GetComponent<SideShowCtrl>().requested_to == GameManager.Instance.player.tpId);

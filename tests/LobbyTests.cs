@@ -43,6 +43,8 @@ namespace Tests {
 				// One second after the lobby starts the bonus check grants the daily bonus.
 				Assert.True(h.StepUntil(() => h.Find(Lobby + "/BonusPanel(Clone)") != null, 10), "no bonus panel");
 				Assert.Equal("2000", h.Label(Lobby + "/BonusPanel(Clone)/BonusLabel"));
+				// The flying chips make the chips icon glow when they land.
+				Assert.True(h.StepUntil(() => h.Shown(Lobby + "/ChipGlowEffect") && !h.Shown(Lobby + "/ChipsIconSprite"), 5), "no glow");
 				Assert.True(h.StepUntil(() => h.Label(Lobby + "/CenterAnchor/ChipsLabel") == "52,000", 10), "chips not added");
 
 				// The store's free-chips row claims the free chips.
@@ -363,6 +365,7 @@ namespace Tests {
 
 		[Fact]
 		public void J46_BuyBombsAtTable() {
+			GameServer.GameTable.Speed = 5f;
 			using (Harness h = Start()) {
 				h.Run("click " + Lobby + "/ModeCont/ClassicMode GameModeCtrl");
 				Assert.True(h.StepUntil(() => h.Find("BootSelectionPanel") != null, 5), "no boot panel");
@@ -371,6 +374,8 @@ namespace Tests {
 				Assert.True(h.StepUntil(() => h.Find(table) != null, 10), "no table");
 				h.Wait(0.5f);
 				Assert.Equal("0", h.Label(table + "/GameControl/BombBtn/Count"));
+				// The action bar shows on my turn.
+				Assert.True(h.StepUntil(() => h.Shown(table + "/GameControl/BuyBombBtn"), 30), "no turn");
 				Unibiller.ApproveNextPurchase();
 				string printed = Device.Printed(() => h.Run("click " + table + "/GameControl/BuyBombBtn GameplayActionCtrl"));
 				Assert.Contains("[billing] purchased", printed);

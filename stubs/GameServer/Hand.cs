@@ -135,8 +135,11 @@ namespace GameServer {
 				After(3.5f, delegate {
 					state = "TurnInProgress";
 					SendState();
+					// The turn goes on after the dealer, or after the first seat when he has left; with no one
+					// left in the hand the table waits.
 					List<Seat> p = Playing;
-					NextTurn(p[p.FindIndex(s => s.Player.tpId == dealer_index)], false);
+					if (p.Count == 0) NextRound();
+					else NextTurn(SeatOf(dealer_index) ?? p[0], false);
 				});
 			});
 		}
@@ -367,11 +370,14 @@ namespace GameServer {
 				JsonObject j = new JsonObject();
 				j["tpId"] = s.Player.tpId;
 				j["cards"] = new JsonArray(s.cards.Select(c => (JsonNode)c).ToArray());
+				// The loser's shown cards stay a while after he is packed.
+				j["packed_by_side_show"] = s == loser;
 				ps.Add(j);
 			}
 			Broadcast(Server.Msg("side_show_accept", "requested_by", by.Player.tpId, "requested_to", to.Player.tpId, "winner_id", winner.Player.tpId, "players", ps));
 			After(2f, delegate {
 				JsonObject j = HandJson(loser);
+				j["packed_by_side_show"] = true;
 				Broadcast(Server.Msg("player_state", "players", new JsonArray(j)));
 				NextTurn(by, false);
 			});
