@@ -759,6 +759,7 @@ public class GameManager : MonoBehaviour {
 				break;
 			case "game_over":
 				Read(msg["table"], table);
+				// The seats carry the hand's xp too; the top bar shows it when the pot is collected.
 				ReadHandSeats(msg["players"]);
 				table.state = TableStates.GameOver;
 				if(gameplayScreen != null) {
@@ -772,6 +773,9 @@ public class GameManager : MonoBehaviour {
 				Read(msg["player"], player);
 				if(gameplayScreen != null) {
 					gameplayScreen.GetComponent<GameplayManager>().OnPlayerLevelUp();
+				}
+				if(lobbyScreen != null) {
+					lobbyScreen.GetComponent<LobbyScreenCtrl>().RedrawLobbyValues();
 				}
 				break;
 			case "achievement": {

@@ -63,6 +63,14 @@ namespace Tests {
 			Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.GameOver, 10, Fast), "no result");
 		}
 
+		// Back to the lobby by the back menu, and lets it start.
+		static void LeaveTable(Harness h) {
+			Click(h, Screen + "/TopBarCont/LeftAnchor/BackBtn");
+			h.Wait(0.3f);
+			Click(h, Screen + "/GameBackMenu(Clone)/ExitTableBtn", "GameBackMenuCtrl");
+			h.Wait(0.2f);
+		}
+
 		[Fact]
 		public void J38Turns() {
 			using (Harness h = Seated()) {
@@ -226,6 +234,8 @@ namespace Tests {
 				long pot = 0;
 				WaitMyTurn(h);
 				pot = GameManager.Instance.table.currentPot;
+				// A hand that does not fill the level.
+				lock (ServerHand.Server.Sync) MySeat.Player.levelup_xp_in = 1000;
 				WinByShow(h);
 				GameOverData g = GameManager.Instance.table.gameOverData;
 				Assert.Equal(GameManager.Instance.player.tpId, g.winner_id);
@@ -237,8 +247,14 @@ namespace Tests {
 				Assert.True(h.StepUntil(() => h.Label(Screen + "/Table/PotValue") == "0", 5, Fast), "pot not collected");
 				Assert.Equal(MySeat.Player.chipsBal, GameManager.Instance.player.chipsBal);
 				Assert.Equal(string.Format("{0:n0}", MySeat.Player.chipsBal), h.Label(Screen + "/TopBarCont/CenterAnchor/ChipsDetail/Balance"));
+				// The hand's xp on the top bar, and on the lobby after leaving.
+				Assert.Equal("100", h.Label(Screen + "/TopBarCont/LeftAnchor/LevelDetail/PointsLabel"));
+				Assert.Equal("900", h.Label(Screen + "/TopBarCont/LeftAnchor/LevelDetail/LevelUpInVal"));
 				// The next round.
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.RoundCountDownStart, 20, Fast), "no next round");
+				LeaveTable(h);
+				Assert.Equal("100", h.Label("LobbyScreen(Clone)/LeftAnchor/LevelDetail/PointsLabel"));
+				Assert.Equal("900", h.Label("LobbyScreen(Clone)/LeftAnchor/LevelDetail/LevelUpInVal"));
 			}
 		}
 

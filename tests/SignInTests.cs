@@ -1,6 +1,7 @@
 // Jobs: sign-in and the lobby (J1-J7), from the start as a person runs them, and the two mistakes
 // the start checks: the server not reachable and Play Games refused.
 using System.Reflection;
+using System.Text.Json.Nodes;
 using Facebook.Unity;
 using GooglePlayGames;
 using UnityEngine;
@@ -151,6 +152,12 @@ namespace Tests {
 				Assert.True(h.Find(Lobby + "/RightAnchor/AchievementBtn").activeSelf, "no unread badge");
 				Assert.Equal("3", h.Label(Lobby + "/RightAnchor/AchievementBtn/UnreadLabel"));
 				Assert.False(h.Find(Lobby).GetComponent<AudioSource>().isPlaying, "music with the preference off");
+
+				// A level-up that arrives in the lobby shows at once.
+				JsonObject up = new JsonObject { ["level"] = 8, ["xp"] = 400, ["levelup_xp_in"] = 800 };
+				lock (h.Server.Sync) h.Server.Sessions.FindLast(s => s.Player == a).Send(GameServer.Server.Msg("level_up", "player", up));
+				Assert.True(h.StepUntil(() => h.Label(Lobby + "/LeftAnchor/LevelDetail/LevelVal") == "8", 5), "lobby not redrawn");
+				Assert.Equal("400", h.Label(Lobby + "/LeftAnchor/LevelDetail/PointsLabel"));
 			}
 		}
 

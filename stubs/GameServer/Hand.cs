@@ -448,6 +448,8 @@ namespace GameServer {
 			string last = lastWinner;
 			crown = lastWinner = winner.Player.tpId;
 			List<Seat> inHand = Seated.Where(s => s.state != "Idle").ToList();
+			// The hand's xp goes with the result; the level-ups and achievements follow it (Earn).
+			List<Seat> levelled = inHand.Where(s => Gain(s.Player, s == winner)).ToList();
 			JsonArray ps = new JsonArray();
 			foreach (Seat s in Seated) {
 				JsonObject j = HandJson(s);
@@ -458,6 +460,8 @@ namespace GameServer {
 				if (!allPacked && InHand(s)) j["cards"] = new JsonArray(s.cards.Select(c => (JsonNode)c).ToArray());
 				// handsPlayed is not sent: the table counts it itself at the result.
 				j["handsWon"] = s.Player.handsWon;
+				j["xp"] = s.Player.xp;
+				j["levelup_xp_in"] = s.Player.levelup_xp_in;
 			}
 			JsonObject g = new JsonObject();
 			g["previous_crown"] = previous ?? winner.Player.tpId;
@@ -470,19 +474,25 @@ namespace GameServer {
 			t["gameOverData"] = g;
 			Broadcast(Server.Msg("game_over", "table", t, "players", ps, "big_win", won >= 20 * bootAmount));
 			currentPot = 0;
-			foreach (Seat s in inHand) Earn(s, s == winner, !allPacked, won);
+			foreach (Seat s in inHand) Earn(s, s == winner, !allPacked, won, levelled.Contains(s));
 			After(7f, NextRound);
 		}
 
-		/// <summary>XP for a hand played (more for a win), a level-up when it is full, and achievements when earned.</summary>
-		void Earn(Seat s, bool won, bool showed, long pot) {
-			Account a = s.Player;
+		/// <summary>XP for a hand played (more for a win); true when it fills the level, which goes up.</summary>
+		static bool Gain(Account a, bool won) {
 			int xp = won ? 100 : 60;
 			a.xp += xp;
 			a.levelup_xp_in -= xp;
-			if (a.levelup_xp_in <= 0) {
-				a.level++;
-				a.levelup_xp_in += 100 * a.level;
+			if (a.levelup_xp_in > 0) return false;
+			a.level++;
+			a.levelup_xp_in += 100 * a.level;
+			return true;
+		}
+
+		/// <summary>The level-up when the hand filled the level, and achievements when earned.</summary>
+		void Earn(Seat s, bool won, bool showed, long pot, bool levelUp) {
+			Account a = s.Player;
+			if (levelUp) {
 				JsonObject p = new JsonObject();
 				p["level"] = a.level;
 				p["xp"] = a.xp;
