@@ -122,6 +122,7 @@ public class GameManager : MonoBehaviour {
 			break;
 		case "lobbyScreen":
 			lobbyScreen = NGUITools.AddChild(panel, LobbyScreenPrefab);
+			lobbyScreen.GetComponent<LobbyScreenCtrl>().UpdateUnreadAchi();
 			break;
 		case "gameplayScreen":
 			gameplayScreen = NGUITools.AddChild(panel, GameplayScreenPrefab);
@@ -493,7 +494,6 @@ public class GameManager : MonoBehaviour {
 					Destroy(lobbyScreen);
 				}
 				UpdateScreen("lobbyScreen");
-				lobbyScreen.GetComponent<LobbyScreenCtrl>().UpdateUnreadAchi();
 				break;
 			case "login_failed":
 				ShowErrorMsg(msg["msg"], false);

@@ -279,6 +279,9 @@ namespace Tests {
 				Click(h, "InGameAchievementPopup(Clone)", "InGameAchievementCtrl");
 				Assert.True(h.StepUntil(() => h.Find("AchievementDetailed(Clone)") != null, 5, Fast), "no detail card");
 				Assert.Equal("FIRST WIN", h.Label("AchievementDetailed(Clone)/AchievementContain/AchievementName"));
+				// The lobby after the table counts them unread (first win, trail) with the welcome one.
+				LeaveTable(h);
+				Assert.Equal("3", h.Label("LobbyScreen(Clone)/RightAnchor/AchievementBtn/UnreadLabel"));
 			}
 		}
 
