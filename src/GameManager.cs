@@ -505,6 +505,11 @@ public class GameManager : MonoBehaviour {
 				if(lobbyScreen != null) {
 					lobbyScreen.GetComponent<LobbyScreenCtrl>().RedrawLobbyValues();
 					lobbyScreen.transform.FindChild("LeftAnchor/PlayerInfo").GetComponent<PlayerInfoCtrl>().UpdateProfilePic();
+					// Linked: an open settings panel's FbBtn now logs out (SettingPanelCtrl.Start's test).
+					SettingPanelCtrl settings = lobbyScreen.GetComponentInChildren<SettingPanelCtrl>();
+					if(settings != null) {
+						settings.transform.FindChild("FbBtn/Label").GetComponent<UILabel>().text = "LOGOUT";
+					}
 				}
 				break;
 			case "error":

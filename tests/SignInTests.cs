@@ -98,6 +98,8 @@ namespace Tests {
 					h.Click(Lobby + "/SettingPanel(Clone)/FbBtn SettingOptCtrl");
 				}
 				AssertLinked(h, "fb-two");
+				// The open panel's button now logs out.
+				Assert.Equal("LOGOUT", h.Label(Lobby + "/SettingPanel(Clone)/FbBtn/Label"));
 			}
 		}
 
