@@ -536,6 +536,7 @@ public class GameManager : MonoBehaviour {
 			case "bonus_claimed":
 				player.chipsBal = Long(msg["chipsBal"]);
 				if(lobbyScreen != null) {
+					lobbyScreen.GetComponent<LobbyScreenCtrl>().TimeLeft = msg["time_left"].AsInt;
 					lobbyScreen.GetComponent<LobbyScreenCtrl>().OnBonusClaimedSuccessfully(msg["claimed_val"], msg["time_left"], msg["next_bonus_val"]);
 				} else if(gameplayScreen != null) {
 					gameplayScreen.GetComponent<GameplayManager>().UpdateTopBarDetail();

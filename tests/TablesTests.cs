@@ -87,14 +87,17 @@ namespace Tests {
 			using (Harness h = Start()) {
 				ToFbLobby(h);
 				GameObject lobby = h.Find(Lobby);
-				// The daily-bonus reply sets TimeLeft; here it is given.
-				lobby.GetComponent<LobbyScreenCtrl>().TimeLeft = 3600;
+				// The free chips claimed in the store start the 3-hour clock.
+				h.Click(Lobby + "/RightAnchor/StoreBtn GameModeCtrl");
+				Assert.True(h.StepUntil(() => h.Find("Store/StoreScroller/item4") != null, 10), "no store rows");
+				h.Click("Store/StoreScroller/item4");
+				Assert.True(h.StepUntil(() => lobby.GetComponent<LobbyScreenCtrl>().TimeLeft > 0, 10), "no claim");
 				h.Click(Lobby + "/ModeCont/VIPMode GameModeCtrl");
 				h.Wait(0.2f);
 				Assert.False(lobby.activeSelf);
-				Assert.Equal("01:00:00", h.Label("VipLobby(Clone)/BonusBtnWithTimer/TimerLabel"));
+				Assert.Equal("03:00:00", h.Label("VipLobby(Clone)/BonusBtnWithTimer/TimerLabel"));
 				h.Wait(2f);
-				Assert.Equal("00:59:58", h.Label("VipLobby(Clone)/BonusBtnWithTimer/TimerLabel"));
+				Assert.Equal("02:59:58", h.Label("VipLobby(Clone)/BonusBtnWithTimer/TimerLabel"));
 				h.Click("VipLobby(Clone)/LeftAnchor/BackBtn VipLobbyOptCtrl");
 				h.Wait(0.2f);
 				Assert.True(h.Gone("VipLobby(Clone)"), "still there");
