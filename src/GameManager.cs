@@ -349,10 +349,11 @@ public class GameManager : MonoBehaviour {
 
 	/// <summary>
 	/// Store purchase through the billing plugin, told to the server once paid; the free-chips
-	/// row claims the bonus instead.
+	/// row (no sku or the price "Free", as StoreSingleCtrl tells it) claims the bonus instead.
 	/// </summary>
 	public void BuyIAP (string sku, bool isFirstPurchaseOffer) {
-		if(sku == "free_chips") {
+		StoreSingleCtrl row = OpenStore() != null ? Array.Find(OpenStore().GetComponentsInChildren<StoreSingleCtrl>(), r => r.ItemDetail != null && r.ItemDetail.sku == sku) : null;
+		if(string.IsNullOrEmpty(sku) || row != null && row.ItemDetail.price == "Free") {
 			Send("claim_bonus");
 			return;
 		}
