@@ -445,20 +445,14 @@ public class GameManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A push notification opened while the game runs: the open lobby shows its screen.
+	/// A push notification opened while the game runs: the lobby routes PNS_screenName when it
+	/// starts, so a lobby on show is built again; elsewhere the next lobby shows it.
 	/// </summary>
 	public void OnPnsOpenScreen () {
-		if(lobbyScreen == null) {
-			return;
+		if(lobbyScreen != null && lobbyScreen.activeSelf) {
+			Destroy(lobbyScreen);
+			UpdateScreen("lobbyScreen");
 		}
-		LobbyScreenCtrl lobby = lobbyScreen.GetComponent<LobbyScreenCtrl>();
-		switch(PNS_screenName) {
-		case "store": lobby.ShowStorePanel(); break;
-		case "leaderboard": lobby.ShowLeaderboardPanel(); break;
-		case "profile": lobby.ShowPlayerProfilePanel(); break;
-		case "achievement": lobby.ShowAchievementPanel(); break;
-		}
-		PNS_screenName = string.Empty;
 	}
 
 	// Server messages

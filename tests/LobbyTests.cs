@@ -261,6 +261,10 @@ namespace Tests {
 				h.Wait(3f);
 				Assert.True(h.Find(Lobby + "/Leaderboard") != null);
 				Assert.Equal("", GameManager.Instance.PNS_screenName);
+				// One opened while the lobby runs is routed by the lobby too: "profile" is the promo.
+				GameManager.Instance.PNS_screenName = "profile";
+				GameManager.Instance.OnPnsOpenScreen();
+				Assert.True(h.StepUntil(() => h.Find(Lobby + "/PromoPanel(Clone)") != null, 10), "no promo panel");
 			}
 		}
 
