@@ -665,14 +665,15 @@ public class GameManager : MonoBehaviour {
 			case "invite_url":
 				InviteUrl = msg["url"];
 				break;
-			case "friends": {
-				// The friends panel of the lobby or of the table (both named SultanInvite).
-				GameObject panel = GameObject.Find("SultanInvite");
-				if(panel != null) {
-					panel.GetComponent<SultanInvitePanelCtrl>().OnLbDataSuccess(msg);
+			case "friends":
+				// The friends panel of the lobby or of the table that is still on its spinner; an
+				// earlier one may still slide out.
+				foreach(SultanInvitePanelCtrl invite in FindObjectsOfType(typeof(SultanInvitePanelCtrl))) {
+					if(invite.transform.FindChild("PreloaderTexture").gameObject.activeSelf) {
+						invite.OnLbDataSuccess(msg);
+					}
 				}
 				break;
-			}
 
 			// The hand
 			case "table_state":

@@ -208,9 +208,11 @@ namespace Tests {
 				// A tap on an empty seat opens the same panel (and asks for the table link).
 				h.Click(Table + "/SultanInvite/CloseBtnTexture LeaderboardOptCtrl");
 				h.Click(Table + "/Table/Player1 PlayerCtrl");
-				Assert.True(h.StepUntil(() => GM.InviteUrl != null, 5), "no invite link");
+				// Opened while the first still slides out (frames in real time): the list comes to the new one.
+				float opened = h.Time;
+				h.StepUntil(() => h.Time > opened + 1f, 5, 1f);
+				Assert.True(h.Find(tile) != null && !h.Shown(Table + "/SultanInvite/PreloaderTexture"), "the new panel stayed on its spinner");
 				Assert.EndsWith("/t/" + GM.table.id, GM.InviteUrl);
-				Assert.NotNull(h.Find(Table + "/SultanInvite"));
 			}
 		}
 
