@@ -761,7 +761,8 @@ public class GameManager : MonoBehaviour {
 				break;
 			case "game_over":
 				Read(msg["table"], table);
-				// The seats carry the hand's xp too; the top bar shows it when the pot is collected.
+				// The seats carry the hand's xp too: the top bar shows it when the pot is collected, the
+				// lobby at once (left during the hand).
 				ReadHandSeats(msg["players"]);
 				table.state = TableStates.GameOver;
 				if(gameplayScreen != null) {
@@ -769,6 +770,9 @@ public class GameManager : MonoBehaviour {
 					if(msg["big_win"].AsBool) {
 						gameplayScreen.GetComponent<GameplayManager>().AddBigWinEffect();
 					}
+				}
+				if(lobbyScreen != null) {
+					lobbyScreen.GetComponent<LobbyScreenCtrl>().RedrawLobbyValues();
 				}
 				break;
 			case "level_up":

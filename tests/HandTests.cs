@@ -247,14 +247,16 @@ namespace Tests {
 				Assert.True(h.StepUntil(() => h.Label(Screen + "/Table/PotValue") == "0", 5, Fast), "pot not collected");
 				Assert.Equal(MySeat.Player.chipsBal, GameManager.Instance.player.chipsBal);
 				Assert.Equal(string.Format("{0:n0}", MySeat.Player.chipsBal), h.Label(Screen + "/TopBarCont/CenterAnchor/ChipsDetail/Balance"));
-				// The hand's xp on the top bar, and on the lobby after leaving.
+				// The hand's xp on the top bar.
 				Assert.Equal("100", h.Label(Screen + "/TopBarCont/LeftAnchor/LevelDetail/PointsLabel"));
 				Assert.Equal("900", h.Label(Screen + "/TopBarCont/LeftAnchor/LevelDetail/LevelUpInVal"));
 				// The next round.
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.RoundCountDownStart, 20, Fast), "no next round");
+				// The lobby shows the server's xp (with the next hand's when left during it).
 				LeaveTable(h);
-				Assert.Equal("100", h.Label("LobbyScreen(Clone)/LeftAnchor/LevelDetail/PointsLabel"));
-				Assert.Equal("900", h.Label("LobbyScreen(Clone)/LeftAnchor/LevelDetail/LevelUpInVal"));
+				GameServer.Account a = h.Server.Accounts.ById(GameManager.Instance.player.tpId);
+				Assert.True(h.StepUntil(() => h.Label("LobbyScreen(Clone)/LeftAnchor/LevelDetail/PointsLabel") == a.xp.ToString("n0")
+					&& h.Label("LobbyScreen(Clone)/LeftAnchor/LevelDetail/LevelUpInVal") == a.levelup_xp_in.ToString("n0"), 5, Fast), "lobby xp");
 			}
 		}
 
