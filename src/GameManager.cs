@@ -121,6 +121,7 @@ public class GameManager : MonoBehaviour {
 			break;
 		case "lobbyScreen":
 			lobbyScreen = NGUITools.AddChild(panel, LobbyScreenPrefab);
+			lobbyScreen.GetComponent<LobbyScreenCtrl>().UpdateUnreadAchi();
 			break;
 		case "gameplayScreen":
 			gameplayScreen = NGUITools.AddChild(panel, GameplayScreenPrefab);
@@ -347,10 +348,11 @@ public class GameManager : MonoBehaviour {
 
 	/// <summary>
 	/// Store purchase through the billing plugin, told to the server once paid; the free-chips
-	/// row claims the bonus instead.
+	/// row (no sku or the price "Free", as StoreSingleCtrl tells it) claims the bonus instead.
 	/// </summary>
 	public void BuyIAP (string sku, bool isFirstPurchaseOffer) {
-		if(sku == "free_chips") {
+		StoreSingleCtrl row = OpenStore() != null ? Array.Find(OpenStore().GetComponentsInChildren<StoreSingleCtrl>(), r => r.ItemDetail != null && r.ItemDetail.sku == sku) : null;
+		if(string.IsNullOrEmpty(sku) || row != null && row.ItemDetail.price == "Free") {
 			Send("claim_bonus");
 			return;
 		}
@@ -442,20 +444,14 @@ public class GameManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A push notification opened while the game runs: the open lobby shows its screen.
+	/// A push notification opened while the game runs: the lobby routes PNS_screenName when it
+	/// starts, so a lobby on show is built again; elsewhere the next lobby shows it.
 	/// </summary>
 	public void OnPnsOpenScreen () {
-		if(lobbyScreen == null) {
-			return;
+		if(lobbyScreen != null && lobbyScreen.activeSelf) {
+			Destroy(lobbyScreen);
+			UpdateScreen("lobbyScreen");
 		}
-		LobbyScreenCtrl lobby = lobbyScreen.GetComponent<LobbyScreenCtrl>();
-		switch(PNS_screenName) {
-		case "store": lobby.ShowStorePanel(); break;
-		case "leaderboard": lobby.ShowLeaderboardPanel(); break;
-		case "profile": lobby.ShowPlayerProfilePanel(); break;
-		case "achievement": lobby.ShowAchievementPanel(); break;
-		}
-		PNS_screenName = string.Empty;
 	}
 
 	// Server messages
@@ -492,7 +488,6 @@ public class GameManager : MonoBehaviour {
 					Destroy(lobbyScreen);
 				}
 				UpdateScreen("lobbyScreen");
-				lobbyScreen.GetComponent<LobbyScreenCtrl>().UpdateUnreadAchi();
 				break;
 			case "login_failed":
 				ShowErrorMsg(msg["msg"], false);
@@ -504,6 +499,11 @@ public class GameManager : MonoBehaviour {
 				if(lobbyScreen != null) {
 					lobbyScreen.GetComponent<LobbyScreenCtrl>().RedrawLobbyValues();
 					lobbyScreen.transform.FindChild("LeftAnchor/PlayerInfo").GetComponent<PlayerInfoCtrl>().UpdateProfilePic();
+					// Linked: an open settings panel's FbBtn now logs out (SettingPanelCtrl.Start's test).
+					SettingPanelCtrl settings = lobbyScreen.GetComponentInChildren<SettingPanelCtrl>();
+					if(settings != null) {
+						settings.transform.FindChild("FbBtn/Label").GetComponent<UILabel>().text = "LOGOUT";
+					}
 				}
 				break;
 			case "error":
@@ -530,6 +530,7 @@ public class GameManager : MonoBehaviour {
 			case "bonus_claimed":
 				player.chipsBal = Long(msg["chipsBal"]);
 				if(lobbyScreen != null) {
+					lobbyScreen.GetComponent<LobbyScreenCtrl>().TimeLeft = msg["time_left"].AsInt;
 					lobbyScreen.GetComponent<LobbyScreenCtrl>().OnBonusClaimedSuccessfully(msg["claimed_val"], msg["time_left"], msg["next_bonus_val"]);
 				} else if(gameplayScreen != null) {
 					gameplayScreen.GetComponent<GameplayManager>().UpdateTopBarDetail();
@@ -663,14 +664,15 @@ public class GameManager : MonoBehaviour {
 			case "invite_url":
 				InviteUrl = msg["url"];
 				break;
-			case "friends": {
-				// The friends panel of the lobby or of the table (both named SultanInvite).
-				GameObject panel = GameObject.Find("SultanInvite");
-				if(panel != null) {
-					panel.GetComponent<SultanInvitePanelCtrl>().OnLbDataSuccess(msg);
+			case "friends":
+				// The friends panel of the lobby or of the table that is still on its spinner; an
+				// earlier one may still slide out.
+				foreach(SultanInvitePanelCtrl invite in FindObjectsOfType(typeof(SultanInvitePanelCtrl))) {
+					if(invite.transform.FindChild("PreloaderTexture").gameObject.activeSelf) {
+						invite.OnLbDataSuccess(msg);
+					}
 				}
 				break;
-			}
 
 			// The hand
 			case "table_state":
@@ -758,6 +760,8 @@ public class GameManager : MonoBehaviour {
 				break;
 			case "game_over":
 				Read(msg["table"], table);
+				// The seats carry the hand's xp too: the top bar shows it when the pot is collected, the
+				// lobby at once (left during the hand).
 				ReadHandSeats(msg["players"]);
 				// The last bets come with the result: the pot counts them before the table is over.
 				if(gameplayScreen != null) {
@@ -771,11 +775,17 @@ public class GameManager : MonoBehaviour {
 					}
 					StartCoroutine(AddResultLines(table.all_packed ? null : HandSeat(table.turnData.previous_turn.player_id), HandSeat(table.gameOverData.winner_id)));
 				}
+				if(lobbyScreen != null) {
+					lobbyScreen.GetComponent<LobbyScreenCtrl>().RedrawLobbyValues();
+				}
 				break;
 			case "level_up":
 				Read(msg["player"], player);
 				if(gameplayScreen != null) {
 					gameplayScreen.GetComponent<GameplayManager>().OnPlayerLevelUp();
+				}
+				if(lobbyScreen != null) {
+					lobbyScreen.GetComponent<LobbyScreenCtrl>().RedrawLobbyValues();
 				}
 				break;
 			case "achievement": {

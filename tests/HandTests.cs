@@ -63,6 +63,14 @@ namespace Tests {
 			Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.GameOver, 10, Fast), "no result");
 		}
 
+		// Back to the lobby by the back menu, and lets it start.
+		static void LeaveTable(Harness h) {
+			Click(h, Screen + "/TopBarCont/LeftAnchor/BackBtn");
+			h.Wait(0.3f);
+			Click(h, Screen + "/GameBackMenu(Clone)/ExitTableBtn", "GameBackMenuCtrl");
+			h.Wait(0.2f);
+		}
+
 		[Fact]
 		public void J38Turns() {
 			using (Harness h = Seated()) {
@@ -233,6 +241,8 @@ namespace Tests {
 				long pot = 0;
 				WaitMyTurn(h);
 				pot = GameManager.Instance.table.currentPot;
+				// A hand that does not fill the level.
+				lock (ServerHand.Server.Sync) MySeat.Player.levelup_xp_in = 1000;
 				WinByShow(h);
 				// The pot counts the show's bet, which came with the result.
 				Assert.True(GameManager.Instance.table.currentPot > pot);
@@ -247,8 +257,16 @@ namespace Tests {
 				Assert.True(h.StepUntil(() => h.Label(Screen + "/Table/PotValue") == "0", 5, Fast), "pot not collected");
 				Assert.Equal(MySeat.Player.chipsBal, GameManager.Instance.player.chipsBal);
 				Assert.Equal(string.Format("{0:n0}", MySeat.Player.chipsBal), h.Label(Screen + "/TopBarCont/CenterAnchor/ChipsDetail/Balance"));
+				// The hand's xp on the top bar.
+				Assert.Equal("100", h.Label(Screen + "/TopBarCont/LeftAnchor/LevelDetail/PointsLabel"));
+				Assert.Equal("900", h.Label(Screen + "/TopBarCont/LeftAnchor/LevelDetail/LevelUpInVal"));
 				// The next round.
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.RoundCountDownStart, 20, Fast), "no next round");
+				// The lobby shows the server's xp (with the next hand's when left during it).
+				LeaveTable(h);
+				GameServer.Account a = h.Server.Accounts.ById(GameManager.Instance.player.tpId);
+				Assert.True(h.StepUntil(() => h.Label("LobbyScreen(Clone)/LeftAnchor/LevelDetail/PointsLabel") == a.xp.ToString("n0")
+					&& h.Label("LobbyScreen(Clone)/LeftAnchor/LevelDetail/LevelUpInVal") == a.levelup_xp_in.ToString("n0"), 5, Fast), "lobby xp");
 			}
 		}
 
@@ -276,6 +294,9 @@ namespace Tests {
 				// The ace of spades.
 				Assert.Equal("A", h.Label("AchievementDetailed(Clone)/AchievementContain/CardVal"));
 				Assert.Equal("Suite/Spade", h.Find("AchievementDetailed(Clone)/AchievementContain/CardType").GetComponent<UITexture>().mainTexture.name);
+				// The lobby after the table counts them unread (first win, trail) with the welcome one.
+				LeaveTable(h);
+				Assert.Equal("3", h.Label("LobbyScreen(Clone)/RightAnchor/AchievementBtn/UnreadLabel"));
 			}
 		}
 
