@@ -65,7 +65,6 @@ public class GameManager : MonoBehaviour {
 	public bool CanPlayerJoin;
 	public bool ReturningFromTutorial;
 	public string tableInviteId;
-	public string InviteUrl;
 	public string PushNotiUserId;
 	public string PushNotiToken;
 	public string GPGSUserID;
@@ -259,18 +258,18 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public void FbLogin () {
-		FbSignIn(delegate(string fbId, string token) {
-			Send("fb_login", "fb_id", fbId, "fb_token", token);
-		}, null);
+		FbSignIn(SendFbLogin, null);
+	}
+
+	void SendFbLogin (string fbId, string token) {
+		Send("fb_login", "fb_id", fbId, "fb_token", token);
 	}
 
 	/// <summary>
 	/// A returning Facebook player: signs in with the SDK again, or else with the stored token.
 	/// </summary>
 	public void OnFbUserReturning () {
-		FbSignIn(delegate(string fbId, string token) {
-			Send("fb_login", "fb_id", fbId, "fb_token", token);
-		}, delegate() {
+		FbSignIn(SendFbLogin, delegate() {
 			Send("fb_login", "fb_token", PlayerPrefs.GetString("tp_player_fb_token"));
 		});
 	}
@@ -328,7 +327,11 @@ public class GameManager : MonoBehaviour {
 	public void GetSultanInviteData () { Send("friends"); }
 	public void MarkAchievementsRead () { Send("achievements_read"); }
 	public void InviteForGame (string playerId, string tableId) { Send("invite", "player_id", playerId, "table_id", tableId); }
-	public void InGameInviteUrl () { Send("invite_url", "table_id", table.id); }
+	/// <summary>
+	/// The table's invitation link is config.inv_tbl_gn (or inv_tbl_fb) and the table id, as the
+	/// sharing methods build it: nothing is asked of the server.
+	/// </summary>
+	public void InGameInviteUrl () { }
 
 	public void MarkTutorial (string flag) {
 		if(flag == "1") {
@@ -460,412 +463,394 @@ public class GameManager : MonoBehaviour {
 	/// Every server message comes here (one JSON object a line): data first, then the screens.
 	/// </summary>
 	void OnSocketResponse (string line) {
-		string ev = null;
-		try {
-			JSONNode msg = JSON.Parse(line);
-			ev = msg["event"];
-			switch(ev) {
-			case "login":
-				player = Read(msg["player"], NewPlayer());
-				config = Read(msg["config"], new ConfigurationManager { private_table_data = new PrivateTableData() });
-				TpGiftsList = ReadList<TpGift>(msg["gifts"]);
-				TpDealersList = ReadList<TpDealer>(msg["dealers"]);
-				TpCurrentNews = Read(msg["news"], new TpNews());
-				TpCurrentVipNews = Read(msg["vip_news"], new TpNews());
-				TpTournaments = Read(msg["tournament"], new TpTournament());
-				IsNewUser = msg["new_user"].AsBool;
-				showAdPanel = msg["show_ad_panel"].AsBool;
-				PlayerPrefs.SetString("tp_player_id", player.tpId);
-				if(player.regType == 2) {
-					PlayerPrefs.SetString("tp_player_fb_token", player.fbToken);
-				}
-				signedIn = true;
-				Preloader.SetActive(false);
-				if(loadingScreen != null) {
-					Destroy(loadingScreen);
-				}
-				if(lobbyScreen != null) {
-					Destroy(lobbyScreen);
-				}
-				UpdateScreen("lobbyScreen");
-				break;
-			case "login_failed":
-				ShowErrorMsg(msg["msg"], false);
-				break;
-			case "link_fb":
-				Read(msg["player"], player);
-				player.fb_texture = null;
+		JSONNode msg = JSON.Parse(line);
+		string ev = msg["event"];
+		switch(ev) {
+		case "login":
+			player = Read(msg["player"], NewPlayer());
+			config = Read(msg["config"], new ConfigurationManager { private_table_data = new PrivateTableData() });
+			TpGiftsList = ReadList<TpGift>(msg["gifts"]);
+			TpDealersList = ReadList<TpDealer>(msg["dealers"]);
+			TpCurrentNews = Read(msg["news"], new TpNews());
+			TpCurrentVipNews = Read(msg["vip_news"], new TpNews());
+			TpTournaments = Read(msg["tournament"], new TpTournament());
+			IsNewUser = msg["new_user"].AsBool;
+			showAdPanel = msg["show_ad_panel"].AsBool;
+			PlayerPrefs.SetString("tp_player_id", player.tpId);
+			if(player.regType == 2) {
 				PlayerPrefs.SetString("tp_player_fb_token", player.fbToken);
-				if(lobbyScreen != null) {
-					lobbyScreen.GetComponent<LobbyScreenCtrl>().RedrawLobbyValues();
-					lobbyScreen.transform.FindChild("LeftAnchor/PlayerInfo").GetComponent<PlayerInfoCtrl>().UpdateProfilePic();
-					// Linked: an open settings panel's FbBtn now logs out (SettingPanelCtrl.Start's test).
-					SettingPanelCtrl settings = lobbyScreen.GetComponentInChildren<SettingPanelCtrl>();
-					if(settings != null) {
-						settings.transform.FindChild("FbBtn/Label").GetComponent<UILabel>().text = "LOGOUT";
-					}
+			}
+			signedIn = true;
+			Preloader.SetActive(false);
+			if(loadingScreen != null) {
+				Destroy(loadingScreen);
+			}
+			if(lobbyScreen != null) {
+				Destroy(lobbyScreen);
+			}
+			UpdateScreen("lobbyScreen");
+			break;
+		case "login_failed":
+			ShowErrorMsg(msg["msg"], false);
+			break;
+		case "link_fb":
+			Read(msg["player"], player);
+			player.fb_texture = null;
+			PlayerPrefs.SetString("tp_player_fb_token", player.fbToken);
+			if(lobbyScreen != null) {
+				lobbyScreen.GetComponent<LobbyScreenCtrl>().RedrawLobbyValues();
+				lobbyScreen.transform.FindChild("LeftAnchor/PlayerInfo").GetComponent<PlayerInfoCtrl>().UpdateProfilePic();
+				// Linked: an open settings panel's FbBtn now logs out (SettingPanelCtrl.Start's test).
+				SettingPanelCtrl settings = lobbyScreen.GetComponentInChildren<SettingPanelCtrl>();
+				if(settings != null) {
+					settings.transform.FindChild("FbBtn/Label").GetComponent<UILabel>().text = "LOGOUT";
 				}
-				break;
-			case "error":
-				ShowErrorMsg(msg["msg"], false);
-				break;
-			// Lobby panels
-			case "daily_bonus": {
-				player.chipsBal = Long(msg["chipsBal"]);
-				int timeLeft = msg["time_left"].AsInt;
-				if(lobbyScreen != null) {
-					LobbyScreenCtrl lobby = lobbyScreen.GetComponent<LobbyScreenCtrl>();
-					lobby.TimeLeft = timeLeft;
-					if(Long(msg["granted"]) > 0) {
-						lobby.ShowDailyLoginBonusPanel((int)Long(msg["granted"]));
-					} else if(timeLeft == 0) {
-						lobby.DailyBonusIsReady();
-					}
+			}
+			break;
+		case "error":
+			ShowErrorMsg(msg["msg"], false);
+			break;
+		// Lobby panels
+		case "daily_bonus": {
+			player.chipsBal = Long(msg["chipsBal"]);
+			int timeLeft = msg["time_left"].AsInt;
+			if(lobbyScreen != null) {
+				LobbyScreenCtrl lobby = lobbyScreen.GetComponent<LobbyScreenCtrl>();
+				lobby.TimeLeft = timeLeft;
+				if(Long(msg["granted"]) > 0) {
+					lobby.ShowDailyLoginBonusPanel((int)Long(msg["granted"]));
+				} else if(timeLeft == 0) {
+					lobby.DailyBonusIsReady();
 				}
+			}
+			if(OpenStore() != null) {
+				OpenStore().DailyBonusResponse(Long(msg["xp"]), timeLeft);
+			}
+			break;
+		}
+		case "bonus_claimed":
+			player.chipsBal = Long(msg["chipsBal"]);
+			if(lobbyScreen != null) {
+				lobbyScreen.GetComponent<LobbyScreenCtrl>().TimeLeft = msg["time_left"].AsInt;
+				lobbyScreen.GetComponent<LobbyScreenCtrl>().OnBonusClaimedSuccessfully(msg["claimed_val"], msg["time_left"], msg["next_bonus_val"]);
+			} else if(gameplayScreen != null) {
+				gameplayScreen.GetComponent<GameplayManager>().UpdateTopBarDetail();
 				if(OpenStore() != null) {
-					OpenStore().DailyBonusResponse(Long(msg["xp"]), timeLeft);
+					OpenStore().OnClaimSuccessfully(msg["time_left"], msg["next_bonus_val"]);
 				}
-				break;
 			}
-			case "bonus_claimed":
-				player.chipsBal = Long(msg["chipsBal"]);
-				if(lobbyScreen != null) {
-					lobbyScreen.GetComponent<LobbyScreenCtrl>().TimeLeft = msg["time_left"].AsInt;
-					lobbyScreen.GetComponent<LobbyScreenCtrl>().OnBonusClaimedSuccessfully(msg["claimed_val"], msg["time_left"], msg["next_bonus_val"]);
-				} else if(gameplayScreen != null) {
-					gameplayScreen.GetComponent<GameplayManager>().UpdateTopBarDetail();
-					if(OpenStore() != null) {
-						OpenStore().OnClaimSuccessfully(msg["time_left"], msg["next_bonus_val"]);
-					}
-				}
-				break;
-			case "store_items":
-				// The store counts the bonus clock and the list as its two replies.
-				if(OpenStore() != null) {
-					OpenStore().DailyBonusResponse(Long(msg["xp"]), msg["time_left"].AsInt);
-				}
-				if(onGetStoreItemSuccess != null) {
-					onGetStoreItemSuccess(msg["list"]);
-				}
-				break;
-			case "purchase":
-				Read(msg["player"], player);
-				if(lobbyScreen != null) {
-					lobbyScreen.GetComponent<LobbyScreenCtrl>().RedrawLobbyValues();
-					lobbyScreen.GetComponent<LobbyScreenCtrl>().PlayGoldChipAnim();
-					lobbyScreen.GetComponent<LobbyScreenCtrl>().UpdateVipSubscription();
-				}
-				if(gameplayScreen != null) {
-					gameplayScreen.GetComponent<GameplayManager>().UpdateTopBarDetail();
-					gameplayScreen.GetComponent<GameplayManager>().PlayGoldChipAnim();
-					gameplayScreen.transform.FindChild("GameControl/BombBtn/Count").GetComponent<UILabel>().text = player.bomb_count.ToString();
-				}
-				break;
-			case "first_offer":
-				if(lobbyScreen != null) {
-					lobbyScreen.GetComponent<LobbyScreenCtrl>().ShowFirstPurchaseOffer(msg["chips"], msg["price"], msg["sku"], msg["time_remain"], msg["cap"], msg["cta"], msg["sub"]);
-				}
-				break;
-			case "reward":
-				player.chipsBal = Long(msg["chipsBal"]);
-				player.IsBusted = player.chipsBal <= config.min_boot * config.min_fact;
-				if(lobbyScreen != null) {
-					lobbyScreen.GetComponent<LobbyScreenCtrl>().RedrawLobbyValues();
-					lobbyScreen.GetComponent<LobbyScreenCtrl>().OnBustedShowVideo();
-				}
-				break;
-			case "avatar":
-				player.avatarId = msg["avatarId"];
-				player.fb_texture = null;
-				if(lobbyScreen != null) {
-					lobbyScreen.transform.FindChild("LeftAnchor/PlayerInfo").GetComponent<PlayerInfoCtrl>().UpdateProfilePic();
-				}
-				break;
-			case "leaderboard":
-				if(GameObject.Find("Leaderboard") != null) {
-					GameObject.Find("Leaderboard").GetComponent<LeaderboardCtrl>().OnLbDataSuccess(msg);
-				}
-				break;
-			case "tournament":
-				TpTournaments = Read(msg["tournament"], new TpTournament());
-				if(lobbyScreen != null) {
-					lobbyScreen.GetComponent<LobbyScreenCtrl>().ShowTournamentpopup();
-				}
-				break;
-			case "vip_subscription":
-				Read(msg["vipSubscription"], player.vipSubscription);
-				if(lobbyScreen != null) {
-					lobbyScreen.GetComponent<LobbyScreenCtrl>().UpdateVipSubscription();
-				}
-				break;
-			case "vip_offer":
-				if(lobbyScreen != null) {
-					lobbyScreen.GetComponent<LobbyScreenCtrl>().ShowVipSubscriptionPanel();
-				}
-				break;
-			case "news":
-				TpCurrentNews = Read(msg["news"], new TpNews());
-				TpCurrentVipNews = Read(msg["vip_news"], new TpNews());
-				break;
+			break;
+		case "store_items":
+			// The store counts the bonus clock and the list as its two replies.
+			if(OpenStore() != null) {
+				OpenStore().DailyBonusResponse(Long(msg["xp"]), msg["time_left"].AsInt);
+			}
+			if(onGetStoreItemSuccess != null) {
+				onGetStoreItemSuccess(msg["list"]);
+			}
+			break;
+		case "purchase":
+			Read(msg["player"], player);
+			if(lobbyScreen != null) {
+				lobbyScreen.GetComponent<LobbyScreenCtrl>().RedrawLobbyValues();
+				lobbyScreen.GetComponent<LobbyScreenCtrl>().PlayGoldChipAnim();
+				lobbyScreen.GetComponent<LobbyScreenCtrl>().UpdateVipSubscription();
+			}
+			if(gameplayScreen != null) {
+				gameplayScreen.GetComponent<GameplayManager>().UpdateTopBarDetail();
+				gameplayScreen.GetComponent<GameplayManager>().PlayGoldChipAnim();
+				gameplayScreen.transform.FindChild("GameControl/BombBtn/Count").GetComponent<UILabel>().text = player.bomb_count.ToString();
+			}
+			break;
+		case "first_offer":
+			if(lobbyScreen != null) {
+				lobbyScreen.GetComponent<LobbyScreenCtrl>().ShowFirstPurchaseOffer(msg["chips"], msg["price"], msg["sku"], msg["time_remain"], msg["cap"], msg["cta"], msg["sub"]);
+			}
+			break;
+		case "reward":
+			player.chipsBal = Long(msg["chipsBal"]);
+			player.IsBusted = player.chipsBal <= config.min_boot * config.min_fact;
+			if(lobbyScreen != null) {
+				lobbyScreen.GetComponent<LobbyScreenCtrl>().RedrawLobbyValues();
+				lobbyScreen.GetComponent<LobbyScreenCtrl>().OnBustedShowVideo();
+			}
+			break;
+		case "avatar":
+			player.avatarId = msg["avatarId"];
+			player.fb_texture = null;
+			if(lobbyScreen != null) {
+				lobbyScreen.transform.FindChild("LeftAnchor/PlayerInfo").GetComponent<PlayerInfoCtrl>().UpdateProfilePic();
+			}
+			break;
+		case "leaderboard":
+			if(GameObject.Find("Leaderboard") != null) {
+				GameObject.Find("Leaderboard").GetComponent<LeaderboardCtrl>().OnLbDataSuccess(msg);
+			}
+			break;
+		case "tournament":
+			TpTournaments = Read(msg["tournament"], new TpTournament());
+			if(lobbyScreen != null) {
+				lobbyScreen.GetComponent<LobbyScreenCtrl>().ShowTournamentpopup();
+			}
+			break;
+		case "vip_subscription":
+			Read(msg["vipSubscription"], player.vipSubscription);
+			if(lobbyScreen != null) {
+				lobbyScreen.GetComponent<LobbyScreenCtrl>().UpdateVipSubscription();
+			}
+			break;
+		case "vip_offer":
+			if(lobbyScreen != null) {
+				lobbyScreen.GetComponent<LobbyScreenCtrl>().ShowVipSubscriptionPanel();
+			}
+			break;
+		case "news":
+			TpCurrentNews = Read(msg["news"], new TpNews());
+			TpCurrentVipNews = Read(msg["vip_news"], new TpNews());
+			break;
 
-			// Tables and seats
-			case "join_table":
-				OnTableJoined(msg);
-				break;
-			case "join_failed":
-				IsJoinTableFail = true;
-				SwitchReque = false;
-				ReturningFromTutorial = false;
-				ShowErrorMsg(msg["msg"], false);
-				// A switch or the tutorial left no screen behind: back to the lobby.
-				if(lobbyScreen == null && gameplayScreen == null) {
-					UpdateScreen("lobbyScreen");
-				}
-				break;
-			case "player_joined":
-				OnPlayerJoined(msg);
-				break;
-			case "player_left": {
-				string id = msg["player_id"];
-				table.watchers_count = msg["watchers_count"].AsInt;
-				if(gameplayScreen != null) {
-					Player p = table.players.Find(x => x.tpId == id);
-					if(p != null) {
-						gameplayScreen.GetComponent<GameplayManager>().AddDealerChat(DealerChatMessages.PlayerLeft.Replace("%NAME", p.name));
-					}
-					gameplayScreen.transform.FindChild("Table").GetComponent<GameTableCtrl>().UpdateOnPlayerLeft(id, msg["became_watcher"].AsBool);
-				}
-				table.players.RemoveAll(x => x.tpId == id);
-				break;
+		// Tables and seats
+		case "join_table":
+			OnTableJoined(msg);
+			break;
+		case "join_failed":
+			IsJoinTableFail = true;
+			SwitchReque = false;
+			ReturningFromTutorial = false;
+			ShowErrorMsg(msg["msg"], false);
+			// A switch or the tutorial left no screen behind: back to the lobby.
+			if(lobbyScreen == null && gameplayScreen == null) {
+				UpdateScreen("lobbyScreen");
 			}
-			case "stand_up": {
-				// OnPlayerStandUp counts the new watcher itself.
-				string id = msg["player_id"];
-				if(id == player.tpId) {
-					player.is_watcher = true;
+			break;
+		case "player_joined":
+			OnPlayerJoined(msg);
+			break;
+		case "player_left": {
+			string id = msg["player_id"];
+			table.watchers_count = msg["watchers_count"].AsInt;
+			if(gameplayScreen != null) {
+				Player p = table.players.Find(x => x.tpId == id);
+				if(p != null) {
+					gameplayScreen.GetComponent<GameplayManager>().AddDealerChat(DealerChatMessages.PlayerLeft.Replace("%NAME", p.name));
 				}
-				if(gameplayScreen != null) {
-					gameplayScreen.transform.FindChild("Table").GetComponent<GameTableCtrl>().OnPlayerStandUp(id);
-				}
-				table.players.RemoveAll(x => x.tpId == id);
-				break;
+				GameTable().UpdateOnPlayerLeft(id, msg["became_watcher"].AsBool);
 			}
-			case "kicked":
-				player.IsKicked = true;
-				player.is_watcher = false;
-				if(gameplayScreen != null) {
-					Destroy(gameplayScreen);
+			table.players.RemoveAll(x => x.tpId == id);
+			break;
+		}
+		case "stand_up": {
+			// OnPlayerStandUp counts the new watcher itself.
+			string id = msg["player_id"];
+			if(id == player.tpId) {
+				player.is_watcher = true;
+			}
+			if(gameplayScreen != null) {
+				GameTable().OnPlayerStandUp(id);
+			}
+			table.players.RemoveAll(x => x.tpId == id);
+			break;
+		}
+		case "kicked":
+			player.IsKicked = true;
+			player.is_watcher = false;
+			if(gameplayScreen != null) {
+				Destroy(gameplayScreen);
+			}
+			if(lobbyScreen == null) {
+				UpdateScreen("lobbyScreen");
+			}
+			StartCoroutine(ShowKickMsg());
+			break;
+		case "friends":
+			// The friends panel of the lobby or of the table that is still on its spinner; an
+			// earlier one may still slide out.
+			foreach(SultanInvitePanelCtrl invite in FindObjectsOfType(typeof(SultanInvitePanelCtrl))) {
+				if(invite.transform.FindChild("PreloaderTexture").gameObject.activeSelf) {
+					invite.OnLbDataSuccess(msg);
 				}
-				if(lobbyScreen == null) {
-					UpdateScreen("lobbyScreen");
-				}
-				StartCoroutine(ShowKickMsg());
-				break;
-			case "invite_url":
-				InviteUrl = msg["url"];
-				break;
-			case "friends":
-				// The friends panel of the lobby or of the table that is still on its spinner; an
-				// earlier one may still slide out.
-				foreach(SultanInvitePanelCtrl invite in FindObjectsOfType(typeof(SultanInvitePanelCtrl))) {
-					if(invite.transform.FindChild("PreloaderTexture").gameObject.activeSelf) {
-						invite.OnLbDataSuccess(msg);
-					}
-				}
-				break;
+			}
+			break;
 
-			// The hand
-			case "table_state":
-				Read(msg["table"], table);
-				ReadHandSeats(msg["players"]);
-				// A table screen that has not started yet shows the state when it starts.
-				if(gameplayScreen != null && GameTable().seatList.Count > 0) {
-					GameTable().UpdateOnTableStateChange();
-				}
-				break;
-			case "turn":
-				Read(msg["turnData"], table.turnData);
-				Read(msg["table"], table);
-				ReadHandSeats(msg["players"]);
-				if(gameplayScreen != null) {
-					GameTable().UpdateOnTurnChange();
-				}
-				break;
-			case "bet":
-				Read(msg["turnData"], table.turnData);
-				Read(msg["table"], table);
-				ReadHandSeats(msg["players"]);
-				if(gameplayScreen != null) {
-					GameTable().UpdatePlayerLastBet();
-					string seat = GameTable().GetVisibleSeatName(msg["player_id"]);
-					if(seat != null) {
-						GameTable().PlayChaalAnim(seat);
-					}
-					if(msg["player_id"].Value == player.tpId) {
-						gameplayScreen.GetComponent<GameplayManager>().UpdateTopBarDetail();
-					}
-					if(table.turnData.previous_turn.player_state == "AllIn") {
-						gameplayScreen.GetComponent<GameplayManager>().PlaySound("all_in");
-					}
-					Player by = HandSeat(msg["player_id"]);
-					if(by != null) {
-						AddHandDealerLine(by.isSeen ? DealerChatMessages.PlayerChaal : DealerChatMessages.PlayerBet, by, table.turnData.last_bet);
-					}
-				}
-				break;
-			case "see_cards":
-				Read(msg["turnData"], table.turnData);
-				Read(msg["table"], table);
-				ReadHandSeats(msg["players"]);
-				if(gameplayScreen != null) {
-					if(msg["player_id"].Value == player.tpId) {
-						GameTable().UpdateOnSeeCards(player.tpId);
-					}
-					GameTable().UpdateStateOnSeeCard(msg["player_id"]);
-					if(msg["player_id"].Value != player.tpId) {
-						AddHandDealerLine(DealerChatMessages.SeenCard, HandSeat(msg["player_id"]), 0);
-					}
-				}
-				break;
-			case "player_state":
-				ReadHandSeats(msg["players"]);
-				if(gameplayScreen != null) {
-					GameTable().UpdateOnPlayerStateChange();
-					if(msg["packed"] != null) {
-						gameplayScreen.GetComponent<GameplayManager>().PlaySound("pack");
-						Player packed = HandSeat(msg["packed"]);
-						if(packed != null && packed.state == "Packed") {
-							AddHandDealerLine(DealerChatMessages.PlayerPacked, packed, 0);
-						}
-					}
-				}
-				break;
-			case "side_show_request":
-				if(gameplayScreen != null) {
-					GameTable().OnSideShowRequest(msg["requested_by"], msg["requested_to"], msg["time_remain"], msg["is_bomb"].AsBool);
-				}
-				break;
-			case "side_show_accept":
-				ReadHandSeats(msg["players"]);
-				if(gameplayScreen != null) {
-					GameTable().ShowCardOnSideShow(msg["requested_by"]);
-					GameTable().ShowCardOnSideShow(msg["requested_to"]);
-					GameTable().OnSideShowAccept(msg["requested_by"], msg["requested_to"], msg["winner_id"]);
-				}
-				break;
-			case "side_show_decline":
-				if(gameplayScreen != null) {
-					GameTable().OnSideShowDecline(msg["requested_by"], msg["requested_to"]);
-				}
-				break;
-			case "game_over":
-				Read(msg["table"], table);
-				// The seats carry the hand's xp too: the top bar shows it when the pot is collected, the
-				// lobby at once (left during the hand).
-				ReadHandSeats(msg["players"]);
-				// The last bets come with the result: the pot counts them before the table is over.
-				if(gameplayScreen != null) {
-					GameTable().UpdateTableDetail();
-				}
-				table.state = TableStates.GameOver;
-				if(gameplayScreen != null) {
-					GameTable().UpdateOnTableStateChange();
-					if(msg["big_win"].AsBool) {
-						gameplayScreen.GetComponent<GameplayManager>().AddBigWinEffect();
-					}
-					StartCoroutine(AddResultLines(table.all_packed ? null : HandSeat(table.turnData.previous_turn.player_id), HandSeat(table.gameOverData.winner_id)));
-				}
-				if(lobbyScreen != null) {
-					lobbyScreen.GetComponent<LobbyScreenCtrl>().RedrawLobbyValues();
-				}
-				break;
-			case "level_up":
-				Read(msg["player"], player);
-				if(gameplayScreen != null) {
-					gameplayScreen.GetComponent<GameplayManager>().OnPlayerLevelUp();
-				}
-				if(lobbyScreen != null) {
-					lobbyScreen.GetComponent<LobbyScreenCtrl>().RedrawLobbyValues();
-				}
-				break;
-			case "achievement": {
-				TpAchievement a = Read(msg["achievement"], new TpAchievement());
-				TpAchievement known = player.achievements.Find(x => x.id == a.id);
-				if(known != null) {
-					player.achievements.Remove(known);
-				}
-				player.achievements.Add(a);
-				player.UnreadAchievements++;
-				if(gameplayScreen != null) {
-					gameplayScreen.GetComponent<GameplayManager>().AddInGameAchiePopup(a);
-				}
-				break;
+		// The hand
+		case "table_state":
+			Read(msg["table"], table);
+			ReadHandSeats(msg["players"]);
+			// A table screen that has not started yet shows the state when it starts.
+			if(gameplayScreen != null && GameTable().seatList.Count > 0) {
+				GameTable().UpdateOnTableStateChange();
 			}
-
-			// Chat, gifts and dealers
-			case "chat": {
-				TpChatMsg chat = new TpChatMsg { playerName = msg["playerName"], msg = msg["msg"] };
-				ChatList.Add(chat);
-				if(gameplayScreen != null) {
-					gameplayScreen.GetComponent<GameplayManager>().UpdateChatHistory();
-					gameplayScreen.GetComponent<GameplayManager>().AddMsgpopup(chat.msg, msg["player_id"]);
-				}
-				break;
+			break;
+		case "turn":
+			ReadTurn(msg);
+			if(gameplayScreen != null) {
+				GameTable().UpdateOnTurnChange();
 			}
-			case "gift": {
-				Player to = SocialSeat(msg["to"]);
-				if(to != null) {
-					to.currentGift = msg["gift_id"];
-				}
-				SocialChips(msg["from"], msg["chipsBal"]);
-				if(gameplayScreen != null) {
-					gameplayScreen.GetComponent<GameplayManager>().SendGiftToPlayer(msg["gift_id"], msg["from"], msg["to"]);
-					gameplayScreen.GetComponent<GameplayManager>().UpdateTopBarDetail();
-				}
-				break;
-			}
-			case "tip_dealer":
-				SocialChips(msg["tip_by"], msg["chipsBal"]);
-				if(gameplayScreen != null) {
-					gameplayScreen.transform.FindChild("Table").GetComponent<GameTableCtrl>().OnTipDealerSuccess(msg["tip_by"], msg["tip_amount"]);
-					gameplayScreen.GetComponent<GameplayManager>().UpdateTopBarDetail();
-				}
-				break;
-			case "dealer_changed":
-				table.dealerId = msg["dealer_id"];
-				SocialChips(msg["changed_by"], msg["chipsBal"]);
-				if(gameplayScreen != null) {
-					gameplayScreen.GetComponent<GameplayManager>().OnDealerChange(msg["changed_by"], msg["dealer_id"]);
-				}
-				break;
-			case "profile": {
-				// The panels read the reply from player or the seat, so it is copied there first.
-				Player seat = SocialSeat(msg["player"]["tpId"]);
+			break;
+		case "bet":
+			ReadTurn(msg);
+			if(gameplayScreen != null) {
+				GameTable().UpdatePlayerLastBet();
+				string seat = GameTable().GetVisibleSeatName(msg["player_id"]);
 				if(seat != null) {
-					Read(msg["player"], seat);
+					GameTable().PlayChaalAnim(seat);
 				}
-				if(onGetProfileSuccess != null) {
-					onGetProfileSuccess();
+				if(msg["player_id"].Value == player.tpId) {
+					gameplayScreen.GetComponent<GameplayManager>().UpdateTopBarDetail();
 				}
-				break;
+				if(table.turnData.previous_turn.player_state == "AllIn") {
+					gameplayScreen.GetComponent<GameplayManager>().PlaySound("all_in");
+				}
+				Player by = SocialSeat(msg["player_id"]);
+				if(by != null) {
+					AddHandDealerLine(by.isSeen ? DealerChatMessages.PlayerChaal : DealerChatMessages.PlayerBet, by, table.turnData.last_bet);
+				}
 			}
+			break;
+		case "see_cards":
+			ReadTurn(msg);
+			if(gameplayScreen != null) {
+				if(msg["player_id"].Value == player.tpId) {
+					GameTable().UpdateOnSeeCards(player.tpId);
+				}
+				GameTable().UpdateStateOnSeeCard(msg["player_id"]);
+				if(msg["player_id"].Value != player.tpId) {
+					AddHandDealerLine(DealerChatMessages.SeenCard, SocialSeat(msg["player_id"]), 0);
+				}
+			}
+			break;
+		case "player_state":
+			ReadHandSeats(msg["players"]);
+			if(gameplayScreen != null) {
+				GameTable().UpdateOnPlayerStateChange();
+				if(msg["packed"] != null) {
+					gameplayScreen.GetComponent<GameplayManager>().PlaySound("pack");
+					Player packed = SocialSeat(msg["packed"]);
+					if(packed != null && packed.state == "Packed") {
+						AddHandDealerLine(DealerChatMessages.PlayerPacked, packed, 0);
+					}
+				}
+			}
+			break;
+		case "side_show_request":
+			if(gameplayScreen != null) {
+				GameTable().OnSideShowRequest(msg["requested_by"], msg["requested_to"], msg["time_remain"], msg["is_bomb"].AsBool);
+			}
+			break;
+		case "side_show_accept":
+			ReadHandSeats(msg["players"]);
+			if(gameplayScreen != null) {
+				GameTable().ShowCardOnSideShow(msg["requested_by"]);
+				GameTable().ShowCardOnSideShow(msg["requested_to"]);
+				GameTable().OnSideShowAccept(msg["requested_by"], msg["requested_to"], msg["winner_id"]);
+			}
+			break;
+		case "side_show_decline":
+			if(gameplayScreen != null) {
+				GameTable().OnSideShowDecline(msg["requested_by"], msg["requested_to"]);
+			}
+			break;
+		case "game_over":
+			Read(msg["table"], table);
+			// The seats carry the hand's xp too: the top bar shows it when the pot is collected, the
+			// lobby at once (left during the hand).
+			ReadHandSeats(msg["players"]);
+			// The last bets come with the result: the pot counts them before the table is over.
+			if(gameplayScreen != null) {
+				GameTable().UpdateTableDetail();
+			}
+			table.state = TableStates.GameOver;
+			if(gameplayScreen != null) {
+				GameTable().UpdateOnTableStateChange();
+				if(msg["big_win"].AsBool) {
+					gameplayScreen.GetComponent<GameplayManager>().AddBigWinEffect();
+				}
+				StartCoroutine(AddResultLines(table.all_packed ? null : SocialSeat(table.turnData.previous_turn.player_id), SocialSeat(table.gameOverData.winner_id)));
+			}
+			if(lobbyScreen != null) {
+				lobbyScreen.GetComponent<LobbyScreenCtrl>().RedrawLobbyValues();
+			}
+			break;
+		case "level_up":
+			Read(msg["player"], player);
+			if(gameplayScreen != null) {
+				gameplayScreen.GetComponent<GameplayManager>().OnPlayerLevelUp();
+			}
+			if(lobbyScreen != null) {
+				lobbyScreen.GetComponent<LobbyScreenCtrl>().RedrawLobbyValues();
+			}
+			break;
+		case "achievement": {
+			TpAchievement a = Read(msg["achievement"], new TpAchievement());
+			TpAchievement known = player.achievements.Find(x => x.id == a.id);
+			if(known != null) {
+				player.achievements.Remove(known);
+			}
+			player.achievements.Add(a);
+			player.UnreadAchievements++;
+			if(gameplayScreen != null) {
+				gameplayScreen.GetComponent<GameplayManager>().AddInGameAchiePopup(a);
+			}
+			break;
+		}
 
-			default:
-				Debug.Log("Unhandled server message: " + ev);
-				break;
+		// Chat, gifts and dealers
+		case "chat": {
+			TpChatMsg chat = new TpChatMsg { playerName = msg["playerName"], msg = msg["msg"] };
+			ChatList.Add(chat);
+			if(gameplayScreen != null) {
+				gameplayScreen.GetComponent<GameplayManager>().UpdateChatHistory();
+				gameplayScreen.GetComponent<GameplayManager>().AddMsgpopup(chat.msg, msg["player_id"]);
 			}
-		} catch(Exception e) {
-			Debug.Log("Server message " + (ev ?? line) + " failed: " + e);
+			break;
+		}
+		case "gift": {
+			Player to = SocialSeat(msg["to"]);
+			if(to != null) {
+				to.currentGift = msg["gift_id"];
+			}
+			SocialChips(msg["from"], msg["chipsBal"]);
+			if(gameplayScreen != null) {
+				gameplayScreen.GetComponent<GameplayManager>().SendGiftToPlayer(msg["gift_id"], msg["from"], msg["to"]);
+				gameplayScreen.GetComponent<GameplayManager>().UpdateTopBarDetail();
+			}
+			break;
+		}
+		case "tip_dealer":
+			SocialChips(msg["tip_by"], msg["chipsBal"]);
+			if(gameplayScreen != null) {
+				GameTable().OnTipDealerSuccess(msg["tip_by"], msg["tip_amount"]);
+				gameplayScreen.GetComponent<GameplayManager>().UpdateTopBarDetail();
+			}
+			break;
+		case "dealer_changed":
+			table.dealerId = msg["dealer_id"];
+			SocialChips(msg["changed_by"], msg["chipsBal"]);
+			if(gameplayScreen != null) {
+				gameplayScreen.GetComponent<GameplayManager>().OnDealerChange(msg["changed_by"], msg["dealer_id"]);
+			}
+			break;
+		case "profile": {
+			// The panels read the reply from player or the seat, so it is copied there first.
+			Player seat = SocialSeat(msg["player"]["tpId"]);
+			if(seat != null) {
+				Read(msg["player"], seat);
+			}
+			if(onGetProfileSuccess != null) {
+				onGetProfileSuccess();
+			}
+			break;
+		}
+
+		default:
+			Debug.Log("Unhandled server message: " + ev);
+			break;
 		}
 	}
 
 	// The hand: the table screen's GameTableCtrl, and seat objects copied into table.players by tpId.
 	GameTableCtrl GameTable () {
 		return gameplayScreen.transform.FindChild("Table").GetComponent<GameTableCtrl>();
-	}
-
-	Player HandSeat (string id) {
-		return id == player.tpId ? player : table.players.Find(p => p.tpId == id);
 	}
 
 	// A dealer line about a seated player (%NAME, %CHIPS).
@@ -889,12 +874,18 @@ public class GameManager : MonoBehaviour {
 		}
 	}
 
+	void ReadTurn (JSONNode msg) {
+		Read(msg["turnData"], table.turnData);
+		Read(msg["table"], table);
+		ReadHandSeats(msg["players"]);
+	}
+
 	void ReadHandSeats (JSONNode list) {
 		if(list == null) {
 			return;
 		}
 		for(int i = 0; i < list.Count; i++) {
-			Player seat = HandSeat(list[i]["tpId"]);
+			Player seat = SocialSeat(list[i]["tpId"]);
 			if(seat != null) {
 				Read(list[i], seat);
 			}
@@ -984,7 +975,7 @@ public class GameManager : MonoBehaviour {
 			PlayerGameCounter--;
 			UpdateScreen("gameplayScreen");
 		} else {
-			gameplayScreen.transform.FindChild("Table").GetComponent<GameTableCtrl>().UpdateIndividualSeat(p, p.seatIndex);
+			GameTable().UpdateIndividualSeat(p, p.seatIndex);
 			GameTable().UpdateOnTableStateChange(true);
 			gameplayScreen.GetComponent<GameplayManager>().AddDealerChat(DealerChatMessages.OtherPlayerJoined.Replace("%NAME", p.name));
 		}
@@ -1062,11 +1053,7 @@ public class GameManager : MonoBehaviour {
 		if(type == typeof(bool)) return v.AsBool;
 		if(type == typeof(int)) return v.AsInt;
 		if(type == typeof(float)) return v.AsFloat;
-		if(type == typeof(long)) {
-			long n;
-			long.TryParse(v.Value, out n);
-			return n;
-		}
+		if(type == typeof(long)) return Long(v);
 		if(type.IsEnum) return Enum.Parse(type, v.Value);
 		if(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) {
 			IList list = (IList)Activator.CreateInstance(type);

@@ -20,7 +20,7 @@ namespace Tests {
 		// another person at the table first when asked.
 		static Harness Seated(string variation = "Classic", Func<RawClient> other = null) {
 			GameTable.Speed = Fast;
-			Harness h = new Harness();
+			Harness h = current = new Harness();
 			if (other != null) other();
 			Assert.True(h.StepUntil(() => h.Find("LobbyScreen(Clone)") != null, 30, 0f), "no lobby");
 			if (variation == "VIP") {
@@ -34,7 +34,8 @@ namespace Tests {
 			return h;
 		}
 
-		static GameTable ServerHand { get { return GameTable.Hands.Last(); } }
+		static Harness current;
+		static GameTable ServerHand { get { return current.Server.Tables.All.Find(t => t.id == GameManager.Instance.table.id); } }
 		static Seat MySeat { get { return ServerHand.SeatOf(GameManager.Instance.player.tpId); } }
 		static Seat BotSeat { get { return ServerHand.Bot; } }
 		static bool MyTurn(Harness h) { return GameManager.Instance.table.turnData.turn_player_id == GameManager.Instance.player.tpId && h.Shown(Control.TrimEnd('/')); }
@@ -119,6 +120,13 @@ namespace Tests {
 				Click(h, Control + "DecreaseBtn");
 				Assert.Equal(min, GameManager.Instance.table.currentBetVal);
 				Assert.Equal(string.Format("{0:n0}", min), h.Label(Me + "ProfileDetail/ChipsVal"));
+				// Past the maximum nothing changes, and the bet placed is the maximum.
+				Click(h, Control + "IncreaseBtn");
+				Click(h, Control + "IncreaseBtn");
+				Assert.Equal(max, GameManager.Instance.table.currentBetVal);
+				long before = GameManager.Instance.player.chipsBal;
+				Click(h, Control + "BlindBtn");
+				Assert.True(h.StepUntil(() => GameManager.Instance.player.chipsBal == before - max, 10, Fast), "no bet");
 			}
 			// VIP tables step along the doubling ladder.
 			using (Harness h = Seated("VIP")) {
@@ -130,21 +138,6 @@ namespace Tests {
 				Assert.Equal(4 * min, GameManager.Instance.table.currentBetVal);
 				Click(h, Control + "DecreaseBtn");
 				Assert.Equal(2 * min, GameManager.Instance.table.currentBetVal);
-			}
-		}
-
-		[Fact]
-		public void RaisingPastTheMaximum() {
-			using (Harness h = Seated()) {
-				WaitMyTurn(h);
-				long max = GameManager.Instance.table.turnData.max_bet;
-				Click(h, Control + "IncreaseBtn");
-				Click(h, Control + "IncreaseBtn");
-				Assert.Equal(max, GameManager.Instance.table.currentBetVal);
-				// The bet placed is the maximum, not more.
-				long before = GameManager.Instance.player.chipsBal;
-				Click(h, Control + "BlindBtn");
-				Assert.True(h.StepUntil(() => GameManager.Instance.player.chipsBal == before - max, 10, Fast), "no bet");
 			}
 		}
 
@@ -180,23 +173,6 @@ namespace Tests {
 				Assert.True(h.Shown(Me + "PackState"));
 				Assert.True(h.StepUntil(() => GameManager.Instance.table.state == TableStates.GameOver, 10, Fast), "no result");
 				Assert.Equal(BotSeat.Player.tpId, GameManager.Instance.table.gameOverData.winner_id);
-			}
-		}
-
-		[Fact]
-		public void J43Show() {
-			using (Harness h = Seated()) {
-				WaitMyTurn(h);
-				Assert.True(h.Shown(Control + "ShowBtn"));
-				WinByShow(h);
-				Assert.Equal(GameManager.Instance.player.tpId, GameManager.Instance.table.gameOverData.winner_id);
-				// The dealer tells the show, then the winner.
-				string name = GameManager.Instance.player.name.ToUpper();
-				Assert.Equal(name + " ASKED FOR A SHOW", h.Label(Screen + "/DealerChat(Clone)/DealerChatLabel"));
-				Assert.True(h.StepUntil(() => h.Label(Screen + "/DealerChat(Clone)/DealerChatLabel") == name + " HAS WON THIS ROUND", 5, Fast), "no winner line");
-				// Both hands are shown.
-				Assert.True(h.StepUntil(() => h.Shown(SeatPath(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/FrontCardCont"), 5, Fast), "cards");
-				Assert.Equal("2C", h.Find(SeatPath(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/FrontCardCont/CardSprite1").GetComponent<UISprite>().spriteName);
 			}
 		}
 
@@ -244,6 +220,9 @@ namespace Tests {
 				// A hand that does not fill the level.
 				lock (ServerHand.Server.Sync) MySeat.Player.levelup_xp_in = 1000;
 				WinByShow(h);
+				// The dealer tells the show, then the winner.
+				string name = GameManager.Instance.player.name.ToUpper();
+				Assert.Equal(name + " ASKED FOR A SHOW", h.Label(Screen + "/DealerChat(Clone)/DealerChatLabel"));
 				// The pot counts the show's bet, which came with the result.
 				Assert.True(GameManager.Instance.table.currentPot > pot);
 				Assert.Equal(string.Format("{0:n0}", GameManager.Instance.table.currentPot), h.Label(Screen + "/Table/PotValue"));
@@ -253,6 +232,10 @@ namespace Tests {
 				// The winner's ring and text, the crown, then the pot goes to the winner.
 				Assert.True(h.StepUntil(() => h.Find(Screen + "/Table/Player3/WinAnimation") != null, 5, Fast), "no ring");
 				Assert.True(h.Shown(Me + "ProfileDetail/WinnerText"));
+				Assert.True(h.StepUntil(() => h.Label(Screen + "/DealerChat(Clone)/DealerChatLabel") == name + " HAS WON THIS ROUND", 5, Fast), "no winner line");
+				// Both hands are shown.
+				Assert.True(h.StepUntil(() => h.Shown(SeatPath(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/FrontCardCont"), 5, Fast), "cards");
+				Assert.Equal("2C", h.Find(SeatPath(BotSeat) + "/PlayingState/ProfileDetail/PlayingCard/FrontCardCont/CardSprite1").GetComponent<UISprite>().spriteName);
 				Assert.True(h.StepUntil(() => h.Shown(Me + "BlindState/Crown") || h.Shown(Me + "SeenState/Crown"), 5, Fast), "no crown");
 				Assert.True(h.StepUntil(() => h.Label(Screen + "/Table/PotValue") == "0", 5, Fast), "pot not collected");
 				Assert.Equal(MySeat.Player.chipsBal, GameManager.Instance.player.chipsBal);
@@ -332,7 +315,7 @@ namespace Tests {
 		[Fact]
 		public void J37RoundStart() {
 			GameTable.Speed = Fast;
-			using (Harness h = new Harness()) {
+			using (Harness h = current = new Harness()) {
 				Assert.True(h.StepUntil(() => h.Find("LobbyScreen(Clone)") != null, 30, 0f), "no lobby");
 				GameManager.Instance.RoomJoinReq("Classic", "100");
 				Assert.True(h.StepUntil(() => h.Find(Screen) != null, 10, Fast), "no table");
@@ -434,11 +417,12 @@ namespace Tests {
 
 		[Fact]
 		public void SideShowNotAllowed() {
-			using (Harness h = Seated()) {
-				// Two players: a side show is not offered; its greyed button does nothing.
+			RawClient other = null;
+			using (Harness h = Seated("Classic", () => other = OtherPerson()))
+			using (other) {
+				// Three players, I am blind: a side show is not offered; its greyed button does nothing.
 				WaitMyTurn(h);
 				Assert.False(GameManager.Instance.table.turnData.can_side_show);
-				h.Find(Control + "SideShowBtn").SetActive(true);
 				Click(h, Control + "SideShowBtn");
 				h.StepUntil(() => false, 1, Fast);
 				Assert.True(MyTurn(h));

@@ -167,7 +167,7 @@ namespace Tests {
 					Assert.NotEqual(first, me);
 					h.Run("click " + Lobby + "/RightAnchor/LeaderboardBtn GameModeCtrl");
 					string global = "Leaderboard/GlobalDetailCont/InTop100/GlobalScroller/";
-					Assert.True(h.StepUntil(() => h.Find(global + "1") != null && h.Find("Leaderboard/FriendDetailCont/InTop100/GlobalScroller/0") != null, 10), "no boards");
+					Assert.True(h.StepUntil(() => h.Find(global + "1") != null && h.Find("Leaderboard/FriendDetailCont/InTop100/GlobalScroller").transform.childCount > 0, 10), "no boards");
 					// Both guests, the richer first (the first one has its daily bonus).
 					Assert.Equal(first.ToUpper(), h.Label(global + "0/PlayerName"));
 					Assert.Equal(me.ToUpper(), h.Label(global + "1/PlayerName"));

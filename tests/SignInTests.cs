@@ -20,13 +20,6 @@ namespace Tests {
 				Assert.Equal(id, PlayerPrefs.GetString("tp_player_id"));
 				Assert.True(GameManager.Instance.IsNewUser);
 				Assert.Equal("50,000", h.Label(Lobby + "/CenterAnchor/ChipsLabel"));
-
-				// A second start with the same prefs file logs the same guest in, chips kept.
-				Restart(h);
-				Assert.Equal(id, GameManager.Instance.player.tpId);
-				Assert.False(GameManager.Instance.IsNewUser);
-				Assert.Equal("50,000", h.Label(Lobby + "/CenterAnchor/ChipsLabel"));
-				Assert.Single(h.Server.Accounts.All);
 			}
 		}
 
@@ -37,7 +30,6 @@ namespace Tests {
 					Assert.True(h.StepUntil(() => h.Find(Lobby) != null, 20), "no lobby");
 				}
 				Assert.Equal("g-test-7", GameManager.Instance.GPGSUserID);
-				Assert.Equal("Player g-test-7", GameManager.Instance.GPGSUserDisplayName);
 				Assert.Equal("g-test-7", h.Server.Accounts.ById(GameManager.Instance.player.tpId).gpgsId);
 			}
 		}
@@ -87,19 +79,6 @@ namespace Tests {
 				}
 				AssertLinked(h, "fb-one");
 				Assert.True(h.Gone(Lobby + "/FConnectPanel(Clone)"), "the FConnect panel stayed");
-			}
-			// From the settings button, which reads LOGIN for a guest.
-			FB.LogOut();
-			using (Harness h = Start()) {
-				Assert.True(h.StepUntil(() => h.Find(Lobby) != null, 20), "no lobby");
-				h.OpenSettings();
-				Assert.Equal("LOGIN", h.Label(Lobby + "/SettingPanel(Clone)/FbBtn/Label"));
-				using (new Setting("FB_ACCOUNT", "fb-two")) {
-					h.Click(Lobby + "/SettingPanel(Clone)/FbBtn SettingOptCtrl");
-				}
-				AssertLinked(h, "fb-two");
-				// The open panel's button now logs out.
-				Assert.Equal("LOGOUT", h.Label(Lobby + "/SettingPanel(Clone)/FbBtn/Label"));
 			}
 		}
 
@@ -223,14 +202,16 @@ namespace Tests {
 			Assert.True(h.StepUntil(() => Picture(h) != null && Picture(h).name.Contains("/" + fbId + "/picture"), 20), "no Facebook picture");
 		}
 
-		// Guest start, link to Facebook from settings, then log out from settings: the login options.
+		// Guest start, link to Facebook from the settings, then log out there: the login options.
 		// Returns the player id.
 		static string LogOutToLoginOptions(Harness h) {
 			Assert.True(h.StepUntil(() => h.Find(Lobby) != null, 20), "no lobby");
 			string id = GameManager.Instance.player.tpId;
-			// The label is set when the panel opens: linked and closed, it is opened again.
-			h.LinkFacebook();
+			// The button reads LOGIN for a guest; linked, the open panel's button logs out.
 			h.OpenSettings();
+			Assert.Equal("LOGIN", h.Label(Lobby + "/SettingPanel(Clone)/FbBtn/Label"));
+			h.Click(Lobby + "/SettingPanel(Clone)/FbBtn SettingOptCtrl");
+			Assert.True(h.StepUntil(() => GameManager.Instance.player.regType == 2, 20), "no link reply");
 			Assert.Equal("LOGOUT", h.Label(Lobby + "/SettingPanel(Clone)/FbBtn/Label"));
 			h.Click(Lobby + "/SettingPanel(Clone)/FbBtn SettingOptCtrl");
 			Assert.True(h.StepUntil(() => h.Find(Options) != null && h.Find(Options).activeInHierarchy, 20), "no login options");

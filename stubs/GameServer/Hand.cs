@@ -17,8 +17,6 @@ namespace GameServer {
 		/// <summary>How fast the hand's timers run (tests make them run faster).</summary>
 		public static float Speed = 1f;
 		public const int CountDown = 5;
-		/// <summary>Tables that have played a round, newest last.</summary>
-		public static readonly List<GameTable> Hands = new List<GameTable>();
 
 		long stake;
 		string crown, lastWinner, turnId, ssBy, ssTo;
@@ -38,7 +36,6 @@ namespace GameServer {
 		// Hooks of Tables.cs
 
 		partial void RoundCanStart() {
-			if (!Hands.Contains(this)) Hands.Add(this);
 			CountDownStart();
 		}
 

@@ -143,9 +143,6 @@ namespace GameServer {
 			case "invite":
 				if (s.Player != null) Tables.Invite(s, Str(msg, "player_id"), Str(msg, "table_id"));
 				break;
-			case "invite_url":
-				s.Send(Msg("invite_url", "url", AppUrl + "/t/" + Str(msg, "table_id")));
-				break;
 			case "friends":
 				if (s.Player != null) s.Send(Tables.Friends(s));
 				break;
