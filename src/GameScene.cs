@@ -230,8 +230,9 @@ public static class GameScene
 			Tween(crown, null, "OnAnimComplete");
 			crown.SetActive(false);
 
-			// The action bar, off until the player's turn.
+			// The action bar, off until the player's turn; the dealer's tip button, off until the turns.
 			Child(ctrl.gameObject, "GameControl").SetActive(false);
+			Child(ctrl.gameObject, "TipBtn").SetActive(false);
 
 			GameObject table = Child(ctrl.gameObject, "Table");
 			table.AddComponent<GameTableCtrl>();

@@ -99,9 +99,10 @@ namespace Tests {
 		[Fact]
 		public void TipDealer() {
 			using (Harness h = new Harness()) {
-				AtTable(h);
+				// The tip button shows while the turns are played (the boot is paid by then).
+				AtTable(h, 1f);
+				Assert.True(h.StepUntil(() => h.Shown("GameplayScreen(Clone)/TipBtn"), 30), "no tip button");
 				long before = GM.player.chipsBal;
-				Assert.True(h.StepUntil(() => h.Find("GameplayScreen(Clone)/TipBtn").activeInHierarchy, 30), "no tip button");
 				h.Click("GameplayScreen(Clone)/TipBtn OnDealerSelection");
 				Assert.True(h.StepUntil(() => GM.player.chipsBal < before, 5), "no tip taken");
 				// A thank-you line of the dealer at the top, naming the tipper where the line has a name.
@@ -202,9 +203,9 @@ namespace Tests {
 		// Helpers
 
 		/// <summary>Signed in (a new guest), at a table with another player seated; returns that player.</summary>
-		static Player AtTable(Harness h) {
+		static Player AtTable(Harness h, float speed = 0.01f) {
 			// The hand is not these jobs': its rounds are held back so that no boot moves the chips.
-			GameServer.GameTable.Speed = 0.01f;
+			GameServer.GameTable.Speed = speed;
 			Assert.True(h.StepUntil(() => h.Find("LobbyScreen(Clone)") != null, 30), "no lobby");
 			JoinTable(h);
 			Assert.True(h.StepUntil(() => h.Find("GameplayScreen(Clone)") != null, 10), "no table");
