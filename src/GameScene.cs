@@ -113,6 +113,8 @@ public static class GameScene
 			ctrl.LeaderboardPanelPrefab = Template<LeaderboardCtrl>("LeaderboardPanel", delegate(LeaderboardCtrl board) {
 				board.GlobalPlayerPrefab = Template<LeaderboardPlayerCtrl>("GlobalPlayer");
 				board.InvitePlayerPrefab = Template<LbInviteFriendCtrl>("InvitePlayer");
+				// The global board shows first; the friends board when its tab is chosen.
+				Child(board.gameObject, "FriendDetailCont").SetActive(false);
 			});
 			ctrl.PlayerInfoPrefab = Template<PlayerInfoCtrl>("PlayerInfo");
 			ctrl.InvitePanelPrefab = Template<InvitePanelCtrl>("InvitePanel");

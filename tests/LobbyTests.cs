@@ -171,7 +171,8 @@ namespace Tests {
 					// Both guests, the richer first (the first one has its daily bonus).
 					Assert.Equal(first.ToUpper(), h.Label(global + "0/PlayerName"));
 					Assert.Equal(me.ToUpper(), h.Label(global + "1/PlayerName"));
-					// A guest's friends board holds only the player, and invite tiles.
+					// A guest's friends board, shown by its tab, holds only the player, and invite tiles.
+					Assert.False(h.Shown("Leaderboard/FriendDetailCont"));
 					h.Run("click Leaderboard/FriendBtn LeaderboardOptCtrl");
 					Assert.True(h.Shown("Leaderboard/FriendDetailCont"));
 					Assert.False(h.Shown("Leaderboard/GlobalDetailCont"));
