@@ -354,7 +354,8 @@ public class GameManager : MonoBehaviour {
 	/// row (no sku or the price "Free", as StoreSingleCtrl tells it) claims the bonus instead.
 	/// </summary>
 	public void BuyIAP (string sku, bool isFirstPurchaseOffer) {
-		StoreSingleCtrl row = OpenStore() != null ? Array.Find(OpenStore().GetComponentsInChildren<StoreSingleCtrl>(), r => r.ItemDetail != null && r.ItemDetail.sku == sku) : null;
+		StorePanelCtrl store = OpenStore();
+		StoreSingleCtrl row = store != null ? Array.Find(store.GetComponentsInChildren<StoreSingleCtrl>(), r => r.ItemDetail != null && r.ItemDetail.sku == sku) : null;
 		if(string.IsNullOrEmpty(sku) || row != null && row.ItemDetail.price == "Free") {
 			Send("claim_bonus");
 			return;

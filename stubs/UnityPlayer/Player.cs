@@ -124,9 +124,8 @@ namespace UnityPlayer {
 			if (ReferenceEquals(go, null)) return "no object named " + (slash < 0 ? path : path.Substring(0, slash)) + " is shown";
 			if (slash >= 0)
 				foreach (string part in path.Substring(slash + 1).Split('/')) {
-					Transform child = null;
-					foreach (Transform c in go.transform)
-						if (c.gameObject.name == part && (ReferenceEquals(child, null) || Engine.IsMade(child))) child = c;
+					if (part.Length == 0) continue;
+					Transform child = Engine.ChildNamed(go.transform, part);
 					if (ReferenceEquals(child, null)) return path + " is not there";
 					go = child.gameObject;
 				}

@@ -37,6 +37,17 @@ namespace UnityEngine {
 			return go is not null && go.made;
 		}
 
+		// The child of that name that a lookup finds: a real one before one made by a lookup; null when none.
+		public static Transform ChildNamed(Transform t, string name) {
+			Transform found = null;
+			foreach (Transform c in t.children) {
+				if (c.gameObject.name != name) continue;
+				if (!c.gameObject.made) return c;
+				if (found is null) found = c;
+			}
+			return found;
+		}
+
 		public static Type FindType(string name) {
 			Type found;
 			if (typeCache.TryGetValue(name, out found)) return found;

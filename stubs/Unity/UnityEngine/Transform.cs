@@ -56,12 +56,7 @@ namespace UnityEngine {
 			Transform t = this;
 			foreach (string part in name.Split('/')) {
 				if (part.Length == 0) continue;
-				Transform found = null;
-				foreach (Transform c in t.children) {
-					if (c.gameObject.name != part) continue;
-					if (!c.gameObject.made) { found = c; break; }
-					if (found is null) found = c;
-				}
+				Transform found = Engine.ChildNamed(t, part);
 				if (found is null) {
 					found = new GameObject(part, true).transform;
 					found.gameObject.layer = t.gameObject.layer;
