@@ -16,6 +16,9 @@ public class SocketClient : MonoBehaviour {
 	private byte[] _recieveBuffer = new byte[8142];
 	private ArrayList messages = new ArrayList();
 	private string socketResponse = string.Empty;
+	// Keeps the first bytes of a character that is split between bytes or between receives.
+	private Decoder utf8Decoder = System.Text.Encoding.UTF8.GetDecoder();
+	private char[] utf8Chars = new char[2];
 	public string conName = string.Empty;
 	public string conHost = "192.168.1.43";
 	public int conPort = 8007;
@@ -91,7 +94,7 @@ public class SocketClient : MonoBehaviour {
 		for (int i = 0; i < dataBuf.Length; i++) 
 		{
 			if(dataBuf[i]!=10){
-				socketResponse = socketResponse + System.Text.Encoding.UTF8.GetString(dataBuf, i, 1);
+				socketResponse = socketResponse + new string(utf8Chars, 0, utf8Decoder.GetChars(dataBuf, i, 1, utf8Chars, 0));
 			}else {
 				flag=true;
 				if(socketResponse!=string.Empty ){

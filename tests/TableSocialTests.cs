@@ -24,11 +24,11 @@ namespace Tests {
 				Assert.Equal("Hello table", (string)other.WaitFor("chat", h)["msg"]);
 				Assert.True(h.StepUntil(() => h.Gone("ChatPanel(Clone)"), 5), "the panel stays open");
 
-				// The other player's line: the bubble (named after the sender, placed by his seat), and the history.
-				other.Send("{\"event\":\"chat\",\"msg\":\"Hi there\"}");
+				// The other player's line (an accented letter is two bytes): the bubble (named after the sender, placed by his seat), and the history.
+				other.Send("{\"event\":\"chat\",\"msg\":\"Hi café\"}");
 				Assert.True(h.StepUntil(() => GM.ChatList.Count == 2, 5), "the message never came");
 				GameObject bubble = h.Find("GameplayScreen(Clone)/" + friend.tpId);
-				Assert.Equal("HI THERE", bubble.transform.FindChild("Label").GetComponent<UILabel>().text);
+				Assert.Equal("HI CAFÉ", bubble.transform.FindChild("Label").GetComponent<UILabel>().text);
 
 				// Quick chat, with the history shown once each.
 				h.Run("click GameplayScreen(Clone)/TopBarCont/RightAnchor/ChatBtn GameplayActionCtrl");
@@ -36,7 +36,7 @@ namespace Tests {
 				h.StepUntil(() => false, 0.2);
 				string history = h.Label("GameplayScreen(Clone)/ChatPanel(Clone)/ChatMessagesScroller/ChatMessages");
 				Assert.Equal(1, Count(history, "HELLO TABLE"));
-				Assert.Equal(1, Count(history, "HI THERE"));
+				Assert.Equal(1, Count(history, "HI CAFÉ"));
 				Assert.Equal("", h.Run("click \"GameplayScreen(Clone)/ChatPanel(Clone)/QuickChatScroller/Good Game/QuickChatDynamicBtn\""));
 				Assert.Equal("GOOD GAME", (string)other.WaitFor("chat", h)["msg"]);
 			}

@@ -4,7 +4,10 @@ using System;
 using System.IO;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.Encodings.Web;
+using System.Text.Json;
 using System.Text.Json.Nodes;
+using System.Text.Unicode;
 using System.Threading;
 
 namespace GameServer {
@@ -18,6 +21,8 @@ namespace GameServer {
 		readonly TcpClient client;
 		readonly NetworkStream stream;
 		readonly object writeLock = new object();
+		// Letters beyond ASCII go out as UTF-8 bytes, as a game server sends them.
+		static readonly JsonSerializerOptions Plain = new JsonSerializerOptions(JsonSerializerOptions.Default) { Encoder = JavaScriptEncoder.Create(UnicodeRanges.All) };
 
 		public Session(Server server, TcpClient client) {
 			this.server = server;
@@ -51,7 +56,7 @@ namespace GameServer {
 
 		public void Send(JsonObject msg) {
 			Server.Log("-> " + (string)msg["event"] + (Player != null ? " (" + Player.tpId + ")" : ""));
-			byte[] data = Encoding.UTF8.GetBytes(msg.ToJsonString() + "\n");
+			byte[] data = Encoding.UTF8.GetBytes(msg.ToJsonString(Plain) + "\n");
 			lock (writeLock) {
 				try { stream.Write(data, 0, data.Length); } catch (Exception) {}
 			}
