@@ -59,10 +59,11 @@ public class InGameNewsCtrl : MonoBehaviour {
 
 		// If the download fails, the preloader stays visible and nothing is cached, so the next
 		// time the panel opens it tries again.
-		if (www.texture != null) 
+		if (www.error == null) 
 		{						
-			transform.FindChild("NewsTexture").GetComponent<UITexture>().mainTexture = www.texture as Texture2D;
-			GameManager.Instance.TpCurrentNews.news_texture = www.texture as Texture2D;
+			Texture2D texture = www.texture;
+			transform.FindChild("NewsTexture").GetComponent<UITexture>().mainTexture = texture;
+			GameManager.Instance.TpCurrentNews.news_texture = texture;
 			transform.FindChild("PreloaderTexture").gameObject.SetActive(false);
 		}
 	}

@@ -57,11 +57,12 @@ public class InGameVipNewsCtrl : MonoBehaviour {
 		yield return www;
 		
 		// set image to the panel
-		if (www.texture != null) 
+		if (www.error == null) 
 		{
-			transform.FindChild("NewsTexture").GetComponent<UITexture>().mainTexture = www.texture;
+			Texture2D texture = www.texture;
+			transform.FindChild("NewsTexture").GetComponent<UITexture>().mainTexture = texture;
 			// Caching the texture lets later panels show it at once instead of downloading again.
-			GameManager.Instance.TpCurrentVipNews.news_texture = www.texture;
+			GameManager.Instance.TpCurrentVipNews.news_texture = texture;
 			transform.FindChild("PreloaderTexture").gameObject.SetActive(false);
 		}
 	}

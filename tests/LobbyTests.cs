@@ -214,6 +214,13 @@ namespace Tests {
 				h.Run("click InGameNewsPanel/NewsTexture InGameNewsCtrl");
 				Assert.True(h.StepUntil(() => h.Find(Lobby + "/BootSelectionPanel") != null && h.Gone("InGameNewsPanel"), 10), "no boot panel");
 				Assert.Equal("Joker", GameManager.Instance.BOOT_MODE);
+				// An image that fails to download keeps the preloader and is not kept.
+				h.Server.Data.Root["news"]["resource_url"] = h.Server.AppUrl + "/gone.png";
+				Restart(h);
+				h.Run("click " + Lobby + "/RightAnchor/MsgBtn GameModeCtrl");
+				h.StepUntil(() => false, 1);
+				Assert.True(h.Shown("InGameNewsPanel/PreloaderTexture"));
+				Assert.Null(GameManager.Instance.TpCurrentNews.news_texture);
 			}
 		}
 
@@ -241,6 +248,15 @@ namespace Tests {
 				h.Run("click InGameVipNewsPanel/NewsTexture InGameVipNewsCtrl");
 				Assert.True(h.StepUntil(() => h.Find("VipLobby(Clone)/BootSelectionPanel") != null, 10), "no boot panel");
 				Assert.Equal("VIP", GameManager.Instance.BOOT_MODE);
+				// An image that fails to download keeps the preloader and is not kept.
+				h.Server.Data.Root["vip_news"]["resource_url"] = h.Server.AppUrl + "/gone.png";
+				Restart(h);
+				h.Run("click " + Lobby + "/Modes/VIPMode GameModeCtrl");
+				Assert.True(h.StepUntil(() => h.Find("VipLobby(Clone)") != null, 10), "no VIP lobby");
+				h.Run("click VipLobby(Clone)/RightAnchor/MsgBtn VipLobbyOptCtrl");
+				h.StepUntil(() => false, 1);
+				Assert.True(h.Shown("InGameVipNewsPanel/PreloaderTexture"));
+				Assert.Null(GameManager.Instance.TpCurrentVipNews.news_texture);
 			}
 		}
 
