@@ -78,6 +78,7 @@ public class CardDistAnimCtrl : MonoBehaviour {
 			transform.FindChild(lCardName).gameObject.SetActive(true);
 		}else{
 			//If no players playing don't run the animation and instead call OnDistAnimComplete
+			isAnimComplete = true;
 			transform.parent.GetComponent<GameplayManager>().OnCardDistAnimCompleted();
 			return;
 		}

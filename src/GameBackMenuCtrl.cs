@@ -27,11 +27,9 @@ public class GameBackMenuCtrl : MonoBehaviour {
 				GameAnalyticsSDK.GameAnalytics.NewDesignEvent("TableScreen:TableActions:StandUp");
 				transform.parent.parent.GetComponent<GameplayManager>().BackMenuAction("stand_up");
 				break;
-			// Exiting logs the same "TableSwitch" event as switching, so analytics cannot tell the
-			// two apart.
 			case "ExitTableBtn":
-				GameManager.Instance.GoogleAnalytics.LogEvent("TableScreen", "TableActions", "TableSwitch", 0);
-				GameAnalyticsSDK.GameAnalytics.NewDesignEvent("TableScreen:TableActions:TableSwitch");
+				GameManager.Instance.GoogleAnalytics.LogEvent("TableScreen", "TableActions", "ExitTable", 0);
+				GameAnalyticsSDK.GameAnalytics.NewDesignEvent("TableScreen:TableActions:ExitTable");
 				transform.parent.parent.GetComponent<GameplayManager>().BackMenuAction("exit_table");
 				break;
 			case "SwitchTableBtn":

@@ -406,10 +406,8 @@ public class GameTableCtrl : MonoBehaviour {
 				req_to = seatList[i].GetComponent<PlayerCtrl>().PlayerData.name;
 				seatList[i].GetComponent<PlayerCtrl>().OnSideShowRequest(false);
 			}
-			// This call sits inside the loop, so the sound is requested once per seated player,
-			// not once per request.
-			transform.parent.GetComponent<GameplayManager>().PlaySound("side_show");
 		}
+		transform.parent.GetComponent<GameplayManager>().PlaySound("side_show");
 		string str_message =  GameManager.Instance.DealerChatMessages.SideshowRequest.Replace("%NAME1",req_by);
 		str_message = str_message.Replace("%NAME2",req_to);
 		transform.parent.GetComponent<GameplayManager>().AddDealerChat(str_message);

@@ -221,12 +221,11 @@ public class GameplayActionCtrl : MonoBehaviour {
                         this.transform.parent.FindChild("ChaalSlider").GetComponent<UISlider>().sliderValue = 0.95f;
                     }
 
-                    // If the raised bet cannot be afforded, it falls back to min_bet and returns
-                    // before the label is updated, so the label can still show the earlier value.
+                    // If the raised bet cannot be afforded, it falls back to min_bet, which the
+                    // label and the slider below then show.
                     if (!CheckChipsOnTurn())
                     {
                         GameManager.Instance.table.currentBetVal = GameManager.Instance.table.turnData.min_bet;
-                        return;
                     }
                 }
 
@@ -283,7 +282,6 @@ public class GameplayActionCtrl : MonoBehaviour {
                     if (!CheckChipsOnTurn())
                     {
                         GameManager.Instance.table.currentBetVal = GameManager.Instance.table.turnData.min_bet;
-                        return;
                     }
                 }
                

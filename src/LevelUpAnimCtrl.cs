@@ -85,9 +85,8 @@ public class LevelUpAnimCtrl : MonoBehaviour {
 	}
 	void Update ()
 	{
-		// The check stops at 5 before the increment, so StarGlow5 is reset but never has its
-		// tweens enabled here.
-		if(CurrentChipCounter >= 5 || !IsAnimStart)
+		// Stops once StarGlow5 has its tweens enabled.
+		if(CurrentChipCounter > 5 || !IsAnimStart)
 		{
 			return;
 		}

@@ -35,6 +35,8 @@ public class OnChatInput : MonoBehaviour {
 		{
 			PlayerPrefs.SetString(GameManager.Instance.player.tpId+"recent_msg1",msg);
 			PlayerPrefs.SetString(GameManager.Instance.player.tpId+"last_updated_msg","recent_msg1");
+			transform.parent.GetComponent<ChatPanelCtrl>().AddItemsInQuickChatScroller();
+			return;
 		}
 		
 		// A message already stored in any slot is skipped, and the quick chat list is not rebuilt.

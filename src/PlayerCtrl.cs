@@ -57,8 +57,9 @@ public class PlayerCtrl : MonoBehaviour
 			transform.parent.parent.FindChild("GameControl/SideShowBtn").gameObject.SetActive(false);
 			transform.parent.parent.FindChild("GameControl").gameObject.SetActive(false);
 		}
-		// Puts the lifetimes back to 1 so the cameraSize multiplication in AssignSeatToPlayer
-		// starts from a known base next time.
+		// Puts the winner text size and the lifetimes back to 1 so the cameraSize multiplication
+		// in AssignSeatToPlayer starts from a known base next time.
+		transform.FindChild ("PlayingState/ProfileDetail/WinnerText").GetComponent<ParticleSystem> ().startSize = 1f;
 		transform.FindChild ("PlayingState/SeenState/SeenEffect").GetComponent<ParticleSystem> ().startLifetime = 1f;
 		transform.FindChild ("PlayingState/SeenState/SideShowEffect").GetComponent<ParticleSystem> ().startLifetime = 1f;
 		transform.FindChild ("PlayingState/BlindState/BlindEffect").GetComponent<ParticleSystem> ().startLifetime = 1f;
@@ -350,8 +351,8 @@ public class PlayerCtrl : MonoBehaviour
 
 		float cameraSize = GameObject.Find("Camera").GetComponent<Camera>().orthographicSize;
 		// These values are multiplied, not assigned, so they compound if a seat is assigned twice
-		// without being cleared. The deassign methods reset the effect lifetimes to 1 to keep this
-		// from happening. Example: with an orthographicSize of 1.5, a lifetime of 1 becomes 1.5,
+		// without being cleared. The deassign methods reset the winner text size and the effect
+		// lifetimes to 1 to keep this from happening. Example: with an orthographicSize of 1.5, a lifetime of 1 becomes 1.5,
 		// and a second assignment without a reset makes it 2.25.
 		transform.FindChild ("PlayingState/ProfileDetail/WinnerText").GetComponent<ParticleSystem> ().startSize *= cameraSize;
 		transform.FindChild ("PlayingState/SeenState/SeenEffect").GetComponent<ParticleSystem> ().startLifetime *= cameraSize;
@@ -494,8 +495,9 @@ public class PlayerCtrl : MonoBehaviour
 			transform.parent.parent.FindChild("GameControl/SideShowBtn").gameObject.SetActive(false);
 			transform.parent.parent.FindChild("GameControl").gameObject.SetActive(false);
 		}
-		// Puts the lifetimes back to 1 so the cameraSize multiplication in AssignSeatToPlayer
-		// starts from a known base next time.
+		// Puts the winner text size and the lifetimes back to 1 so the cameraSize multiplication
+		// in AssignSeatToPlayer starts from a known base next time.
+		transform.FindChild ("PlayingState/ProfileDetail/WinnerText").GetComponent<ParticleSystem> ().startSize = 1f;
 		transform.FindChild ("PlayingState/SeenState/SeenEffect").GetComponent<ParticleSystem> ().startLifetime = 1f;
 		transform.FindChild ("PlayingState/SeenState/SideShowEffect").GetComponent<ParticleSystem> ().startLifetime = 1f;
 		transform.FindChild ("PlayingState/BlindState/BlindEffect").GetComponent<ParticleSystem> ().startLifetime = 1f;

@@ -6,8 +6,7 @@ using UnityEngine;
 /// </summary>
 public class TrailChipAnimCtrl : MonoBehaviour {
 	/// <summary>
-	/// Chips 1 to 4 are released one at a time from Update; chip 5 is reset but never released by
-	/// Update.
+	/// Chips 1 to 5 are released one at a time from Update.
 	/// </summary>
 	private int CurrentChipCounter = 1;
 	private int Counter;
@@ -193,7 +192,7 @@ public class TrailChipAnimCtrl : MonoBehaviour {
 	}
 	void Update () {
 		// Nothing runs until the first play has reset the chips.
-		if(CurrentChipCounter >= 5 || !IsAnimStart) return;
+		if(CurrentChipCounter > 5 || !IsAnimStart) return;
 		Counter++;
 		// A new chip starts every second frame, so the chips leave staggered as a trail.
 		if(Counter > 1) {
