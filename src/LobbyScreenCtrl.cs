@@ -173,7 +173,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 					ShowLeaderboardPanel();
 					break;
 				case "profile":
-					ShowPromoPanel();
+					ShowPlayerProfilePanel();
 					break;
 				case "achievement":
 					ShowAchievementPanel();

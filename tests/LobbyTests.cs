@@ -114,8 +114,8 @@ namespace Tests {
 				Assert.True(h.StepUntil(() => h.Label(Lobby + "/CenterAnchor/ChipsLabel") == "52,000", 10), "no daily bonus");
 				Restart(h);
 				Assert.True(h.StepUntil(() => h.Shown("Store/FirstPurchaseOffer"), 10), "no offer");
-				// The next start, the push screen "profile" opens the video promo panel on the lobby.
-				Restart(h, "profile");
+				// The next start, the server has the lobby open the video promo panel.
+				Restart(h);
 				Assert.True(h.StepUntil(() => h.Find(Lobby + "/PromoPanel(Clone)") != null, 10), "no promo panel");
 				h.Wait(3f);
 				h.Run("click " + Lobby + "/PromoPanel(Clone)/YesBtn PromosOptCtrl");
@@ -265,10 +265,12 @@ namespace Tests {
 				h.Wait(3f);
 				Assert.True(h.Find(Lobby + "/Leaderboard") != null);
 				Assert.Equal("", GameManager.Instance.PNS_screenName);
-				// One opened while the lobby runs is routed by the lobby too: "profile" is the promo.
+				// One opened while the lobby runs is routed by the lobby too: "profile" is the own profile.
 				GameManager.Instance.PNS_screenName = "profile";
 				GameManager.Instance.OnPnsOpenScreen();
-				Assert.True(h.StepUntil(() => h.Find(Lobby + "/PromoPanel(Clone)") != null, 10), "no promo panel");
+				Assert.True(h.StepUntil(() => h.Label(Lobby + "/ProfilePanel(Clone)/ProfileInfo/NameVAL") != "", 10), "no profile panel");
+				Assert.Equal(GameManager.Instance.player.name.ToUpper(), h.Label(Lobby + "/ProfilePanel(Clone)/ProfileInfo/NameVAL"));
+				Assert.True(h.Gone(Lobby + "/PromoPanel(Clone)"), "the promo panel opened");
 			}
 		}
 

@@ -230,6 +230,12 @@ namespace GameServer {
 			p.lang = Server.Str(msg, "lang") ?? p.lang;
 		}
 
+		/// <summary>The lobby's video promo (show_ad_panel) is for a returning player who was offered the first purchase and never bought.</summary>
+		public bool AdPanel(Account a) {
+			State st = Of(a);
+			return st.Offered && !st.Purchased;
+		}
+
 		/// <summary>The login's VIP news: only VIP members have one.</summary>
 		public JsonNode VipNews(Account a) {
 			return a.vipSubscription.is_vip ? server.Data.Copy("vip_news") : new JsonObject();

@@ -171,9 +171,9 @@ namespace GameServer {
 			}
 		}
 
-		/// <summary>The `login` reply: player, config, lists, news and tournament.</summary>
+		/// <summary>The `login` reply: player, config, lists, news, tournament and whether the lobby shows the video promo.</summary>
 		public JsonObject LoginReply(Account a, bool newUser) {
-			JsonObject m = Msg("login", "new_user", newUser, "show_ad_panel", false);
+			JsonObject m = Msg("login", "new_user", newUser, "show_ad_panel", Lobby.AdPanel(a));
 			m["player"] = Accounts.ToJson(a);
 			m["config"] = Data.Copy("config");
 			m["gifts"] = Data.Copy("gifts");
