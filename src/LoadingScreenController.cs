@@ -164,11 +164,11 @@ public class LoadingScreenController : MonoBehaviour
 
 	public void ShowLoginOption()
 	{
-		transform.FindChild ("GameCont").GetComponent<AudioSource>().enabled = true;
 		// Unity's overloaded check: this is false once the component has been destroyed, which can
 		// happen before a late login response arrives.
 		if(this != null)
 		{
+			transform.FindChild ("GameCont").GetComponent<AudioSource>().enabled = true;
 			transform.FindChild("GameCont/PreloaderTexture").gameObject.SetActive(false);
 
 			transform.FindChild("GameCont/LoadingTxt").gameObject.SetActive(false);
