@@ -295,8 +295,9 @@ public class StorePanelCtrl : MonoBehaviour {
         }
 
 
-        // Layout runs on every store response, whatever the state of CallResponseCounter.
-        AddItemsInScroller();
+        // Layout waits for the bonus response too: it runs here only when that came first.
+        if (CallResponseCounter >= 2)
+            AddItemsInScroller();
     }
 
     public void OnClaimSuccessfully(string time_left,string next_bonus_val)
@@ -325,8 +326,8 @@ public class StorePanelCtrl : MonoBehaviour {
         XpForClaim = xp;
         TimeLeft = time_left;
 
-        // Equals 2 only when this comes after the store response. Otherwise AddItemsInScroller has
-        // already run from GetStoreItemsSuccess.
+        // Equals 2 only when this comes after the store response. Otherwise GetStoreItemsSuccess
+        // runs AddItemsInScroller when the items arrive.
         if (CallResponseCounter == 2)
         {
             AddItemsInScroller();
