@@ -125,17 +125,19 @@ public class LeaderboardPlayerCtrl : MonoBehaviour {
         WWW www = new WWW(url);
         www.threadPriority = ThreadPriority.Normal;
         yield return www;
-        if (www.texture != null) {
+        if (www.error == null) {
+            Texture2D texture = www.texture;
             if (LbPlayerData != null) {
-                LbPlayerData.fb_img = www.texture;
+                LbPlayerData.fb_img = texture;
             }
             // The player's own picture is also kept on the player object for reuse elsewhere.
             if (GameManager.Instance.player.fbId != null && fb_id.Equals(GameManager.Instance.player.fbId)) {
-                GameManager.Instance.player.fb_texture = www.texture;
+                GameManager.Instance.player.fb_texture = texture;
             }
 
-            transform.FindChild("PlayerTexture").GetComponent<UITexture>().mainTexture = www.texture;
+            transform.FindChild("PlayerTexture").GetComponent<UITexture>().mainTexture = texture;
         }
+        www.Dispose();
     }
 
     IEnumerator GetOpponentS3PictureById(string id) {
@@ -146,9 +148,10 @@ public class LeaderboardPlayerCtrl : MonoBehaviour {
         WWW www = new WWW(url);
         www.threadPriority = ThreadPriority.Normal;
         yield return www;
-        if (www.texture != null) {
+        if (www.error == null) {
             LbPlayerData.fb_img = www.texture;
-            transform.FindChild("PlayerTexture").GetComponent<UITexture>().mainTexture = www.texture;
+            transform.FindChild("PlayerTexture").GetComponent<UITexture>().mainTexture = LbPlayerData.fb_img;
         }
+        www.Dispose();
     }
 }
