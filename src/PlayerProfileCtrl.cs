@@ -79,8 +79,8 @@ public class PlayerProfileCtrl : MonoBehaviour
             transform.FindChild("PlayerGameInfo/Card3Sprite").GetComponent<UISprite>().spriteName = "Card";
         }
 
-        // The bundled avatar is set first so something always shows. The branch below can then
-        // replace it with the social picture.
+        // The bundled avatar is set first so something always shows. The branches below can then
+        // replace it with the social or the uploaded picture.
         transform.FindChild("ProfileInfo/ProfileTexture").GetComponent<UITexture>().mainTexture = Resources.Load("Avatar/" + GameManager.Instance.player.avatarId) as Texture;
 
 
@@ -96,6 +96,10 @@ public class PlayerProfileCtrl : MonoBehaviour
             {
                 StartCoroutine(GetOpponentFbPictureById(GameManager.Instance.player.fbId));
             }
+        }
+        else if (int.Parse(GameManager.Instance.player.avatarId) > 1000)
+        {
+            StartCoroutine(GetOpponentS3PictureById(GameManager.Instance.player.avatarId));
         }
 
         transform.FindChild("ProfileInfo/NameVAL").GetComponent<UILabel>().text = GameManager.Instance.player.name.ToUpper();

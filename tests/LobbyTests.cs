@@ -139,6 +139,10 @@ namespace Tests {
 				Assert.Equal("0", h.Label(game + "HandPlayedValLabel"));
 				Assert.Equal("0%", h.Label(game + "PercentValLabel"));
 				Assert.Equal("Card", h.Find(game + "Card1Sprite").GetComponent<UISprite>().spriteName);
+				// An uploaded picture (avatar id above 1000) is fetched from the server.
+				h.Server.Accounts.ById(GameManager.Instance.player.tpId).avatarId = "1001";
+				h.Run("click " + Lobby + "/LeftAnchor/ProfileBtn GameModeCtrl");
+				Assert.True(h.StepUntil(() => h.Find(info + "ProfileTexture").GetComponent<UITexture>().mainTexture is Texture t && t.name.EndsWith("/img/profc/1001.png"), 10), "no uploaded picture");
 			}
 		}
 
