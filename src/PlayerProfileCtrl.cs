@@ -146,16 +146,18 @@ public class PlayerProfileCtrl : MonoBehaviour
 
         yield return www;
 
-        if (www.texture != null)
+        if (www.error == null)
         {
-            transform.FindChild("ProfileInfo/ProfileTexture").GetComponent<UITexture>().mainTexture = www.texture;
+            Texture2D texture = www.texture;
+            transform.FindChild("ProfileInfo/ProfileTexture").GetComponent<UITexture>().mainTexture = texture;
             // Only the local player's picture is cached, because opponents' textures are not kept
             // between opens.
             if (GameManager.Instance.player.tpId.Equals(PlayerId))
             {
-                GameManager.Instance.player.fb_texture = www.texture;
+                GameManager.Instance.player.fb_texture = texture;
             }
         }
+        www.Dispose();
     }
 
     /// <summary>
@@ -169,14 +171,16 @@ public class PlayerProfileCtrl : MonoBehaviour
 
         yield return www;
 
-        if (www.texture != null)
+        if (www.error == null)
         {
-            transform.FindChild("ProfileInfo/ProfileTexture").GetComponent<UITexture>().mainTexture = www.texture;
+            Texture2D texture = www.texture;
+            transform.FindChild("ProfileInfo/ProfileTexture").GetComponent<UITexture>().mainTexture = texture;
             if (GameManager.Instance.player.tpId.Equals(PlayerId))
             {
-                GameManager.Instance.player.fb_texture = www.texture;
+                GameManager.Instance.player.fb_texture = texture;
             }
         }
+        www.Dispose();
     }
 
     void OnGetPlayerProfile()
