@@ -33,9 +33,9 @@ public class MaskingCtrl : MonoBehaviour {
 		// The material keeps its previous texture until this download finishes.
 		yield return www;
 
-		if(www.texture != null){
+		if(www.error == null){
 			GetComponent<ParticleSystem>().GetComponent<Renderer>().sharedMaterial.mainTexture = www.texture;
 		}
-		
+		www.Dispose();
 	}
 }

@@ -50,7 +50,8 @@ public class SettingPanelCtrl : MonoBehaviour {
 		}
 
 		// Closing the panel returns to the lobby, so the lobby screen view is logged.
-		GameManager.Instance.GoogleAnalytics.LogScreen (new AppViewHitBuilder ()
+		if(GameManager.Instance!=null)
+			GameManager.Instance.GoogleAnalytics.LogScreen (new AppViewHitBuilder ()
 		                                              .SetScreenName ("LobbyScreen"));
 		GameAnalytics.NewDesignEvent ("Screen:LobbyScreen");
       }	

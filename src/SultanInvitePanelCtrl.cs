@@ -45,9 +45,10 @@ public class SultanInvitePanelCtrl : MonoBehaviour {
 	{
 		Debug.Log("name of current centered item:: " + currentCenteredAt.name + ", num childrens" + currentCenteredAt.transform.parent.transform.childCount);
 
-		// Card names must be their index in Friends, as set when the cards are built, or int.Parse
-		// throws.
-		int currentCenteredAtId = int.Parse(currentCenteredAt.name);
+		// Friend cards are named by their index in Friends. Invite cards keep their prefab name and
+		// count as 0: they come only with fewer than seven friends, who then all stay active.
+		int currentCenteredAtId;
+		int.TryParse(currentCenteredAt.name, out currentCenteredAtId);
 		// Keeps 15 cards either side active. Here end is the lower bound and start the exclusive
 		// upper bound, both clamped to the list. Centered on 20 gives 5..34.
 		int end = currentCenteredAtId - (15);
