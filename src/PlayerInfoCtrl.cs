@@ -103,10 +103,11 @@ public class PlayerInfoCtrl : MonoBehaviour {
         yield return www;
         // Setting sharedMaterial changes every renderer that shares this material, not just this
         // panel.
-        if (www.texture != null) {
+        if (www.error == null) {
             GameManager.Instance.player.fb_texture = www.texture;
             ((transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>()).GetComponent<Renderer>()).sharedMaterial.mainTexture = GameManager.Instance.player.fb_texture;
         }
+        www.Dispose();
     }
 
     IEnumerator GetOpponentS3PictureById(string id) {
@@ -115,9 +116,10 @@ public class PlayerInfoCtrl : MonoBehaviour {
         WWW www = new WWW(url);
         www.threadPriority = ThreadPriority.Normal;
         yield return www;
-        if (www.texture != null) {
+        if (www.error == null) {
             GameManager.Instance.player.fb_texture = www.texture;            
             ((transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>()).GetComponent<Renderer>()).sharedMaterial.mainTexture = GameManager.Instance.player.fb_texture;
         }
+        www.Dispose();
     }
 }
