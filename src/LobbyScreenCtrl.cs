@@ -319,7 +319,9 @@ public class LobbyScreenCtrl : MonoBehaviour
 
 	public void IncrementChips(long howMuch)
 	{
-		base.transform.FindChild("CenterAnchor/ChipsLabel").GetComponent<UILabel>().text = GameManager.Instance.GetFormatedChips(GameManager.Instance.player.chipsBal);
+		currentChips = GameManager.Instance.player.chipsBal;
+		chipsToAdd += howMuch;
+		base.transform.FindChild("CenterAnchor/ChipsLabel").GetComponent<UILabel>().text = GameManager.Instance.GetFormatedChips(currentChips - chipsToAdd);
 	}
 
 	/// <summary>
