@@ -79,8 +79,8 @@ public class PlayerProfileCtrl : MonoBehaviour
             transform.FindChild("PlayerGameInfo/Card3Sprite").GetComponent<UISprite>().spriteName = "Card";
         }
 
-        // The bundled avatar is set first so something always shows. The branch below can then
-        // replace it with the social picture.
+        // The bundled avatar is set first so something always shows. The branches below can then
+        // replace it with the social or the uploaded picture.
         transform.FindChild("ProfileInfo/ProfileTexture").GetComponent<UITexture>().mainTexture = Resources.Load("Avatar/" + GameManager.Instance.player.avatarId) as Texture;
 
 
@@ -96,6 +96,10 @@ public class PlayerProfileCtrl : MonoBehaviour
             {
                 StartCoroutine(GetOpponentFbPictureById(GameManager.Instance.player.fbId));
             }
+        }
+        else if (int.Parse(GameManager.Instance.player.avatarId) > 1000)
+        {
+            StartCoroutine(GetOpponentS3PictureById(GameManager.Instance.player.avatarId));
         }
 
         transform.FindChild("ProfileInfo/NameVAL").GetComponent<UILabel>().text = GameManager.Instance.player.name.ToUpper();
@@ -142,16 +146,18 @@ public class PlayerProfileCtrl : MonoBehaviour
 
         yield return www;
 
-        if (www.texture != null)
+        if (www.error == null)
         {
-            transform.FindChild("ProfileInfo/ProfileTexture").GetComponent<UITexture>().mainTexture = www.texture;
+            Texture2D texture = www.texture;
+            transform.FindChild("ProfileInfo/ProfileTexture").GetComponent<UITexture>().mainTexture = texture;
             // Only the local player's picture is cached, because opponents' textures are not kept
             // between opens.
             if (GameManager.Instance.player.tpId.Equals(PlayerId))
             {
-                GameManager.Instance.player.fb_texture = www.texture;
+                GameManager.Instance.player.fb_texture = texture;
             }
         }
+        www.Dispose();
     }
 
     /// <summary>
@@ -165,14 +171,16 @@ public class PlayerProfileCtrl : MonoBehaviour
 
         yield return www;
 
-        if (www.texture != null)
+        if (www.error == null)
         {
-            transform.FindChild("ProfileInfo/ProfileTexture").GetComponent<UITexture>().mainTexture = www.texture;
+            Texture2D texture = www.texture;
+            transform.FindChild("ProfileInfo/ProfileTexture").GetComponent<UITexture>().mainTexture = texture;
             if (GameManager.Instance.player.tpId.Equals(PlayerId))
             {
-                GameManager.Instance.player.fb_texture = www.texture;
+                GameManager.Instance.player.fb_texture = texture;
             }
         }
+        www.Dispose();
     }
 
     void OnGetPlayerProfile()

@@ -100,7 +100,7 @@ public class StorePanelCtrl : MonoBehaviour {
 
         // The store's localized price wins when it is non-empty. Otherwise the server price gets a
         // dollar prefix, so "4.99" shows as "$ 4.99".
-        string localPrice = Unibiller.GetPurchasableItemById(FirstPurchaseOfferSKU).localizedPriceString;
+        string localPrice = Unibiller.GetPurchasableItemById(FirstPurchaseOfferSKU) != null ? Unibiller.GetPurchasableItemById(FirstPurchaseOfferSKU).localizedPriceString : null;
         if (localPrice != null && localPrice.Length > 0)
         {
             string uniLocal = Unibiller.GetPurchasableItemById(FirstPurchaseOfferSKU).localizedPriceString;
@@ -295,8 +295,9 @@ public class StorePanelCtrl : MonoBehaviour {
         }
 
 
-        // Layout runs on every store response, whatever the state of CallResponseCounter.
-        AddItemsInScroller();
+        // Layout waits for the bonus response too: it runs here only when that came first.
+        if (CallResponseCounter >= 2)
+            AddItemsInScroller();
     }
 
     public void OnClaimSuccessfully(string time_left,string next_bonus_val)
@@ -325,8 +326,8 @@ public class StorePanelCtrl : MonoBehaviour {
         XpForClaim = xp;
         TimeLeft = time_left;
 
-        // Equals 2 only when this comes after the store response. Otherwise AddItemsInScroller has
-        // already run from GetStoreItemsSuccess.
+        // Equals 2 only when this comes after the store response. Otherwise GetStoreItemsSuccess
+        // runs AddItemsInScroller when the items arrive.
         if (CallResponseCounter == 2)
         {
             AddItemsInScroller();
