@@ -678,7 +678,7 @@ public class PlayerCtrl : MonoBehaviour
 		
 		// The seat may have been cleared while the download was in progress. The PlayerData check
 		// stops the texture from being written into a null player.
-		if (www.texture != null && PlayerData!=null) {
+		if (www.error == null && PlayerData!=null) {
 			PlayerData.fb_texture = www.texture;
 			// Update ui with profile pic
 			UpdateProfilePic();
@@ -703,7 +703,7 @@ public class PlayerCtrl : MonoBehaviour
 		
 		// The seat may have been cleared while the download was in progress. The PlayerData check
 		// stops the texture from being written into a null player.
-		if (www.texture != null && PlayerData!=null) {
+		if (www.error == null && PlayerData!=null) {
 			PlayerData.fb_texture = www.texture;
 			// Update ui with profile pic
 			UpdateProfilePic();

@@ -49,8 +49,8 @@ public class SingleAvatarCtrl : MonoBehaviour {
 		WWW www = new WWW(url);
 		yield return www;
 
-		// The texture is replaced only when the download returned one.
-		if(www.texture!=null)
+		// The texture is replaced only when the download succeeded.
+		if(www.error==null)
 		{
 			transform.FindChild("AvatarTexture").GetComponent<UITexture>().mainTexture=www.texture;
 		}
