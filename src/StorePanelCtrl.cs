@@ -100,7 +100,8 @@ public class StorePanelCtrl : MonoBehaviour {
 
         // The store's localized price wins when it is non-empty. Otherwise the server price gets a
         // dollar prefix, so "4.99" shows as "$ 4.99".
-        string localPrice = Unibiller.GetPurchasableItemById(FirstPurchaseOfferSKU) != null ? Unibiller.GetPurchasableItemById(FirstPurchaseOfferSKU).localizedPriceString : null;
+        PurchasableItem offerItem = Unibiller.GetPurchasableItemById(FirstPurchaseOfferSKU);
+        string localPrice = offerItem != null ? offerItem.localizedPriceString : null;
         if (localPrice != null && localPrice.Length > 0)
         {
             string uniLocal = Unibiller.GetPurchasableItemById(FirstPurchaseOfferSKU).localizedPriceString;
