@@ -352,8 +352,8 @@ public class PlayerCtrl : MonoBehaviour
 		float cameraSize = GameObject.Find("Camera").GetComponent<Camera>().orthographicSize;
 		// These values are multiplied, not assigned, so they compound if a seat is assigned twice
 		// without being cleared. The deassign methods reset the winner text size and the effect
-		// lifetimes to 1 to keep this from happening. Example: with an orthographicSize of 1.5, a lifetime of 1 becomes 1.5,
-		// and a second assignment without a reset makes it 2.25.
+		// lifetimes to 1 to keep this from happening. Example: with an orthographicSize of 1.5, a
+		// lifetime of 1 becomes 1.5, and a second assignment without a reset makes it 2.25.
 		transform.FindChild ("PlayingState/ProfileDetail/WinnerText").GetComponent<ParticleSystem> ().startSize *= cameraSize;
 		transform.FindChild ("PlayingState/SeenState/SeenEffect").GetComponent<ParticleSystem> ().startLifetime *= cameraSize;
 		transform.FindChild ("PlayingState/SeenState/SideShowEffect").GetComponent<ParticleSystem> ().startLifetime *= cameraSize;
