@@ -122,7 +122,7 @@ namespace GameServer {
 				Lobby.Handle(s, ev, msg);
 				break;
 
-			// Tables and seats (§4)
+			// Tables and seats
 			case "join_table":
 			case "join_private":
 			case "join_custom":
@@ -147,7 +147,7 @@ namespace GameServer {
 				if (s.Player != null) s.Send(Tables.Friends(s));
 				break;
 
-			// The hand (§5)
+			// The hand
 			case "see":
 			case "bet":
 			case "pack":
@@ -158,7 +158,7 @@ namespace GameServer {
 				GameTable.Handle(this, s, ev, msg);
 				break;
 
-			// Chat, gifts and dealers (§6)
+			// Chat, gifts and dealers
 			case "chat": TableSocial.Chat(this, s, msg); break;
 			case "gift": TableSocial.Gift(this, s, msg); break;
 			case "tip_dealer": TableSocial.TipDealer(this, s); break;
