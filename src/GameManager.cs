@@ -702,7 +702,7 @@ public class GameManager : MonoBehaviour {
 				if(table.turnData.previous_turn.player_state == "AllIn") {
 					gameplayScreen.GetComponent<GameplayManager>().PlaySound("all_in");
 				}
-				Player by = SocialSeat(msg["player_id"]);
+				Player by = PlayerById(msg["player_id"]);
 				if(by != null) {
 					AddHandDealerLine(by.isSeen ? DealerChatMessages.PlayerChaal : DealerChatMessages.PlayerBet, by, table.turnData.last_bet);
 				}
@@ -716,7 +716,7 @@ public class GameManager : MonoBehaviour {
 				}
 				GameTable().UpdateStateOnSeeCard(msg["player_id"]);
 				if(msg["player_id"].Value != player.tpId) {
-					AddHandDealerLine(DealerChatMessages.SeenCard, SocialSeat(msg["player_id"]), 0);
+					AddHandDealerLine(DealerChatMessages.SeenCard, PlayerById(msg["player_id"]), 0);
 				}
 			}
 			break;
@@ -726,7 +726,7 @@ public class GameManager : MonoBehaviour {
 				GameTable().UpdateOnPlayerStateChange();
 				if(msg["packed"] != null) {
 					gameplayScreen.GetComponent<GameplayManager>().PlaySound("pack");
-					Player packed = SocialSeat(msg["packed"]);
+					Player packed = PlayerById(msg["packed"]);
 					if(packed != null && packed.state == "Packed") {
 						AddHandDealerLine(DealerChatMessages.PlayerPacked, packed, 0);
 					}
@@ -766,7 +766,7 @@ public class GameManager : MonoBehaviour {
 				if(msg["big_win"].AsBool) {
 					gameplayScreen.GetComponent<GameplayManager>().AddBigWinEffect();
 				}
-				StartCoroutine(AddResultLines(table.all_packed ? null : SocialSeat(table.turnData.previous_turn.player_id), SocialSeat(table.gameOverData.winner_id)));
+				StartCoroutine(AddResultLines(table.all_packed ? null : PlayerById(table.turnData.previous_turn.player_id), PlayerById(table.gameOverData.winner_id)));
 			}
 			if(lobbyScreen != null) {
 				lobbyScreen.GetComponent<LobbyScreenCtrl>().RedrawLobbyValues();
@@ -806,7 +806,7 @@ public class GameManager : MonoBehaviour {
 			break;
 		}
 		case "gift": {
-			Player to = SocialSeat(msg["to"]);
+			Player to = PlayerById(msg["to"]);
 			if(to != null) {
 				to.currentGift = msg["gift_id"];
 			}
@@ -833,7 +833,7 @@ public class GameManager : MonoBehaviour {
 			break;
 		case "profile": {
 			// The panels read the reply from player or the seat, so it is copied there first.
-			Player seat = SocialSeat(msg["player"]["tpId"]);
+			Player seat = PlayerById(msg["player"]["tpId"]);
 			if(seat != null) {
 				Read(msg["player"], seat);
 			}
@@ -886,7 +886,7 @@ public class GameManager : MonoBehaviour {
 			return;
 		}
 		for(int i = 0; i < list.Count; i++) {
-			Player seat = SocialSeat(list[i]["tpId"]);
+			Player seat = PlayerById(list[i]["tpId"]);
 			if(seat != null) {
 				Read(list[i], seat);
 			}
@@ -896,7 +896,7 @@ public class GameManager : MonoBehaviour {
 	/// <summary>
 	/// The own player, or the player of that id at the table (null when none).
 	/// </summary>
-	Player SocialSeat (string tpId) {
+	Player PlayerById (string tpId) {
 		if(tpId == null) {
 			return null;
 		}
@@ -910,7 +910,7 @@ public class GameManager : MonoBehaviour {
 	/// A balance the server sent for the player of that id (the one who paid).
 	/// </summary>
 	void SocialChips (string tpId, JSONNode chipsBal) {
-		Player p = SocialSeat(tpId);
+		Player p = PlayerById(tpId);
 		long chips;
 		if(p != null && chipsBal != null && long.TryParse(chipsBal.Value, out chips)) {
 			p.chipsBal = chips;
