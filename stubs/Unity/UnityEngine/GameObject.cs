@@ -132,8 +132,7 @@ namespace UnityEngine {
 				if (fake is null) fake = go;
 			}
 			if (fake is not null) return fake;
-			GameObject m = new GameObject(name.Substring(name.LastIndexOf('/') + 1), true);
-			return m;
+			return new GameObject(name.Substring(name.LastIndexOf('/') + 1), true);
 		}
 		static bool Matches(GameObject go, string path) {
 			bool rooted = path.StartsWith("/");
