@@ -20,7 +20,7 @@ public class NGUICameraScript : MonoBehaviour {
 	{
 		// we calculate the device's aspect ratio
 		float baseAspectRatio = NGUICameraScript.BASE_WIDTH / NGUICameraScript.BASE_HEIGHT;
-		float deviceAspectRatio = (float)Screen.width / (float)Screen.height;
+		float deviceAspectRatio = (float)Screen.width / Screen.height;
 		
 		if(deviceAspectRatio >= baseAspectRatio )
 		{
