@@ -87,7 +87,6 @@ public class SocketClient : MonoBehaviour {
 		}
 		byte[] dataBuf = new byte[received];
 		Buffer.BlockCopy(_recieveBuffer, 0, dataBuf, 0, received);
-		bool flag = false;
 		// Messages are split on byte 10 (LF), and empty lines are dropped. A partial line stays in
 		// socketResponse across callbacks: "ab\ncd" queues "ab", and "cd" waits for the next
 		// chunk.
@@ -96,7 +95,6 @@ public class SocketClient : MonoBehaviour {
 			if(dataBuf[i]!=10){
 				socketResponse = socketResponse + new string(utf8Chars, 0, utf8Decoder.GetChars(dataBuf, i, 1, utf8Chars, 0));
 			}else {
-				flag=true;
 				if(socketResponse!=string.Empty ){
 					lock(messages){ messages.Add(socketResponse); }
 				}
