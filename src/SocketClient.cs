@@ -59,11 +59,11 @@ public class SocketClient : MonoBehaviour {
 				return;
 			}
 			// Hosts containing this name are resolved through DNS; anything else must parse as an
-			// IP address. Both connect on port 8007.
+			// IP address. Both connect on conPort.
 			if(conHost.IndexOf("fenvalio") > -1){
-			_clientSocket.Connect(conHost, 8007);
+			_clientSocket.Connect(conHost, conPort);
 			}else{
-			_clientSocket.Connect(new IPEndPoint(IPAddress.Parse(conHost), 8007)); 
+			_clientSocket.Connect(new IPEndPoint(IPAddress.Parse(conHost), conPort)); 
 			}
 			socketReady = true;
 			// This drops messages queued by an earlier connection before the first receive starts.
