@@ -26,9 +26,9 @@ public class SocketScript : MonoBehaviour {
 	}
 
 	void SocketResponse(){
-			string temp = myTCP.readSocket();
-			if(temp != string.Empty && onSocketResponse != null){
-				onSocketResponse(temp);
+			string response = myTCP.readSocket();
+			if(response != string.Empty && onSocketResponse != null){
+				onSocketResponse(response);
 			}
 	}
 
