@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class SunnyDanceCtrl : MonoBehaviour {
 
-	private Color A;  // 原始颜色
-	private Color B;  // 目标颜色
+	private Color originalColor;  // 原始颜色
+	private Color targetColor;  // 目标颜色
 
 	private SpriteRenderer spriteRenderer;
 	public bool AddAlphaEffect;
@@ -13,8 +13,8 @@ public class SunnyDanceCtrl : MonoBehaviour {
 	void Start()
 	{
 		spriteRenderer = GetComponent<SpriteRenderer>();
-		A = spriteRenderer.color;
-		// Same RGB as A with zero alpha, so fading only changes transparency.
-		B = new Color(A.r, A.g, A.b, 0);
+		originalColor = spriteRenderer.color;
+		// Same RGB as originalColor with zero alpha, so fading only changes transparency.
+		targetColor = new Color(originalColor.r, originalColor.g, originalColor.b, 0);
 	}
 }
