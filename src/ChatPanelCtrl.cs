@@ -120,14 +120,14 @@ public class ChatPanelCtrl : MonoBehaviour {
 		{
 			transform.FindChild("ChatMessagesScroller/ChatMessages").GetComponent<UILabel>().multiLine=true;
 			msg=msg.Substring(0,msg.Length-1);
-			GameObject SideShowText=transform.FindChild("ChatMessagesScroller/ChatMessages").gameObject;
+			GameObject ChatMessages=transform.FindChild("ChatMessagesScroller/ChatMessages").gameObject;
 			
-			if(SideShowText.GetComponent<UILabel>().text.Length>0)
+			if(ChatMessages.GetComponent<UILabel>().text.Length>0)
 			{
-				SideShowText.GetComponent<UILabel>().text+=("\n\n"+"[00FF00]"+GameManager.Instance.player.name+": "+"[00FFFF]"+msg).ToUpper();
+				ChatMessages.GetComponent<UILabel>().text+=("\n\n"+"[00FF00]"+GameManager.Instance.player.name+": "+"[00FFFF]"+msg).ToUpper();
 			}else
 			{
-				SideShowText.GetComponent<UILabel>().text+=("["+"00FF00]"+GameManager.Instance.player.name+": "+"[00FFFF]"+msg).ToUpper();
+				ChatMessages.GetComponent<UILabel>().text+=("["+"00FF00]"+GameManager.Instance.player.name+": "+"[00FFFF]"+msg).ToUpper();
 			}
 			
 			transform.FindChild("ChatMessagesScroller").GetComponent<UIDraggablePanel>().Scroll(-1);
