@@ -200,16 +200,16 @@ public class GameplayActionCtrl : MonoBehaviour {
                         // IndexOf returns -1 when currentBetVal is not on the ladder. The
                         // increment then lands on index 0, so an off-ladder value steps to
                         // min_bet.
-                        int index_0f_current_ammount = bet_amounts.IndexOf(GameManager.Instance.table.currentBetVal);
+                        int index_of_current_amount = bet_amounts.IndexOf(GameManager.Instance.table.currentBetVal);
 
-                        index_0f_current_ammount++;
+                        index_of_current_amount++;
                         // At the top rung the index is clamped, so the value stays at the largest
                         // ladder entry below max_bet.
-                        if (index_0f_current_ammount >= bet_amounts.Count)
+                        if (index_of_current_amount >= bet_amounts.Count)
                         {
-                            index_0f_current_ammount = bet_amounts.Count - 1;
+                            index_of_current_amount = bet_amounts.Count - 1;
                         }
-                        GameManager.Instance.table.currentBetVal = bet_amounts[index_0f_current_ammount];
+                        GameManager.Instance.table.currentBetVal = bet_amounts[index_of_current_amount];
                         // The slider is set near the right end rather than to the exact position
                         // of the new value.
                         this.transform.parent.FindChild("ChaalSlider").GetComponent<UISlider>().sliderValue = 0.95f;
@@ -262,14 +262,14 @@ public class GameplayActionCtrl : MonoBehaviour {
                         List<long> bet_amounts = getBetAmounts(GameManager.Instance.table.turnData.min_bet, GameManager.Instance.table.turnData.max_bet);
                         // An off-ladder value gives -1, then -2, and is clamped to 0, which means
                         // min_bet.
-                        int index_0f_current_ammount = bet_amounts.IndexOf(GameManager.Instance.table.currentBetVal);
+                        int index_of_current_amount = bet_amounts.IndexOf(GameManager.Instance.table.currentBetVal);
 
-                        index_0f_current_ammount--;
-                        if (index_0f_current_ammount <0)
+                        index_of_current_amount--;
+                        if (index_of_current_amount <0)
                         {
-                            index_0f_current_ammount = 0;
+                            index_of_current_amount = 0;
                         }
-                        GameManager.Instance.table.currentBetVal = bet_amounts[index_0f_current_ammount];
+                        GameManager.Instance.table.currentBetVal = bet_amounts[index_of_current_amount];
                         this.transform.parent.FindChild("ChaalSlider").GetComponent<UISlider>().sliderValue = 0.0f;
                     }
                     else
