@@ -1353,7 +1353,7 @@ public class PlayerCtrl : MonoBehaviour
 			transform.FindChild("PlayingState/BlindState").gameObject.SetActive(true);
 			// WAIT is shown only to other players and only once the table state reaches the value
 			// compared here.
-			if(!PlayerData.tpId.Equals(GameManager.Instance.player.tpId) && (int)GameManager.Instance.table.state >= 6)
+			if(!PlayerData.tpId.Equals(GameManager.Instance.player.tpId) && GameManager.Instance.table.state >= TableStates.CardDealingEnd)
 			{
 				transform.FindChild("PlayingState/BlindState/BlindTxtBase").gameObject.SetActive(true);
 				transform.FindChild("PlayingState/BlindState/StateLabel").gameObject.SetActive(true);
