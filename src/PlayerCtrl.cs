@@ -585,11 +585,11 @@ public class PlayerCtrl : MonoBehaviour
 		// load fb Profile picture
 		if(PlayerData.fbId == null || PlayerData.fbId.Equals("null"))
 		{
-			int Ttype = System.Int32.Parse(PlayerData.avatarId);
+			int avatarNum = System.Int32.Parse(PlayerData.avatarId);
 			
 			// Ids above 1000 without a Facebook id are fetched from the app server and cached in
 			// fb_texture.
-			if(Ttype > 1000)
+			if(avatarNum > 1000)
 			{
 				if(PlayerData.fb_texture != null)
 				{
@@ -604,10 +604,10 @@ public class PlayerCtrl : MonoBehaviour
 		}
 		else
 		{
-			int TType = System.Int32.Parse(PlayerData.avatarId);
+			int avatarNum = System.Int32.Parse(PlayerData.avatarId);
 			// With a Facebook id, a bundled avatar takes precedence. The method returns before the
 			// particle sizes at the end are set.
-			if(TType >= 1 && TType <= 10)
+			if(avatarNum >= 1 && avatarNum <= 10)
 			{
 				return;
 			}
