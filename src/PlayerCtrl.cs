@@ -755,23 +755,23 @@ public class PlayerCtrl : MonoBehaviour
 		}
 		// Reuses the win prefab with rays and particles switched off, so only the ring shows. It
 		// is named separately so that RemoveWinAnimation does not destroy it.
-		GameObject Tmp = NGUITools.AddChild(this.gameObject, transform.parent.parent.GetComponent<GameplayManager>().WinAnimationPrefab);
-		Tmp.transform.FindChild("WhiteRay").gameObject.SetActive(false);
-		Tmp.transform.FindChild("YellowRay").gameObject.SetActive(false);
-		Tmp.transform.FindChild("Particle System").gameObject.SetActive(false);
-		Tmp.name = "SideShowWinAnimation";
-		Tmp.transform.localPosition = new Vector3(0f, 0f,50f);
+		GameObject sideShowWinAnim = NGUITools.AddChild(this.gameObject, transform.parent.parent.GetComponent<GameplayManager>().WinAnimationPrefab);
+		sideShowWinAnim.transform.FindChild("WhiteRay").gameObject.SetActive(false);
+		sideShowWinAnim.transform.FindChild("YellowRay").gameObject.SetActive(false);
+		sideShowWinAnim.transform.FindChild("Particle System").gameObject.SetActive(false);
+		sideShowWinAnim.name = "SideShowWinAnimation";
+		sideShowWinAnim.transform.localPosition = new Vector3(0f, 0f,50f);
 		if(this.name.Equals("Player1") || this.name.Equals("Player5"))
 		{
-			Tmp.transform.FindChild("Ring").localPosition = new Vector3(0f,17f, 0f);
+			sideShowWinAnim.transform.FindChild("Ring").localPosition = new Vector3(0f,17f, 0f);
 		}
 		else if(this.name.Equals("Player4"))
 		{
-			Tmp.transform.FindChild("Ring").localPosition = new Vector3(-17f, 0f, 0f);
+			sideShowWinAnim.transform.FindChild("Ring").localPosition = new Vector3(-17f, 0f, 0f);
 		}
 		else if(this.name.Equals("Player2"))
 		{
-			Tmp.transform.FindChild("Ring").localPosition = new Vector3(17f, 0f, 0f);
+			sideShowWinAnim.transform.FindChild("Ring").localPosition = new Vector3(17f, 0f, 0f);
 		}
 		// The side-show ring removes itself after 3 seconds.
 		Invoke("RemoveSideShowWinAnimation", 3f);
@@ -795,22 +795,22 @@ public class PlayerCtrl : MonoBehaviour
 			{
 				transform.parent.parent.GetComponent<GameplayManager>().AddDealerChat(GameManager.Instance.DealerChatMessages.GameOver.Replace("%NAME",PlayerData.name),0);
 			}
-			GameObject Tmp = NGUITools.AddChild(this.gameObject,transform.parent.parent.GetComponent<GameplayManager>().WinAnimationPrefab);
-			Tmp.name = "WinAnimation";
-			Tmp.gameObject.transform.localPosition = new Vector3(0f, 0f,50f);
+			GameObject winAnim = NGUITools.AddChild(this.gameObject,transform.parent.parent.GetComponent<GameplayManager>().WinAnimationPrefab);
+			winAnim.name = "WinAnimation";
+			winAnim.gameObject.transform.localPosition = new Vector3(0f, 0f,50f);
 			// The ring is offset toward the table, depending on seat: upward for seats 1 and 5,
 			// and sideways for seats 2 and 4.
 			if(this.name.Equals("Player1") || this.name.Equals("Player5"))
 			{
-				Tmp.transform.FindChild("Ring").localPosition = new Vector3(0f,17f, 0f);
+				winAnim.transform.FindChild("Ring").localPosition = new Vector3(0f,17f, 0f);
 			}
 			else if(this.name.Equals("Player4"))
 			{
-				Tmp.transform.FindChild("Ring").localPosition = new Vector3(-17f, 0f, 0f);
+				winAnim.transform.FindChild("Ring").localPosition = new Vector3(-17f, 0f, 0f);
 			}
 			else if(this.name.Equals("Player2"))
 			{
-				Tmp.transform.FindChild("Ring").localPosition = new Vector3(12f, 0f, 0f);
+				winAnim.transform.FindChild("Ring").localPosition = new Vector3(12f, 0f, 0f);
 			}
 
 			transform.FindChild("PlayingState/ProfileDetail/WinnerText").gameObject.SetActive(true);	
@@ -1484,8 +1484,8 @@ public class PlayerCtrl : MonoBehaviour
 	private void AddSpinChip(){
 		if (MovingAnimPrefab != null) {
 			MovingAnimCounter++;
-			GameObject Tmp = NGUITools.AddChild (transform.FindChild("PlayingState/ProfileDetail").gameObject, MovingAnimPrefab);
-			Tmp.transform.localPosition = new Vector3 (-80f, -133f, -108f);
+			GameObject spinChip = NGUITools.AddChild (transform.FindChild("PlayingState/ProfileDetail").gameObject, MovingAnimPrefab);
+			spinChip.transform.localPosition = new Vector3 (-80f, -133f, -108f);
 			// The counter wraps at 5, so after each call it holds a value from 0 to 4.
 			if (MovingAnimCounter >= 5) {
 				MovingAnimCounter = 0;
