@@ -156,9 +156,9 @@ public class PlayerCtrl : MonoBehaviour
 			// Seat objects are named "Player" plus a number, for example "Player3" gives 3.
 			// Int32.Parse throws if the rest of the name is not a number. GetSeatIndex then maps
 			// this visual slot to the seat index sent to SitHere.
-			int tmpSlot = System.Int32.Parse(this.name.Replace("Player",string.Empty));
-			tmpSlot = transform.parent.parent.FindChild("Table").GetComponent<GameTableCtrl>().GetSeatIndex(tmpSlot);
-			GameManager.Instance.SitHere(tmpSlot);
+			int seat = System.Int32.Parse(this.name.Replace("Player",string.Empty));
+			seat = transform.parent.parent.FindChild("Table").GetComponent<GameTableCtrl>().GetSeatIndex(seat);
+			GameManager.Instance.SitHere(seat);
 		}
 		else
 		{
