@@ -255,16 +255,16 @@ public class GameTableCtrl : MonoBehaviour {
 
 	/// <summary>
 	/// Invoked 1.5 s after the accept so both hands are visible before the result. The non-winning
-	/// side of the pair is flagged to PlayerCtrl through macthedBlind.
+	/// side of the pair is flagged to PlayerCtrl through isLoser.
 	/// </summary>
 	private void SideShowWithDelay()
 	{
 		string winner = string.Empty;
-		bool macthedBlind = false;
+		bool isLoser = false;
 		for (int i = 0; i < seatList.Count; i++) 
 		{
 			// Reset on every seat so one player's flag never carries over to the next seat.
-			macthedBlind = false;
+			isLoser = false;
 			if(seatList[i].GetComponent<PlayerCtrl>().PlayerData.tpId.Equals(requested_by))
 			{
 				if(requested_by.Equals(win_id))
@@ -273,9 +273,9 @@ public class GameTableCtrl : MonoBehaviour {
 				}
 				else
 				{
-					macthedBlind = true;
+					isLoser = true;
 				}
-				seatList[i].GetComponent<PlayerCtrl>().OnSideShowAccept(true, macthedBlind);
+				seatList[i].GetComponent<PlayerCtrl>().OnSideShowAccept(true, isLoser);
 			}
 			else if(seatList[i].GetComponent<PlayerCtrl>().PlayerData.tpId.Equals(requested_to))
 			{
@@ -285,9 +285,9 @@ public class GameTableCtrl : MonoBehaviour {
 				}
 				else
 				{
-					macthedBlind = true;
+					isLoser = true;
 				}
-				seatList[i].GetComponent<PlayerCtrl>().OnSideShowAccept(false, macthedBlind);
+				seatList[i].GetComponent<PlayerCtrl>().OnSideShowAccept(false, isLoser);
 			}
 			else
 			{
@@ -295,20 +295,19 @@ public class GameTableCtrl : MonoBehaviour {
 			}
 		}
 		string str_message =  GameManager.Instance.DealerChatMessages.SideshowReqAccept.Replace("%NAME1",winner);
-		// Despite its name, this stays true only when no seated player matches win_id. The dealer
-		// chat line is posted only in that case, and a seated winner gets the seat win animation
-		// instead.
-		bool foundwinnerseat = true;
+		// This stays true only when no seated player matches win_id. The dealer chat line is
+		// posted only in that case, and a seated winner gets the seat win animation instead.
+		bool winnerNotSeated = true;
 		for (int i = 0; i < seatList.Count; i++) 
 		{
 			if(win_id.Equals(seatList[i].GetComponent<PlayerCtrl>().PlayerData.tpId))
 			{
 				seatList[i].GetComponent<PlayerCtrl>().AddSideShowWinAnimation();
-				foundwinnerseat = false;
+				winnerNotSeated = false;
 				break;
 			}
 		}
-		if(foundwinnerseat)
+		if(winnerNotSeated)
 		{
 			transform.parent.GetComponent<GameplayManager>().AddDealerChat(str_message);
 		}
