@@ -892,7 +892,7 @@ public class GameTableCtrl : MonoBehaviour {
 	IEnumerator PlayLevelupAnimation(GameObject seatObj, float delayTime)
 	{
 		yield return new WaitForSeconds(delayTime);
-		GameObject temp = NGUITools.AddChild(seatObj, transform.parent.GetComponent<GameplayManager>().LevelUpStarAnimPrefab);
+		NGUITools.AddChild(seatObj, transform.parent.GetComponent<GameplayManager>().LevelUpStarAnimPrefab);
 	}
 
 	/// <summary>
@@ -901,9 +901,9 @@ public class GameTableCtrl : MonoBehaviour {
 	IEnumerator PlayBootAnimation(GameObject seatObj, float delayTime)
 	{
 		yield return new WaitForSeconds(delayTime);
-		GameObject temp = NGUITools.AddChild(seatObj, transform.parent.GetComponent<GameplayManager>().TrailAnimPrefab);
-		temp.GetComponent<TrailChipAnimCtrl>().ForTip = false;
-		temp.GetComponent<TrailChipAnimCtrl>().ForWin = false;
+		GameObject trail = NGUITools.AddChild(seatObj, transform.parent.GetComponent<GameplayManager>().TrailAnimPrefab);
+		trail.GetComponent<TrailChipAnimCtrl>().ForTip = false;
+		trail.GetComponent<TrailChipAnimCtrl>().ForWin = false;
 		GameManager.Instance.table.currentPot += GameManager.Instance.table.bootAmount;
 		seatObj.transform.FindChild("ChipsVal").GetComponent<TextCountEffect>().currentChips = 0;
 		seatObj.transform.FindChild("ChipsVal").GetComponent<TextCountEffect>().AddChips(GameManager.Instance.table.bootAmount);
@@ -913,16 +913,16 @@ public class GameTableCtrl : MonoBehaviour {
 	IEnumerator PlayChaalAnimation(GameObject seatObj, float delayTime)
 	{
 		yield return new WaitForSeconds(delayTime);
-		GameObject temp = NGUITools.AddChild(seatObj, transform.parent.GetComponent<GameplayManager>().BetAnimPrefab);
+		NGUITools.AddChild(seatObj, transform.parent.GetComponent<GameplayManager>().BetAnimPrefab);
 		transform.parent.GetComponent<GameplayManager>().UpdateTopBarDetail();
 	}
 
 	IEnumerator PlayTipAnimation(GameObject seatObj, float delayTime)
 	{
 		yield return new WaitForSeconds(delayTime);
-		GameObject temp = NGUITools.AddChild(seatObj, transform.parent.GetComponent<GameplayManager>().TrailAnimPrefab);
-		temp.GetComponent<TrailChipAnimCtrl>().ForTip = true;
-		temp.GetComponent<TrailChipAnimCtrl>().ForWin = false;
+		GameObject trail = NGUITools.AddChild(seatObj, transform.parent.GetComponent<GameplayManager>().TrailAnimPrefab);
+		trail.GetComponent<TrailChipAnimCtrl>().ForTip = true;
+		trail.GetComponent<TrailChipAnimCtrl>().ForWin = false;
 	}
 
 	/// <summary>
@@ -932,9 +932,9 @@ public class GameTableCtrl : MonoBehaviour {
 	IEnumerator PlayCollectWinAnimation(GameObject seatObj, float delayTime)
 	{
 		yield return new WaitForSeconds(delayTime);
-		GameObject temp = NGUITools.AddChild(seatObj, transform.parent.GetComponent<GameplayManager>().TrailAnimPrefab);
-		temp.GetComponent<TrailChipAnimCtrl>().ForWin = true;
-		temp.GetComponent<TrailChipAnimCtrl>().ForTip = false;
+		GameObject trail = NGUITools.AddChild(seatObj, transform.parent.GetComponent<GameplayManager>().TrailAnimPrefab);
+		trail.GetComponent<TrailChipAnimCtrl>().ForWin = true;
+		trail.GetComponent<TrailChipAnimCtrl>().ForTip = false;
 		UpdateTableDetail();
 		transform.FindChild("PotValue").GetComponent<UILabel>().text = "0";
 	}
