@@ -457,8 +457,8 @@ public class GameTableCtrl : MonoBehaviour {
 				// counts it up to 200.
 				if(seatList[i].GetComponent<PlayerCtrl>().PlayerData.tpId.Equals(GameManager.Instance.table.turnData.turn_player_id))
 				{
-					long bootamount = GameManager.Instance.table.turnData.min_bet - seatList[i].transform.FindChild("PlayingState/ProfileDetail/ChipsVal").GetComponent<TextCountEffect>().currentChips;
-					seatList[i].transform.FindChild("PlayingState/ProfileDetail/ChipsVal").GetComponent<TextCountEffect>().AddChips(bootamount);
+					long betDiff = GameManager.Instance.table.turnData.min_bet - seatList[i].transform.FindChild("PlayingState/ProfileDetail/ChipsVal").GetComponent<TextCountEffect>().currentChips;
+					seatList[i].transform.FindChild("PlayingState/ProfileDetail/ChipsVal").GetComponent<TextCountEffect>().AddChips(betDiff);
 				}
 				seatList[i].GetComponent<PlayerCtrl>().ShowFrontCards();
 				break;
@@ -506,8 +506,8 @@ public class GameTableCtrl : MonoBehaviour {
 		}
 		// Animates only the difference. Example: the label shows 300 and currentPot is 500, so 200
 		// is added.
-		long temp = GameManager.Instance.table.currentPot - transform.FindChild("PotValue").GetComponent<TextCountEffect>().currentChips;
-		transform.FindChild("PotValue").GetComponent<TextCountEffect>().AddChips(temp);
+		long potDiff = GameManager.Instance.table.currentPot - transform.FindChild("PotValue").GetComponent<TextCountEffect>().currentChips;
+		transform.FindChild("PotValue").GetComponent<TextCountEffect>().AddChips(potDiff);
 		transform.parent.GetComponent<GameplayManager>().UpdateTopBarDetail();
 	}
 
@@ -631,8 +631,8 @@ public class GameTableCtrl : MonoBehaviour {
 				//FOR BLIND PLAYER updatre chal amount
 				if(seatList[i].transform.FindChild("PlayingState/ProfileDetail/ChipsVal").GetComponent<TextCountEffect>().currentChips < GameManager.Instance.table.turnData.previous_turn.last_bet)
 				{
-					long temp = GameManager.Instance.table.turnData.previous_turn.last_bet - seatList[i].transform.FindChild("PlayingState/ProfileDetail/ChipsVal").GetComponent<TextCountEffect>().currentChips;
-					seatList[i].transform.FindChild("PlayingState/ProfileDetail/ChipsVal").GetComponent<TextCountEffect>().AddChips(temp);
+					long betDiff = GameManager.Instance.table.turnData.previous_turn.last_bet - seatList[i].transform.FindChild("PlayingState/ProfileDetail/ChipsVal").GetComponent<TextCountEffect>().currentChips;
+					seatList[i].transform.FindChild("PlayingState/ProfileDetail/ChipsVal").GetComponent<TextCountEffect>().AddChips(betDiff);
 				}
 			}
 		}
