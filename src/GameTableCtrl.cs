@@ -65,24 +65,24 @@ public class GameTableCtrl : MonoBehaviour {
 		{
 			return selected_seat;
 		}
-		int temp = selected_seat;
+		int visualSeat = selected_seat;
 		bool found = false;
 		Debug.Log("Selecte seat " + selected_seat);
 		do 
 		{
 			count ++;
-			if(transform.FindChild("Player"+temp.ToString()).GetComponent<PlayerCtrl>().PlayerData != null)
+			if(transform.FindChild("Player"+visualSeat.ToString()).GetComponent<PlayerCtrl>().PlayerData != null)
 			{
-				seatindex = transform.FindChild("Player"+temp.ToString()).GetComponent<PlayerCtrl>().PlayerData.seatIndex;
+				seatindex = transform.FindChild("Player"+visualSeat.ToString()).GetComponent<PlayerCtrl>().PlayerData.seatIndex;
 				found = true;
 				break;
 			}
 			if(found == false)
 			{
-				temp++;
-				if(temp>5)
+				visualSeat++;
+				if(visualSeat>5)
 				{
-					temp = 1;
+					visualSeat = 1;
 				}
 				// Six probes cover all five seats plus the start again, so the loop ends even when
 				// every seat is empty.
@@ -1026,8 +1026,8 @@ public class GameTableCtrl : MonoBehaviour {
 		// 2) mod 5) + 1.
 		if(GameManager.Instance.player.is_watcher)
 		{
-			int myseat = player.seatIndex;
-			if(myseat == 1)
+			int referenceSeat = player.seatIndex;
+			if(referenceSeat == 1)
 			{
 				if(seatIndex == 2)
 				{
@@ -1056,7 +1056,7 @@ public class GameTableCtrl : MonoBehaviour {
 					seatList.Add(transform.FindChild("Player3").gameObject);
 				}
 			}
-			else if(myseat == 2)
+			else if(referenceSeat == 2)
 			{
 				if(seatIndex == 3)
 				{
@@ -1084,7 +1084,7 @@ public class GameTableCtrl : MonoBehaviour {
 					seatList.Add(transform.FindChild("Player3").gameObject);
 				}
 			}
-			else if(myseat == 3)
+			else if(referenceSeat == 3)
 			{
 				if(seatIndex == 4)
 				{
@@ -1112,7 +1112,7 @@ public class GameTableCtrl : MonoBehaviour {
 					seatList.Add(transform.FindChild("Player3").gameObject);
 				}
 			}
-			else if(myseat == 4)
+			else if(referenceSeat == 4)
 			{
 				if(seatIndex == 5)
 				{
@@ -1140,7 +1140,7 @@ public class GameTableCtrl : MonoBehaviour {
 					seatList.Add(transform.FindChild("Player3").gameObject);
 				}
 			}
-			else if(myseat == 5)
+			else if(referenceSeat == 5)
 			{
 				if(seatIndex == 1)
 				{
