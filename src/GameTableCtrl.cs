@@ -218,13 +218,11 @@ public class GameTableCtrl : MonoBehaviour {
 	// Called When Sideshow Req DECLINE
 	public void OnSideShowDecline(string requested_by, string requested_to)
 	{
-		string req_by = string.Empty;
 		string req_to = string.Empty;
 		for (int i = 0; i < seatList.Count; i++) 
 		{
 			if(seatList[i].GetComponent<PlayerCtrl>().PlayerData.tpId.Equals(requested_by))
 			{
-				req_by = seatList[i].GetComponent<PlayerCtrl>().PlayerData.name;
 				seatList[i].GetComponent<PlayerCtrl>().OnSideShowDecline(true);
 			}
 			else if(seatList[i].GetComponent<PlayerCtrl>().PlayerData.tpId.Equals(requested_to))
