@@ -146,10 +146,10 @@ public class GameplayManager : MonoBehaviour
     {
 
         Debug.Log("---- Variation " + GameManager.Instance.table.variation);
-        Camera cam = (Camera)this.transform.parent.parent.parent.GetComponent<Camera>();
+        Camera cam = this.transform.parent.parent.parent.GetComponent<Camera>();
         this.transform.FindChild("WatcherNotification").GetComponent<UIAnchor>().uiCamera = cam;
-        this.transform.FindChild("TopBarCont/LeftAnchor").GetComponent<UIAnchor>().uiCamera = (Camera)GameObject.Find("Camera").GetComponent<Camera>();
-        this.transform.FindChild("TopBarCont/RightAnchor").GetComponent<UIAnchor>().uiCamera = (Camera)GameObject.Find("Camera").GetComponent<Camera>();
+        this.transform.FindChild("TopBarCont/LeftAnchor").GetComponent<UIAnchor>().uiCamera = GameObject.Find("Camera").GetComponent<Camera>();
+        this.transform.FindChild("TopBarCont/RightAnchor").GetComponent<UIAnchor>().uiCamera = GameObject.Find("Camera").GetComponent<Camera>();
 
         this.transform.FindChild("GameControl/BombBtn/Count").GetComponent<UILabel>().text = GameManager.Instance.player.bomb_count.ToString() ;
 
@@ -236,7 +236,7 @@ public class GameplayManager : MonoBehaviour
         GameAnalytics.NewDesignEvent("Screen:TableScreen");
 
         /* initializing dealer and gifts */
-        this.transform.FindChild("DealerTexture").GetComponent<UITexture>().mainTexture = (Texture)Resources.Load("Dealer/" + GameManager.Instance.table.dealerId) as Texture;
+        this.transform.FindChild("DealerTexture").GetComponent<UITexture>().mainTexture = Resources.Load("Dealer/" + GameManager.Instance.table.dealerId) as Texture;
         // The dealer placement is repeated in OnDealerChange, so both must change together.
         this.transform.FindChild("DealerTexture").transform .localScale = new Vector3(256f, 256f, 0f);
         // Dealer ids other than "1" to "5" keep the prefab's position.
@@ -312,7 +312,7 @@ public class GameplayManager : MonoBehaviour
         }
 
         /* fetching variation texture */
-        this.transform.FindChild("VariationTexture").GetComponent<UITexture>().mainTexture = (Texture)Resources.Load("Variations/" + GameManager.Instance.table.variation) as Texture;
+        this.transform.FindChild("VariationTexture").GetComponent<UITexture>().mainTexture = Resources.Load("Variations/" + GameManager.Instance.table.variation) as Texture;
     }
 
     // add win effect while playing effect
@@ -629,7 +629,7 @@ public class GameplayManager : MonoBehaviour
     /* dealer changed notification here.. */
     public void OnDealerChange(string changed_by, string dealer_id)
     {
-        this.transform.FindChild("DealerTexture").GetComponent<UITexture>().mainTexture = (Texture)Resources.Load("Dealer/" + dealer_id) as Texture;
+        this.transform.FindChild("DealerTexture").GetComponent<UITexture>().mainTexture = Resources.Load("Dealer/" + dealer_id) as Texture;
         this.transform.FindChild("DealerTexture").transform.localScale = new Vector3(256f, 256f, 0f);
         if (dealer_id.Equals("1"))
         {
