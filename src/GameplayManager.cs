@@ -774,7 +774,7 @@ public class GameplayManager : MonoBehaviour
     // play chip trail animation to pot
     private void PlayChipTrailAnimation(string seatName)
     {
-        GameObject TrailAnim = NGUITools.AddChild(this.transform.FindChild("Table/" + seatName + "/PlayingState/ProfileDetail").gameObject, TrailAnimPrefab);
+        NGUITools.AddChild(this.transform.FindChild("Table/" + seatName + "/PlayingState/ProfileDetail").gameObject, TrailAnimPrefab);
     }
 
     public void PlayGoldChipAnim()
