@@ -1371,11 +1371,11 @@ public class GameplayManager : MonoBehaviour
             }
             // The adjustments above keep the index below PlayerTip.Count, which Start fills with
             // six tips, indices 0 to 5.
-            NewUserTip tips = GameManager.Instance.DealerChatMessages.PlayerTip[UserTipCounter];
+            NewUserTip tip = GameManager.Instance.DealerChatMessages.PlayerTip[UserTipCounter];
             GameObject Tooltip = NGUITools.AddChild(this.gameObject, ToolTipPopupPrefab);
             Tooltip.transform.localScale = new Vector3(0f, 0f, 0f);
-            Tooltip.transform.localPosition = new Vector3(tips.xPos, tips.yPos, -1f);
-            Tooltip.transform.FindChild("Label").GetComponent<UILabel>().text = tips.tipMsg.ToUpper();
+            Tooltip.transform.localPosition = new Vector3(tip.xPos, tip.yPos, -1f);
+            Tooltip.transform.FindChild("Label").GetComponent<UILabel>().text = tip.tipMsg.ToUpper();
             UserTipCounter++;
             // The counter has already been incremented, so the logged number is the tip index plus
             // two. For example tip 0 is logged as "ToolTipShown2".
