@@ -880,12 +880,12 @@ public class GameplayManager : MonoBehaviour
                 break;
         }
 
-        GameObject objData = this.transform.FindChild("GiftSprite").gameObject;
+        GameObject atlasSource = this.transform.FindChild("GiftSprite").gameObject;
         UISprite giftSprite = NGUITools.AddWidget<UISprite>(this.gameObject);
         // This name is parsed back in OnGiftAnimCompletion, so the "TO" separator and the seat
         // names must keep their lengths.
         giftSprite.name = sendFromSeatName + "TO" + sendToSeatName;
-        giftSprite.atlas = objData.GetComponent<UISprite>().atlas;
+        giftSprite.atlas = atlasSource.GetComponent<UISprite>().atlas;
         giftSprite.spriteName = giftId;
         giftSprite.transform.localPosition = fromVect;
         giftSprite.depth = 8;
@@ -1663,10 +1663,10 @@ public class GameplayManager : MonoBehaviour
             {
                 // The result is split on '|' into the inviting player's name and the table id, for
                 // example "Sam|42" gives "Sam" and "42". The string needs at least one '|' or
-                // arr[1] is out of range.
+                // parts[1] is out of range.
                 string res = (string)resultObj["result"];
-                string[] arr = res.Split('|');
-                AddInviteReqPanel(arr[0], arr[1]);
+                string[] parts = res.Split('|');
+                AddInviteReqPanel(parts[0], parts[1]);
             }
             // The poll is scheduled again only after a reply with no error. After a network error
             // no further poll is queued from here, so polling stops until CheckConnectionWithHost
