@@ -65,24 +65,24 @@ public class GameTableCtrl : MonoBehaviour {
 		{
 			return selected_seat;
 		}
-		int temp = selected_seat;
+		int visualSeat = selected_seat;
 		bool found = false;
 		Debug.Log("Selecte seat " + selected_seat);
 		do 
 		{
 			count ++;
-			if(transform.FindChild("Player"+temp.ToString()).GetComponent<PlayerCtrl>().PlayerData != null)
+			if(transform.FindChild("Player"+visualSeat.ToString()).GetComponent<PlayerCtrl>().PlayerData != null)
 			{
-				seatindex = transform.FindChild("Player"+temp.ToString()).GetComponent<PlayerCtrl>().PlayerData.seatIndex;
+				seatindex = transform.FindChild("Player"+visualSeat.ToString()).GetComponent<PlayerCtrl>().PlayerData.seatIndex;
 				found = true;
 				break;
 			}
 			if(found == false)
 			{
-				temp++;
-				if(temp>5)
+				visualSeat++;
+				if(visualSeat>5)
 				{
-					temp = 1;
+					visualSeat = 1;
 				}
 				// Six probes cover all five seats plus the start again, so the loop ends even when
 				// every seat is empty.
@@ -218,13 +218,11 @@ public class GameTableCtrl : MonoBehaviour {
 	// Called When Sideshow Req DECLINE
 	public void OnSideShowDecline(string requested_by, string requested_to)
 	{
-		string req_by = string.Empty;
 		string req_to = string.Empty;
 		for (int i = 0; i < seatList.Count; i++) 
 		{
 			if(seatList[i].GetComponent<PlayerCtrl>().PlayerData.tpId.Equals(requested_by))
 			{
-				req_by = seatList[i].GetComponent<PlayerCtrl>().PlayerData.name;
 				seatList[i].GetComponent<PlayerCtrl>().OnSideShowDecline(true);
 			}
 			else if(seatList[i].GetComponent<PlayerCtrl>().PlayerData.tpId.Equals(requested_to))
@@ -255,16 +253,16 @@ public class GameTableCtrl : MonoBehaviour {
 
 	/// <summary>
 	/// Invoked 1.5 s after the accept so both hands are visible before the result. The non-winning
-	/// side of the pair is flagged to PlayerCtrl through macthedBlind.
+	/// side of the pair is flagged to PlayerCtrl through isLoser.
 	/// </summary>
 	private void SideShowWithDelay()
 	{
 		string winner = string.Empty;
-		bool macthedBlind = false;
+		bool isLoser = false;
 		for (int i = 0; i < seatList.Count; i++) 
 		{
 			// Reset on every seat so one player's flag never carries over to the next seat.
-			macthedBlind = false;
+			isLoser = false;
 			if(seatList[i].GetComponent<PlayerCtrl>().PlayerData.tpId.Equals(requested_by))
 			{
 				if(requested_by.Equals(win_id))
@@ -273,9 +271,9 @@ public class GameTableCtrl : MonoBehaviour {
 				}
 				else
 				{
-					macthedBlind = true;
+					isLoser = true;
 				}
-				seatList[i].GetComponent<PlayerCtrl>().OnSideShowAccept(true, macthedBlind);
+				seatList[i].GetComponent<PlayerCtrl>().OnSideShowAccept(true, isLoser);
 			}
 			else if(seatList[i].GetComponent<PlayerCtrl>().PlayerData.tpId.Equals(requested_to))
 			{
@@ -285,9 +283,9 @@ public class GameTableCtrl : MonoBehaviour {
 				}
 				else
 				{
-					macthedBlind = true;
+					isLoser = true;
 				}
-				seatList[i].GetComponent<PlayerCtrl>().OnSideShowAccept(false, macthedBlind);
+				seatList[i].GetComponent<PlayerCtrl>().OnSideShowAccept(false, isLoser);
 			}
 			else
 			{
@@ -295,20 +293,19 @@ public class GameTableCtrl : MonoBehaviour {
 			}
 		}
 		string str_message =  GameManager.Instance.DealerChatMessages.SideshowReqAccept.Replace("%NAME1",winner);
-		// Despite its name, this stays true only when no seated player matches win_id. The dealer
-		// chat line is posted only in that case, and a seated winner gets the seat win animation
-		// instead.
-		bool foundwinnerseat = true;
+		// This stays true only when no seated player matches win_id. The dealer chat line is
+		// posted only in that case, and a seated winner gets the seat win animation instead.
+		bool winnerNotSeated = true;
 		for (int i = 0; i < seatList.Count; i++) 
 		{
 			if(win_id.Equals(seatList[i].GetComponent<PlayerCtrl>().PlayerData.tpId))
 			{
 				seatList[i].GetComponent<PlayerCtrl>().AddSideShowWinAnimation();
-				foundwinnerseat = false;
+				winnerNotSeated = false;
 				break;
 			}
 		}
-		if(foundwinnerseat)
+		if(winnerNotSeated)
 		{
 			transform.parent.GetComponent<GameplayManager>().AddDealerChat(str_message);
 		}
@@ -458,8 +455,8 @@ public class GameTableCtrl : MonoBehaviour {
 				// counts it up to 200.
 				if(seatList[i].GetComponent<PlayerCtrl>().PlayerData.tpId.Equals(GameManager.Instance.table.turnData.turn_player_id))
 				{
-					long bootamount = GameManager.Instance.table.turnData.min_bet - seatList[i].transform.FindChild("PlayingState/ProfileDetail/ChipsVal").GetComponent<TextCountEffect>().currentChips;
-					seatList[i].transform.FindChild("PlayingState/ProfileDetail/ChipsVal").GetComponent<TextCountEffect>().AddChips(bootamount);
+					long betDiff = GameManager.Instance.table.turnData.min_bet - seatList[i].transform.FindChild("PlayingState/ProfileDetail/ChipsVal").GetComponent<TextCountEffect>().currentChips;
+					seatList[i].transform.FindChild("PlayingState/ProfileDetail/ChipsVal").GetComponent<TextCountEffect>().AddChips(betDiff);
 				}
 				seatList[i].GetComponent<PlayerCtrl>().ShowFrontCards();
 				break;
@@ -507,8 +504,8 @@ public class GameTableCtrl : MonoBehaviour {
 		}
 		// Animates only the difference. Example: the label shows 300 and currentPot is 500, so 200
 		// is added.
-		long temp = GameManager.Instance.table.currentPot - transform.FindChild("PotValue").GetComponent<TextCountEffect>().currentChips;
-		transform.FindChild("PotValue").GetComponent<TextCountEffect>().AddChips(temp);
+		long potDiff = GameManager.Instance.table.currentPot - transform.FindChild("PotValue").GetComponent<TextCountEffect>().currentChips;
+		transform.FindChild("PotValue").GetComponent<TextCountEffect>().AddChips(potDiff);
 		transform.parent.GetComponent<GameplayManager>().UpdateTopBarDetail();
 	}
 
@@ -632,8 +629,8 @@ public class GameTableCtrl : MonoBehaviour {
 				//FOR BLIND PLAYER updatre chal amount
 				if(seatList[i].transform.FindChild("PlayingState/ProfileDetail/ChipsVal").GetComponent<TextCountEffect>().currentChips < GameManager.Instance.table.turnData.previous_turn.last_bet)
 				{
-					long temp = GameManager.Instance.table.turnData.previous_turn.last_bet - seatList[i].transform.FindChild("PlayingState/ProfileDetail/ChipsVal").GetComponent<TextCountEffect>().currentChips;
-					seatList[i].transform.FindChild("PlayingState/ProfileDetail/ChipsVal").GetComponent<TextCountEffect>().AddChips(temp);
+					long betDiff = GameManager.Instance.table.turnData.previous_turn.last_bet - seatList[i].transform.FindChild("PlayingState/ProfileDetail/ChipsVal").GetComponent<TextCountEffect>().currentChips;
+					seatList[i].transform.FindChild("PlayingState/ProfileDetail/ChipsVal").GetComponent<TextCountEffect>().AddChips(betDiff);
 				}
 			}
 		}
@@ -893,7 +890,7 @@ public class GameTableCtrl : MonoBehaviour {
 	IEnumerator PlayLevelupAnimation(GameObject seatObj, float delayTime)
 	{
 		yield return new WaitForSeconds(delayTime);
-		GameObject temp = NGUITools.AddChild(seatObj, transform.parent.GetComponent<GameplayManager>().LevelUpStarAnimPrefab);
+		NGUITools.AddChild(seatObj, transform.parent.GetComponent<GameplayManager>().LevelUpStarAnimPrefab);
 	}
 
 	/// <summary>
@@ -902,9 +899,9 @@ public class GameTableCtrl : MonoBehaviour {
 	IEnumerator PlayBootAnimation(GameObject seatObj, float delayTime)
 	{
 		yield return new WaitForSeconds(delayTime);
-		GameObject temp = NGUITools.AddChild(seatObj, transform.parent.GetComponent<GameplayManager>().TrailAnimPrefab);
-		temp.GetComponent<TrailChipAnimCtrl>().ForTip = false;
-		temp.GetComponent<TrailChipAnimCtrl>().ForWin = false;
+		GameObject trail = NGUITools.AddChild(seatObj, transform.parent.GetComponent<GameplayManager>().TrailAnimPrefab);
+		trail.GetComponent<TrailChipAnimCtrl>().ForTip = false;
+		trail.GetComponent<TrailChipAnimCtrl>().ForWin = false;
 		GameManager.Instance.table.currentPot += GameManager.Instance.table.bootAmount;
 		seatObj.transform.FindChild("ChipsVal").GetComponent<TextCountEffect>().currentChips = 0;
 		seatObj.transform.FindChild("ChipsVal").GetComponent<TextCountEffect>().AddChips(GameManager.Instance.table.bootAmount);
@@ -914,16 +911,16 @@ public class GameTableCtrl : MonoBehaviour {
 	IEnumerator PlayChaalAnimation(GameObject seatObj, float delayTime)
 	{
 		yield return new WaitForSeconds(delayTime);
-		GameObject temp = NGUITools.AddChild(seatObj, transform.parent.GetComponent<GameplayManager>().BetAnimPrefab);
+		NGUITools.AddChild(seatObj, transform.parent.GetComponent<GameplayManager>().BetAnimPrefab);
 		transform.parent.GetComponent<GameplayManager>().UpdateTopBarDetail();
 	}
 
 	IEnumerator PlayTipAnimation(GameObject seatObj, float delayTime)
 	{
 		yield return new WaitForSeconds(delayTime);
-		GameObject temp = NGUITools.AddChild(seatObj, transform.parent.GetComponent<GameplayManager>().TrailAnimPrefab);
-		temp.GetComponent<TrailChipAnimCtrl>().ForTip = true;
-		temp.GetComponent<TrailChipAnimCtrl>().ForWin = false;
+		GameObject trail = NGUITools.AddChild(seatObj, transform.parent.GetComponent<GameplayManager>().TrailAnimPrefab);
+		trail.GetComponent<TrailChipAnimCtrl>().ForTip = true;
+		trail.GetComponent<TrailChipAnimCtrl>().ForWin = false;
 	}
 
 	/// <summary>
@@ -933,9 +930,9 @@ public class GameTableCtrl : MonoBehaviour {
 	IEnumerator PlayCollectWinAnimation(GameObject seatObj, float delayTime)
 	{
 		yield return new WaitForSeconds(delayTime);
-		GameObject temp = NGUITools.AddChild(seatObj, transform.parent.GetComponent<GameplayManager>().TrailAnimPrefab);
-		temp.GetComponent<TrailChipAnimCtrl>().ForWin = true;
-		temp.GetComponent<TrailChipAnimCtrl>().ForTip = false;
+		GameObject trail = NGUITools.AddChild(seatObj, transform.parent.GetComponent<GameplayManager>().TrailAnimPrefab);
+		trail.GetComponent<TrailChipAnimCtrl>().ForWin = true;
+		trail.GetComponent<TrailChipAnimCtrl>().ForTip = false;
 		UpdateTableDetail();
 		transform.FindChild("PotValue").GetComponent<UILabel>().text = "0";
 	}
@@ -1027,8 +1024,8 @@ public class GameTableCtrl : MonoBehaviour {
 		// 2) mod 5) + 1.
 		if(GameManager.Instance.player.is_watcher)
 		{
-			int myseat = player.seatIndex;
-			if(myseat == 1)
+			int referenceSeat = player.seatIndex;
+			if(referenceSeat == 1)
 			{
 				if(seatIndex == 2)
 				{
@@ -1057,7 +1054,7 @@ public class GameTableCtrl : MonoBehaviour {
 					seatList.Add(transform.FindChild("Player3").gameObject);
 				}
 			}
-			else if(myseat == 2)
+			else if(referenceSeat == 2)
 			{
 				if(seatIndex == 3)
 				{
@@ -1085,7 +1082,7 @@ public class GameTableCtrl : MonoBehaviour {
 					seatList.Add(transform.FindChild("Player3").gameObject);
 				}
 			}
-			else if(myseat == 3)
+			else if(referenceSeat == 3)
 			{
 				if(seatIndex == 4)
 				{
@@ -1113,7 +1110,7 @@ public class GameTableCtrl : MonoBehaviour {
 					seatList.Add(transform.FindChild("Player3").gameObject);
 				}
 			}
-			else if(myseat == 4)
+			else if(referenceSeat == 4)
 			{
 				if(seatIndex == 5)
 				{
@@ -1141,7 +1138,7 @@ public class GameTableCtrl : MonoBehaviour {
 					seatList.Add(transform.FindChild("Player3").gameObject);
 				}
 			}
-			else if(myseat == 5)
+			else if(referenceSeat == 5)
 			{
 				if(seatIndex == 1)
 				{

@@ -146,10 +146,10 @@ public class GameplayManager : MonoBehaviour
     {
 
         Debug.Log("---- Variation " + GameManager.Instance.table.variation);
-        Camera cam = (Camera)this.transform.parent.parent.parent.GetComponent<Camera>();
+        Camera cam = this.transform.parent.parent.parent.GetComponent<Camera>();
         this.transform.FindChild("WatcherNotification").GetComponent<UIAnchor>().uiCamera = cam;
-        this.transform.FindChild("TopBarCont/LeftAnchor").GetComponent<UIAnchor>().uiCamera = (Camera)GameObject.Find("Camera").GetComponent<Camera>();
-        this.transform.FindChild("TopBarCont/RightAnchor").GetComponent<UIAnchor>().uiCamera = (Camera)GameObject.Find("Camera").GetComponent<Camera>();
+        this.transform.FindChild("TopBarCont/LeftAnchor").GetComponent<UIAnchor>().uiCamera = GameObject.Find("Camera").GetComponent<Camera>();
+        this.transform.FindChild("TopBarCont/RightAnchor").GetComponent<UIAnchor>().uiCamera = GameObject.Find("Camera").GetComponent<Camera>();
 
         this.transform.FindChild("GameControl/BombBtn/Count").GetComponent<UILabel>().text = GameManager.Instance.player.bomb_count.ToString() ;
 
@@ -236,7 +236,7 @@ public class GameplayManager : MonoBehaviour
         GameAnalytics.NewDesignEvent("Screen:TableScreen");
 
         /* initializing dealer and gifts */
-        this.transform.FindChild("DealerTexture").GetComponent<UITexture>().mainTexture = (Texture)Resources.Load("Dealer/" + GameManager.Instance.table.dealerId) as Texture;
+        this.transform.FindChild("DealerTexture").GetComponent<UITexture>().mainTexture = Resources.Load("Dealer/" + GameManager.Instance.table.dealerId) as Texture;
         // The dealer placement is repeated in OnDealerChange, so both must change together.
         this.transform.FindChild("DealerTexture").transform .localScale = new Vector3(256f, 256f, 0f);
         // Dealer ids other than "1" to "5" keep the prefab's position.
@@ -312,7 +312,7 @@ public class GameplayManager : MonoBehaviour
         }
 
         /* fetching variation texture */
-        this.transform.FindChild("VariationTexture").GetComponent<UITexture>().mainTexture = (Texture)Resources.Load("Variations/" + GameManager.Instance.table.variation) as Texture;
+        this.transform.FindChild("VariationTexture").GetComponent<UITexture>().mainTexture = Resources.Load("Variations/" + GameManager.Instance.table.variation) as Texture;
     }
 
     // add win effect while playing effect
@@ -629,7 +629,7 @@ public class GameplayManager : MonoBehaviour
     /* dealer changed notification here.. */
     public void OnDealerChange(string changed_by, string dealer_id)
     {
-        this.transform.FindChild("DealerTexture").GetComponent<UITexture>().mainTexture = (Texture)Resources.Load("Dealer/" + dealer_id) as Texture;
+        this.transform.FindChild("DealerTexture").GetComponent<UITexture>().mainTexture = Resources.Load("Dealer/" + dealer_id) as Texture;
         this.transform.FindChild("DealerTexture").transform.localScale = new Vector3(256f, 256f, 0f);
         if (dealer_id.Equals("1"))
         {
@@ -774,7 +774,7 @@ public class GameplayManager : MonoBehaviour
     // play chip trail animation to pot
     private void PlayChipTrailAnimation(string seatName)
     {
-        GameObject TrailAnim = NGUITools.AddChild(this.transform.FindChild("Table/" + seatName + "/PlayingState/ProfileDetail").gameObject, TrailAnimPrefab);
+        NGUITools.AddChild(this.transform.FindChild("Table/" + seatName + "/PlayingState/ProfileDetail").gameObject, TrailAnimPrefab);
     }
 
     public void PlayGoldChipAnim()
@@ -880,12 +880,12 @@ public class GameplayManager : MonoBehaviour
                 break;
         }
 
-        GameObject objData = this.transform.FindChild("GiftSprite").gameObject;
+        GameObject atlasSource = this.transform.FindChild("GiftSprite").gameObject;
         UISprite giftSprite = NGUITools.AddWidget<UISprite>(this.gameObject);
         // This name is parsed back in OnGiftAnimCompletion, so the "TO" separator and the seat
         // names must keep their lengths.
         giftSprite.name = sendFromSeatName + "TO" + sendToSeatName;
-        giftSprite.atlas = objData.GetComponent<UISprite>().atlas;
+        giftSprite.atlas = atlasSource.GetComponent<UISprite>().atlas;
         giftSprite.spriteName = giftId;
         giftSprite.transform.localPosition = fromVect;
         giftSprite.depth = 8;
@@ -1371,11 +1371,11 @@ public class GameplayManager : MonoBehaviour
             }
             // The adjustments above keep the index below PlayerTip.Count, which Start fills with
             // six tips, indices 0 to 5.
-            NewUserTip tips = GameManager.Instance.DealerChatMessages.PlayerTip[UserTipCounter];
+            NewUserTip tip = GameManager.Instance.DealerChatMessages.PlayerTip[UserTipCounter];
             GameObject Tooltip = NGUITools.AddChild(this.gameObject, ToolTipPopupPrefab);
             Tooltip.transform.localScale = new Vector3(0f, 0f, 0f);
-            Tooltip.transform.localPosition = new Vector3(tips.xPos, tips.yPos, -1f);
-            Tooltip.transform.FindChild("Label").GetComponent<UILabel>().text = tips.tipMsg.ToUpper();
+            Tooltip.transform.localPosition = new Vector3(tip.xPos, tip.yPos, -1f);
+            Tooltip.transform.FindChild("Label").GetComponent<UILabel>().text = tip.tipMsg.ToUpper();
             UserTipCounter++;
             // The counter has already been incremented, so the logged number is the tip index plus
             // two. For example tip 0 is logged as "ToolTipShown2".
@@ -1663,10 +1663,10 @@ public class GameplayManager : MonoBehaviour
             {
                 // The result is split on '|' into the inviting player's name and the table id, for
                 // example "Sam|42" gives "Sam" and "42". The string needs at least one '|' or
-                // arr[1] is out of range.
+                // parts[1] is out of range.
                 string res = (string)resultObj["result"];
-                string[] arr = res.Split('|');
-                AddInviteReqPanel(arr[0], arr[1]);
+                string[] parts = res.Split('|');
+                AddInviteReqPanel(parts[0], parts[1]);
             }
             // The poll is scheduled again only after a reply with no error. After a network error
             // no further poll is queued from here, so polling stops until CheckConnectionWithHost
