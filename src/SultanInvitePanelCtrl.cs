@@ -49,21 +49,21 @@ public class SultanInvitePanelCtrl : MonoBehaviour {
 		// count as 0: they come only with fewer than seven friends, who then all stay active.
 		int currentCenteredAtId;
 		int.TryParse(currentCenteredAt.name, out currentCenteredAtId);
-		// Keeps 15 cards either side active. Here end is the lower bound and start the exclusive
-		// upper bound, both clamped to the list. Centered on 20 gives 5..34.
-		int end = currentCenteredAtId - (15);
-		if(end < 0)
-			end = 0;
-		int start = currentCenteredAtId + (15);
-		if(start > Friends.Count)
-			start = Friends.Count;
+		// Keeps 15 cards either side active, from lower up to but not including upper, both
+		// clamped to the list. Centered on 20 gives 5..34.
+		int lower = currentCenteredAtId - 15;
+		if(lower < 0)
+			lower = 0;
+		int upper = currentCenteredAtId + 15;
+		if(upper > Friends.Count)
+			upper = Friends.Count;
 		for(int i = 0; i < Friends.Count; i++) {
-			if(i >= end && i < start) {
+			if(i >= lower && i < upper) {
 				continue;
 			}
 			Friends[i].SetActive(false);
 		}
-		for(int i = end; i < start; i++) {
+		for(int i = lower; i < upper; i++) {
 			Friends[i].SetActive(true);
 			Friends[i].GetComponent<LeaderboardPlayerCtrl>().CheckProfilePic();
 		}
