@@ -105,16 +105,16 @@ public class SultanInvitePanelCtrl : MonoBehaviour {
 
 		FriendLbData = FriendLbData.OrderBy(x=>x.global_rank).ToList();
 
-		bool IfPlayerTop = false;
+		bool playerFound = false;
 		for(int i = 0; i < FriendLbData.Count; i++) {
 			if(GameManager.Instance.player.tpId.Equals(FriendLbData[i].player_id)) {
-				IfPlayerTop = true;
+				playerFound = true;
 				break;
 			}
 		}
 
 		// Which container is shown depends on whether the player's own id is among the friends.
-		if(IfPlayerTop)
+		if(playerFound)
 			UpdateFriendIfPlayerInTop();
 		else
 			UpdateFriendIfPlayerNotInTop();
@@ -129,30 +129,30 @@ public class SultanInvitePanelCtrl : MonoBehaviour {
 		// Cards sit 180 apart from -540. Invite cards continue after the last friend: with 3
 		// friends, friends sit at -540, -360 and -180, and invites start at 0.
 		float startPoint = -540;
-		float incrementY = 30;
+		float cardY = 30;
 		float incrementX = 180;
 		GameObject scroller = transform.FindChild("FriendDetailCont/InTop100/GlobalScroller").gameObject;
 		for(int i = 0; i < FriendLbData.Count; i++) {
-			GameObject obj = NGUITools.AddChild(scroller,GlobalPlayerPrefab);
-			obj.transform.localPosition = new Vector3(startPoint,incrementY,-20);
-			obj.GetComponent<LeaderboardPlayerCtrl>().UpdateWithData(FriendLbData[i]);
-			obj.name = i.ToString();
+			GameObject card = NGUITools.AddChild(scroller,GlobalPlayerPrefab);
+			card.transform.localPosition = new Vector3(startPoint,cardY,-20);
+			card.GetComponent<LeaderboardPlayerCtrl>().UpdateWithData(FriendLbData[i]);
+			card.name = i.ToString();
 			startPoint += incrementX;
-			Friends.Add(obj);
+			Friends.Add(card);
 			// Only the first 30 start active. updateItemsInScroller activates the rest as the
 			// scroller moves.
 			if(i < 30) {
-				obj.gameObject.SetActive(true);
-				obj.GetComponent<LeaderboardPlayerCtrl>().CheckProfilePic();
+				card.gameObject.SetActive(true);
+				card.GetComponent<LeaderboardPlayerCtrl>().CheckProfilePic();
 			}
 			else
-				obj.gameObject.SetActive(false);
+				card.gameObject.SetActive(false);
 		}
 
 		if(InviteCounter > 0) {
 			for(int i = 0; i < InviteCounter; i++) {
-				GameObject locObj = NGUITools.AddChild(transform.FindChild("FriendDetailCont/InTop100/GlobalScroller").gameObject,InvitePlayerPrefab);
-				locObj.transform.localPosition = new Vector3(startPoint,incrementY,-20);
+				GameObject inviteCard = NGUITools.AddChild(transform.FindChild("FriendDetailCont/InTop100/GlobalScroller").gameObject,InvitePlayerPrefab);
+				inviteCard.transform.localPosition = new Vector3(startPoint,cardY,-20);
 				startPoint += incrementX;
 			}
 		}
@@ -164,28 +164,28 @@ public class SultanInvitePanelCtrl : MonoBehaviour {
 		transform.FindChild("FriendDetailCont/NotInTop100").gameObject.SetActive(true);
 		// Same layout as the other container, but starting at -450.
 		float startPoint = -450;
-		float incrementY = 30;
+		float cardY = 30;
 		float incrementX = 180;
 		GameObject scroller = transform.FindChild("FriendDetailCont/NotInTop100/GlobalScroller").gameObject;
 		for(int i = 0; i < FriendLbData.Count; i++) {
-			GameObject obj = NGUITools.AddChild(scroller,GlobalPlayerPrefab);
-			obj.transform.localPosition = new Vector3(startPoint,incrementY,-20);
-			obj.GetComponent<LeaderboardPlayerCtrl>().UpdateWithData(FriendLbData[i]);
-			obj.name = i.ToString();
+			GameObject card = NGUITools.AddChild(scroller,GlobalPlayerPrefab);
+			card.transform.localPosition = new Vector3(startPoint,cardY,-20);
+			card.GetComponent<LeaderboardPlayerCtrl>().UpdateWithData(FriendLbData[i]);
+			card.name = i.ToString();
 			startPoint += incrementX;
-			Friends.Add(obj);
+			Friends.Add(card);
 			if(i < 30) {
-				obj.gameObject.SetActive(true);
-				obj.GetComponent<LeaderboardPlayerCtrl>().CheckProfilePic();
+				card.gameObject.SetActive(true);
+				card.GetComponent<LeaderboardPlayerCtrl>().CheckProfilePic();
 			}
 			else
-				obj.gameObject.SetActive(false);
+				card.gameObject.SetActive(false);
 		}
 
 		if(InviteCounter > 0) {
 			for(int i = 0; i < InviteCounter; i++) {
-				GameObject locObj = NGUITools.AddChild(transform.FindChild("FriendDetailCont/NotInTop100/GlobalScroller").gameObject,InvitePlayerPrefab);
-				locObj.transform.localPosition = new Vector3(startPoint,incrementY,-20);
+				GameObject inviteCard = NGUITools.AddChild(transform.FindChild("FriendDetailCont/NotInTop100/GlobalScroller").gameObject,InvitePlayerPrefab);
+				inviteCard.transform.localPosition = new Vector3(startPoint,cardY,-20);
 				startPoint += incrementX;
 			}
 		}
