@@ -210,8 +210,8 @@ public class LobbyScreenCtrl : MonoBehaviour
 		}
 		// A balance at or below min_boot * min_fact counts as busted. For example, 100 * 10 means
 		// 1,000 chips or fewer. This only sets the flag; it never clears it.
-		long num = GameManager.Instance.config.min_boot * GameManager.Instance.config.min_fact;
-		if (GameManager.Instance.player.chipsBal <= num)
+		long bustedLimit = GameManager.Instance.config.min_boot * GameManager.Instance.config.min_fact;
+		if (GameManager.Instance.player.chipsBal <= bustedLimit)
 		{
 			GameManager.Instance.player.IsBusted = true;
 		}
@@ -223,12 +223,12 @@ public class LobbyScreenCtrl : MonoBehaviour
 	public void ShowPlayerInfo()
 	{
 		Debug.Log("---- Showplayerinfo called");
-		GameObject gameObject = NGUITools.AddChild(base.transform.FindChild("LeftAnchor").gameObject, PlayerInfoPrefab);
-		gameObject.name = "PlayerInfo";
+		GameObject playerInfo = NGUITools.AddChild(base.transform.FindChild("LeftAnchor").gameObject, PlayerInfoPrefab);
+		playerInfo.name = "PlayerInfo";
 		// Layer 5 is Unity's built-in UI layer, which the UI camera renders.
-		gameObject.layer = 5;
-		gameObject.transform.localPosition = new Vector3(105f, 340f, -1f);
-		gameObject.transform.GetComponent<PlayerInfoCtrl>().UpdateForLobby();
+		playerInfo.layer = 5;
+		playerInfo.transform.localPosition = new Vector3(105f, 340f, -1f);
+		playerInfo.transform.GetComponent<PlayerInfoCtrl>().UpdateForLobby();
 	}
 
 	public void UpdateVipSubscription()
@@ -944,19 +944,19 @@ public class LobbyScreenCtrl : MonoBehaviour
 		else
 		{
 			GameManager.Instance._netStatus = true;
-			JSONNode obj = JSON.Parse(conn.text);
-			if (obj["result"].ToString().Length < 1)
+			JSONNode reply = JSON.Parse(conn.text);
+			if (reply["result"].ToString().Length < 1)
 			{
 				Debug.Log("There is no msg!");
 			}
 			else
 			{
-				string res = obj["result"];
-				string[] array = res.Split('|');
-				if (array.Length > 1)
+				string res = reply["result"];
+				string[] invite = res.Split('|');
+				if (invite.Length > 1)
 				{
-					string msg = array[0] + " invited you to join their table!";
-					ShowInviteReqPanel(array[0], array[1], msg);
+					string msg = invite[0] + " invited you to join their table!";
+					ShowInviteReqPanel(invite[0], invite[1], msg);
 				}
 			}
 			Invoke("CheckConnectionWithHost", 20f);
