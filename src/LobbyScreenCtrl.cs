@@ -144,7 +144,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 		base.transform.FindChild("LeftAnchor/LevelDetail/LevelUpInVal").GetComponent<UILabel>().text = $"{GameManager.Instance.player.levelup_xp_in:n0}";
 		// Fraction of the way to the next level: xp / (xp + levelup_xp_in - 1). For example, xp
 		// 300 with levelup_xp_in 101 gives 300 / 400 = 0.75, and xp 0 gives an empty bar.
-		float sliderValue = (float)(double)GameManager.Instance.player.xp / (GameManager.Instance.player.levelup_xp_in - 1f + (float)(double)GameManager.Instance.player.xp);
+		float sliderValue = (float)GameManager.Instance.player.xp / (GameManager.Instance.player.levelup_xp_in - 1f + (float)GameManager.Instance.player.xp);
 		base.transform.FindChild("LeftAnchor/LevelDetail/LevelProgressBar").GetComponent<UISlider>().sliderValue = sliderValue;
 		GameManager.Instance.GoogleAnalytics.LogScreen(new AppViewHitBuilder().SetScreenName("LobbyScreen"));
 		global::GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Screen:LobbyScreen");
@@ -270,7 +270,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 		base.transform.FindChild("LeftAnchor/LevelDetail/PointsLabel").GetComponent<UILabel>().text = $"{GameManager.Instance.player.xp:n0}";
 		base.transform.FindChild("LeftAnchor/LevelDetail/LevelUpInVal").GetComponent<UILabel>().text = $"{GameManager.Instance.player.levelup_xp_in:n0}";
 		// Same progress formula as in Start; keep the two in step.
-		float sliderValue = (float)(double)GameManager.Instance.player.xp / (GameManager.Instance.player.levelup_xp_in - 1f + (float)(double)GameManager.Instance.player.xp);
+		float sliderValue = (float)GameManager.Instance.player.xp / (GameManager.Instance.player.levelup_xp_in - 1f + (float)GameManager.Instance.player.xp);
 		base.transform.FindChild("LeftAnchor/LevelDetail/LevelProgressBar").GetComponent<UISlider>().sliderValue = sliderValue;
 	}
 
