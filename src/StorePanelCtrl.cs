@@ -47,9 +47,7 @@ public class StorePanelCtrl : MonoBehaviour {
         {
             GameManager.Instance.GoogleAnalytics.LogScreen(new AppViewHitBuilder().SetScreenName("StorePanel"));
             GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Panel:StorePanel");
-            Transform DummyTrans;
-            DummyTrans = this.transform.FindChild("PreloaderTexture");
-            DummyTrans.gameObject.SetActive(true);
+            this.transform.FindChild("PreloaderTexture").gameObject.SetActive(true);
 
             // The fetch is delayed by half a second while the preloader shows. The preloader is
             // hidden again at the end of AddItemsInScroller.
@@ -312,7 +310,7 @@ public class StorePanelCtrl : MonoBehaviour {
             TimeLeft = Int32.Parse(time_left);
             StartTimer = true;
         }
-        catch (UnityException exception) { }
+        catch (UnityException) { }
         
     }
 
@@ -383,9 +381,7 @@ public class StorePanelCtrl : MonoBehaviour {
             obj.name = "item" + i.ToString();
         }
 
-        GameObject TempObj;
-        TempObj = this.transform.FindChild("PreloaderTexture").gameObject;
-        TempObj.SetActive(false);
+        this.transform.FindChild("PreloaderTexture").gameObject.SetActive(false);
     }
 
     void PlaySpinAnimation()
