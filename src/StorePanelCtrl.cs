@@ -342,7 +342,6 @@ public class StorePanelCtrl : MonoBehaviour {
         float x = -325;
         float y = 220f;
         float offset = 180;
-        int count = 1;
 
         for (int i = 0; i < StoreItems.Count; i++)
         {
@@ -356,7 +355,6 @@ public class StorePanelCtrl : MonoBehaviour {
             obj.transform.localPosition = new Vector3(x, y, 0);
             obj.GetComponent<StoreSingleCtrl>().UpdateWithData(StoreItems[i]);
             y -= offset;
-            count++;
             // Names keep the StoreItems index, not the row position, so OnClaimSuccessfully can
             // find a row by index.
             obj.name = "item" + i.ToString();
@@ -366,7 +364,6 @@ public class StorePanelCtrl : MonoBehaviour {
         x = 310;
         y = 127f;
         offset = 360;
-        count = 1;
 
         for (int i = 0; i < StoreItems.Count; i++)
         {
@@ -377,7 +374,6 @@ public class StorePanelCtrl : MonoBehaviour {
             obj.transform.localPosition = new Vector3(x, y, 0);
             obj.GetComponent<StoreSingleCtrl>().UpdateWithData(StoreItems[i]);
             y -= offset;
-            count++;
             obj.name = "item" + i.ToString();
         }
 
