@@ -351,13 +351,13 @@ public class StorePanelCtrl : MonoBehaviour {
                 continue;
 
            
-            GameObject obj = NGUITools.AddChild(this.transform.FindChild("StoreScroller").gameObject, StoreSinglePrefab);
-            obj.transform.localPosition = new Vector3(x, y, 0);
-            obj.GetComponent<StoreSingleCtrl>().UpdateWithData(StoreItems[i]);
+            GameObject row = NGUITools.AddChild(this.transform.FindChild("StoreScroller").gameObject, StoreSinglePrefab);
+            row.transform.localPosition = new Vector3(x, y, 0);
+            row.GetComponent<StoreSingleCtrl>().UpdateWithData(StoreItems[i]);
             y -= offset;
             // Names keep the StoreItems index, not the row position, so OnClaimSuccessfully can
             // find a row by index.
-            obj.name = "item" + i.ToString();
+            row.name = "item" + i.ToString();
         }
 
         // VIP items go in a second column at x 310, stepping down 360 units from y 127.
@@ -370,11 +370,11 @@ public class StorePanelCtrl : MonoBehaviour {
             if (!StoreItems[i].is_vip_item)
                 continue;
 
-            GameObject obj = NGUITools.AddChild(this.transform.FindChild("StoreScroller").gameObject, StoreSinglePrefab);
-            obj.transform.localPosition = new Vector3(x, y, 0);
-            obj.GetComponent<StoreSingleCtrl>().UpdateWithData(StoreItems[i]);
+            GameObject row = NGUITools.AddChild(this.transform.FindChild("StoreScroller").gameObject, StoreSinglePrefab);
+            row.transform.localPosition = new Vector3(x, y, 0);
+            row.GetComponent<StoreSingleCtrl>().UpdateWithData(StoreItems[i]);
             y -= offset;
-            obj.name = "item" + i.ToString();
+            row.name = "item" + i.ToString();
         }
 
         this.transform.FindChild("PreloaderTexture").gameObject.SetActive(false);
@@ -382,18 +382,18 @@ public class StorePanelCtrl : MonoBehaviour {
 
     void PlaySpinAnimation()
     {
-        float value = 175;
+        float startY = 175;
         float gap = 100;
         // Start height of the spin: 175 - 100*(Count-1). With 4 items that gives -125, then a
         // further 200 is subtracted, for -325.
-        value = value - gap * (StoreItems.Count - 1);
-        if (StoreItems.Count == 4) { value = value - (gap * 2); }
+        startY = startY - gap * (StoreItems.Count - 1);
+        if (StoreItems.Count == 4) { startY = startY - (gap * 2); }
 
-        GameObject obj = NGUITools.AddChild(this.gameObject, SpinPrefab);
-        obj.GetComponent<UISprite>().depth = 40;
-        obj.GetComponent<TweenPosition>().from = new Vector3(320f, value, 0f);
-        obj.GetComponent<TweenPosition>().to = new Vector3(-109f, 337f, 0f);
-        obj.GetComponent<TweenPosition>().enabled = true;
+        GameObject spin = NGUITools.AddChild(this.gameObject, SpinPrefab);
+        spin.GetComponent<UISprite>().depth = 40;
+        spin.GetComponent<TweenPosition>().from = new Vector3(320f, startY, 0f);
+        spin.GetComponent<TweenPosition>().to = new Vector3(-109f, 337f, 0f);
+        spin.GetComponent<TweenPosition>().enabled = true;
     }
 
     public void OnPlaySpinAnimCompleted()
