@@ -14,9 +14,6 @@ public class PrivateTableCtrl : MonoBehaviour {
 	/// </summary>
 	void OnSliderChange()
 	{
-        float ratio = GameManager.Instance.config.private_table_data.max_boot / 100f;
-		float maxBet = GameManager.Instance.player.chipsBal * ratio;
-
 		// Width of one slider step; with Step 11 this is 0.1, so a slider value of 0.3 gives index
 		// 3.
 		float val = (1f / (Step-1));
