@@ -16,22 +16,22 @@ public class PrivateTableCtrl : MonoBehaviour {
 	{
 		// Width of one slider step; with Step 11 this is 0.1, so a slider value of 0.3 gives index
 		// 3.
-		float val = (1f / (Step-1));
+		float stepWidth = 1f / (Step-1);
 
-		float changedVal = transform.FindChild("CreateTableCont/SetAmountCont/BootSlider").GetComponent<UISlider>().sliderValue / val;
+		float stepIndex = transform.FindChild("CreateTableCont/SetAmountCont/BootSlider").GetComponent<UISlider>().sliderValue / stepWidth;
 
 		// Example: min_boot 100, multiple 50 and index 3 give 250.
-		long changedVal_2 = GameManager.Instance.config.private_table_data.min_boot + GameManager.Instance.config.private_table_data.multiple * (int)changedVal;
-		Debug.Log("---> " + changedVal_2);
+		long bootValue = GameManager.Instance.config.private_table_data.min_boot + GameManager.Instance.config.private_table_data.multiple * (int)stepIndex;
+		Debug.Log("---> " + bootValue);
 		
 		// At the left end the label shows min_boot itself rather than the computed value.
-		if(changedVal == 0)
+		if(stepIndex == 0)
 		{
 			transform.FindChild("CreateTableCont/SetAmountCont/BootAmountVal").GetComponent<UILabel>().text = GameManager.Instance.config.private_table_data.min_boot.ToString();
 		}
 		else
 		{
-			transform.FindChild("CreateTableCont/SetAmountCont/BootAmountVal").GetComponent<UILabel>().text = changedVal_2.ToString();
+			transform.FindChild("CreateTableCont/SetAmountCont/BootAmountVal").GetComponent<UILabel>().text = bootValue.ToString();
 		}
 
 
