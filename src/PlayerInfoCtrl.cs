@@ -11,16 +11,16 @@ public class PlayerInfoCtrl : MonoBehaviour {
         // Start size is multiplied by the camera's orthographic size, so a size of 1 with
         // orthographicSize 5 becomes 5.
         float z = GameObject.Find("Camera").GetComponent<Camera>().orthographicSize;
-        (transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>()).startSize *= z;
-        (transform.FindChild("PlayerName").GetComponent<UILabel>()).text = GameManager.Instance.player.name.ToUpper();
-        (transform.FindChild("Level").GetComponent<UILabel>()).text = GameManager.Instance.player.level.ToString();
-        (transform.FindChild("Chips").GetComponent<UILabel>()).text = GameManager.Instance.GetFormatedChips(GameManager.Instance.player.chipsBal);
+        transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>().startSize *= z;
+        transform.FindChild("PlayerName").GetComponent<UILabel>().text = GameManager.Instance.player.name.ToUpper();
+        transform.FindChild("Level").GetComponent<UILabel>().text = GameManager.Instance.player.level.ToString();
+        transform.FindChild("Chips").GetComponent<UILabel>().text = GameManager.Instance.GetFormatedChips(GameManager.Instance.player.chipsBal);
 
         // Avatar ids 1 to 10 are bundled textures under Resources/Avatar. int.Parse throws if
         // avatarId is not numeric.
         if (int.Parse(GameManager.Instance.player.avatarId) > 0 && int.Parse(GameManager.Instance.player.avatarId) <= 10) {
             Texture texture = Resources.Load("Avatar/" + GameManager.Instance.player.avatarId) as Texture;
-            ((transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>()).GetComponent<Renderer>()).sharedMaterial.mainTexture = texture;
+            transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>().GetComponent<Renderer>().sharedMaterial.mainTexture = texture;
         } else {
             // A null fbId and the literal string "null" both mean no social profile.
             if (GameManager.Instance.player.fbId == null || GameManager.Instance.player.fbId.Equals("null")) {
@@ -31,7 +31,7 @@ public class PlayerInfoCtrl : MonoBehaviour {
                     // fb_texture caches the last downloaded picture from either source, so it is
                     // reused instead of fetched again.
                     if (GameManager.Instance.player.fb_texture != null) {
-                        ((transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>()).GetComponent<Renderer>()).sharedMaterial.mainTexture = GameManager.Instance.player.fb_texture;
+                        transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>().GetComponent<Renderer>().sharedMaterial.mainTexture = GameManager.Instance.player.fb_texture;
                     } else {
                         StartCoroutine(GetOpponentS3PictureById(GameManager.Instance.player.avatarId));
                     }
@@ -43,7 +43,7 @@ public class PlayerInfoCtrl : MonoBehaviour {
                 }
 
                 if (GameManager.Instance.player.fb_texture != null) {
-                    ((transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>()).GetComponent<Renderer>()).sharedMaterial.mainTexture = GameManager.Instance.player.fb_texture;
+                    transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>().GetComponent<Renderer>().sharedMaterial.mainTexture = GameManager.Instance.player.fb_texture;
                 } else {
                     StartCoroutine(GetOpponentFbPictureById(GameManager.Instance.player.fbId.ToString()));
                 }
@@ -57,14 +57,14 @@ public class PlayerInfoCtrl : MonoBehaviour {
     public void UpdateProfilePic() {
         if (int.Parse(GameManager.Instance.player.avatarId) > 0 && int.Parse(GameManager.Instance.player.avatarId) <= 10) {
             Texture texture = Resources.Load("Avatar/" + GameManager.Instance.player.avatarId) as Texture;
-            ((transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>()).GetComponent<Renderer>()).sharedMaterial.mainTexture = texture;
+            transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>().GetComponent<Renderer>().sharedMaterial.mainTexture = texture;
             return;
         } else {
             if (GameManager.Instance.player.fbId == null || GameManager.Instance.player.fbId.Equals("null")) {
                 int intAvatarId = int.Parse(GameManager.Instance.player.avatarId);
                 if (intAvatarId > 1000) {
                     if (GameManager.Instance.player.fb_texture != null) {
-                        ((transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>()).GetComponent<Renderer>()).sharedMaterial.mainTexture = GameManager.Instance.player.fb_texture;
+                        transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>().GetComponent<Renderer>().sharedMaterial.mainTexture = GameManager.Instance.player.fb_texture;
                     } else {
                         StartCoroutine(GetOpponentS3PictureById(GameManager.Instance.player.avatarId));
                     }
@@ -76,7 +76,7 @@ public class PlayerInfoCtrl : MonoBehaviour {
                 }
 
                 if (GameManager.Instance.player.fb_texture != null) {
-                    ((transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>()).GetComponent<Renderer>()).sharedMaterial.mainTexture = GameManager.Instance.player.fb_texture;
+                    transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>().GetComponent<Renderer>().sharedMaterial.mainTexture = GameManager.Instance.player.fb_texture;
                 } else {
                     StartCoroutine(GetOpponentFbPictureById(GameManager.Instance.player.fbId.ToString()));
                 }
@@ -105,7 +105,7 @@ public class PlayerInfoCtrl : MonoBehaviour {
         // panel.
         if (www.error == null) {
             GameManager.Instance.player.fb_texture = www.texture;
-            ((transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>()).GetComponent<Renderer>()).sharedMaterial.mainTexture = GameManager.Instance.player.fb_texture;
+            transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>().GetComponent<Renderer>().sharedMaterial.mainTexture = GameManager.Instance.player.fb_texture;
         }
         www.Dispose();
     }
@@ -118,7 +118,7 @@ public class PlayerInfoCtrl : MonoBehaviour {
         yield return www;
         if (www.error == null) {
             GameManager.Instance.player.fb_texture = www.texture;            
-            ((transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>()).GetComponent<Renderer>()).sharedMaterial.mainTexture = GameManager.Instance.player.fb_texture;
+            transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>().GetComponent<Renderer>().sharedMaterial.mainTexture = GameManager.Instance.player.fb_texture;
         }
         www.Dispose();
     }
