@@ -10,8 +10,8 @@ public class PlayerInfoCtrl : MonoBehaviour {
     void Start() {
         // Start size is multiplied by the camera's orthographic size, so a size of 1 with
         // orthographicSize 5 becomes 5.
-        float z = GameObject.Find("Camera").GetComponent<Camera>().orthographicSize;
-        transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>().startSize *= z;
+        float orthoSize = GameObject.Find("Camera").GetComponent<Camera>().orthographicSize;
+        transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>().startSize *= orthoSize;
         transform.FindChild("PlayerName").GetComponent<UILabel>().text = GameManager.Instance.player.name.ToUpper();
         transform.FindChild("Level").GetComponent<UILabel>().text = GameManager.Instance.player.level.ToString();
         transform.FindChild("Chips").GetComponent<UILabel>().text = GameManager.Instance.GetFormatedChips(GameManager.Instance.player.chipsBal);
@@ -45,7 +45,7 @@ public class PlayerInfoCtrl : MonoBehaviour {
                 if (GameManager.Instance.player.fb_texture != null) {
                     transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>().GetComponent<Renderer>().sharedMaterial.mainTexture = GameManager.Instance.player.fb_texture;
                 } else {
-                    StartCoroutine(GetOpponentFbPictureById(GameManager.Instance.player.fbId.ToString()));
+                    StartCoroutine(GetOpponentFbPictureById(GameManager.Instance.player.fbId));
                 }
             }
         }
@@ -78,7 +78,7 @@ public class PlayerInfoCtrl : MonoBehaviour {
                 if (GameManager.Instance.player.fb_texture != null) {
                     transform.FindChild("ProfilePicture").GetComponent<ParticleSystem>().GetComponent<Renderer>().sharedMaterial.mainTexture = GameManager.Instance.player.fb_texture;
                 } else {
-                    StartCoroutine(GetOpponentFbPictureById(GameManager.Instance.player.fbId.ToString()));
+                    StartCoroutine(GetOpponentFbPictureById(GameManager.Instance.player.fbId));
                 }
             }
         }
