@@ -30,19 +30,18 @@ public class LeaderboardPlayerCtrl : MonoBehaviour {
     }
 
     public void ShowFbPic(bool leaderboardData = true) {
-        int value = int.Parse(LbPlayerData.player_avatar_id);
+        int avatarNumber = int.Parse(LbPlayerData.player_avatar_id);
         // Avatar ids 1 to 10 are built-in pictures already loaded in UpdateWithData, so no
         // download is needed.
-        if (value >= 1 && value <= 10) {
+        if (avatarNumber >= 1 && avatarNumber <= 10) {
             return;
         }
 
         if (leaderboardData) {
             if (LbPlayerData.player_fb_id == null || LbPlayerData.player_fb_id.Equals("null")) {
-                value = int.Parse(LbPlayerData.player_avatar_id);
                 // Without a social id, only avatar ids above 1000 have an uploaded picture on the
                 // game server.
-                if (value > 1000) {
+                if (avatarNumber > 1000) {
                     // Downloads start only while the panel three levels up is active, because a
                     // coroutine cannot start on an inactive object.
                     if (transform.parent.parent.parent.gameObject.activeSelf) {
@@ -99,15 +98,15 @@ public class LeaderboardPlayerCtrl : MonoBehaviour {
     public void CheckProfilePic() {
 
         if (LbPlayerData.player_fb_id == null || LbPlayerData.player_fb_id.Equals("null")) {
-            int value = int.Parse(LbPlayerData.player_avatar_id);
-            if (value > 1000) {
+            int avatarNumber = int.Parse(LbPlayerData.player_avatar_id);
+            if (avatarNumber > 1000) {
                 if (transform.parent.parent.parent.gameObject.activeSelf) {
                     StartCoroutine(GetOpponentS3PictureById(LbPlayerData.player_avatar_id));
                 }
             }
         } else {
-            int value = int.Parse(LbPlayerData.player_avatar_id);
-            if (value >= 1 && value <= 10) {
+            int avatarNumber = int.Parse(LbPlayerData.player_avatar_id);
+            if (avatarNumber >= 1 && avatarNumber <= 10) {
                 return;
             }
             if (LbPlayerData.fb_img != null) {
