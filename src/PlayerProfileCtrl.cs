@@ -248,8 +248,8 @@ public class PlayerProfileCtrl : MonoBehaviour
             {
                 // Numeric avatar ids above 1000 name uploaded pictures on the server. Lower ids
                 // use only the bundled resource already set. A non-numeric id throws here.
-                int n = int.Parse(PlayerData.avatarId);
-                if (n > 1000)
+                int avatarNumber = int.Parse(PlayerData.avatarId);
+                if (avatarNumber > 1000)
                 {
                     StartCoroutine(GetOpponentS3PictureById(PlayerData.avatarId));
                 }
