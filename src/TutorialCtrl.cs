@@ -22,8 +22,8 @@ public class TutorialCtrl : MonoBehaviour {
 			GameAnalytics.NewDesignEvent("Screen:TutorialScreen");
 		
 			// Page size is screen pixels times the camera's orthographicSize.
-			float width = ((Screen.width) * GameObject.Find("Camera").GetComponent<Camera>().orthographicSize);
-			float height = ((Screen.height) * GameObject.Find("Camera").GetComponent<Camera>().orthographicSize);
+			float width = Screen.width * GameObject.Find("Camera").GetComponent<Camera>().orthographicSize;
+			float height = Screen.height * GameObject.Find("Camera").GetComponent<Camera>().orthographicSize;
 		
 			transform.FindChild("NUF1/ScalingTexture").transform.localScale = new Vector3(width,height,1);
 			transform.FindChild("NUF2/ScalingTexture").transform.localScale = new Vector3(width,height,1);
@@ -126,7 +126,7 @@ public class TutorialCtrl : MonoBehaviour {
 		// progress. From is taken from the page index rather than the current position.
 		if(NUFobj.GetComponent<TweenPosition>() != null)
 			Destroy(NUFobj.GetComponent<TweenPosition>());
-		float from = (currentPage*Dimension.x*-1);
+		float from = currentPage*Dimension.x*-1;
 		if(inNextDirection) {
 			currentPage++;
 			// Pages are clamped to 0..3. At either end no new tween is added.
@@ -142,7 +142,7 @@ public class TutorialCtrl : MonoBehaviour {
 				return;
 			}
 		}
-		float to = (currentPage*Dimension.x*-1);
+		float to = currentPage*Dimension.x*-1;
 		TweenPosition tp = NUFobj.AddComponent<TweenPosition>();
 		tp.from = new Vector3(from,0,0);
 		tp.to = new Vector3(to,0,0);
