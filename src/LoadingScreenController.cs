@@ -37,7 +37,7 @@ public class LoadingScreenController : MonoBehaviour
 		// Background is sized from a 1334x750 landscape base scaled by 1.28, giving about 1707.5 x
 		// 960.
 		transform.FindChild("GameCont/BgTexture").localScale = new Vector3(landWidth * upscaleFactor, landHeight * upscaleFactor, 1f);
-		GameManager.Instance.GoogleAnalytics.LogScreen((new AppViewHitBuilder()).SetScreenName("LoadingScreen"));
+		GameManager.Instance.GoogleAnalytics.LogScreen(new AppViewHitBuilder().SetScreenName("LoadingScreen"));
 		GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Screen:LoadingScreen");
 
 	}
