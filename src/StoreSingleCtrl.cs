@@ -167,8 +167,8 @@ public class StoreSingleCtrl : MonoBehaviour {
 
             // The strike line is 16 units per character of the old amount. "1,000,000" has 9
             // characters, so it is 144 wide.
-            int off = this.transform.FindChild("OldChipsLbl").GetComponent<UILabel>().text.Length;
-            this.transform.FindChild("LineTexture").transform.localScale = new Vector3(16 * off, this.transform.FindChild("LineTexture").transform.localScale.y, this.transform.FindChild("LineTexture").transform.localScale.z);
+            int oldChipsLength = this.transform.FindChild("OldChipsLbl").GetComponent<UILabel>().text.Length;
+            this.transform.FindChild("LineTexture").transform.localScale = new Vector3(16 * oldChipsLength, this.transform.FindChild("LineTexture").transform.localScale.y, this.transform.FindChild("LineTexture").transform.localScale.z);
 
         }
         else if (ItemDetail.tag != null && ItemDetail.tag.Length > 0)
