@@ -13,10 +13,10 @@ public class PushNotificationCtrl : MonoBehaviour {
         OneSignal.inFocusDisplayType = OneSignal.OSInFocusDisplayOption.Notification;
 
         // Tags let notifications be targeted by app version, platform and device.
-        OneSignal.SendTag("app_version", Application.version.ToString());
+        OneSignal.SendTag("app_version", Application.version);
         
         OneSignal.SendTag("user_os", Application.platform.ToString());
-        OneSignal.SendTag("user_os_version", SystemInfo.operatingSystem.ToString());
+        OneSignal.SendTag("user_os_version", SystemInfo.operatingSystem);
         OneSignal.SendTag("user_device_type", SystemInfo.deviceType.ToString());
         OneSignal.SendTag("user_client_version", GameManager.Instance.CLIENT_VERSION);
 	}
