@@ -37,7 +37,7 @@ public class PrivateTableCtrl : MonoBehaviour {
 
 		// BootAmount is read back from the label, so the label text must stay a plain unsigned
 		// number.
-		BootAmount = uint.Parse(transform.FindChild("CreateTableCont/SetAmountCont/BootAmountVal").GetComponent<UILabel>().text.ToString());
+		BootAmount = uint.Parse(transform.FindChild("CreateTableCont/SetAmountCont/BootAmountVal").GetComponent<UILabel>().text);
 
 		// Max bet is 128 times the stake and pot limit 1024 times; these differ from the config
 		// values used in Start.
@@ -121,7 +121,7 @@ public class PrivateTableCtrl : MonoBehaviour {
 	public void OnCreateTable()
 	{
 		IsFastTable = transform.FindChild("CreateTableCont/ActionCont/Checkbox").GetComponent<UICheckbox>().isChecked;
-		BootAmount = uint.Parse(transform.FindChild("CreateTableCont/SetAmountCont/BootAmountVal").GetComponent<UILabel>().text.ToString());
+		BootAmount = uint.Parse(transform.FindChild("CreateTableCont/SetAmountCont/BootAmountVal").GetComponent<UILabel>().text);
 		GameManager.Instance.PrivateRoomJoinReq(SelectedVariation, IsFastTable, BootAmount);
 	}
 
