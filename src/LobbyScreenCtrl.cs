@@ -144,7 +144,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 		base.transform.FindChild("LeftAnchor/LevelDetail/LevelUpInVal").GetComponent<UILabel>().text = $"{GameManager.Instance.player.levelup_xp_in:n0}";
 		// Fraction of the way to the next level: xp / (xp + levelup_xp_in - 1). For example, xp
 		// 300 with levelup_xp_in 101 gives 300 / 400 = 0.75, and xp 0 gives an empty bar.
-		float sliderValue = (float)(double)GameManager.Instance.player.xp / (GameManager.Instance.player.levelup_xp_in - 1f + (float)(double)GameManager.Instance.player.xp);
+		float sliderValue = (float)GameManager.Instance.player.xp / (GameManager.Instance.player.levelup_xp_in - 1f + (float)GameManager.Instance.player.xp);
 		base.transform.FindChild("LeftAnchor/LevelDetail/LevelProgressBar").GetComponent<UISlider>().sliderValue = sliderValue;
 		GameManager.Instance.GoogleAnalytics.LogScreen(new AppViewHitBuilder().SetScreenName("LobbyScreen"));
 		global::GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Screen:LobbyScreen");
@@ -210,8 +210,8 @@ public class LobbyScreenCtrl : MonoBehaviour
 		}
 		// A balance at or below min_boot * min_fact counts as busted. For example, 100 * 10 means
 		// 1,000 chips or fewer. This only sets the flag; it never clears it.
-		long num = GameManager.Instance.config.min_boot * GameManager.Instance.config.min_fact;
-		if (GameManager.Instance.player.chipsBal <= num)
+		long bustedLimit = GameManager.Instance.config.min_boot * GameManager.Instance.config.min_fact;
+		if (GameManager.Instance.player.chipsBal <= bustedLimit)
 		{
 			GameManager.Instance.player.IsBusted = true;
 		}
@@ -223,12 +223,12 @@ public class LobbyScreenCtrl : MonoBehaviour
 	public void ShowPlayerInfo()
 	{
 		Debug.Log("---- Showplayerinfo called");
-		GameObject gameObject = NGUITools.AddChild(base.transform.FindChild("LeftAnchor").gameObject, PlayerInfoPrefab);
-		gameObject.name = "PlayerInfo";
+		GameObject playerInfo = NGUITools.AddChild(base.transform.FindChild("LeftAnchor").gameObject, PlayerInfoPrefab);
+		playerInfo.name = "PlayerInfo";
 		// Layer 5 is Unity's built-in UI layer, which the UI camera renders.
-		gameObject.layer = 5;
-		gameObject.transform.localPosition = new Vector3(105f, 340f, -1f);
-		gameObject.transform.GetComponent<PlayerInfoCtrl>().UpdateForLobby();
+		playerInfo.layer = 5;
+		playerInfo.transform.localPosition = new Vector3(105f, 340f, -1f);
+		playerInfo.transform.GetComponent<PlayerInfoCtrl>().UpdateForLobby();
 	}
 
 	public void UpdateVipSubscription()
@@ -270,7 +270,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 		base.transform.FindChild("LeftAnchor/LevelDetail/PointsLabel").GetComponent<UILabel>().text = $"{GameManager.Instance.player.xp:n0}";
 		base.transform.FindChild("LeftAnchor/LevelDetail/LevelUpInVal").GetComponent<UILabel>().text = $"{GameManager.Instance.player.levelup_xp_in:n0}";
 		// Same progress formula as in Start; keep the two in step.
-		float sliderValue = (float)(double)GameManager.Instance.player.xp / (GameManager.Instance.player.levelup_xp_in - 1f + (float)(double)GameManager.Instance.player.xp);
+		float sliderValue = (float)GameManager.Instance.player.xp / (GameManager.Instance.player.levelup_xp_in - 1f + (float)GameManager.Instance.player.xp);
 		base.transform.FindChild("LeftAnchor/LevelDetail/LevelProgressBar").GetComponent<UISlider>().sliderValue = sliderValue;
 	}
 
@@ -944,19 +944,19 @@ public class LobbyScreenCtrl : MonoBehaviour
 		else
 		{
 			GameManager.Instance._netStatus = true;
-			JSONNode obj = JSON.Parse(conn.text);
-			if (obj["result"].ToString().Length < 1)
+			JSONNode reply = JSON.Parse(conn.text);
+			if (reply["result"].ToString().Length < 1)
 			{
 				Debug.Log("There is no msg!");
 			}
 			else
 			{
-				string res = obj["result"];
-				string[] array = res.Split('|');
-				if (array.Length > 1)
+				string res = reply["result"];
+				string[] invite = res.Split('|');
+				if (invite.Length > 1)
 				{
-					string msg = array[0] + " invited you to join their table!";
-					ShowInviteReqPanel(array[0], array[1], msg);
+					string msg = invite[0] + " invited you to join their table!";
+					ShowInviteReqPanel(invite[0], invite[1], msg);
 				}
 			}
 			Invoke("CheckConnectionWithHost", 20f);

@@ -47,9 +47,7 @@ public class StorePanelCtrl : MonoBehaviour {
         {
             GameManager.Instance.GoogleAnalytics.LogScreen(new AppViewHitBuilder().SetScreenName("StorePanel"));
             GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Panel:StorePanel");
-            Transform DummyTrans;
-            DummyTrans = this.transform.FindChild("PreloaderTexture");
-            DummyTrans.gameObject.SetActive(true);
+            this.transform.FindChild("PreloaderTexture").gameObject.SetActive(true);
 
             // The fetch is delayed by half a second while the preloader shows. The preloader is
             // hidden again at the end of AddItemsInScroller.
@@ -312,7 +310,7 @@ public class StorePanelCtrl : MonoBehaviour {
             TimeLeft = Int32.Parse(time_left);
             StartTimer = true;
         }
-        catch (UnityException exception) { }
+        catch (UnityException) { }
         
     }
 
@@ -344,7 +342,6 @@ public class StorePanelCtrl : MonoBehaviour {
         float x = -325;
         float y = 220f;
         float offset = 180;
-        int count = 1;
 
         for (int i = 0; i < StoreItems.Count; i++)
         {
@@ -354,54 +351,49 @@ public class StorePanelCtrl : MonoBehaviour {
                 continue;
 
            
-            GameObject obj = NGUITools.AddChild(this.transform.FindChild("StoreScroller").gameObject, StoreSinglePrefab);
-            obj.transform.localPosition = new Vector3(x, y, 0);
-            obj.GetComponent<StoreSingleCtrl>().UpdateWithData(StoreItems[i]);
+            GameObject row = NGUITools.AddChild(this.transform.FindChild("StoreScroller").gameObject, StoreSinglePrefab);
+            row.transform.localPosition = new Vector3(x, y, 0);
+            row.GetComponent<StoreSingleCtrl>().UpdateWithData(StoreItems[i]);
             y -= offset;
-            count++;
             // Names keep the StoreItems index, not the row position, so OnClaimSuccessfully can
             // find a row by index.
-            obj.name = "item" + i.ToString();
+            row.name = "item" + i.ToString();
         }
 
         // VIP items go in a second column at x 310, stepping down 360 units from y 127.
         x = 310;
         y = 127f;
         offset = 360;
-        count = 1;
 
         for (int i = 0; i < StoreItems.Count; i++)
         {
             if (!StoreItems[i].is_vip_item)
                 continue;
 
-            GameObject obj = NGUITools.AddChild(this.transform.FindChild("StoreScroller").gameObject, StoreSinglePrefab);
-            obj.transform.localPosition = new Vector3(x, y, 0);
-            obj.GetComponent<StoreSingleCtrl>().UpdateWithData(StoreItems[i]);
+            GameObject row = NGUITools.AddChild(this.transform.FindChild("StoreScroller").gameObject, StoreSinglePrefab);
+            row.transform.localPosition = new Vector3(x, y, 0);
+            row.GetComponent<StoreSingleCtrl>().UpdateWithData(StoreItems[i]);
             y -= offset;
-            count++;
-            obj.name = "item" + i.ToString();
+            row.name = "item" + i.ToString();
         }
 
-        GameObject TempObj;
-        TempObj = this.transform.FindChild("PreloaderTexture").gameObject;
-        TempObj.SetActive(false);
+        this.transform.FindChild("PreloaderTexture").gameObject.SetActive(false);
     }
 
     void PlaySpinAnimation()
     {
-        float value = 175;
+        float startY = 175;
         float gap = 100;
         // Start height of the spin: 175 - 100*(Count-1). With 4 items that gives -125, then a
         // further 200 is subtracted, for -325.
-        value = value - gap * (StoreItems.Count - 1);
-        if (StoreItems.Count == 4) { value = value - (gap * 2); }
+        startY = startY - gap * (StoreItems.Count - 1);
+        if (StoreItems.Count == 4) { startY = startY - (gap * 2); }
 
-        GameObject obj = NGUITools.AddChild(this.gameObject, SpinPrefab);
-        obj.GetComponent<UISprite>().depth = 40;
-        obj.GetComponent<TweenPosition>().from = new Vector3(320f, value, 0f);
-        obj.GetComponent<TweenPosition>().to = new Vector3(-109f, 337f, 0f);
-        obj.GetComponent<TweenPosition>().enabled = true;
+        GameObject spin = NGUITools.AddChild(this.gameObject, SpinPrefab);
+        spin.GetComponent<UISprite>().depth = 40;
+        spin.GetComponent<TweenPosition>().from = new Vector3(320f, startY, 0f);
+        spin.GetComponent<TweenPosition>().to = new Vector3(-109f, 337f, 0f);
+        spin.GetComponent<TweenPosition>().enabled = true;
     }
 
     public void OnPlaySpinAnimCompleted()
