@@ -1,4 +1,5 @@
 using Facebook.Unity;
+using GameAnalyticsSDK;
 using GoogleAnalyticsV4_3;
 using SimpleJSON;
 using System;
@@ -111,8 +112,8 @@ public class LobbyScreenCtrl : MonoBehaviour
 	/// </summary>
 	public void GoToVipLobby()
 	{
-		base.transform.gameObject.SetActive(value: false);
-		VipLobby = NGUITools.AddChild(base.transform.parent.gameObject, VipLobbyPrefab);
+		transform.gameObject.SetActive(false);
+		VipLobby = NGUITools.AddChild(transform.parent.gameObject, VipLobbyPrefab);
 		VipLobby.transform.FindChild("BonusBtnWithTimer").GetComponent<BonusTimerCtrl>().OnDailyBonusResponse(TimeLeft);
 	}
 
@@ -126,28 +127,28 @@ public class LobbyScreenCtrl : MonoBehaviour
 		// Music follows the saved preference each time the lobby starts.
 		if (!GameManager.Instance.player.prefrences.musicOn)
 		{
-			base.transform.GetComponent<AudioSource>().Stop();
+			transform.GetComponent<AudioSource>().Stop();
 		}
 		else
 		{
-			base.transform.GetComponent<AudioSource>().Play();
+			transform.GetComponent<AudioSource>().Play();
 		}
 		ShowPlayerInfo();
 		// Both anchors must use the scene object named "Camera" as their UI camera, or they
 		// position against the wrong camera.
-		base.transform.FindChild("LeftAnchor").GetComponent<UIAnchor>().uiCamera = GameObject.Find("Camera").GetComponent<Camera>();
-		base.transform.FindChild("RightAnchor").GetComponent<UIAnchor>().uiCamera = GameObject.Find("Camera").GetComponent<Camera>();
+		transform.FindChild("LeftAnchor").GetComponent<UIAnchor>().uiCamera = GameObject.Find("Camera").GetComponent<Camera>();
+		transform.FindChild("RightAnchor").GetComponent<UIAnchor>().uiCamera = GameObject.Find("Camera").GetComponent<Camera>();
 		currentChips = GameManager.Instance.player.chipsBal;
-		base.transform.FindChild("CenterAnchor/ChipsLabel").GetComponent<UILabel>().text = GameManager.Instance.GetFormatedChips(GameManager.Instance.player.chipsBal);
-		base.transform.FindChild("LeftAnchor/LevelDetail/LevelVal").GetComponent<UILabel>().text = $"{GameManager.Instance.player.level:n0}";
-		base.transform.FindChild("LeftAnchor/LevelDetail/PointsLabel").GetComponent<UILabel>().text = $"{GameManager.Instance.player.xp:n0}";
-		base.transform.FindChild("LeftAnchor/LevelDetail/LevelUpInVal").GetComponent<UILabel>().text = $"{GameManager.Instance.player.levelup_xp_in:n0}";
+		transform.FindChild("CenterAnchor/ChipsLabel").GetComponent<UILabel>().text = GameManager.Instance.GetFormatedChips(GameManager.Instance.player.chipsBal);
+		transform.FindChild("LeftAnchor/LevelDetail/LevelVal").GetComponent<UILabel>().text = $"{GameManager.Instance.player.level:n0}";
+		transform.FindChild("LeftAnchor/LevelDetail/PointsLabel").GetComponent<UILabel>().text = $"{GameManager.Instance.player.xp:n0}";
+		transform.FindChild("LeftAnchor/LevelDetail/LevelUpInVal").GetComponent<UILabel>().text = $"{GameManager.Instance.player.levelup_xp_in:n0}";
 		// Fraction of the way to the next level: xp / (xp + levelup_xp_in - 1). For example, xp
 		// 300 with levelup_xp_in 101 gives 300 / 400 = 0.75, and xp 0 gives an empty bar.
 		float sliderValue = (float)GameManager.Instance.player.xp / (GameManager.Instance.player.levelup_xp_in - 1f + (float)GameManager.Instance.player.xp);
-		base.transform.FindChild("LeftAnchor/LevelDetail/LevelProgressBar").GetComponent<UISlider>().sliderValue = sliderValue;
+		transform.FindChild("LeftAnchor/LevelDetail/LevelProgressBar").GetComponent<UISlider>().sliderValue = sliderValue;
 		GameManager.Instance.GoogleAnalytics.LogScreen(new AppViewHitBuilder().SetScreenName("LobbyScreen"));
-		global::GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Screen:LobbyScreen");
+		GameAnalytics.NewDesignEvent("Screen:LobbyScreen");
 		// Invoke uses the method name as a string; renaming CheckDailyLoginBonus silently disables
 		// the bonus check.
 		Invoke("CheckDailyLoginBonus", 1f);
@@ -156,14 +157,14 @@ public class LobbyScreenCtrl : MonoBehaviour
 		// news interstitial, promo.
 		if (!GameManager.Instance.IsJoinTableFail)
 		{
-			if (GameManager.Instance.IsNewUser && !global::Facebook.Unity.FB.IsLoggedIn && GameManager.Instance.PlayerGameCounter <= 1)
+			if (GameManager.Instance.IsNewUser && !FB.IsLoggedIn && GameManager.Instance.PlayerGameCounter <= 1)
 			{
 				ShowFConnectPanel();
 			}
 			else if (!string.IsNullOrEmpty(GameManager.Instance.PNS_screenName))
 			{
 				GameManager.Instance.GoogleAnalytics.LogEvent("LobbyScreen", "LobbyActions", "PNS_" + GameManager.Instance.PNS_screenName, 0L);
-				global::GameAnalyticsSDK.GameAnalytics.NewDesignEvent("LobbyScreen:LobbyActions:PNS_" + GameManager.Instance.PNS_screenName);
+				GameAnalytics.NewDesignEvent("LobbyScreen:LobbyActions:PNS_" + GameManager.Instance.PNS_screenName);
 				switch (GameManager.Instance.PNS_screenName)
 				{
 				case "store":
@@ -201,12 +202,12 @@ public class LobbyScreenCtrl : MonoBehaviour
 		// is scaled by the camera's orthographic size so it looks the same at any screen size.
 		if (GameManager.Instance.player.handsPlayed <= 5)
 		{
-			base.transform.FindChild("TouchEffect").gameObject.SetActive(value: true);
-			base.transform.FindChild("TouchEffect").GetComponent<ParticleSystem>().startSize *= GameObject.Find("Camera").GetComponent<Camera>().orthographicSize;
+			transform.FindChild("TouchEffect").gameObject.SetActive(true);
+			transform.FindChild("TouchEffect").GetComponent<ParticleSystem>().startSize *= GameObject.Find("Camera").GetComponent<Camera>().orthographicSize;
 		}
 		else
 		{
-			base.transform.FindChild("TouchEffect").gameObject.SetActive(value: false);
+			transform.FindChild("TouchEffect").gameObject.SetActive(false);
 		}
 		// A balance at or below min_boot * min_fact counts as busted. For example, 100 * 10 means
 		// 1,000 chips or fewer. This only sets the flag; it never clears it.
@@ -223,7 +224,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	public void ShowPlayerInfo()
 	{
 		Debug.Log("---- Showplayerinfo called");
-		GameObject playerInfo = NGUITools.AddChild(base.transform.FindChild("LeftAnchor").gameObject, PlayerInfoPrefab);
+		GameObject playerInfo = NGUITools.AddChild(transform.FindChild("LeftAnchor").gameObject, PlayerInfoPrefab);
 		playerInfo.name = "PlayerInfo";
 		// Layer 5 is Unity's built-in UI layer, which the UI camera renders.
 		playerInfo.layer = 5;
@@ -239,13 +240,13 @@ public class LobbyScreenCtrl : MonoBehaviour
 	{
 		if (GameManager.Instance.player.IsBusted)
 		{
-			base.transform.FindChild("RightAnchor/VideoPlayBtn").gameObject.SetActive(value: true);
-			base.transform.FindChild("RightAnchor/Videolabel").gameObject.SetActive(value: true);
+			transform.FindChild("RightAnchor/VideoPlayBtn").gameObject.SetActive(true);
+			transform.FindChild("RightAnchor/Videolabel").gameObject.SetActive(true);
 		}
 		else
 		{
-			base.transform.FindChild("RightAnchor/VideoPlayBtn").gameObject.SetActive(value: false);
-			base.transform.FindChild("RightAnchor/Videolabel").gameObject.SetActive(value: false);
+			transform.FindChild("RightAnchor/VideoPlayBtn").gameObject.SetActive(false);
+			transform.FindChild("RightAnchor/Videolabel").gameObject.SetActive(false);
 		}
 	}
 
@@ -256,41 +257,41 @@ public class LobbyScreenCtrl : MonoBehaviour
 	{
 		if (TournamentPopup != null)
 		{
-			UnityEngine.Object.Destroy(TournamentPopup.gameObject);
+			Destroy(TournamentPopup.gameObject);
 		}
-		TournamentPopup = NGUITools.AddChild(base.gameObject, TournamentPopupPrefab);
+		TournamentPopup = NGUITools.AddChild(gameObject, TournamentPopupPrefab);
 		TournamentPopup.transform.localPosition = new Vector3(0f, -10f, 0f);
 	}
 
 	public void RedrawLobbyValues()
 	{
 		currentChips = GameManager.Instance.player.chipsBal;
-		base.transform.FindChild("CenterAnchor/ChipsLabel").GetComponent<UILabel>().text = GameManager.Instance.GetFormatedChips(GameManager.Instance.player.chipsBal);
-		base.transform.FindChild("LeftAnchor/LevelDetail/LevelVal").GetComponent<UILabel>().text = $"{GameManager.Instance.player.level:n0}";
-		base.transform.FindChild("LeftAnchor/LevelDetail/PointsLabel").GetComponent<UILabel>().text = $"{GameManager.Instance.player.xp:n0}";
-		base.transform.FindChild("LeftAnchor/LevelDetail/LevelUpInVal").GetComponent<UILabel>().text = $"{GameManager.Instance.player.levelup_xp_in:n0}";
+		transform.FindChild("CenterAnchor/ChipsLabel").GetComponent<UILabel>().text = GameManager.Instance.GetFormatedChips(GameManager.Instance.player.chipsBal);
+		transform.FindChild("LeftAnchor/LevelDetail/LevelVal").GetComponent<UILabel>().text = $"{GameManager.Instance.player.level:n0}";
+		transform.FindChild("LeftAnchor/LevelDetail/PointsLabel").GetComponent<UILabel>().text = $"{GameManager.Instance.player.xp:n0}";
+		transform.FindChild("LeftAnchor/LevelDetail/LevelUpInVal").GetComponent<UILabel>().text = $"{GameManager.Instance.player.levelup_xp_in:n0}";
 		// Same progress formula as in Start; keep the two in step.
 		float sliderValue = (float)GameManager.Instance.player.xp / (GameManager.Instance.player.levelup_xp_in - 1f + (float)GameManager.Instance.player.xp);
-		base.transform.FindChild("LeftAnchor/LevelDetail/LevelProgressBar").GetComponent<UISlider>().sliderValue = sliderValue;
+		transform.FindChild("LeftAnchor/LevelDetail/LevelProgressBar").GetComponent<UISlider>().sliderValue = sliderValue;
 	}
 
 	public void UpdateUnreadAchi()
 	{
 		if (GameManager.Instance.player.UnreadAchievements > 0)
 		{
-			base.transform.FindChild("RightAnchor/AchievementBtn").gameObject.SetActive(value: true);
-			base.transform.FindChild("RightAnchor/AchievementBtn/UnreadLabel").GetComponent<UILabel>().text = GameManager.Instance.player.UnreadAchievements.ToString();
+			transform.FindChild("RightAnchor/AchievementBtn").gameObject.SetActive(true);
+			transform.FindChild("RightAnchor/AchievementBtn/UnreadLabel").GetComponent<UILabel>().text = GameManager.Instance.player.UnreadAchievements.ToString();
 		}
 		else
 		{
-			base.transform.FindChild("RightAnchor/AchievementBtn").gameObject.SetActive(value: false);
+			transform.FindChild("RightAnchor/AchievementBtn").gameObject.SetActive(false);
 		}
 	}
 
 	public void PlayGoldChipAnim()
 	{
-		base.transform.FindChild("CenterAnchor/ChipsIconSprite").GetComponent<UISpriteAnimation>().Reset();
-		base.transform.FindChild("CenterAnchor/ChipsIconSprite").GetComponent<UISpriteAnimation>().enabled = true;
+		transform.FindChild("CenterAnchor/ChipsIconSprite").GetComponent<UISpriteAnimation>().Reset();
+		transform.FindChild("CenterAnchor/ChipsIconSprite").GetComponent<UISpriteAnimation>().enabled = true;
 	}
 
 	private void Update()
@@ -311,9 +312,9 @@ public class LobbyScreenCtrl : MonoBehaviour
 		IncrementChips(long.Parse(claimed_val));
 		// Finds the store by the name ShowStorePanel and ShowFirstPurchaseOffer give it, so that
 		// name must stay "Store".
-		if (base.transform.FindChild("Store") != null)
+		if (transform.FindChild("Store") != null)
 		{
-			base.transform.FindChild("Store").GetComponent<StorePanelCtrl>().OnClaimSuccessfully(time_left, next_bonus_val);
+			transform.FindChild("Store").GetComponent<StorePanelCtrl>().OnClaimSuccessfully(time_left, next_bonus_val);
 		}
 	}
 
@@ -321,7 +322,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	{
 		currentChips = GameManager.Instance.player.chipsBal;
 		chipsToAdd += howMuch;
-		base.transform.FindChild("CenterAnchor/ChipsLabel").GetComponent<UILabel>().text = GameManager.Instance.GetFormatedChips(currentChips - chipsToAdd);
+		transform.FindChild("CenterAnchor/ChipsLabel").GetComponent<UILabel>().text = GameManager.Instance.GetFormatedChips(currentChips - chipsToAdd);
 	}
 
 	/// <summary>
@@ -344,7 +345,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 				chipsToAdd--;
 			}
 			long diff = currentChips - chipsToAdd;
-			base.transform.FindChild("CenterAnchor/ChipsLabel").GetComponent<UILabel>().text = $"{diff:n0}";
+			transform.FindChild("CenterAnchor/ChipsLabel").GetComponent<UILabel>().text = $"{diff:n0}";
 			yield return new WaitForSeconds(0.032f);
 			chipsAddRoutine = true;
 		}
@@ -363,38 +364,38 @@ public class LobbyScreenCtrl : MonoBehaviour
 		case "OtherMode":
 			CloseOpenedPanel();
 			GameManager.Instance.GoogleAnalytics.LogEvent("LobbyScreen", "LobbyActions", "ClassicSelected", 0L);
-			global::GameAnalyticsSDK.GameAnalytics.NewDesignEvent("LobbyScreen:LobbyActions:ClassicSelected");
-			base.transform.FindChild("OtherVariations").gameObject.SetActive(value: true);
+			GameAnalytics.NewDesignEvent("LobbyScreen:LobbyActions:ClassicSelected");
+			transform.FindChild("OtherVariations").gameObject.SetActive(true);
 			break;
 		case "ClassicMode":
 			GameManager.Instance.GoogleAnalytics.LogEvent("LobbyScreen", "LobbyActions", "ClassicSelected", 0L);
-			global::GameAnalyticsSDK.GameAnalytics.NewDesignEvent("LobbyScreen:LobbyActions:ClassicSelected");
+			GameAnalytics.NewDesignEvent("LobbyScreen:LobbyActions:ClassicSelected");
 			// BOOT_MODE is set before the boot selection panel is created in each variant case.
 			GameManager.Instance.BOOT_MODE = "Classic";
 			ShowBootSelectionPanel();
 			break;
 		case "JokerMode":
 			GameManager.Instance.GoogleAnalytics.LogEvent("LobbyScreen", "LobbyActions", "JokerSelected", 0L);
-			global::GameAnalyticsSDK.GameAnalytics.NewDesignEvent("LobbyScreen:LobbyActions:JokerSelected");
+			GameAnalytics.NewDesignEvent("LobbyScreen:LobbyActions:JokerSelected");
 			GameManager.Instance.BOOT_MODE = "Joker";
 			ShowBootSelectionPanel();
 			break;
 		case "HukamMode":
 			GameManager.Instance.GoogleAnalytics.LogEvent("LobbyScreen", "LobbyActions", "HukamSelected", 0L);
-			global::GameAnalyticsSDK.GameAnalytics.NewDesignEvent("LobbyScreen:LobbyActions:HukamSelected");
+			GameAnalytics.NewDesignEvent("LobbyScreen:LobbyActions:HukamSelected");
 			GameManager.Instance.BOOT_MODE = "Hukam";
 			ShowBootSelectionPanel();
 			break;
 		case "MuflisMode":
 			GameManager.Instance.GoogleAnalytics.LogEvent("LobbyScreen", "LobbyActions", "MuflisSelected", 0L);
-			global::GameAnalyticsSDK.GameAnalytics.NewDesignEvent("LobbyScreen:LobbyActions:MuflisSelected");
+			GameAnalytics.NewDesignEvent("LobbyScreen:LobbyActions:MuflisSelected");
 			GameManager.Instance.BOOT_MODE = "Muflis";
 			ShowBootSelectionPanel();
 			break;
 		case "VIPMode":
 			GameManager.Instance.GoogleAnalytics.LogEvent("LobbyScreen", "LobbyActions", "VipSelected", 0L);
-			global::GameAnalyticsSDK.GameAnalytics.NewDesignEvent("LobbyScreen:LobbyActions:VipSelected");
-			if (global::Facebook.Unity.FB.IsLoggedIn && GameManager.Instance.player.regType == 2)
+			GameAnalytics.NewDesignEvent("LobbyScreen:LobbyActions:VipSelected");
+			if (FB.IsLoggedIn && GameManager.Instance.player.regType == 2)
 			{
 				GoToVipLobby();
 			}
@@ -405,14 +406,14 @@ public class LobbyScreenCtrl : MonoBehaviour
 			break;
 		case "FastMode":
 			GameManager.Instance.GoogleAnalytics.LogEvent("LobbyScreen", "LobbyActions", "FastSelected", 0L);
-			global::GameAnalyticsSDK.GameAnalytics.NewDesignEvent("LobbyScreen:LobbyActions:FastSelected");
+			GameAnalytics.NewDesignEvent("LobbyScreen:LobbyActions:FastSelected");
 			GameManager.Instance.BOOT_MODE = "Fast";
 			ShowBootSelectionPanel();
 			break;
 		default:
 			GameManager.Instance.GoogleAnalytics.LogEvent("LobbyScreen", "LobbyActions", "PrivateSelected", 0L);
-			global::GameAnalyticsSDK.GameAnalytics.NewDesignEvent("LobbyScreen:LobbyActions:PrivateSelected");
-			if (global::Facebook.Unity.FB.IsLoggedIn && GameManager.Instance.player.regType == 2)
+			GameAnalytics.NewDesignEvent("LobbyScreen:LobbyActions:PrivateSelected");
+			if (FB.IsLoggedIn && GameManager.Instance.player.regType == 2)
 			{
 				ShowPrivatePanel();
 			}
@@ -430,12 +431,12 @@ public class LobbyScreenCtrl : MonoBehaviour
 		// deferred to the end of the frame, so the lines after it still run.
 		GameObject.Find("TeenPattiPanel").transform.parent.parent.GetComponent<Camera>().clearFlags = CameraClearFlags.SolidColor;
 		GameManager.Instance.UpdateScreen("gameplayScreen");
-		UnityEngine.Object.Destroy(base.gameObject);
+		Destroy(gameObject);
 		// Unity names an instantiated prefab "<prefab>(Clone)", and AddChild instantiates, so this
 		// finds the VIP lobby made by GoToVipLobby.
 		if (GameObject.Find("VipLobby(Clone)") != null)
 		{
-			UnityEngine.Object.Destroy(GameObject.Find("VipLobby(Clone)").gameObject);
+			Destroy(GameObject.Find("VipLobby(Clone)").gameObject);
 		}
 	}
 
@@ -479,7 +480,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	public void ShowBootSelectionPanel()
 	{
 		CloseOpenedPanel();
-		BootSelectionPanel = NGUITools.AddChild(base.gameObject, BootSelectionPanelPrefab);
+		BootSelectionPanel = NGUITools.AddChild(gameObject, BootSelectionPanelPrefab);
 		BootSelectionPanel.transform.localPosition = new Vector3(0f, 0f, -150f);
 		BootSelectionPanel.name = "BootSelectionPanel";
 	}
@@ -487,7 +488,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	public void ShowInGameNewsPanel()
 	{
 		CloseOpenedPanel();
-		InGameNewsPanel = NGUITools.AddChild(base.gameObject, InGameNewsPanelPrefab);
+		InGameNewsPanel = NGUITools.AddChild(gameObject, InGameNewsPanelPrefab);
 		InGameNewsPanel.transform.localPosition = new Vector3(0f, 0f, -150f);
 		InGameNewsPanel.name = "InGameNewsPanel";
 	}
@@ -495,14 +496,14 @@ public class LobbyScreenCtrl : MonoBehaviour
 	public void ShowFConnectPanel()
 	{
 		CloseOpenedPanel();
-		FConnectPanel = NGUITools.AddChild(base.gameObject, FConnectPanelPrefab);
+		FConnectPanel = NGUITools.AddChild(gameObject, FConnectPanelPrefab);
 	}
 
 	private void RemoveInGamePanel()
 	{
 		if (InGameNewsPanel != null)
 		{
-			UnityEngine.Object.Destroy(InGameNewsPanel);
+			Destroy(InGameNewsPanel);
 		}
 	}
 
@@ -510,7 +511,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	{
 		if (BootSelectionPanel != null)
 		{
-			UnityEngine.Object.Destroy(BootSelectionPanel);
+			Destroy(BootSelectionPanel);
 		}
 	}
 
@@ -518,7 +519,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	{
 		if (VipSubscriptionPanel != null)
 		{
-			UnityEngine.Object.Destroy(VipSubscriptionPanel);
+			Destroy(VipSubscriptionPanel);
 		}
 	}
 
@@ -530,7 +531,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	{
 		if (PrivateTablePopup != null)
 		{
-			PrivateTablePopup.transform.FindChild("CloseBtnTexture").gameObject.SetActive(value: false);
+			PrivateTablePopup.transform.FindChild("CloseBtnTexture").gameObject.SetActive(false);
 			PrivateTablePopup.gameObject.GetComponent<SpringPosition>().target = new Vector3(0f, -445f, 0f);
 			PrivateTablePopup.gameObject.GetComponent<SpringPosition>().callWhenFinished = "OnCloseAnimCompletion";
 			PrivateTablePopup.gameObject.GetComponent<SpringPosition>().enabled = true;
@@ -546,7 +547,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	{
 		if (FConnectPanel != null)
 		{
-			UnityEngine.Object.Destroy(FConnectPanel);
+			Destroy(FConnectPanel);
 		}
 	}
 
@@ -557,7 +558,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	public void ShowInviteReqPanel(string p_name, string t_id, string msg)
 	{
 		CloseOpenedPanel();
-		InviteReqPanel = NGUITools.AddChild(base.gameObject, InviteReqPanelPrefab);
+		InviteReqPanel = NGUITools.AddChild(gameObject, InviteReqPanelPrefab);
 		InviteReqPanel.GetComponent<InviteReqPanelCtrl>().UpdateWithData(p_name, t_id, msg);
 		InviteReqPanel.transform.localPosition = new Vector3(0f, -1020f, 0f);
 		InviteReqPanel.GetComponent<SpringPosition>().target = new Vector3(0f, -820f, 0f);
@@ -567,7 +568,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	public void ShowKickMsgPanel()
 	{
 		CloseOpenedPanel();
-		KickMsgPanel = NGUITools.AddChild(base.gameObject, KickMsgPanelPrefab);
+		KickMsgPanel = NGUITools.AddChild(gameObject, KickMsgPanelPrefab);
 		KickMsgPanel.transform.localPosition = new Vector3(0f, -1020f, 0f);
 		KickMsgPanel.GetComponent<SpringPosition>().target = new Vector3(0f, -820f, 0f);
 		KickMsgPanel.GetComponent<SpringPosition>().enabled = true;
@@ -576,7 +577,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	public void ShowPromoPanel()
 	{
 		CloseOpenedPanel();
-		PromoPanel = NGUITools.AddChild(base.gameObject, PromoPanelPrefab);
+		PromoPanel = NGUITools.AddChild(gameObject, PromoPanelPrefab);
 		PromoPanel.transform.localPosition = new Vector3(0f, -420f, 0f);
 		PromoPanel.GetComponent<SpringPosition>().target = new Vector3(0f, -315f, 0f);
 		PromoPanel.GetComponent<SpringPosition>().enabled = true;
@@ -585,7 +586,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	public void ShowAvatarPanel()
 	{
 		CloseOpenedPanel();
-		AvatarPanel = NGUITools.AddChild(base.gameObject, AvatarPanelPrefab);
+		AvatarPanel = NGUITools.AddChild(gameObject, AvatarPanelPrefab);
 		AvatarPanel.transform.localPosition = new Vector3(0f, -420f, 0f);
 		AvatarPanel.GetComponent<SpringPosition>().target = new Vector3(0f, 0f, 0f);
 		AvatarPanel.GetComponent<SpringPosition>().enabled = true;
@@ -594,7 +595,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	public void ShowPlayerProfilePanel(bool own = true, string pId = "")
 	{
 		CloseOpenedPanel();
-		ProfilePanel = NGUITools.AddChild(base.gameObject, ProfilePanelPrefab);
+		ProfilePanel = NGUITools.AddChild(gameObject, ProfilePanelPrefab);
 		ProfilePanel.transform.localPosition = new Vector3(0f, -420f, 0f);
 		if (own)
 		{
@@ -611,7 +612,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	public void ShowStorePanel()
 	{
 		CloseOpenedPanel();
-		StorePanel = NGUITools.AddChild(base.gameObject, StorePanelPrefab);
+		StorePanel = NGUITools.AddChild(gameObject, StorePanelPrefab);
 		// Name looked up by OnBonusClaimedSuccessfully; keep it in sync.
 		StorePanel.name = "Store";
 		StorePanel.transform.localPosition = new Vector3(0f, -830f, -150f);
@@ -621,7 +622,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	public void ShowSultanInvitePanel()
 	{
 		CloseOpenedPanel();
-		SultanInvitePanel = NGUITools.AddChild(base.gameObject, SultanInvitePrefab);
+		SultanInvitePanel = NGUITools.AddChild(gameObject, SultanInvitePrefab);
 		SultanInvitePanel.name = "SultanInvite";
 		SultanInvitePanel.transform.localPosition = new Vector3(0f, -405f, 0f);
 		SultanInvitePanel.GetComponent<SpringPosition>().enabled = true;
@@ -630,7 +631,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	public void ShowInvitePanel()
 	{
 		CloseOpenedPanel();
-		InvitePanel = NGUITools.AddChild(base.gameObject, InvitePanelPrefab);
+		InvitePanel = NGUITools.AddChild(gameObject, InvitePanelPrefab);
 		InvitePanel.name = "Invite";
 		InvitePanel.transform.localPosition = new Vector3(0f, -405f, 0f);
 		InvitePanel.GetComponent<SpringPosition>().enabled = true;
@@ -639,7 +640,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	public void ShowLeaderboardPanel()
 	{
 		CloseOpenedPanel();
-		LeaderboardPanel = NGUITools.AddChild(base.gameObject, LeaderboardPanelPrefab);
+		LeaderboardPanel = NGUITools.AddChild(gameObject, LeaderboardPanelPrefab);
 		LeaderboardPanel.name = "Leaderboard";
 		LeaderboardPanel.transform.localPosition = new Vector3(0f, -405f, 0f);
 		LeaderboardPanel.GetComponent<SpringPosition>().enabled = true;
@@ -648,7 +649,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	public void ShowAchievementPanel()
 	{
 		CloseOpenedPanel();
-		AchievementPanel = NGUITools.AddChild(base.gameObject, AchievementPanelPrefab);
+		AchievementPanel = NGUITools.AddChild(gameObject, AchievementPanelPrefab);
 		AchievementPanel.transform.localPosition = new Vector3(0f, -830f, 0f);
 		AchievementPanel.name = "AchievementPanel";
 		AchievementPanel.GetComponent<SpringPosition>().enabled = true;
@@ -657,7 +658,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	public void ShowPrivatePanel()
 	{
 		CloseOpenedPanel();
-		PrivateTablePopup = NGUITools.AddChild(base.gameObject, PrivateTablePrefab);
+		PrivateTablePopup = NGUITools.AddChild(gameObject, PrivateTablePrefab);
 		PrivateTablePopup.transform.localPosition = new Vector3(0f, -705f, 0f);
 		PrivateTablePopup.GetComponent<SpringPosition>().enabled = true;
 	}
@@ -665,21 +666,21 @@ public class LobbyScreenCtrl : MonoBehaviour
 	private void ShowVipModePanel()
 	{
 		CloseOpenedPanel();
-		VipModePanel = NGUITools.AddChild(base.gameObject, VipModePanelPrefab);
+		VipModePanel = NGUITools.AddChild(gameObject, VipModePanelPrefab);
 		VipModePanel.name = "VipModeCont";
 	}
 
 	public void ShowVipSubscriptionPanel()
 	{
 		CloseOpenedPanel();
-		VipSubscriptionPanel = NGUITools.AddChild(base.gameObject, VipSubscriptionPanelPrefab);
+		VipSubscriptionPanel = NGUITools.AddChild(gameObject, VipSubscriptionPanelPrefab);
 		VipSubscriptionPanel.name = "VipSubscriptionCont";
 	}
 
 	public void ShowSettingPanel()
 	{
 		CloseOpenedPanel();
-		SettingPanel = NGUITools.AddChild(base.gameObject, SettingPanelPrefab);
+		SettingPanel = NGUITools.AddChild(gameObject, SettingPanelPrefab);
 		SettingPanel.transform.localPosition = new Vector3(0f, -705f, 0f);
 		SettingPanel.GetComponent<SpringPosition>().enabled = true;
 	}
@@ -693,8 +694,8 @@ public class LobbyScreenCtrl : MonoBehaviour
 		ClaimValue = val;
 		if (BonusPanel == null)
 		{
-			base.transform.FindChild("BonusAnimSprite").gameObject.SetActive(value: false);
-			BonusPanel = NGUITools.AddChild(base.gameObject, base.gameObject.GetComponent<LobbyScreenCtrl>().BonusPanelPrefab);
+			transform.FindChild("BonusAnimSprite").gameObject.SetActive(false);
+			BonusPanel = NGUITools.AddChild(gameObject, gameObject.GetComponent<LobbyScreenCtrl>().BonusPanelPrefab);
 			BonusPanel.transform.localPosition = new Vector3(0f, -405f, 0f);
 			BonusPanel.GetComponent<SpringPosition>().enabled = true;
 		}
@@ -708,7 +709,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	{
 		GameManager.Instance.OpenStoreForAll = false;
 		CloseOpenedPanel();
-		StorePanel = NGUITools.AddChild(base.gameObject, StorePanelPrefab);
+		StorePanel = NGUITools.AddChild(gameObject, StorePanelPrefab);
 		StorePanel.name = "Store";
 		StorePanel.transform.localPosition = new Vector3(0f, -830f, -150f);
 		StorePanel.GetComponent<SpringPosition>().enabled = true;
@@ -728,7 +729,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	{
 		if (SettingPanel != null)
 		{
-			SettingPanel.transform.FindChild("CloseBtnTexture").gameObject.SetActive(value: false);
+			SettingPanel.transform.FindChild("CloseBtnTexture").gameObject.SetActive(false);
 			SettingPanel.gameObject.GetComponent<SpringPosition>().target = new Vector3(0f, -745f, 0f);
 			SettingPanel.gameObject.GetComponent<SpringPosition>().callWhenFinished = "OnCloseAnimCompletion";
 			SettingPanel.gameObject.GetComponent<SpringPosition>().enabled = true;
@@ -744,7 +745,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	{
 		if (LeaderboardPanel != null)
 		{
-			LeaderboardPanel.transform.FindChild("CloseBtnTexture").gameObject.SetActive(value: false);
+			LeaderboardPanel.transform.FindChild("CloseBtnTexture").gameObject.SetActive(false);
 			LeaderboardPanel.gameObject.GetComponent<SpringPosition>().target = new Vector3(0f, -445f, 0f);
 			LeaderboardPanel.gameObject.GetComponent<SpringPosition>().callWhenFinished = "OnCloseAnimCompletion";
 			LeaderboardPanel.gameObject.GetComponent<SpringPosition>().enabled = true;
@@ -760,7 +761,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	{
 		if (SultanInvitePanel != null)
 		{
-			SultanInvitePanel.transform.FindChild("CloseBtnTexture").gameObject.SetActive(value: false);
+			SultanInvitePanel.transform.FindChild("CloseBtnTexture").gameObject.SetActive(false);
 			SultanInvitePanel.gameObject.GetComponent<SpringPosition>().target = new Vector3(0f, -445f, 0f);
 			SultanInvitePanel.gameObject.GetComponent<SpringPosition>().callWhenFinished = "OnCloseAnimCompletion";
 			SultanInvitePanel.gameObject.GetComponent<SpringPosition>().enabled = true;
@@ -776,7 +777,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	{
 		if (InvitePanel != null)
 		{
-			InvitePanel.transform.FindChild("CloseBtnTexture").gameObject.SetActive(value: false);
+			InvitePanel.transform.FindChild("CloseBtnTexture").gameObject.SetActive(false);
 			InvitePanel.gameObject.GetComponent<SpringPosition>().target = new Vector3(0f, -445f, 0f);
 			InvitePanel.gameObject.GetComponent<SpringPosition>().callWhenFinished = "OnCloseAnimCompletion";
 			InvitePanel.gameObject.GetComponent<SpringPosition>().enabled = true;
@@ -792,7 +793,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	{
 		if (ProfilePanel != null)
 		{
-			ProfilePanel.transform.FindChild("CloseBtnTexture").gameObject.SetActive(value: false);
+			ProfilePanel.transform.FindChild("CloseBtnTexture").gameObject.SetActive(false);
 			ProfilePanel.gameObject.GetComponent<SpringPosition>().target = new Vector3(0f, -450f, 0f);
 			ProfilePanel.gameObject.GetComponent<SpringPosition>().callWhenFinished = "OnCloseAnimCompletion";
 			ProfilePanel.gameObject.GetComponent<SpringPosition>().enabled = true;
@@ -838,7 +839,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	{
 		if (PromoPanel != null)
 		{
-			PromoPanel.transform.FindChild("CloseBtnTexture").gameObject.SetActive(value: false);
+			PromoPanel.transform.FindChild("CloseBtnTexture").gameObject.SetActive(false);
 			PromoPanel.gameObject.GetComponent<SpringPosition>().target = new Vector3(0f, -700f, 0f);
 			PromoPanel.gameObject.GetComponent<SpringPosition>().callWhenFinished = "OnCloseAnimCompletion";
 			PromoPanel.gameObject.GetComponent<SpringPosition>().enabled = true;
@@ -854,7 +855,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	{
 		if (AvatarPanel != null)
 		{
-			AvatarPanel.transform.FindChild("CloseBtnTexture").gameObject.SetActive(value: false);
+			AvatarPanel.transform.FindChild("CloseBtnTexture").gameObject.SetActive(false);
 			AvatarPanel.gameObject.GetComponent<SpringPosition>().target = new Vector3(0f, -450f, 0f);
 			AvatarPanel.gameObject.GetComponent<SpringPosition>().callWhenFinished = "OnCloseAnimCompletion";
 			AvatarPanel.gameObject.GetComponent<SpringPosition>().enabled = true;
@@ -870,7 +871,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 	{
 		if (StorePanel != null)
 		{
-			StorePanel.transform.FindChild("CloseBtnTexture").gameObject.SetActive(value: false);
+			StorePanel.transform.FindChild("CloseBtnTexture").gameObject.SetActive(false);
 			StorePanel.gameObject.GetComponent<SpringPosition>().target = new Vector3(0f, -850f, 0f);
 			StorePanel.gameObject.GetComponent<SpringPosition>().callWhenFinished = "OnCloseAnimCompletion";
 			StorePanel.gameObject.GetComponent<SpringPosition>().enabled = true;
@@ -889,7 +890,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 			// Refreshes the unread badge before the panel slides away, so counts read while the
 			// panel was open show at once.
 			UpdateUnreadAchi();
-			AchievementPanel.transform.FindChild("CloseBtnTexture").gameObject.SetActive(value: false);
+			AchievementPanel.transform.FindChild("CloseBtnTexture").gameObject.SetActive(false);
 			AchievementPanel.gameObject.GetComponent<SpringPosition>().target = new Vector3(0f, -830f, 0f);
 			AchievementPanel.gameObject.GetComponent<SpringPosition>().callWhenFinished = "OnCloseAnimCompletion";
 			AchievementPanel.gameObject.GetComponent<SpringPosition>().enabled = true;
@@ -916,7 +917,7 @@ public class LobbyScreenCtrl : MonoBehaviour
 		// Coroutines cannot be started on an inactive object, so the check is skipped while the
 		// lobby is hidden, for example behind the VIP lobby. Because rescheduling happens only
 		// inside the coroutine, a skipped check also ends the 20-second cycle.
-		if (base.gameObject.activeSelf)
+		if (gameObject.activeSelf)
 		{
 			// Started by name, so renaming CheckHostConnection breaks this call without a compile
 			// error.
