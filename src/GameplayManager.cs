@@ -1664,7 +1664,7 @@ public class GameplayManager : MonoBehaviour
                 // The result is split on '|' into the inviting player's name and the table id, for
                 // example "Sam|42" gives "Sam" and "42". The string needs at least one '|' or
                 // parts[1] is out of range.
-                string res = (string)resultObj["result"];
+                string res = resultObj["result"];
                 string[] parts = res.Split('|');
                 AddInviteReqPanel(parts[0], parts[1]);
             }
