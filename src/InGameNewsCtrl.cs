@@ -66,5 +66,6 @@ public class InGameNewsCtrl : MonoBehaviour {
 			GameManager.Instance.TpCurrentNews.news_texture = texture;
 			transform.FindChild("PreloaderTexture").gameObject.SetActive(false);
 		}
+		www.Dispose();
 	}
 }

@@ -65,5 +65,6 @@ public class InGameVipNewsCtrl : MonoBehaviour {
 			GameManager.Instance.TpCurrentVipNews.news_texture = texture;
 			transform.FindChild("PreloaderTexture").gameObject.SetActive(false);
 		}
+		www.Dispose();
 	}
 }

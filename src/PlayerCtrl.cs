@@ -683,6 +683,7 @@ public class PlayerCtrl : MonoBehaviour
 			// Update ui with profile pic
 			UpdateProfilePic();
 		}
+		www.Dispose();
 	}
 
 	/// <summary>
@@ -708,6 +709,7 @@ public class PlayerCtrl : MonoBehaviour
 			// Update ui with profile pic
 			UpdateProfilePic();
 		}
+		www.Dispose();
 	}
 
 	// update player seat on the end of turn

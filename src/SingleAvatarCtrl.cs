@@ -54,6 +54,6 @@ public class SingleAvatarCtrl : MonoBehaviour {
 		{
 			transform.FindChild("AvatarTexture").GetComponent<UITexture>().mainTexture=www.texture;
 		}
-		
+		www.Dispose();
 	}
 }
